@@ -1,0 +1,10 @@
+using UnityEngine;
+using CaltaVia;
+
+
+public class BattleGetItem
+{
+    public int itemID;
+    public byte quality;
+    public int num;
+}

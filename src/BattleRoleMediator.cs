@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class BattleRoleMediator : RoleMediator
+{
+    public BattleRoleMediator():base() { }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GA_Record
+{
+    public static void Init()
+    {
+    }
+
+
+}

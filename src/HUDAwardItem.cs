@@ -1,0 +1,5 @@
+public class HUDAwardItem
+{
+    public uint id;
+    public float number;
+}

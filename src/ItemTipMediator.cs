@@ -1,0 +1,6 @@
+public class ItemTipMediator : BaseItemTip
+{
+    public ItemTipMediator() : base("panel_ui_itemtips")
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+//九要SDK
+public class JiuyaoSDK : BaseSDK 
+{
+	public JiuyaoSDK()
+	{
+		
+	}
+
+	public override void Login()
+	{
+		base.Login();
+		ExternalInterface.GetInst().callJavaMethod("Login", "");
+	}
+	
+	public override void Pay(int shopID, System.Action callback)
+	{
+		base.Pay(shopID, callback);
+		ShopContent shopInfo = HolderManager.m_ShopHolder.GetStaticInfo(shopID);
+		if (shopInfo == null)
+		{
+			return ;
+		}
+		ExternalInterface.GetInst().callJavaMethod("Pay", Common.GetShopPrice(shopInfo) + "~" + Common.GetText(shopInfo.Name));
+	}
+
+	public override void Quit()
+	{
+		ExternalInterface.GetInst().callJavaMethod("Quit", "");
+	}
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LockInfo
+{
+    public string panelName;
+    public float time;
+}

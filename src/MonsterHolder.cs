@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//Holder
+public class MonsterHolder : BaseHolder<MonsterContent>
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//Holder
+public class MonsterModelHolder : BaseHolder<MonsterModelContent>
+{
+}

@@ -1,0 +1,9 @@
+namespace Nss.Udt.Boundaries
+{
+	public enum DepthAnchorTypes
+	{
+		Middle,
+		Left,
+		Right
+	}
+}

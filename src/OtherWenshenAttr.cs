@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OtherWenshenAttr {
+    public ItemData data;
+    public double value;
+}

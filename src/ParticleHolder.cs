@@ -1,0 +1,8 @@
+/*
+ * Binds BaseHolder to ParticleContent rows; lookup comes from the base class.
+ */
+using UnityEngine;
+
+public class ParticleHolder : BaseHolder<ParticleContent>
+{
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ProjectorTexture 
+{
+    private RenderTexture _RenderTexture;
+
+    public ProjectorTexture(Camera camera,int size)
+    {
+        _RenderTexture = null;
+
+        _RenderTexture = new RenderTexture(size, size, 0, RenderTextureFormat.ARGB32);
+		_RenderTexture.Create();
+        _RenderTexture.anisoLevel = 0;
+        _RenderTexture.filterMode = FilterMode.Bilinear;
+        _RenderTexture.useMipMap = false;
+
+        camera.targetTexture = _RenderTexture; 
+    }
+
+    public Texture GetTexture()
+    {
+        return _RenderTexture;
+    }
+
+    public RenderTexture GetRenderTexture()
+    {
+        return _RenderTexture;
+    }
+
+    public void Release()
+    { 
+        _RenderTexture = null;
+    }
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using DataTable;
+using Games.Item;
+using Games.GlobeDefine;
+
+public class TransformSelect
+{
+    public ItemElement selectElement;
+
+    public ItemData data;
+}
+
+public class TransformAward
+{
+    public int itemID;
+
+    public byte quality;
+
+    public int num;
+}

@@ -1,0 +1,7 @@
+public class YijieSDK : BaseSDK 
+{
+    private string str = "show result";
+    public YijieSDK()
+    { 
+    }
+}

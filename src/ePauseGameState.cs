@@ -1,0 +1,6 @@
+public enum ePauseGameState
+{
+	Main,
+	BattleSetting,
+	CDK
+}

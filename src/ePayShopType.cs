@@ -1,0 +1,9 @@
+public enum ePayShopType
+{
+	BuyDiamond = 1,
+	BuyRedDiamond,
+	DiamondShop,
+	RedDiamondShop,
+	GiftShop,
+	TimeGift
+}

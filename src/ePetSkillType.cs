@@ -1,0 +1,7 @@
+public enum ePetSkillType
+{
+	None,
+	Atttack,
+	Behit,
+	Roll
+}

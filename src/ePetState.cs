@@ -1,0 +1,9 @@
+public enum ePetState
+{
+	None,
+	Wander,
+	Follow,
+	Skill,
+	Blink,
+	Town
+}

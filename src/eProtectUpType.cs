@@ -1,0 +1,6 @@
+public enum eProtectUpType
+{
+	Hp,
+	Defence,
+	HpRate
+}

@@ -1,0 +1,8 @@
+public enum ePveBattleType
+{
+	None,
+	NormalType,
+	HeroType,
+	ExpertType,
+	TeamType
+}

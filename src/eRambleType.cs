@@ -1,0 +1,9 @@
+public enum eRambleType
+{
+	Forward,
+	Left,
+	LeftForward,
+	Right,
+	RightForward,
+	Back
+}

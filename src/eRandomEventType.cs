@@ -1,0 +1,12 @@
+public enum eRandomEventType
+{
+	GetGold = 1,
+	RandomItem,
+	CallBusinessman,
+	GetEquip,
+	ProtectHpUp,
+	ProtectDefenceUp,
+	ProtectHpRateUp,
+	GetDiamond,
+	Tanxian
+}

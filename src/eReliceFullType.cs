@@ -1,0 +1,7 @@
+public enum eReliceFullType
+{
+	SkillUpID = 1,
+	BooksDouble,
+	ExtraSummonAttr,
+	DamageReturn
+}

@@ -1,0 +1,10 @@
+public enum eResType
+{
+	None,
+	HeadIcon,
+	ItemOrEquip,
+	Skill,
+	Public,
+	Tarot,
+	Title
+}

@@ -1,0 +1,5 @@
+public enum eResourceType
+{
+	RESOURCE_NONE,
+	RESOURCE_STATICDATA
+}

@@ -1,0 +1,5 @@
+public enum eScaType
+{
+	move,
+	idle
+}

@@ -1,0 +1,10 @@
+public enum eScriptSign
+{
+	NotFind,
+	Equal,
+	Less,
+	More,
+	LessAndEqual,
+	MoreAndEqual,
+	UnEqual
+}

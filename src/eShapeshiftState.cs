@@ -1,0 +1,11 @@
+using System;
+
+public enum eShapeshiftState
+{
+	None,
+	Action,
+	Wait,
+	Replace_before,
+	Replace_after,
+	Completed
+}

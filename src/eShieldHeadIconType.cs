@@ -1,0 +1,5 @@
+public enum eShieldHeadIconType
+{
+	Round,
+	Soul
+}

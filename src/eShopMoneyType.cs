@@ -1,0 +1,7 @@
+public enum eShopMoneyType
+{
+	Diamond,
+	RMB,
+	DOLLER,
+	RedDiamond
+}

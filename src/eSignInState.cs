@@ -1,0 +1,6 @@
+public enum eSignInState
+{
+	NotSign,
+	CanSign,
+	Signed
+}

@@ -1,0 +1,6 @@
+public enum eSingleOperateType
+{
+	Sell,
+	MapTrusteeship_GetIn,
+	MapTrusteeship_GetOut
+}

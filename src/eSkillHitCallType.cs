@@ -1,0 +1,5 @@
+public enum eSkillHitCallType
+{
+	CreateSkillNpc = 1,
+	KillingSelf
+}

@@ -1,0 +1,6 @@
+public enum eSkillLernLevel
+{
+	One = 10,
+	Two = 20,
+	Three = 30
+}

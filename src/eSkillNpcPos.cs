@@ -1,0 +1,6 @@
+public enum eSkillNpcPos
+{
+	PartnerPos,
+	TargetPos,
+	SpecifiedPoint
+}

@@ -1,0 +1,5 @@
+public enum eSkillNpcPosByScript
+{
+	SkillerPos = 1,
+	AppointPos
+}

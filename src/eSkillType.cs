@@ -1,0 +1,11 @@
+public enum eSkillType
+{
+	None,
+	AttackType,
+	SkillType,
+	HookType,
+	GrabType,
+	CreateNpc,
+	Charge,
+	RandomMove
+}

@@ -1,0 +1,7 @@
+public enum eSkillUpCostType
+{
+	MpValue = 1,
+	MaxMp,
+	HpValue,
+	MaxHp
+}

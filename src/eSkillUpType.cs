@@ -1,0 +1,6 @@
+public enum eSkillUpType
+{
+	UnActive,
+	Active,
+	TianFu
+}

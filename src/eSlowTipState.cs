@@ -1,0 +1,7 @@
+public enum eSlowTipState
+{
+	None,
+	Stay,
+	Fade,
+	Finish
+}

@@ -1,0 +1,6 @@
+public enum eSpaceTalkCondition
+{
+	Time = 1,
+	BattleWin,
+	BattleFail
+}

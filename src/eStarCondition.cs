@@ -1,0 +1,7 @@
+public enum eStarCondition
+{
+	BothAlive = 1,
+	LimitTime,
+	HpPercent,
+	UnRiding
+}

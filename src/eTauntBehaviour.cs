@@ -1,0 +1,6 @@
+public enum eTauntBehaviour
+{
+    error,
+    attack,
+    run
+}

@@ -1,0 +1,6 @@
+public enum eTimeGiftType
+{
+	DropRate = 1,
+	Exp,
+	Quality
+}

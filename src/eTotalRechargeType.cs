@@ -1,0 +1,6 @@
+public enum eTotalRechargeType
+{
+	None,
+	GetAward,
+	Finished
+}

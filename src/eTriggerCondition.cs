@@ -1,0 +1,14 @@
+public enum eTriggerCondition
+{
+	EnterRegion = 1,
+	ExitRegion,
+	CountDown,
+	LeftMonster,
+	AvatarDead,
+	NpcDead,
+	AllTriggerClosed,
+	AppointClosed,
+	NoActive = 10,
+	NpcHPLessThan,
+	AvatarHPLessThen
+}

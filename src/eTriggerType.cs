@@ -1,0 +1,6 @@
+public enum eTriggerType
+{
+	None,
+	attack,
+	defence
+}

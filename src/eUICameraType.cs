@@ -1,0 +1,10 @@
+public enum eUICameraType
+{
+	None,
+	OrthographicOne,
+	OrthographicTwo,
+	PerspectiveOne,
+	PerspectiveTwo,
+	OrthographicThree,
+	PerspectiveThree
+}

@@ -1,0 +1,6 @@
+public enum eUISceneState
+{
+	None,
+	Loading,
+	Completed
+}

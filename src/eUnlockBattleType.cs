@@ -1,0 +1,5 @@
+public enum eUnlockBattleType
+{
+	None,
+	CLEARANCE
+}

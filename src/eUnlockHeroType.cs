@@ -1,0 +1,11 @@
+public enum eUnlockHeroType
+{
+	None,
+	Achieve,
+	Diamond,
+	Sponsor,
+	Signin,
+	Pay,
+	RedDiamond,
+	ForverDifficulty
+}

@@ -1,0 +1,8 @@
+public enum eUploadType
+{
+	TByte,
+	TInt,
+	TFloat,
+	TString,
+	TDouble
+}

@@ -1,0 +1,7 @@
+public enum eWenshenQuality
+{
+	None,
+	Normal,
+	Better,
+	Best
+}

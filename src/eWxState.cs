@@ -1,0 +1,9 @@
+public enum eWxState
+{
+	NotStart,
+	RequestPay,
+	PayResponse,
+	Paying,
+	CheckOrder,
+	CheckOrderOver
+}

@@ -1,0 +1,7 @@
+public enum eXRayAndBackLightVertexShaderName
+{
+	_MainTex = 1,
+	_BlendColor,
+	_BlendVal,
+	_BlendPower
+}

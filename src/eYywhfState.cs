@@ -1,0 +1,9 @@
+public enum eYywhfState
+{
+	NotStart,
+	RequestPay,
+	PayResponse,
+	Paying,
+	CheckOrder,
+	CheckOrderOver
+}

@@ -1,0 +1,6 @@
+public struct stAndroidAddress
+{
+	public string number;
+
+	public string name;
+}

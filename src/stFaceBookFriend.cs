@@ -1,0 +1,4 @@
+public struct stFaceBookFriend
+{
+	public string number;
+}

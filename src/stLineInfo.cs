@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public struct stLineInfo
+{
+	public int count;
+
+	public List<Transform> targetlist;
+}

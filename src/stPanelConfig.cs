@@ -1,0 +1,6 @@
+public struct stPanelConfig
+{
+	public string elementName;
+
+	public string atlasPath;
+}

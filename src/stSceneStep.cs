@@ -1,0 +1,6 @@
+public struct stSceneStep
+{
+	public float process;
+
+	public SceneLoadingCallback callback;
+}

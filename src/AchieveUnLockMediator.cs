@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using CaltaVia;
 
 
 public class AchieveUnLockMediator : BaseMediator

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SG;
 using UnityEngine;
 
 public class Avatar : BaseBattlePlayer

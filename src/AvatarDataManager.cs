@@ -1,18 +1,6 @@
-using XmlConfig;
-using LuaInterface;
-using XMNetwork;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Telnefen.Core.Base;
-using Telnefen.Core.Holder;
-using Telnefen.Code.Logic;
-using Telnefen.Code.GlobeDefine.Plugin.Msg;
-using Telnefen.Code.GlobeDefine.OpCode;
-using Telnefen.Plugin.Framework;
-using Telnefen.Code.Tools.Entity;
-using Telnefen.Code.Tools.General;
-using Telnefen.Core.Model;
 
 public class AvatarDataManager : SingletonObject<AvatarDataManager>
 {

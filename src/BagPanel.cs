@@ -1,4 +1,3 @@
-using EventSystem;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ZhuXian;
-using ClientCommon;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HolderGame;
 
 public class BattleData : BaseData
 {

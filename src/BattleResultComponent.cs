@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.LogicObj;
 
 public class BattleResultComponent
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.LogicObj;
 
 public class BattleResultLoseMediator : BaseMediator
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using HolderManager;
 
 /// <summary>
 ///<para>战斗场景基类</para> 

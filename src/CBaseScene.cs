@@ -1,4 +1,3 @@
-using TelneTro.Data.ItemWishBag;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,7 +5,6 @@
  * through a private method, which adds this button as the sender and forwards to the delegate the
  * caller set. Greying out saves the UIButton's colours and restores them later.
  */
-using AppDto;
 using UnityEngine;
 
 public class CButton : CElementBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArtLibForUnity;
 
 public class ChallengeAward
 {

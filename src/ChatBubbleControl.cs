@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArtLibForUnity;
 
 //*****聊天气泡控制脚本声明周期
 

@@ -3,7 +3,6 @@
 /// </summary>
 
 using UnityEngine;
-using ArtLibForUnity;
 
 public class ChatBubbleMediator : BillboardMediator
 {

@@ -1,4 +1,3 @@
-using ArtLibForUnity;
 using UnityEngine;
 
 public class CollectInfoAttrComponent

@@ -11,10 +11,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using ProtoTable;
-using Games.GlobeDefine;
-using GameClient;
-using DG.Tweening;
 
 public class Ghost : BaseBattlePlayer
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Polyglot;
 //天路Tips
 public class GodRoadTipMediator : BaseMediator
 {

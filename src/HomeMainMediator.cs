@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using HolderLib;
-using MuGame;
 
 public delegate void HomeMainUiCallBack(CPanel panel);
 

@@ -1,4 +1,3 @@
-using JaldeLio;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,4 @@
-using Asset.NGUI;
-using MuGame;
 using UnityEngine;
-
-public delegate void AddHpCallBack(CPanel panel);
 
 public class HpFrameMediator : BillboardMediator
 {

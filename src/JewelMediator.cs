@@ -1,7 +1,5 @@
 using UnityEngine;
-using Assets.Script.Common;
 using System.Collections.Generic;
-using CSProtocol;
 
 
 public class JewelMediator : ResourceMediator 

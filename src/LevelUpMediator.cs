@@ -1,5 +1,3 @@
-using HolderLib;
-using MuGame;
 using UnityEngine;
 public class LevelUpMediator : BaseMediator
 {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using ArtBest;
-using Holder;
 public class LotteryMediator : ResourceMediator
 {
     UIScrollNumber lotteryUiScroll;            //钥匙数量

@@ -1,8 +1,3 @@
-using ArtScriptsLib.UI;
-using ArtScriptsLib.Tool;
-using HolderLib.Content;
-using HolderLib.Manager;
-using HolderLib.Definition;
 using System.Collections.Generic;
 using UnityEngine;
 using System;

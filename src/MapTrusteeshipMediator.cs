@@ -1,6 +1,4 @@
 using UnityEngine;
-using ArtNumeric;
-using Holder;
 
 public class MapTrusteeshipMediator : ResourceMediator
 {

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using ArtNumeric;
 using System.Collections.Generic;
-using ArtBest;
-using Holder;
 
 public class MapTrusteeshipPanel : BaseBag
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Holder;
-using Message;
-using ArtLoad;
 
 public class MissionMediator:ResourceMediator
 {

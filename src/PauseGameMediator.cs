@@ -2,15 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-#region 暂停界面状态
-public enum ePauseGameState
-{
-    Main,                                   //主界面
-    BattleSetting,                          //战斗设置
-    CDK,                                    //兑换码
-}
-#endregion
-
 public class PauseGameMediator : BaseMediator
 {
     #region 游戏设置

@@ -1,5 +1,3 @@
-using cc;
-using LibCSharp;
 using System;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using Holder;
-using NetProto;
 
 public class SelectRoleMediator : ResourceMediator
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Message;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HLBDataManager;
 public class SkillTipMediator : BaseMediator
 {
     CSprite spr_background;

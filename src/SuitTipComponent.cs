@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Polyglot;
 //装备套装TIPS
 public class SuitTipComponent
 {

@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using Games.GlobeDefine;
-using Games.TypeWriteEffect;
-using DataTable;
-using Games.Item;
 
 public class TaskMediator : BaseMediator
 {

@@ -1,5 +1,3 @@
-using DataTable;
-using Games.GlobeDefine;
 using UnityEngine;
 
 public class ThirdPayMediator : BaseMediator

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataTable;
-using Games.Item;
-using Games.GlobeDefine;
 
 public class TransformBagPanel : BaseBag
 {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using DataTable;
-using Games.Item;
-using Games.GlobeDefine;
 
 public class TransformSelect
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MyTools.LitJson;
+using LitJson;
 
 public class TriggerManager : SingletonObject<TriggerManager>
 {

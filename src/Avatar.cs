@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class Avatar : BaseBattlePlayer
 {
+    public static Avatar GetInst() { return SingletonObject<Avatar>.GetInst(); }
     public bool InMouseControl
     {
         get { return m_bInMouseControl; }
@@ -736,7 +737,7 @@ public class Avatar : BaseBattlePlayer
         return true;
     }
 
-    public virtual bool UseSkillManully(uint uiSkillType, Vector3 turnDirection, bool bNewbieUse = false)
+    public virtual bool UseSkillManully(uint uiSkillType, Vector3 turnDirection = default(Vector3), bool bNewbieUse = false)
     {
         if (!CanUseSkillManully(false) && !bNewbieUse)
         {

@@ -29,6 +29,7 @@ public abstract class BaseMediator
 	private UICamera uicamera = null;													// uicammera of panel obj
 	private Camera mycamera = null;														// mycammera of panel obj
     private AnchorCamera anchorcamera = null;                                           // anchorcamera of panel obj
+    public const string ComponentFirstName = "component_";                           // name start of component views
     protected string panelName = string.Empty;													// panel name
 	private int m_layer = 0;															// layer of panel obj
 
@@ -38,7 +39,7 @@ public abstract class BaseMediator
 	private bool m_bLoadPanelCompleted = false;											// end load panel
 
 
-	public BaseMediator(string name, string[] components = null)						// base ui panel (name of panel, subs of panel)
+	public BaseMediator(string name, params string[] components)						// base ui panel (name of panel, subs of panel)
     {
         panelName = name;
 		m_components = components;
@@ -49,7 +50,7 @@ public abstract class BaseMediator
 	#region Open
 
 	// 打开,有加载进程
-    public virtual void Open(LoadUICallback callback)								
+    public virtual void Open(LoadUICallback callback = null)								
 	{
         if (mediatorState == eBaseMediatorState.Open)
         {

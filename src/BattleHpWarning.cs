@@ -26,7 +26,7 @@ public class BattleHpWarning : BaseMediator
         hpWarning = panel.GetElementBase("(Texture)hpwarning", true) as CUITexture;
     }
 
-    public override void Open(LoadUICallback callback)
+    public override void Open(LoadUICallback callback = null)
     {
         if (SingletonBehaviour<ClientMain>.GetInst().GetCurrentState() != eGameState.Battle)
            return;

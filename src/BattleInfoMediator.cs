@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class BattleInfoMediator : ResourceMediator {
+    public static BattleInfoMediator GetInst() { return SingletonObject<BattleInfoMediator>.GetInst(); }
     BattleRoleMediator roleBattleInfo;
     SkillBarMediator skillBarInfo;
 

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleScene : CBaseScene
 {
+    public static BattleScene GetInst() { return SingletonObject<BattleScene>.GetInst(); }
 	int m_forverBossID = 0;
 	int m_forverBuffID = 0;
 	List<int> m_forverMonsterList = new List<int> ();

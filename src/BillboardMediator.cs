@@ -6,7 +6,7 @@ public class BillboardMediator : BaseMediator
     protected Camera m_sceneCamera;
     string m_dynamicComponent;
 
-    public BillboardMediator(string name, string dynamicComponent, string[] components = null) : base(name, components)
+    public BillboardMediator(string name, string dynamicComponent, params string[] components) : base(name, components)
     {
         m_dynamicComponent = dynamicComponent;
     }

@@ -47,7 +47,7 @@ public class CCheckbox : CElementBase
     /// by the enum's integer value. A uisoundid of 0 selects the built-in default id, which is only
     /// stored here.
     /// </summary>
-    public void SetStateChange(OnCheckBoxStateChange onStateChange, eToggleGroup group,uint uisoundid =0 )
+    public void SetStateChange(OnCheckBoxStateChange onStateChange, eToggleGroup group = eToggleGroup.None,uint uisoundid =0 )
     {
         if (uisoundid == 0)
         {

@@ -80,11 +80,11 @@ public class CDynamicComponent : CElementBase
         }
         m_list.Clear();
     }
-    public void RepositionNow(bool reposition)
+    public void RepositionNow(bool instant = true)
     {
         if (CDynamicUIGrid != null)
         {
-            CDynamicUIGrid.repositionNow = reposition;
+            CDynamicUIGrid.repositionNow = instant;
             CDynamicUIGrid.Reposition();
         }
     }

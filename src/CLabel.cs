@@ -69,6 +69,8 @@ public class CLabel : CElementBase
 			}
         }
     }
+    public int Height { get { return MyLabel.height; } }
+
     public int Depth
     {
         get { return MyLabel.depth; }

@@ -513,6 +513,8 @@ public class CPanel : CElementBase
         return result;
     }
 
+    public T GetElement<T>(string elementName) where T : CElementBase { return GetElementBase(elementName) as T; }
+
     public void ReleaseAllParticle(eObjectDestroyType type = eObjectDestroyType.Memory)
     {
         foreach (var elementBase in m_elementBaseDict)
@@ -526,7 +528,7 @@ public class CPanel : CElementBase
     /// </summary>
     /// <param name="layer">Layer.</param>
     /// <param name="includeChildren">为true时把层级设置到所有子节点</param>
-    public void SetLayer(int layer, bool includeChildren)
+    public void SetLayer(int layer, bool includeChildren = true)
     {
         m_layer = layer;
         if (includeChildren && m_Obj != null)

@@ -43,6 +43,9 @@ public class CSprite : CElementBase
             MySprite.MakePixelPerfect();
         }
     }
+    public int Width { get { return MySprite.width; } }
+    public int Height { get { return MySprite.height; } set { MySprite.height = value; } }
+
     public int Depth
     {
         get

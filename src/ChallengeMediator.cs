@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class ChallengeMediator : ResourceMediator
 {
+    public static ChallengeMediator GetInst() { return SingletonObject<ChallengeMediator>.GetInst(); }
     CUITexture tex_titleBg;
     CButton btn_back;
     CDynamicComponent m_dynamicComponent;

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class FuwenShopMediator : ResourceMediator
 {
+    public static FuwenShopMediator GetInst() { return SingletonObject<FuwenShopMediator>.GetInst(); }
     //刷新按钮
     private CButton btn_refresh;
     private CLabel lab_refresh;

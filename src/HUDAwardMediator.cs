@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class HUDAwardMediator : BaseMediator
 {
+    public static HUDAwardMediator GetInst() { return SingletonObject<HUDAwardMediator>.GetInst(); }
     //显示的时间	
     private const float staytime = 0.5f;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class HUDTextMediator : BaseMediator
 {
+    public static HUDTextMediator GetInst() { return SingletonObject<HUDTextMediator>.GetInst(); }
     //显示的时间	
     private const float staytime = 0f;
 

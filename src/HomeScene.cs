@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class HomeScene : CBaseScene
 {
+    public static HomeScene GetInst() { return SingletonObject<HomeScene>.GetInst(); }
     private Vector3 m_lastPlayerPosition;
 
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class MapTrusteeshipMediator : ResourceMediator
 {
+    public static MapTrusteeshipMediator GetInst() { return SingletonObject<MapTrusteeshipMediator>.GetInst(); }
     MapTrusteeshipPanel m_mapPanel;
 
     CUITexture tex_bg;

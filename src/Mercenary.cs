@@ -73,7 +73,7 @@ public class Mercenary : CBaseNpc
         this.m_unActiveSkillList.Clear();
         if (this.m_pMercenaryData != null)
         {
-            this.m_pOriginCard = SingletonObject<MercenaryManager>.GetInst().GetCard(this.m_pMercenaryData, eEquipOwnerType.MERCENARYS_BATTLE_HORSE);
+            this.m_pOriginCard = SingletonObject<MercenaryManager>.GetInst().GetCard(this.m_pMercenaryData, (byte)eEquipOwnerType.MERCENARYS_BATTLE_HORSE);
             List<int> list = this.m_pMercenaryData.UnActiveSkill();
             foreach (int current in list)
             {

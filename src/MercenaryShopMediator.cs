@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class MercenaryShopMediator : ResourceMediator 
 {
+    public static MercenaryShopMediator GetInst() { return SingletonObject<MercenaryShopMediator>.GetInst(); }
     private CButton btn_refresh;
     private CLabel lab_refresh;
     private Timer m_refreshTimer;

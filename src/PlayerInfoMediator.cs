@@ -5,6 +5,7 @@ using UnityEngine;
 //角色面板
 public class PlayerInfoMediator : ResourceMediator
 {
+    public static PlayerInfoMediator GetInst() { return SingletonObject<PlayerInfoMediator>.GetInst(); }
     BagPanel m_itemInfoPanel;
     SkillPanel m_skillInfoPanel;
     PlayerDetailPanel m_detailPanel;

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class PopFrameMediator : BaseMediator
 {
+    public static PopFrameMediator GetInst() { return SingletonObject<PopFrameMediator>.GetInst(); }
     #region 属性
 
     #region 界面属性
@@ -475,7 +476,7 @@ public class PopFrameMediator : BaseMediator
 
     }
 
-    public void SetPopFrameText(PopFrameType frameType, string text, ButtonClickCallBack callBack ,bool CanFullCancel = true)
+    public void SetPopFrameText(PopFrameType frameType, string text, ButtonClickCallBack callBack = null,bool itemCancel = true)
 	{
 		if (string.IsNullOrEmpty(text))
 		{
@@ -490,7 +491,7 @@ public class PopFrameMediator : BaseMediator
 			}
 		}
 
-        m_bCanFullCancel = CanFullCancel;
+        m_bCanFullCancel = itemCancel;
 
 		PopInfo popInfo = new PopInfo();
 		popInfo.mCallBack = null;

@@ -610,7 +610,7 @@ public class RelicsMediator : BaseMediator
 		base.Close(source);
 	}
 	
-	public override void Open(LoadUICallback callback)
+	public override void Open(LoadUICallback callback = null)
 	{
 		base.Open(callback);
 		this.m_callback = callback;

@@ -16,7 +16,7 @@ public class ResourceMediator: BaseMediator
     bool m_showDiamond;
     bool m_showRedDiamond;
 
-    public ResourceMediator(string name, bool ShowGold, bool ShowDiamond, bool ShowRedDiamond, string[] components = null)
+    public ResourceMediator(string name, bool ShowGold, bool ShowDiamond, bool ShowRedDiamond, params string[] components)
         : base(name, components)
     {
         m_showGold = ShowGold;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class SkillShopMediator : ResourceMediator
 {
+    public static SkillShopMediator GetInst() { return SingletonObject<SkillShopMediator>.GetInst(); }
     public SkillShopMediator()
         : base("panel_ui_skill", true, false, false, new string[] { "component_skill" })
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class SpaceShopMediator : ResourceMediator
 {
+    public static SpaceShopMediator GetInst() { return SingletonObject<SpaceShopMediator>.GetInst(); }
     public SpaceShopMediator()
         : base("panel_ui_spaceshop", false, false, true, new string[] { "component_spaceshop" })
     {

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class TransformMediator : ResourceMediator
 {
+    public static TransformMediator GetInst() { return SingletonObject<TransformMediator>.GetInst(); }
     private TransformBagPanel m_jewelBagPanel;
     private CButton btn_back;
     private CButton btn_hecheng;

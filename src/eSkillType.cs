@@ -7,5 +7,9 @@ public enum eSkillType
 	GrabType,
 	CreateNpc,
 	Charge,
-	RandomMove
+	RandomMove,
+	SkillType_PassiveSkill = 0,
+	SkillType_MainSkill = 1,
+	SkillType_Talent = 2,
+	Passive = 0
 }

@@ -41,5 +41,6 @@ public enum eTarotEffectType
 	SoldierPrice,
 	LotteryPrice,
 	SpaceEvent,
-	TilianOdds
+	TilianOdds,
+	RandomBless
 }

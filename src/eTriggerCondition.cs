@@ -10,5 +10,6 @@ public enum eTriggerCondition
 	AppointClosed,
 	NoActive = 10,
 	NpcHPLessThan,
-	AvatarHPLessThen
+	AvatarHPLessThen,
+	Null = 0
 }

@@ -6,5 +6,7 @@ public enum eUICameraType
 	PerspectiveOne,
 	PerspectiveTwo,
 	OrthographicThree,
-	PerspectiveThree
+	PerspectiveThree,
+	OrthographicFixedOne,
+	PerspectiveFixed
 }

@@ -2,5 +2,6 @@ public enum eUISceneState
 {
 	None,
 	Loading,
-	Completed
+	Completed,
+	Normal = 0
 }

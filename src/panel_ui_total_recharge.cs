@@ -176,6 +176,7 @@ public class TitleItemComponent
 //================================
 public class RechargeMediator : ResourceMediator
 {
+    public static RechargeMediator GetInst() { return SingletonObject<RechargeMediator>.GetInst(); }
     CButton btn_back;
     CUITexture tex_titleBg;
     CTabButton tb_diamond;

@@ -1,0 +1,6 @@
+/*
+ * Binds BaseHolder to AchieveContent rows; lookup comes from the base class.
+ */
+public class AchieveHolder : BaseHolder<AchieveContent>
+{
+}

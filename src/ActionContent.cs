@@ -1,0 +1,9 @@
+/*
+ * An action row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class ActionContent : BaseContent
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * An attribute row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class AttrContent : BaseContent
+{
+}

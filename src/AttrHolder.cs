@@ -1,0 +1,6 @@
+/*
+ * Binds BaseHolder to AttrContent rows; lookup comes from the base class.
+ */
+public class AttrHolder : BaseHolder<AttrContent>
+{
+}

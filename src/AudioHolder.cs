@@ -1,0 +1,6 @@
+/*
+ * Binds BaseHolder to AudioContent rows; lookup comes from the base class.
+ */
+public class AudioHolder : BaseHolder<AudioContent>
+{
+}

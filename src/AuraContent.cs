@@ -1,0 +1,9 @@
+/*
+ * An aura row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class AuraContent : BaseContent
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * A base AI row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class BaseAIContent : BaseContent
+{
+}

@@ -1,0 +1,4 @@
+public enum BattleExpression
+{
+	HeadNanalBarnsesChev = 1019
+}

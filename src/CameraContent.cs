@@ -1,0 +1,9 @@
+/*
+ * A camera row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class CameraContent : BaseContent
+{
+}

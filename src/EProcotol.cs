@@ -1,0 +1,4 @@
+public enum EProcotol
+{
+	P_CheckOrder = 1
+}

@@ -1,0 +1,6 @@
+public enum FuwenType
+{
+	Red = 1,
+	Green,
+	Blue
+}

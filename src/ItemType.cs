@@ -1,0 +1,6 @@
+public enum ItemType
+{
+	JEWEL = 2,
+	Material = 4,
+	Wenshen = 12
+}

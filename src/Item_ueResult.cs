@@ -1,0 +1,6 @@
+public enum Item_ueResult
+{
+	eDoubleClick,
+	ePress,
+	eUse
+}

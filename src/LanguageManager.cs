@@ -1,0 +1,73 @@
+/// <summary>
+/// Ids of rows in the text table, for Common.GetText; each id is the number in its name.
+/// </summary>
+public static class LanguageManager
+{
+	public const int TEXT_1110105 = 1110105;
+	public const int TEXT_1230501 = 1230501;
+	public const int TEXT_1230502 = 1230502;
+	public const int TEXT_1230503 = 1230503;
+	public const int TEXT_1230505 = 1230505;
+	public const int TEXT_1230506 = 1230506;
+	public const int TEXT_1400091 = 1400091;
+	public const int TEXT_1400208 = 1400208;
+	public const int TEXT_1400219 = 1400219;
+	public const int TEXT_1400221 = 1400221;
+	public const int TEXT_1500007 = 1500007;
+	public const int TEXT_2000048 = 2000048;
+	public const int TEXT_2000049 = 2000049;
+	public const int TEXT_2000050 = 2000050;
+	public const int TEXT_2000051 = 2000051;
+	public const int TEXT_2000052 = 2000052;
+	public const int TEXT_2000053 = 2000053;
+	public const int TEXT_2000054 = 2000054;
+	public const int TEXT_2000055 = 2000055;
+	public const int TEXT_2000056 = 2000056;
+	public const int TEXT_2000057 = 2000057;
+	public const int TEXT_2000058 = 2000058;
+	public const int TEXT_2000059 = 2000059;
+	public const int TEXT_2000060 = 2000060;
+	public const int TEXT_2000061 = 2000061;
+	public const int TEXT_2000062 = 2000062;
+	public const int TEXT_2000063 = 2000063;
+	public const int TEXT_2000064 = 2000064;
+	public const int TEXT_2000065 = 2000065;
+	public const int TEXT_2000066 = 2000066;
+	public const int TEXT_2000067 = 2000067;
+	public const int TEXT_2000076 = 2000076;
+	public const int TEXT_2000106 = 2000106;
+	public const int TEXT_2000107 = 2000107;
+	public const int TEXT_2000108 = 2000108;
+	public const int TEXT_2000109 = 2000109;
+	public const int TEXT_2000110 = 2000110;
+	public const int TEXT_2000111 = 2000111;
+	public const int TEXT_2000112 = 2000112;
+	public const int TEXT_2000113 = 2000113;
+	public const int TEXT_2000114 = 2000114;
+	public const int TEXT_2000115 = 2000115;
+	public const int TEXT_2000116 = 2000116;
+	public const int TEXT_2000117 = 2000117;
+	public const int TEXT_2000118 = 2000118;
+	public const int TEXT_2000119 = 2000119;
+	public const int TEXT_2000120 = 2000120;
+	public const int TEXT_2000121 = 2000121;
+	public const int TEXT_2000122 = 2000122;
+	public const int TEXT_2000123 = 2000123;
+	public const int TEXT_2000124 = 2000124;
+	public const int TEXT_2000125 = 2000125;
+	public const int TEXT_2000139 = 2000139;
+	public const int TEXT_2000140 = 2000140;
+	public const int TEXT_2000141 = 2000141;
+	public const int TEXT_2000142 = 2000142;
+	public const int TEXT_2500018 = 2500018;
+	public const int TEXT_3500001 = 3500001;
+	public const int TEXT_3500003 = 3500003;
+	public const int TEXT_3500004 = 3500004;
+	public const int TEXT_3500005 = 3500005;
+	public const int TEXT_3500008 = 3500008;
+	public const int TEXT_3500009 = 3500009;
+	public const int TEXT_3500054 = 3500054;
+	public const int TEXT_3500057 = 3500057;
+	public const int TEXT_7000003 = 7000003;
+	public const int TEXT_9000042 = 9000042;
+}

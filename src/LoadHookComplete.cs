@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a hook effect has finished loading.
+/// </summary>
+public delegate void LoadHookComplete();

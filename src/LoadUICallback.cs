@@ -1,0 +1,4 @@
+/// <summary>
+/// Called once a panel has been opened.
+/// </summary>
+public delegate void LoadUICallback();

@@ -1,0 +1,9 @@
+/*
+ * A pet skill row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class PetSkillContent : BaseContent
+{
+}

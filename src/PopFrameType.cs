@@ -1,0 +1,7 @@
+public enum PopFrameType
+{
+	None,
+	okCancelButton,
+	singleOkButton,
+	tips
+}

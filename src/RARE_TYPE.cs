@@ -1,0 +1,11 @@
+public enum RARE_TYPE
+{
+	NORMAL = 1,
+	GREEN,
+	BLUE,
+	PURPLE,
+	GOLD,
+	DARKGOLD,
+	RED,
+	CYAN
+}

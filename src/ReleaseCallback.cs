@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a panel is released.
+/// </summary>
+public delegate void ReleaseCallback();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Called for a scene loading step.
+/// </summary>
+public delegate void SceneLoadingCallback();

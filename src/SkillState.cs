@@ -1,0 +1,6 @@
+public enum SkillState
+{
+	CanFree,
+	CoolDowning,
+	CooledDown
+}

@@ -1,0 +1,5 @@
+public enum SummonerType
+{
+	None,
+	Normal
+}

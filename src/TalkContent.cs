@@ -1,0 +1,9 @@
+/*
+ * A talk row; only its key is read (base.Init).
+ */
+using System;
+
+[Serializable]
+public class TalkContent : BaseContent
+{
+}

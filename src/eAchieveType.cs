@@ -1,0 +1,7 @@
+public enum eAchieveType
+{
+	ClearMode,
+	KillBoss,
+	Level,
+	Forver
+}

@@ -1,0 +1,12 @@
+public enum eActionState
+{
+	Idle,
+	Skill,
+	Walk,
+	Run,
+	Scaunter,
+	RunInHome,
+	IdelInHome,
+	Attack,
+	Turning
+}

@@ -1,0 +1,11 @@
+public enum eAudioState
+{
+	Play,
+	Loop,
+	Stop,
+	Loading,
+	Finish,
+	Wait,
+	FadeOut,
+	FadeIn
+}

@@ -1,0 +1,5 @@
+public enum eAudioType
+{
+	Sound,
+	Music
+}

@@ -1,0 +1,10 @@
+public enum eBagSort
+{
+	All,
+	Equip,
+	Jewel,
+	Fuwen,
+	Map,
+	Wenshen,
+	Sundries
+}

@@ -1,0 +1,8 @@
+public enum eBagUseState
+{
+	None,
+	Use,
+	Equip,
+	Press,
+	CD
+}

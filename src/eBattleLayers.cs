@@ -1,0 +1,5 @@
+public enum eBattleLayers
+{
+	PLAYER = 11,
+	AVATAR_GHOST = 13
+}

@@ -1,0 +1,5 @@
+public enum eCAMERAFOLLOW
+{
+	DIRECT,
+	SMOOTH
+}

@@ -1,0 +1,4 @@
+public enum eCameraState
+{
+	CAMERA_STATE_LEAVE
+}

@@ -1,0 +1,5 @@
+public enum eCameraStretch
+{
+	NONE,
+	BACK
+}

@@ -1,0 +1,6 @@
+public enum eChaseState
+{
+	None,
+	CheckState,
+	ChaseState
+}

@@ -1,0 +1,6 @@
+public enum eCheckNpcType
+{
+	Emeny,
+	Friend,
+	Neutrality
+}

@@ -1,0 +1,9 @@
+public enum eCloundPanelState
+{
+	Main,
+	Regist,
+	Login,
+	Upload,
+	Download,
+	Clear
+}

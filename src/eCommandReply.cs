@@ -1,0 +1,5 @@
+public enum eCommandReply
+{
+	YesSir,
+	No
+}

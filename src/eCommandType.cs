@@ -1,0 +1,5 @@
+public enum eCommandType
+{
+	UseSkill,
+	RunTo
+}

@@ -1,0 +1,10 @@
+public enum eCreateMonsterType
+{
+	Forver,
+	Destiny,
+	All,
+	Along,
+	Random,
+	Tanxian_Monster,
+	Tanxian_Ghost
+}

@@ -1,0 +1,6 @@
+public enum eDailySignType
+{
+	Card,
+	equip,
+	Hero
+}

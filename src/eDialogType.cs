@@ -1,0 +1,7 @@
+public enum eDialogType
+{
+	Normal,
+	BlackDialog,
+	PlotWithoutDialog,
+	PlotWithBg
+}

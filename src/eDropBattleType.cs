@@ -1,0 +1,4 @@
+public enum eDropBattleType
+{
+	Shop = 1
+}

@@ -1,0 +1,4 @@
+public enum eEquipOwnerType
+{
+	MERCENARYS_BATTLE_HORSE = 1
+}

@@ -1,0 +1,6 @@
+public enum eEquipRemakeType
+{
+	Chongzhu,
+	Fumo,
+	Tilian
+}

@@ -1,0 +1,6 @@
+public enum eEquipSpecialType
+{
+	ExtraSkillUp = 2,
+	EachRedEquipExtra,
+	Skillup = 9
+}

@@ -1,0 +1,6 @@
+public enum eEquipStrengthType
+{
+	Switch,
+	Hole,
+	Jewel
+}

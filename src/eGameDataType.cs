@@ -1,0 +1,19 @@
+public enum eGameDataType
+{
+	Achieve,
+	ExtraAttr,
+	HeroData,
+	Skill,
+	UnlockHero,
+	TimeGiftData,
+	Egg,
+	Collect,
+	BattleData,
+	Item,
+	ItemAttr,
+	SecretShopItem,
+	Mercenary,
+	SpaceShopData,
+	Tanxian,
+	Tarot
+}

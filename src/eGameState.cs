@@ -1,0 +1,8 @@
+public enum eGameState
+{
+	None,
+	Battle,
+	Home,
+	ChooseRole,
+	Login
+}

@@ -1,0 +1,6 @@
+public enum eGodRoadExtraType
+{
+	Relice = 1,
+	SkillLevel,
+	DoubleMiss
+}

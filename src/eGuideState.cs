@@ -1,0 +1,6 @@
+public enum eGuideState
+{
+	None,
+	Wait,
+	Do
+}

@@ -1,0 +1,5 @@
+public enum eGuideType
+{
+	ClickNpc = 1,
+	ClickButton
+}

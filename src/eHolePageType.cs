@@ -1,0 +1,6 @@
+public enum eHolePageType
+{
+	Hole,
+	Inlay,
+	Remove
+}

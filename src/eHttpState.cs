@@ -1,0 +1,10 @@
+public enum eHttpState
+{
+	Complete,
+	Finish,
+	Start,
+	Error,
+	Process,
+	TimeOut,
+	Cancel
+}

@@ -1,0 +1,5 @@
+public enum eHttpType
+{
+	Get,
+	Post
+}

@@ -1,0 +1,5 @@
+public enum eImageEffectLayer
+{
+	UI = 8,
+	layer19 = 19
+}

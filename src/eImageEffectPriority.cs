@@ -1,0 +1,4 @@
+public enum eImageEffectPriority
+{
+	Fade = 8
+}

@@ -1,0 +1,4 @@
+public enum eItemLockType
+{
+	Recharge = 1
+}

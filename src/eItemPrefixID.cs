@@ -1,0 +1,5 @@
+public enum eItemPrefixID
+{
+	ITEM_EQUIP = 3,
+	ITEM_OTHER
+}

@@ -1,0 +1,4 @@
+public enum eLayerMask
+{
+	INTERACTION = 14
+}

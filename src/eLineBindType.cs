@@ -1,0 +1,5 @@
+public enum eLineBindType
+{
+	start,
+	end
+}

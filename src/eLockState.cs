@@ -1,0 +1,4 @@
+public enum eLockState
+{
+	LOCK = 1
+}

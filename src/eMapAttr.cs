@@ -1,0 +1,27 @@
+public enum eMapAttr
+{
+	MaxHp,
+	MaxMp,
+	Attack,
+	Armor,
+	HitRate,
+	DodgeRate,
+	BingoRate,
+	MoveSpeed,
+	BingoDamage,
+	DamageReduce,
+	DamageAdd,
+	SuckBlood,
+	DamageReflex,
+	HpRecover,
+	MpRecover,
+	AttackSpeed,
+	CDReduce,
+	Luck,
+	SkillUpID,
+	DoubleBoss,
+	DropItemRate,
+	DropItemNum,
+	DropSoulRate,
+	DropSoulNum
+}

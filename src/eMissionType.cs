@@ -1,0 +1,7 @@
+public enum eMissionType
+{
+	ClearMode,
+	KillBoss,
+	KillMonster,
+	Collect
+}

@@ -1,0 +1,6 @@
+public enum eMouseClick
+{
+	Onclick,
+	OnDoubleClick,
+	OnHoldClick
+}

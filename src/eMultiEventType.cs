@@ -1,0 +1,5 @@
+public enum eMultiEventType
+{
+	Split,
+	Sell
+}

@@ -1,0 +1,7 @@
+public enum eNpcGroup
+{
+	Evil,
+	Justice,
+	GameStory,
+	Neutral
+}

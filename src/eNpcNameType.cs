@@ -1,0 +1,6 @@
+public enum eNpcNameType
+{
+	None,
+	Left,
+	Right
+}

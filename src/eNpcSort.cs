@@ -1,0 +1,9 @@
+public enum eNpcSort
+{
+	Monster,
+	Mercenary,
+	Avatar,
+	Ghost,
+	Pet,
+	SkillNpc
+}

@@ -1,0 +1,9 @@
+public enum eNpcSortType
+{
+	Ghost,
+	NormalMonster,
+	LeaderMonster,
+	EliteMonster,
+	ChapterBoss,
+	Mercenary
+}

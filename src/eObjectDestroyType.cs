@@ -1,0 +1,5 @@
+public enum eObjectDestroyType
+{
+	Memory,
+	UnloadAll
+}

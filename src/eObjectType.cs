@@ -1,0 +1,11 @@
+public enum eObjectType
+{
+	Guide,
+	Scene,
+	UiScene,
+	Monster,
+	Particle,
+	Weapon,
+	UIParticle,
+	Relice
+}

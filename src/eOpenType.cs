@@ -1,0 +1,9 @@
+public enum eOpenType
+{
+	GodRoad,
+	Tarot,
+	Mercenary,
+	Tanxian,
+	Collect,
+	Wenshen
+}

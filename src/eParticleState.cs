@@ -1,0 +1,7 @@
+public enum eParticleState
+{
+	Wait,
+	Create,
+	Update,
+	WaitToDelete
+}

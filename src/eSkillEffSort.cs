@@ -1,0 +1,5 @@
+public enum eSkillEffSort
+{
+	buff = 1,
+	weather
+}

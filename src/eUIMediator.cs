@@ -1,0 +1,4 @@
+public enum eUIMediator
+{
+	MISSION_PANEL = 8
+}

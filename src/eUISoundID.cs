@@ -1,0 +1,5 @@
+public enum eUISoundID
+{
+	ReinLight = 1,
+	OpenNewSystem
+}

@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.Input: mouse, keys and touches as the host feeds them (no device).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
+        static readonly List<KeyCode> s_Down = new List<KeyCode>();
+        static readonly List<KeyCode> s_Up = new List<KeyCode>();
+        static Touch[] s_Touches = new Touch[0];
+
+        public static Vector3 mousePosition { get; set; }
+
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+        public static Touch GetTouch(int index) { return s_Touches[index]; }
+
+        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+
+        // ---- host side ----
+
+        /// <summary>Presses (true) or releases (false) a key; GetKeyDown/Up report it until the end of the next frame.</summary>
+        public static void SetKey(KeyCode key, bool pressed)
+        {
+            if (pressed)
+            {
+                if (s_Held.Add(key)) s_Down.Add(key);
+            }
+            else if (s_Held.Remove(key)) s_Up.Add(key);
+        }
+        public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
+        public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
+
+        internal static List<KeyCode> FrameKeysDown() { return new List<KeyCode>(s_Down); }
+        internal static List<KeyCode> FrameKeysUp() { return new List<KeyCode>(s_Up); }
+
+        internal static void EndFrame()
+        {
+            s_Down.Clear();
+            s_Up.Clear();
+        }
+
+        internal static void ResetState()
+        {
+            s_Held.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+            s_Touches = new Touch[0];
+            mousePosition = Vector3.zero;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.ScriptableObject: a data asset object.
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+    }
+}

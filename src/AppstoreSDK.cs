@@ -7,7 +7,7 @@ using System.Security.Cryptography;
 using LitJson;
 using System.Web;
 
-public class AppstoreSDK : HolderLib.SingletonBehaviour<AppstoreSDK>
+public class AppstoreSDK : SingletonBehaviour<AppstoreSDK>
 {
     string currRequestShopID;
     Action buyCallback;

@@ -121,7 +121,7 @@ public abstract class BaseBag
 		UpdateBagNum();
 	}
 
-	public void InitItem(List<ItemData> itemList, bool sort)
+	public void InitItem(List<ItemData> itemList, bool sort = true)
 	{
 		if (sort)
 		{
@@ -275,7 +275,7 @@ public abstract class BaseBag
 		}
 	}
 
-	public void Refresh(bool sort)
+	public void Refresh(bool sort = true)
 	{
 		List<ItemData> showItemList = GetShowItemList(m_currSort);
 		if (sort)

@@ -734,7 +734,7 @@ public class BaseItemTip : BaseMediator
 	///  1   right
 	///  2   right Most
 	/// </param>
-    public void SetItemInfo(ItemData data, bool ShowCompare,int posIndex=0)
+    public void SetItemInfo(ItemData data, bool ShowCompare = true,int posIndex=0)
     {
         if (data == null)
         {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using EasyTouch = HedgehogTeam.EasyTouch.EasyTouch;
 
 /// <summary>
 ///<para>战斗场景基类</para> 
@@ -359,7 +360,7 @@ public class BattleScene : CBaseScene
     /// <summary>
     /// 创建怪物
     /// </summary>
-	public Monster CreateMonster(uint uiNpcType, eNpcGroup group, eNpcSort sort, int nLevel, Vector3 position, Quaternion rotation, string bornArea, CBaseNpc summoner = null, CSkillupInfo skillupInfo = null, string tag = "Untagged", List<int> ExtraAiList = null, Dictionary<int, int> ExtraSkillDict = null)
+	public Monster CreateMonster(uint uiNpcType, eNpcGroup group, eNpcSort sort, int nLevel, Vector3 position, Quaternion rotation, string bornArea = "", CBaseNpc summoner = null, CSkillupInfo skillupInfo = null, string tag = "Untagged", List<int> ExtraAiList = null, Dictionary<int, int> ExtraSkillDict = null)
     {
         uint index = GetEmptyIndex();
         Monster monster = new Monster();
@@ -1260,7 +1261,7 @@ public class BattleScene : CBaseScene
     /// <summary>
     /// 设置游戏场景结束,游戏逻辑结束和游戏结束故事表现
     /// </summary>
-    public void GameOver(bool bOver, bool bSuccess)
+    public void GameOver(bool bOver, bool bSuccess = true)
     {
         // 一般到达胜利条件之后，停止刷怪计时器
         if (!m_bBattleWin && bSuccess)

@@ -419,7 +419,7 @@ public class CBaseScene
     /// <param name="callback">回调函数</param>
     /// <param name="interim">加载参数</param>
     /// <param name="bMemoryPool">是否采用内存池</param>
-    public void LoadUIScene(uint uiSceneID, Vector3 position, LoadDelegate callback, string interim, bool bMemoryPool)
+    public void LoadUIScene(uint uiSceneID, Vector3 position, LoadDelegate callback, string interim = "", bool bMemoryPool = false)
     {
         UISceneContent uisc = HolderManager.m_UISceneHolder.GetStaticInfo(uiSceneID);
         if (uisc == null)

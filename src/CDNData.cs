@@ -45,6 +45,20 @@ public class CDNData
 
     public static Dictionary<int, CDK> CDKDict = new Dictionary<int, CDK>();
 
+    /// <summary>
+    /// Where the cloud save and time services are reached ("http://host:port"); empty keeps the URLs
+    /// the code names.
+    /// </summary>
+    public static string CloudServer = string.Empty;
+
+    /// <summary>
+    /// The url with its scheme, host and port taken from CloudServer when that is set.
+    /// </summary>
+    public static string CloudUrl(string url)
+    {
+        return string.IsNullOrEmpty(CloudServer) ? url : CloudServer.TrimEnd('/') + new System.Uri(url).PathAndQuery;
+    }
+
     public static void Load()
     {
         TextAsset asset = Resources.Load("cdndata", typeof(TextAsset)) as TextAsset;
@@ -73,6 +87,10 @@ public class CDNData
         if (data.ContainsKey("AdvertisingDescribe"))
         {
             AdvertisingDescribe = (string)data["AdvertisingDescribe"];
+        }
+        if (data.ContainsKey("CloudServer"))
+        {
+            CloudServer = (string)data["CloudServer"];
         }
 
         // "CDK": [{"id": 1, "code": "...", "items": {"itemId": count, ...}}, ...]

@@ -425,7 +425,7 @@ public class CParticle
         }
     }
 
-    protected void SetActive(GameObject o, bool active)
+    protected void SetActive(GameObject o, bool active = true)
     {
         if (null == o || !ParticleEnabled)
         {

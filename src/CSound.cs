@@ -9,8 +9,8 @@ public class CSound : CBaseAudio
     //作用：声音管理器加载声音
     //声音不一定是ui声音，也有3d音效
 
-    public CSound(AudioSource source, uint dwSoundID, bool canPlay, CBaseNpc npc = null)
-        : base(source, dwSoundID, true,canPlay)
+    public CSound(AudioSource source, uint dwSoundID, bool canPlay, CBaseNpc npc = null, bool bSaveInMemory = true)
+        : base(source, dwSoundID, bSaveInMemory,canPlay)
     {
 
         m_audioType = eAudioType.Sound;

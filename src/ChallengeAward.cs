@@ -38,7 +38,7 @@ public class ChallengeAward
 
     }
     //******设置道具信息
-    public void SetItemInfo(int nItemID, int nArg, int BattleType)
+    public void SetItemInfo(int nItemID, int nArg, int BattleType = 0)
     {
         int nAdd = 0;
         if (BattleType == 2)

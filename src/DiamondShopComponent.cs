@@ -146,7 +146,7 @@ public class DiamondShopComponent
                     }
 
                     int level = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level;
-                    ItemData itemData = SingletonObject<ItemManager>.GetInst().CreateEquip(EquipType.Gem,
+                    ItemData itemData = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)EquipType.Gem,
                         (int)content.GetItem[0].list[0], level, true, 0, null, true);
                     itemData.IsLocked = (byte)eItemLockType.Recharge;
                     SingletonObject<ItemManager>.GetInst().AddEquip(itemData);

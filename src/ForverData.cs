@@ -423,7 +423,7 @@ public class ForverData:BaseData
         }
     }
 
-    public void AddDepot(ItemData data, bool bSave)
+    public void AddDepot(ItemData data, bool bSave = true)
     {
         for (int i = 0, max = depotList.Count; i < max; i++)
         {

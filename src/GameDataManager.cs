@@ -135,13 +135,13 @@ public class GameDataManager
         }
     }
 
-    public static void SaveByteData(string dataType, byte value, bool encrypt, bool delay)
+    public static void SaveByteData(string dataType, byte value, bool encrypt = true, bool delay = false)
     {
         GameDataSave save =  AddGameData(dataType, value, encrypt);
         AddSaveList(save, delay);
     }
 
-    public static void SaveIntData(string dataType, int value, bool encrypt, bool delay)
+    public static void SaveIntData(string dataType, int value, bool encrypt = true, bool delay = false)
     {
         GameDataSave save = AddGameData(dataType, value, encrypt);
         AddSaveList(save, delay);
@@ -158,7 +158,7 @@ public class GameDataManager
     /// <summary>
     /// Text values never get a check value, so this overload takes no encrypt flag.
     /// </summary>
-    public static void SaveData(string dataType, string value, bool delay)
+    public static void SaveData(string dataType, string value, bool delay = false)
     {
         GameDataSave save = AddGameData(dataType, value);
         AddSaveList(save, delay);
@@ -319,7 +319,7 @@ public class GameDataManager
     /// Here encrypt only decides whether the check runs. On a cache miss it becomes the entry's
     /// flag, and the check value is computed from the value just read.
     /// </summary>
-    public static byte GetByteData(string dataType, bool encrypt)
+    public static byte GetByteData(string dataType, bool encrypt = true)
     {
         if (m_gamedataDict.ContainsKey(dataType))
         {
@@ -348,7 +348,7 @@ public class GameDataManager
         }
     }
 
-    public static int GetIntData(string dataType, bool encrypt)
+    public static int GetIntData(string dataType, bool encrypt = true)
     {
         if (m_gamedataDict.ContainsKey(dataType))
         {

@@ -6,6 +6,7 @@
  * nodes and scrolls the held count of the cost item. Opening adds a fast blur, and Close removes
  * it.
  */
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 

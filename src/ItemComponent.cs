@@ -10,7 +10,7 @@ public class ItemComponent
     private List<ItemData> lineItem;
     public int Row;
 
-    public ItemComponent(BaseMediator parentMediator, UIScrollView scrollview, BaseBag parentPanel, CDynamicComponent dynamic, List<ItemData> lineItem, int index = 0, bool inBag = true, bool allowDrag = true)
+    public ItemComponent(BaseMediator parentMediator, UIScrollView scrollview, BaseBag parentPanel, CDynamicComponent dynamic, List<ItemData> lineItem = null, int index = 0, bool isRecuit = true, bool allowDrag = true)
     {
         dynamicCom = dynamic;
         this.lineItem = lineItem;
@@ -20,7 +20,7 @@ public class ItemComponent
         {
             for (int i = 0; i < itemList.Length; i++)
 			{
-                itemList[i] = new ItemElement(parentMediator, scrollview, parentPanel, dyPanel, null, i + 1, inBag, allowDrag);
+                itemList[i] = new ItemElement(parentMediator, scrollview, parentPanel, dyPanel, null, i + 1, isRecuit, allowDrag);
                 itemList[i].Row = Row; 
                 itemList[i].Vertial = i;
                 itemList[i].SetItemElement(0);
@@ -31,7 +31,7 @@ public class ItemComponent
             for (int i = 0; i < itemList.Length; i++)
             {
                 if (i >= lineItem.Count) break;
-                itemList[i] = new ItemElement(parentMediator, scrollview, parentPanel, dyPanel, lineItem[i], i + 1, inBag, allowDrag);
+                itemList[i] = new ItemElement(parentMediator, scrollview, parentPanel, dyPanel, lineItem[i], i + 1, isRecuit, allowDrag);
                 itemList[i].Row = Row;
                 itemList[i].Vertial = i;
                 if (lineItem != null)
@@ -49,10 +49,10 @@ public class ItemComponent
         }
     }
 
-    public void SetActive(bool flag)
+    public void SetActive(bool bSetActive)
     {
         if (dyPanel != null)
-            dyPanel.SetActive(flag);
+            dyPanel.SetActive(bSetActive);
     }
 
     public void SetItemInfo(List<ItemData> lineItem, int row)

@@ -23,7 +23,7 @@ public class ItemData : BaseData
     private byte isSpecial;
     private int exp;
 
-    public ItemData(string str)
+    public ItemData(string str = "")
         : base(str)
     {
         AddItemAttr(gameDataStr);

@@ -2121,7 +2121,7 @@ public class ItemManager : SingletonObject<ItemManager>
     }
 
     //装备附加等级特技加成值
-    public int EquipSpecialAddLevel(bool percent)
+    public int EquipSpecialAddLevel(bool percent = false)
     {
         int result = 0;
         List<ItemData> list = AvatarDataManager.GetInst().MyAvatarData.EquipData;
@@ -3337,7 +3337,7 @@ public class ItemManager : SingletonObject<ItemManager>
         return num2;
     }
 
-    public void RefreshShop(bool auto)
+    public void RefreshShop(bool auto = false)
     {
         AvatarData myAvatarData = AvatarDataManager.GetInst().MyAvatarData;
         if (myAvatarData == null)

@@ -7,7 +7,7 @@ using LitJson;
 
 public class LoginManager : SingletonObject<LoginManager>
 {
-    private static string URL = "https://game-cloud.example/user.php";
+    private static string URL { get { return CDNData.CloudUrl("https://game-cloud.example/user.php"); } }
 
     private string m_account;
     private string m_password;

@@ -811,10 +811,10 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
                 lev3 = skMgr.CountWenshenArg(ref needAddDict, WenshenDataList, 3, curTimes, lev4);
                 lev2 = skMgr.CountWenshenArg(ref needAddDict, WenshenDataList, 2, curTimes, lev3);
 
-                foreach (ItemData data in WenshenDataList)
+                foreach (ItemData itemData in WenshenDataList)
                 {
                     double parm = 0;
-                    ItemContent conetent = HolderManager.m_ItemHolder.GetStaticInfo(data.ItemID);
+                    ItemContent conetent = HolderManager.m_ItemHolder.GetStaticInfo(itemData.ItemID);
 
                     if (conetent != null)
                     {
@@ -836,9 +836,9 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
                         }
                     }
 
-                    for (int i = 0; i < data.ItemAttrCount; ++i )
+                    for (int i = 0; i < itemData.ItemAttrCount; ++i )
                     {
-                        ItemAttr attr = data.GetItemAttr(i);
+                        ItemAttr attr = itemData.GetItemAttr(i);
 
                         double value = (attr.Value * (1 + parm)) * (1f + curTimes / 10000f);
                         switch ((eWenshenAttrType)attr.Key)

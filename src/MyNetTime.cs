@@ -57,7 +57,7 @@ public class MyNetTime
 	{
         m_action = action;
         SingletonBehaviour<ClientMain>.GetInst().NetTime = DateTime.MinValue;
-        HttpMgr.RequestUrl("https://time-service.example/time.php", string.Empty, requestResult, eHttpType.Get, false, false);
+        HttpMgr.RequestUrl(CDNData.CloudUrl("https://time-service.example/time.php"), string.Empty, requestResult, eHttpType.Get, false, false);
     }
 
     static void requestResult(int id, eHttpState state, string arg)

@@ -40,7 +40,7 @@ public class SDKManager : SingletonObject<SDKManager>
                 m_currSDk.SetGA(BaseSDK.HXXYS_GA_KEY, "3000");
 				break;
 			case eSDKType.qihu360:
-				m_currSDk = ClientMain.GetInst().gameObject.AddComponent<Qihu360SDK>();
+				m_currSDk = ClientMain.GetInst().gameObject.AddComponent<Qihu360SDK_Dalratix>();
                 m_currSDk.SetGA(BaseSDK.HXXYS_GA_KEY, "5000");
 				break;
 			case eSDKType.Meizu:
@@ -64,7 +64,7 @@ public class SDKManager : SingletonObject<SDKManager>
                 m_currSDk.SetGA(BaseSDK.HXXYS_GA_KEY, "9000");
 				break;
 			case eSDKType.M4399:
-				m_currSDk = ClientMain.GetInst().gameObject.AddComponent<M4399SDK>();
+				m_currSDk = ClientMain.GetInst().gameObject.AddComponent<M4399SDK_Dalratix>();
                 m_currSDk.SetGA(BaseSDK.HXXYS_GA_KEY, "8000");
 				break;
 			case eSDKType.Sougou:

@@ -1330,7 +1330,7 @@ public class SkillManager : SingletonObject<SkillManager>
         return resultValue;
     }
 
-    public void InsertWenshenTechAttr(ref Dictionary<int, double> result, eTechAttr techAttr, double value, bool bPercent)
+    public void InsertWenshenTechAttr(ref Dictionary<int, double> result, eTechAttr techAttr, double value, bool bPercent = true)
     {
         int key = (int)techAttr;
         if (!bPercent)
@@ -1396,7 +1396,7 @@ public class SkillManager : SingletonObject<SkillManager>
 
     //科技值是直接加
     //计算科技属性
-    public double AddtechAttr(double input, Dictionary<int, double> attrDict, eTechAttr attrType, bool percent, bool bPercentAdd)
+    public double AddtechAttr(double input, Dictionary<int, double> attrDict, eTechAttr attrType, bool percent = false, bool bPercentAdd = false)
     {
         double attr = 0;
         if (attrDict.ContainsKey((int)attrType))

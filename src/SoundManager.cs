@@ -434,7 +434,7 @@ public class CMusicManager : SingletonObject<CMusicManager>
     }
 
     //创建音效
-    public CSound CreateSound(GameObject gameobj, uint uiSoundID, CBaseNpc npc = null)
+    public CSound CreateSound(GameObject gameobj, uint uiSoundID, CBaseNpc npc = null, bool bSaveInMemory = true)
     {
         if (!m_soundEnabled||gameobj == null)
         {
@@ -447,7 +447,7 @@ public class CMusicManager : SingletonObject<CMusicManager>
         AudioContent content = HolderManager.m_AudioHolder.GetStaticInfo(uiSoundID);
         if (content != null)
         {
-            CSound music = new CSound(source, uiSoundID, m_soundEnabled, npc);
+            CSound music = new CSound(source, uiSoundID, m_soundEnabled, npc, bSaveInMemory);
             m_AudioDict.Add(dwIndex, music);
             return music;
         }
@@ -455,9 +455,9 @@ public class CMusicManager : SingletonObject<CMusicManager>
     }
 
     //创建ui音效
-    public CSound CreateUISound(uint dwAudioID)
+    public CSound CreateUISound(uint dwAudioID, bool bSaveInMemory = true)
     {
-        return CreateSound(m_uiSourceObj, dwAudioID);
+        return CreateSound(m_uiSourceObj, dwAudioID, null, bSaveInMemory);
     }
 
     //停止播放背景音乐

@@ -129,7 +129,7 @@ public class TarotManager : SingletonObject<TarotManager>
         return true;
     }
 
-    public double GetTarotAttr(double baseAttr, eTarotEffectType type ,bool bValue)
+    public double GetTarotAttr(double baseAttr, eTarotEffectType type ,bool bValue = true)
     {
         double forverBaseEffect = SingletonObject<AvatarDataManager>.GetInst().CurrCharacterCard.GetAttr(EnumAttr.ATTR_TAROT_UP);
          

@@ -82,7 +82,7 @@ public class Timer
         m_fExpireTime = Time.time;
     }
 
-    public bool IsExpired(bool bReset)
+    public bool IsExpired(bool bReset = true)
     {
         if (m_realTime)
         {

@@ -270,6 +270,11 @@ public class UITool
     /// is rejected, or when the texture already shown has the same name, in which case eve runs at
     /// once.
     /// </summary>
+    public static string LoadIconTexture(CUITexture uitexture, string resName, eResType type, bool bNeedPerfect)
+    {
+        return LoadIconTexture(uitexture, resName, type, null, bNeedPerfect);
+    }
+
     public static string LoadIconTexture(CUITexture uitexture,string resName,eResType type = eResType.None, RegisterEvent eve = null, bool bNeedPerfect = false)
     {
         if (string.IsNullOrEmpty(resName) || resName.Equals("0"))

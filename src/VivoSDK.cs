@@ -102,14 +102,14 @@ public class VivoSDK : BaseSDK
             ShopContent templet = HolderManager.m_ShopHolder.GetStaticInfo(m_nShopID);
             if (templet != null)
             {
-                if (templet.ItemType == eItemType.Avatar || templet.ItemType == eItemType.Expression
-                    || templet.ItemType == eItemType.Image || templet.ItemType == eItemType.Icon)
+                if ((eItemType)templet.ItemType == eItemType.Avatar || (eItemType)templet.ItemType == eItemType.Expression
+                    || (eItemType)templet.ItemType == eItemType.Image || (eItemType)templet.ItemType == eItemType.Icon)
                 {
                     SingletonObject<AvatarDataManager>.GetInst().PayCallBack(m_nShopID);
                     if (m_payCallback != null)
                         m_payCallback();
                 }
-                else if (templet.ItemType == eItemType.Gift || templet.ItemType == eItemType.Resource)
+                else if ((eItemType)templet.ItemType == eItemType.Gift || (eItemType)templet.ItemType == eItemType.Resource)
                 {
                     m_nDelayShopID = m_nShopID;
                 }

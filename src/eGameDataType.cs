@@ -15,5 +15,6 @@ public enum eGameDataType
 	Mercenary,
 	SpaceShopData,
 	Tanxian,
-	Tarot
+	Tarot,
+	Mission
 }

@@ -1,4 +1,9 @@
 // Stand-in for the engine's asset deserializer: JSON asset files to objects and GameObject trees (fields by name, types by name).
+// References inside a prefab: a field (or an array/list element) of an engine-object type may be written
+// {"ref": "child/path"}, a path relative to the prefab's root ("" = the root itself). It is resolved once the
+// whole tree is built, so it may point at any object of the tree: the field gets that GameObject, or, when the
+// field's type is a component type, that object's first component of the type (null, with a warning, if the
+// path finds nothing). Outside a prefab such a value stays null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +19,16 @@ namespace UnityEngine
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         static readonly Dictionary<Type, Dictionary<string, MemberInfo>> s_Members = new Dictionary<Type, Dictionary<string, MemberInfo>>();
+
+        sealed class RefFixup
+        {
+            internal string path;
+            internal Type type;
+            internal Action<object> set;
+        }
+
+        // The {"ref": ...} values met while the current prefab is built; null outside a prefab.
+        [ThreadStatic] static List<RefFixup> s_Fixups;
 
         internal static Object LoadAsset(byte[] bytes, Type askedType, string defaultName)
         {
@@ -128,6 +143,45 @@ namespace UnityEngine
 
         internal static GameObject BuildPrefab(JsonElement e, string defaultName)
         {
+            List<RefFixup> outer = s_Fixups;
+            s_Fixups = new List<RefFixup>();
+            try
+            {
+                GameObject go = BuildNode(e, defaultName);
+                foreach (RefFixup f in s_Fixups) f.set(ResolveRef(go, f.path, f.type));
+                return go;
+            }
+            finally
+            {
+                s_Fixups = outer;
+            }
+        }
+
+        static object ResolveRef(GameObject root, string path, Type t)
+        {
+            Transform tr = string.IsNullOrEmpty(path) ? root.transform : root.transform.Find(path);
+            if (tr == null)
+            {
+                Debug.LogWarning("Asset " + root.name + ": no object at ref \"" + path + "\"");
+                return null;
+            }
+            GameObject go = tr.gameObject;
+            if (t.IsInstanceOfType(go)) return go;
+            return go.GetComponent(t);
+        }
+
+        /// <summary>If e is {"ref": path} for a value of engine-object type t inside a prefab, keeps set for when the tree is built.</summary>
+        static bool DeferRef(JsonElement e, Type t, Action<object> set)
+        {
+            JsonElement v;
+            if (s_Fixups == null || !typeof(Object).IsAssignableFrom(t) || e.ValueKind != JsonValueKind.Object) return false;
+            if (!e.TryGetProperty("ref", out v) || v.ValueKind != JsonValueKind.String) return false;
+            s_Fixups.Add(new RefFixup { path = v.GetString(), type = t, set = set });
+            return true;
+        }
+
+        static GameObject BuildNode(JsonElement e, string defaultName)
+        {
             JsonElement v;
             string name = e.TryGetProperty("name", out v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultName;
             GameObject go = new GameObject(name, false);
@@ -142,7 +196,7 @@ namespace UnityEngine
             if (e.TryGetProperty("children", out v) && v.ValueKind == JsonValueKind.Array)
                 foreach (JsonElement ce in v.EnumerateArray())
                 {
-                    GameObject child = BuildPrefab(ce, "GameObject");
+                    GameObject child = BuildNode(ce, "GameObject");
                     child.transform.m_Parent = tr;
                     tr.m_Children.Add(child.transform);
                 }
@@ -182,6 +236,8 @@ namespace UnityEngine
                 MemberInfo m = FindMember(type, p.Name);
                 if (m == null) continue;
                 FieldInfo f = m as FieldInfo;
+                Type mt = f != null ? f.FieldType : ((PropertyInfo)m).PropertyType;
+                if (DeferRef(p.Value, mt, v => { if (f != null) f.SetValue(target, v); else ((PropertyInfo)m).SetValue(target, v); })) continue;
                 try
                 {
                     if (f != null) f.SetValue(target, ReadValue(p.Value, f.FieldType));
@@ -273,6 +329,8 @@ namespace UnityEngine
                 foreach (JsonElement ie in e.EnumerateArray()) items.Add(ReadValue(ie, et));
                 Array arr = Array.CreateInstance(et, items.Count);
                 for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i);
+                int k = 0;
+                foreach (JsonElement ie in e.EnumerateArray()) { int at = k++; DeferRef(ie, et, v => arr.SetValue(v, at)); }
                 return arr;
             }
             if (typeof(IDictionary).IsAssignableFrom(t) && t.IsGenericType)
@@ -291,6 +349,8 @@ namespace UnityEngine
                 Type et = t.GetGenericArguments()[0];
                 IList list = (IList)Activator.CreateInstance(t);
                 foreach (JsonElement ie in e.EnumerateArray()) list.Add(ReadValue(ie, et));
+                int k = 0;
+                foreach (JsonElement ie in e.EnumerateArray()) { int at = k++; DeferRef(ie, et, v => list[at] = v); }
                 return list;
             }
             if (e.ValueKind != JsonValueKind.Object) return t.IsValueType ? Activator.CreateInstance(t) : null;

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public struct Vector4 : IEquatable<Vector4>
     {
-        public const float kEpsilon = 1E-05f;
         public float x;
         public float y;
         public float z;

@@ -1,0 +1,32 @@
+/*
+ * Enters a battle (SingletonObject): EnterScene loads the battle scene of that map (which
+ * releases the scene before it and starts the level's triggers and drops), puts the avatar on
+ * the "born" point (it summons its fighting mercenary itself) and the pet, sets the level's win
+ * and lose conditions, sets the Battle state, takes the loading screen down and opens the battle
+ * HUD as for a new battle.
+ */
+public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
+{
+    /// <summary>bCloseLoading: the loading screen is up (JumpTo put it up) and goes once in.</summary>
+    public void EnterScene(uint mapID, bool bCloseLoading)
+    {
+        BattleScene scene = SingletonObject<BattleScene>.GetInst();
+        scene.Init(mapID);
+        SingletonObject<FlywordMediator>.GetInst().preload();
+
+        scene.CreateAvatar();
+        scene.CreatePet();
+        scene.InitProcess();
+
+        SingletonBehaviour<ClientMain>.GetInst().SetGameState(eGameState.Battle);
+
+        if (bCloseLoading)
+        {
+            SingletonObject<MainMediator>.GetInst().Close();
+        }
+
+        BattleInfoMediator battleInfo = SingletonObject<BattleInfoMediator>.GetInst();
+        battleInfo.IsInit = true;
+        battleInfo.Open();
+    }
+}

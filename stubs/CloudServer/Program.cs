@@ -1,0 +1,29 @@
+// Stand-in for the game's cloud-save and time server: starts CloudService on 127.0.0.1 (port from --port, 18080 by default) until Ctrl+C.
+using System;
+using System.Threading;
+
+namespace CloudServer
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int port = 18080;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--port" && i + 1 < args.Length)
+                    port = int.Parse(args[++i]);
+            }
+
+            using (CloudService service = new CloudService(port))
+            {
+                ManualResetEvent stop = new ManualResetEvent(false);
+                Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+                service.Start();
+                Console.WriteLine("CloudServer listening on " + service.Prefix);
+                stop.WaitOne();
+            }
+            return 0;
+        }
+    }
+}

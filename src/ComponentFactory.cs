@@ -50,12 +50,14 @@ public class ComponentFactory
             panel = new CPanel(false);
             panel.ElementName = itemName;
             panel.ElementObj = obj;
+            panel.ParentObj = parent;
             Place(obj, parent);
             panel.Init();
             panel.PreloadUI();
         }
         else
         {
+            panel.ParentObj = parent;
             Place(panel.ElementObj, parent);
         }
 

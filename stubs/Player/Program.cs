@@ -85,6 +85,12 @@ namespace Player
             GameObject go = FindActive(name, true);
             if (go == null)
             {
+                // Else a button the immediate-mode GUI drew with that caption.
+                if (GUI.Click(name))
+                {
+                    PlayerLoop.Step();
+                    return;
+                }
                 output.WriteLine("no active object: " + name);
                 return;
             }
@@ -113,6 +119,12 @@ namespace Player
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
             if (input == null)
             {
+                // Else a text field the immediate-mode GUI drew with that control name.
+                if (GUI.Type(parts[0], parts.Length > 1 ? parts[1] : string.Empty))
+                {
+                    PlayerLoop.Step();
+                    return;
+                }
                 output.WriteLine("no active input: " + parts[0]);
                 return;
             }

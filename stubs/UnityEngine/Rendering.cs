@@ -271,8 +271,11 @@ namespace UnityEngine
     {
         private Color[] m_pixels;
 
+        /// <summary>The blank placeholder for a texture that is not shipped: one pixel, as no real texture is empty.</summary>
         internal Texture2D()
         {
+            width = 1;
+            height = 1;
         }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)

@@ -521,6 +521,11 @@ public class BaseBattlePlayer : CBaseNpc
     {
         base.Resurrect(direct);
         m_avatarLifePercent = 1.0;
+        if (m_pBattleScene != null && m_pBattleScene.IsGameOver())
+        {
+            m_pBattleScene.SetBootyShow = false;
+            m_pBattleScene.GameOver(false, false);
+        }
     }
 
     public override void UpdateBuffAttr()

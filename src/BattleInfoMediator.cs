@@ -884,11 +884,14 @@ public class BattleInfoMediator : ResourceMediator {
     public void ClearSpecialList()
     {
         this.m_extraSkillList.Clear();
-        this.m_specialComponent.ClearItem();
+        if (this.m_specialComponent != null)
+        {
+            this.m_specialComponent.ClearItem();
 
-        this.lab_monsterSpecialSkill.Text = string.Empty;
-        this.btn_viewSpecial.SetActive(false);
-        this.btn_eatSpecial.SetActive(false);
+            this.lab_monsterSpecialSkill.Text = string.Empty;
+            this.btn_viewSpecial.SetActive(false);
+            this.btn_eatSpecial.SetActive(false);
+        }
 
         SingletonObject<ViewSpecialMediator>.GetInst().ClearAll();
     }

@@ -1,9 +1,10 @@
 /*
  * Enters a battle (SingletonObject): EnterScene loads the battle scene of that map (which
  * releases the scene before it and starts the level's triggers and drops), puts the avatar on
- * the "born" point (it summons its fighting mercenary itself) and the pet, sets the level's win
- * and lose conditions, sets the Battle state, takes the loading screen down and opens the battle
- * HUD as for a new battle.
+ * the "born" point (it summons its fighting mercenary itself), the npc to protect and the one to
+ * rescue when the level names them, and the pet, sets the Battle state, takes the loading screen
+ * down and opens the battle HUD as for a new battle; once the HUD is up (the conditions show on
+ * it) the level's win and lose conditions are set.
  */
 public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
 {
@@ -15,8 +16,9 @@ public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
         SingletonObject<FlywordMediator>.GetInst().preload();
 
         scene.CreateAvatar();
+        scene.CreateProtectNpc();
+        scene.CreateRescueNpc();
         scene.CreatePet();
-        scene.InitProcess();
 
         SingletonBehaviour<ClientMain>.GetInst().SetGameState(eGameState.Battle);
 
@@ -27,6 +29,9 @@ public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
 
         BattleInfoMediator battleInfo = SingletonObject<BattleInfoMediator>.GetInst();
         battleInfo.IsInit = true;
-        battleInfo.Open();
+        battleInfo.Open(delegate()
+        {
+            scene.InitProcess();
+        });
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Converts text (typed commands, table arguments) to numbers; text that is not a number gives 0.
- * MyConvert.Convert offers the same conversions under the Convert name.
+ * MyConvert.Convert offers the same conversions under the Convert name; both read as MyConvert_Convert.
  */
 public class MyConvert
 {
@@ -8,27 +8,23 @@ public class MyConvert
     {
         public static int ToInt32(string value)
         {
-            return MyConvert.ToInt32(value);
+            return MyConvert_Convert.ToInt32(value);
         }
 
         public static byte ToByte(string value)
         {
-            return MyConvert.ToByte(value);
+            return MyConvert_Convert.ToByte(value);
         }
     }
 
     public static int ToInt32(string value)
     {
-        int result;
-        int.TryParse(value, out result);
-        return result;
+        return MyConvert_Convert.ToInt32(value);
     }
 
     public static uint ToUInt32(string value)
     {
-        uint result;
-        uint.TryParse(value, out result);
-        return result;
+        return MyConvert_Convert.ToUInt32(value);
     }
 
     public static ushort ToUInt16(string value)
@@ -40,9 +36,7 @@ public class MyConvert
 
     public static byte ToByte(string value)
     {
-        byte result;
-        byte.TryParse(value, out result);
-        return result;
+        return MyConvert_Convert.ToByte(value);
     }
 
     public static string ToString(string value)

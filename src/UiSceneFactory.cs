@@ -1,52 +1,7 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 /// <summary>
 /// Pool of UI scenes (the 3D stages behind some screens) kept for reuse (SingletonObject): objects are put back by path
 /// and taken out again; ClearAllMemory destroys what the pool holds.
 /// </summary>
-public class UiSceneFactory
+public class UiSceneFactory : BaseFactory
 {
-	Dictionary<string, List<FactoryObject>> m_memory = new Dictionary<string, List<FactoryObject>>();
-
-	public void RemoveMemoryObj(FactoryObject fo)
-	{
-		if (fo == null || fo.obj == null)
-			return;
-		fo.obj.SetActive(false);
-		List<FactoryObject> list;
-		if (!m_memory.TryGetValue(fo.path, out list))
-		{
-			list = new List<FactoryObject>();
-			m_memory.Add(fo.path, list);
-		}
-		list.Add(fo);
-	}
-
-	/// <summary>A pooled object of that path, or null when the pool has none.</summary>
-	public FactoryObject GetMemoryObj(string path)
-	{
-		List<FactoryObject> list;
-		if (!m_memory.TryGetValue(path, out list) || list.Count == 0)
-			return null;
-		FactoryObject fo = list[list.Count - 1];
-		list.RemoveAt(list.Count - 1);
-		fo.obj.SetActive(true);
-		return fo;
-	}
-
-	public void ClearAllMemory(bool bUnload = false)
-	{
-		foreach (List<FactoryObject> list in m_memory.Values)
-		{
-			for (int i = 0; i < list.Count; i++)
-			{
-				if (list[i].obj != null)
-					Object.Destroy(list[i].obj);
-			}
-		}
-		m_memory.Clear();
-		if (bUnload)
-			Resources.UnloadUnusedAssets();
-	}
 }

@@ -137,8 +137,8 @@ namespace Player
 
         /// <summary>
         /// The active GameObject whose name is NAME, whose name without its "(Type)" prefix is NAME, or whose
-        /// path ends with "/NAME". Objects NGUI's camera can hit come first when asked; then the last match
-        /// in scene order (the panel opened last).
+        /// path ends with "/NAME". Objects NGUI's camera can hit come first when asked; then the first match
+        /// in hierarchy order.
         /// </summary>
         static GameObject FindActive(string name, bool clickable, Type component = null)
         {
@@ -154,7 +154,7 @@ namespace Player
                 int rank = 0;
                 if (component != null && go.GetComponent(component) != null) rank += 2;
                 if (clickable && UICamera.CanReceive(go)) rank += 2;
-                if (rank >= bestRank)
+                if (rank > bestRank)
                 {
                     best = go;
                     bestRank = rank;

@@ -5,7 +5,7 @@ using Xunit;
 using Xunit.Sdk;
 
 // The game keeps its state in statics (singletons) and the engine stand-in in one player loop: tests
-// run one at a time, and each starts from a reset loop and no game singletons.
+// run one at a time, and each starts from a fresh game (TestHarness.Fresh).
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 [assembly: GameReset]
 
@@ -14,8 +14,7 @@ public class GameResetAttribute : BeforeAfterTestAttribute
 {
     public override void Before(MethodInfo methodUnderTest)
     {
-        PlayerLoop.Reset();
-        ResetSingletons();
+        TestHarness.Fresh();
     }
 
     /// <summary>Forgets every SingletonObject and SingletonBehaviour instance of the game.</summary>

@@ -1,99 +1,51 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class HomeTests
 {
-    static GameObject FindActive(Transform t, string name)
-    {
-        if (!t.gameObject.activeInHierarchy) return null;
-        if (t.name == name) return t.gameObject;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            GameObject found = FindActive(t.GetChild(i), name);
-            if (found != null) return found;
-        }
-        return null;
-    }
-
-    static GameObject FindActive(string name)
-    {
-        GameObject result = null;
-        foreach (GameObject root in PlayerLoop.Roots())
-        {
-            GameObject found = FindActive(root.transform, name);
-            if (found != null) result = found;
-        }
-        return result;
-    }
-
-    static void Click(string name)
-    {
-        GameObject go = FindActive(name);
-        Assert.True(go != null, "no active " + name);
-        Assert.True(UICamera.Click(go), "not clickable: " + name);
-        PlayerLoop.Step();
-    }
-
-    static void EnterHome()
-    {
-        PlayerLoop.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "home-test-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = data;
-
-        GameObject go = new GameObject("ClientMain");
-        go.AddComponent<ClientMain>();
-        PlayerLoop.Step(300);
-        Click("(Button)begin");
-        PlayerLoop.Step(10);
-        Click("(Button)ok");
-        PlayerLoop.Step(30);
-    }
-
     [Fact]
     public void EnterFromHeroSelectShowsTheHomeHub()
     {
-        EnterHome();
+        TestHarness.EnterHome();
 
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
-        Assert.NotNull(FindActive("panel_ui_home"));
-        Assert.NotNull(FindActive("(Button)pause"));
+        Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
+        Assert.NotNull(TestHarness.FindActive("(Button)pause"));
         AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
-        Assert.Equal(avatar.Level.ToString(), FindActive("(Label)level").GetComponent<UILabel>().text);
+        Assert.Equal(avatar.Level.ToString(), TestHarness.FindActive("(Label)level").GetComponent<UILabel>().text);
         // The town's npcs stand where their rows put them.
         Assert.NotNull(SingletonObject<CHomeNpc>.GetInst().GetNpcTrans(1019));
-        Assert.NotNull(FindActive("1019"));
+        Assert.NotNull(TestHarness.FindActive("1019"));
     }
 
     [Fact]
     public void TownNpcOpensItsMenuAndTheMenuOpensTheShop()
     {
-        EnterHome();
+        TestHarness.EnterHome();
 
         // A tap on the npc walks the player there; on arrival its menu opens.
-        Click("1019");
+        TestHarness.Click("1019");
         PlayerLoop.Step(60);
-        Assert.NotNull(FindActive("panel_ui_snowmain"));
+        Assert.NotNull(TestHarness.FindActive("panel_ui_snowmain"));
 
-        Click("(Button)select");
+        TestHarness.Click("(Button)select");
         PlayerLoop.Step(10);
-        Assert.NotNull(FindActive("panel_ui_shop"));
+        Assert.NotNull(TestHarness.FindActive("panel_ui_shop"));
     }
 
     [Fact]
     public void PauseExitReturnsToTheMainMenu()
     {
-        EnterHome();
+        TestHarness.EnterHome();
 
-        Click("(Button)pause");
+        TestHarness.Click("(Button)pause");
         PlayerLoop.Step(10);
-        Assert.NotNull(FindActive("panel_ui_pause"));
+        Assert.NotNull(TestHarness.FindActive("panel_ui_pause"));
 
-        Click("(Button)09exit");
+        TestHarness.Click("(Button)09exit");
         PlayerLoop.Step(10);
         Assert.Equal(eGameState.Login, ClientMain.GetInst().GetCurrentState());
-        Assert.NotNull(FindActive("(Button)begin"));
+        Assert.NotNull(TestHarness.FindActive("(Button)begin"));
     }
 
     [Fact]

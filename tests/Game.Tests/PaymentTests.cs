@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -20,53 +19,6 @@ public class PaymentTests
 
     const int DiamondPack = 1; // shop row 1: 60 diamonds (ItemType 1)
 
-    static GameObject FindActive(Transform t, string name)
-    {
-        if (!t.gameObject.activeInHierarchy) return null;
-        if (t.name == name) return t.gameObject;
-        for (int i = 0; i < t.childCount; i++)
-        {
-            GameObject found = FindActive(t.GetChild(i), name);
-            if (found != null) return found;
-        }
-        return null;
-    }
-
-    static GameObject FindActive(string name)
-    {
-        GameObject result = null;
-        foreach (GameObject root in PlayerLoop.Roots())
-        {
-            GameObject found = FindActive(root.transform, name);
-            if (found != null) result = found;
-        }
-        return result;
-    }
-
-    static void Click(string name)
-    {
-        GameObject go = FindActive(name);
-        Assert.True(go != null, "no active " + name);
-        Assert.True(UICamera.Click(go), "not clickable: " + name);
-        PlayerLoop.Step();
-    }
-
-    static void EnterHome()
-    {
-        PlayerLoop.Reset();
-        string data = Path.Combine(Path.GetTempPath(), "pay-test-" + Path.GetRandomFileName());
-        Directory.CreateDirectory(data);
-        Application.persistentDataPath = data;
-
-        GameObject go = new GameObject("ClientMain");
-        go.AddComponent<ClientMain>();
-        PlayerLoop.Step(300);
-        Click("(Button)begin");
-        PlayerLoop.Step(10);
-        Click("(Button)ok");
-        PlayerLoop.Step(30);
-    }
-
     [Fact]
     public void SaveTextSurvivesTheCloudFormat()
     {
@@ -78,14 +30,14 @@ public class PaymentTests
     [Fact]
     public void TheGameRunsAPayingChannel()
     {
-        EnterHome();
+        TestHarness.EnterHome();
         Assert.NotEqual(eSDKType.None, SingletonObject<SDKManager>.GetInst().SDKType);
     }
 
     [Fact]
     public void AnUnpaidPaymentGrantsNothingAndClosesTheWaitingPanel()
     {
-        EnterHome();
+        TestHarness.EnterHome();
         ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
         int diamonds = forver.Diamond;
         int totalPay = forver.TotalPay;
@@ -97,13 +49,13 @@ public class PaymentTests
         Assert.False(called);
         Assert.Equal(diamonds, forver.Diamond);
         Assert.Equal(totalPay, forver.TotalPay);
-        Assert.Null(FindActive("panel_ui_waiting"));
+        Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
     }
 
     [Fact]
     public void APaidPaymentGrantsTheShopRow()
     {
-        EnterHome();
+        TestHarness.EnterHome();
         ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
         int diamonds = forver.Diamond;
         int totalPay = forver.TotalPay;
@@ -123,13 +75,13 @@ public class PaymentTests
         Assert.True(called);
         Assert.Equal(diamonds + 60, forver.Diamond);
         Assert.Equal(totalPay + 60, forver.TotalPay);
-        Assert.Null(FindActive("panel_ui_waiting"));
+        Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
     }
 
     [Fact]
     public void NoAdIsAvailable()
     {
-        EnterHome();
+        TestHarness.EnterHome();
         bool rewarded = false;
 
         SingletonObject<SDKManager>.GetInst().ShowItemAd(() => rewarded = true);

@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class FightTests
+{
+    /// <summary>Boots ClientMain to the home town, then enters the challenge through the GM command, as the game does.</summary>
+    static BattleScene EnterChallenge(int challengeID)
+    {
+        TestHarness.EnterHome();
+        Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
+
+        Assert.True(GUI.Click("GM"));
+        PlayerLoop.Step();
+        TestHarness.SendGM("/challenge " + challengeID);
+        PlayerLoop.Step(10);
+        Assert.Equal(eGameState.Battle, ClientMain.GetInst().GetCurrentState());
+
+        // The level's trigger brings its monsters in.
+        BattleScene scene = SingletonObject<BattleScene>.GetInst();
+        for (int i = 0; i < 300 && EvilMonsters(scene).Count == 0; i++)
+            PlayerLoop.Step();
+        return scene;
+    }
+
+    static List<Monster> EvilMonsters(BattleScene scene)
+    {
+        List<Monster> monsters = new List<Monster>();
+        foreach (KeyValuePair<uint, CBaseNpc> kv in scene.GetNpcDict())
+        {
+            Monster monster = kv.Value as Monster;
+            if (monster != null && monster.NpcGroup == eNpcGroup.Evil && monster.NpcSort == eNpcSort.Monster && !monster.IsDead())
+                monsters.Add(monster);
+        }
+        return monsters;
+    }
+
+    [Fact]
+    public void AvatarHitsAMonsterByTheDamageRuleUntilItDiesAndTheKillCounts()
+    {
+        BattleScene scene = EnterChallenge(1001);
+
+        // The avatar the scene made at its born point, and a monster the level's trigger brought.
+        Avatar avatar = SingletonObject<Avatar>.GetInst();
+        Assert.Same(avatar, scene.GetNpc(avatar.Index));
+        Assert.Equal(eNpcGroup.Justice, avatar.NpcGroup);
+        List<Monster> monsters = EvilMonsters(scene);
+        Assert.NotEmpty(monsters);
+        Monster monster = monsters[0];
+        int aliveBefore = scene.GetMonsterNum();
+        Assert.Equal(monsters.Count, aliveBefore);
+
+        // Its numbers come from its monster row at its level.
+        MonsterContent row = HolderManager.m_MonsterHolder.GetStaticInfo(monster.NpcType);
+        Assert.NotNull(row);
+        int grow = monster.Level > 1 ? monster.Level - 1 : 0;
+        Assert.Equal(row.Hp + (long)row.HpGrow * grow, monster.GetMaxHp());
+        Assert.Equal(monster.GetMaxHp(), monster.GetHp());
+
+        long normal = CBaseNpc.CountDamage(avatar.CharacterCard, monster.CharacterCard, false);
+        long crit = CBaseNpc.CountDamage(avatar.CharacterCard, monster.CharacterCard, true);
+        Assert.True(normal > CBaseNpc.MIN_DAMAGE && normal < monster.GetMaxHp(), "damage " + normal);
+        Assert.True(crit > normal);
+        int killsBefore = SingletonObject<TriggerManager>.GetInst().KillMonsterNum();
+
+        UnityEngine.Random.InitState(10);
+        int hits = 0;
+        for (int frame = 0; frame < 600 && !monster.IsDead(); frame++)
+        {
+            long hp = monster.GetHp();
+            eCommandReply reply = avatar.Command(eCommandType.UseSkill, new UseSkillCommandArg(avatar.DefaultSkillID, new List<CBaseNpc> { monster }));
+            if (reply == eCommandReply.YesSir)
+            {
+                hits++;
+                long taken = hp - monster.GetHp();
+                // A hit takes the rule's damage (a crit or not), the last one what hp was left.
+                if (monster.GetHp() > 0)
+                    Assert.True(taken == normal || taken == crit, "hit " + hits + " took " + taken + ", rule gives " + normal + " or " + crit);
+                else
+                    Assert.True(taken == hp && hp <= crit, "last hit on " + hp + " hp");
+            }
+            else
+            {
+                // Busy with the skill before: nothing lands.
+                Assert.Equal(hp, monster.GetHp());
+            }
+            PlayerLoop.Step();
+        }
+
+        Assert.True(monster.IsDead(), "the monster outlived 600 frames of hits");
+        Assert.Equal(0, monster.GetHp());
+        Assert.True(hits >= (monster.GetMaxHp() + crit - 1) / crit && hits <= (monster.GetMaxHp() + normal - 1) / normal, hits + " hits");
+
+        // The death reaches the scene: one more kill, one monster fewer, and the body leaves.
+        Assert.Equal(killsBefore + 1, SingletonObject<TriggerManager>.GetInst().KillMonsterNum());
+        Assert.Equal(aliveBefore - 1, scene.GetMonsterNum());
+        PlayerLoop.Step((int)(Monster.DEAD_REMOVE_TIME * 30) + 10);
+        Assert.Null(scene.GetNpc(monster.Index));
+        Assert.False(avatar.IsDead());
+    }
+}

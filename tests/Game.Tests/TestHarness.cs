@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Helpers of the tests: a fresh game before each test (GameReset), finding and clicking, the way home.</summary>
+public static class TestHarness
+{
+    static string AssetsFolder([CallerFilePath] string source = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "..", "assets"));
+    }
+
+    /// <summary>
+    /// A fresh process state: the frame loop reset, no game singletons, every game static as at start,
+    /// the repo's assets/, and save data in a new temp folder (returned).
+    /// </summary>
+    public static string Fresh()
+    {
+        PlayerLoop.Reset();
+        Application.dataPath = AssetsFolder();
+        GameResetAttribute.ResetSingletons();
+        ResetStatics();
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
+        Directory.CreateDirectory(data);
+        Application.persistentDataPath = data;
+        return data;
+    }
+
+    /// <summary>
+    /// Puts the static fields of the game's own types back to their first values: defaults, then the
+    /// type's initializer runs again (called directly; reflection would not rerun it). Types with a
+    /// readonly static are left alone. This resets the current scene, the save cache and keys, the
+    /// tables, the cloud state...
+    /// </summary>
+    static void ResetStatics()
+    {
+        BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        foreach (Type t in typeof(ClientMain).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters)
+                continue;
+            FieldInfo[] fields = t.GetFields(all);
+            if (Array.Exists(fields, f => f.IsInitOnly))
+                continue;
+            foreach (FieldInfo f in fields)
+            {
+                if (!f.IsLiteral)
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            if (t.TypeInitializer != null)
+            {
+                DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, t.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
+            }
+        }
+    }
+
+    static GameObject FindActive(Transform t, string name)
+    {
+        if (!t.gameObject.activeInHierarchy) return null;
+        if (t.name == name) return t.gameObject;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            GameObject found = FindActive(t.GetChild(i), name);
+            if (found != null) return found;
+        }
+        return null;
+    }
+
+    /// <summary>The last active GameObject of that name in the scene (the panel opened last wins).</summary>
+    public static GameObject FindActive(string name)
+    {
+        GameObject result = null;
+        foreach (GameObject root in PlayerLoop.Roots())
+        {
+            GameObject found = FindActive(root.transform, name);
+            if (found != null) result = found;
+        }
+        return result;
+    }
+
+    /// <summary>A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame.</summary>
+    public static void Click(string name)
+    {
+        GameObject go = FindActive(name);
+        Assert.True(go != null, "no active " + name);
+        Assert.True(UICamera.Click(go), "not clickable: " + name);
+        PlayerLoop.Step();
+    }
+
+    /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
+    public static void EnterHome()
+    {
+        new GameObject("ClientMain").AddComponent<ClientMain>();
+        PlayerLoop.Step(300);
+        Click("(Button)begin");
+        PlayerLoop.Step(10);
+        Click("(Button)ok");
+        PlayerLoop.Step(30);
+    }
+
+    /// <summary>What the Player's `type GMCommand TEXT` and `click Send` do: the command goes through GMCommand's OnGUI.</summary>
+    public static void SendGM(string command)
+    {
+        Assert.True(GUI.Type("GMCommand", command), "no GM text field");
+        PlayerLoop.Step();
+        Assert.True(GUI.Click("Send"), "no GM send button");
+        PlayerLoop.Step();
+    }
+}

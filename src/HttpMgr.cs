@@ -504,7 +504,6 @@ public class HttpMgr
 
         private void client_UploadDataCompleted(System.Object sender, UploadDataCompletedEventArgs e)
         {
-            state = eHttpState.Complete;
             if (e != null)
             {
                 if (e.Error == null)

@@ -187,7 +187,8 @@ public class Monster : CBaseNpc
 
     /// <summary>
     /// An enemy's death counts as a kill: TriggerManager.NpcDead adds it to the kill count and runs
-    /// the scene's win and lose checks. The body leaves the scene after DEAD_REMOVE_TIME.
+    /// the scene's win and lose checks; the protected npc's death goes there too, for the NpcDead
+    /// lose condition. The body leaves the scene after DEAD_REMOVE_TIME.
     /// </summary>
     public override void NpcDead(bool bNaturalDeath, CBaseNpc attack = null, bool fromMsg = false)
     {
@@ -197,7 +198,7 @@ public class Monster : CBaseNpc
             return;
         DeleteGuide();
         m_deadTimer.SetTimer(DEAD_REMOVE_TIME);
-        if (m_eGroup == eNpcGroup.Evil && m_eSort == eNpcSort.Monster)
+        if (m_eSort == eNpcSort.Monster && (m_eGroup == eNpcGroup.Evil || (m_pBattleScene != null && m_pBattleScene.ProtectNpc == this)))
             SingletonObject<TriggerManager>.GetInst().NpcDead(m_uiNpcType);
     }
 

@@ -1,6 +1,6 @@
 public enum eGodRoadExtraType
 {
-	Relice = 1,
-	SkillLevel,
+	Relice = 6,
+	SkillLevel = 2,
 	DoubleMiss
 }

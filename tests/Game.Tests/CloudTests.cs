@@ -6,11 +6,17 @@ using Xunit;
 
 public class CloudTests
 {
+    /// <summary>
+    /// Boots the game; its first time request (to the cdndata server, which may be a stand-in left
+    /// running on this machine) is cancelled so that only the test's server answers.
+    /// </summary>
     static void Boot()
     {
         GameObject go = new GameObject("ClientMain");
         go.AddComponent<ClientMain>();
-        PlayerLoop.Step(300);
+        PlayerLoop.Step();
+        HttpMgr.GetInstance().Clear();
+        PlayerLoop.Step(299);
     }
 
     /// <summary>Runs frames until the request answers (the HTTP work happens off the frame loop).</summary>
@@ -24,8 +30,85 @@ public class CloudTests
         return result;
     }
 
+    /// <summary>What the Player's `type NAME TEXT` does on the cloud screen's input.</summary>
+    static void Type(string name, string text)
+    {
+        GameObject go = TestHarness.FindActive(name);
+        Assert.True(go != null, "no active " + name);
+        go.GetComponent<UIInput>().value = text;
+        PlayerLoop.Step();
+    }
+
+    /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
+    static void AnswerMessage(int textId)
+    {
+        string text = Common.GetText(textId);
+        for (int i = 0; i < 2000; i++)
+        {
+            GameObject label = TestHarness.FindActive("(Label)msg_text");
+            if (label != null && label.GetComponent<UILabel>().text == text)
+                break;
+            PlayerLoop.Step();
+            Thread.Sleep(2);
+        }
+        Assert.Equal(text, TestHarness.FindActive("(Label)msg_text").GetComponent<UILabel>().text);
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(15);
+    }
+
     [Fact]
-    public void AccountSaveAndLoadGoThroughTheStandInServer()
+    public void CloudScreenRegistersLogsInUploadsAndDownloadsTheSave()
+    {
+        int port = 20000 + new System.Random().Next(20000);
+        using (CloudService server = new CloudService(port))
+        {
+            server.Start();
+            Boot();
+            CDNData.CloudServer = "http://127.0.0.1:" + port;
+
+            TestHarness.Click("(Button)clound");
+            TestHarness.Click("(Button)registclound");
+            Type("(Input)username", "tester01");
+            Type("(Input)password", "secret1");
+            Type("(Input)repeatpassword", "secret1");
+            TestHarness.Click("(Button)regist");
+            AnswerMessage(6600026);
+
+            TestHarness.Click("(Button)loginclound");
+            Type("(Input)login_username", "tester01");
+            Type("(Input)login_password", "wrongpw");
+            TestHarness.Click("(Button)login");
+            AnswerMessage(6600038);
+            Type("(Input)login_password", "secret1");
+            TestHarness.Click("(Button)login");
+            for (int i = 0; i < 2000 && TestHarness.FindActive("(Button)upload") == null; i++)
+            {
+                PlayerLoop.Step();
+                Thread.Sleep(2);
+            }
+            Assert.Equal(server.GetAccount("tester01").Uuid, SingletonObject<AvatarDataManager>.GetInst().ForverData.CloundUUID);
+
+            int diamonds = SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond;
+            TestHarness.Click("(Button)upload");
+            AnswerMessage(6600020);
+            AnswerMessage(6600022);
+            Assert.NotNull(server.GetAccount("tester01").Data);
+
+            Assert.True(GUI.Click("GM"));
+            PlayerLoop.Step();
+            TestHarness.SendGM("/diamond " + (diamonds + 500));
+            Assert.Equal(diamonds + 500, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+
+            TestHarness.Click("(Button)download");
+            AnswerMessage(6600021);
+            AnswerMessage(6600023);
+            Assert.Equal(diamonds, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+        }
+    }
+
+    [Fact]
+    public void CloudRefusalsComeBackAsTheCodesTheScreenShows()
     {
         int port = 20000 + new System.Random().Next(20000);
         using (CloudService server = new CloudService(port))
@@ -34,7 +117,6 @@ public class CloudTests
             Boot();
             CDNData.CloudServer = "http://127.0.0.1:" + port;
             LoginManager login = SingletonObject<LoginManager>.GetInst();
-            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
 
             int result = int.MinValue;
             login.RegistAccount("tester01", "secret1", r => result = r);
@@ -45,36 +127,12 @@ public class CloudTests
             Assert.Equal(-1, Wait(ref result));
 
             result = int.MinValue;
-            login.Login("tester01", "wrongpw", r => result = r);
-            Assert.Equal(-2, Wait(ref result));
-
-            result = int.MinValue;
             login.Login("nobody01", "secret1", r => result = r);
             Assert.Equal(-1, Wait(ref result));
 
             result = int.MinValue;
-            login.Login("tester01", "secret1", r => result = r);
-            Assert.Equal(0, Wait(ref result));
-            Assert.Equal(server.GetAccount("tester01").Uuid, forver.CloundUUID);
-            Assert.True(ClientMain.GetInst().NetTime > new DateTime(2020, 1, 1));
-
-            result = int.MinValue;
             login.DownLoad("tester01", "secret1", p => { }, r => result = r);
             Assert.Equal(-2, Wait(ref result));
-
-            int diamonds = forver.Diamond;
-            result = int.MinValue;
-            CCloundManager.Upload(p => { }, r => result = r);
-            Assert.Equal(0, Wait(ref result));
-            Assert.NotNull(server.GetAccount("tester01").Data);
-
-            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(500, false);
-            Assert.Equal(diamonds + 500, forver.Diamond);
-
-            result = int.MinValue;
-            login.DownLoad("tester01", "secret1", p => { }, r => result = r);
-            Assert.Equal(0, Wait(ref result));
-            Assert.Equal(diamonds, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
         }
     }
 
@@ -99,5 +157,48 @@ public class CloudTests
             Assert.True(done);
             Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8), ClientMain.GetInst().NetTime);
         }
+    }
+
+    [Fact]
+    public void SnowPaysTheTitleSalaryOncePerServerDay()
+    {
+        int port = 20000 + new System.Random().Next(20000);
+        using (CloudService server = new CloudService(port))
+        {
+            server.Clock = () => 1700000000;
+            server.Start();
+            TestHarness.EnterHome();
+            CDNData.CloudServer = "http://127.0.0.1:" + port;
+            HttpMgr.GetInstance().Clear();
+            bool done = false;
+            MyNetTime.GetNetTime(() => done = true);
+            for (int i = 0; i < 2000 && !done; i++)
+            {
+                PlayerLoop.Step();
+                Thread.Sleep(2);
+            }
+            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+            forver.TitleID = 1;
+            int red = forver.RedDiamond;
+
+            TestHarness.Click("1019");
+            PlayerLoop.Step(60);
+            Assert.True(UICamera.Click(SalaryRow().transform.Find("(Button)select").gameObject));
+            PlayerLoop.Step();
+
+            Assert.Equal(red + HolderManager.m_TitleHolder.GetStaticInfo(1).Award, forver.RedDiamond);
+            Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8).Ticks.ToString(), forver.LastSalaryTime);
+            Assert.Null(SalaryRow());
+        }
+    }
+
+    static GameObject SalaryRow()
+    {
+        foreach (UILabel label in TestHarness.FindActive("panel_ui_snowmain").GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == "(Label)name" && label.text == Common.GetText(6800005))
+                return label.transform.parent.gameObject;
+        }
+        return null;
     }
 }

@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using CloudServer;
+using UnityEngine;
+using Xunit;
+
+public class FeatureTests
+{
+    static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
+    }
+
+    static void OpenGM()
+    {
+        Assert.True(GUI.Click("GM"));
+        PlayerLoop.Step();
+    }
+
+    /// <summary>The text of a label of that name inside the open panel.</summary>
+    static string Label(string panel, string name)
+    {
+        foreach (UILabel label in TestHarness.FindActive(panel).GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == name)
+                return label.text;
+        }
+        return null;
+    }
+
+    /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop).</summary>
+    static void WaitFor(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++)
+        {
+            PlayerLoop.Step();
+            Thread.Sleep(1);
+        }
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void AFinishedMissionIsClaimedOnTheMissionScreen()
+    {
+        TestHarness.EnterHome();
+        MissionManager missions = SingletonObject<MissionManager>.GetInst();
+        MissionData mission = Forver.MissionList[0];
+        MissionContent content = HolderManager.m_MissionHolder.GetStaticInfo(mission.MissionID);
+        // The game's events count progress until the mission is done.
+        for (int i = 0; i < 100 && !missions.IsMissionCompleted(mission.MissionID); i++)
+            missions.UpdateMission((eMissionType)content.CompleteCondition, content.CompleteArg[0]);
+        Assert.True(missions.IsMissionCompleted(mission.MissionID));
+        int gold = Forver.Gold + missions.GetMissionGold(mission);
+        int keys = Forver.LotteryMoney + missions.GetMissionLotteryMoney(mission);
+        int count = Forver.MissionList.Count;
+
+        TestHarness.Click("(Button)mission");
+        PlayerLoop.Step(10);
+        // Only the finished mission offers its claim.
+        TestHarness.Click("(Button)getaward");
+        PlayerLoop.Step(10);
+
+        Assert.Equal(gold, Forver.Gold);
+        Assert.Equal(keys, Forver.LotteryMoney);
+        Assert.DoesNotContain(mission, Forver.MissionList);
+        Assert.Equal(count, Forver.MissionList.Count);
+        Assert.Equal(1, Forver.MissionNum);
+        Assert.Null(TestHarness.FindActive("(Button)getaward"));
+    }
+
+    [Fact]
+    public void ALevelAchievementPopsUpAndIsClaimedOnce()
+    {
+        TestHarness.EnterHome();
+        AchieveContent content = HolderManager.m_AchieveHolder.GetStaticInfo(1);
+        Assert.Equal((byte)eAchieveType.Level, content.UnLockCondition);
+        OpenGM();
+        TestHarness.SendGM("/lv " + content.UnLockArg);
+
+        Assert.NotNull(TestHarness.FindActive("panel_ui_getnewachievement"));
+        Assert.Equal(Common.GetText(content.Name), TestHarness.FindActive("(Label)achivename").GetComponent<UILabel>().text);
+        PlayerLoop.Step(90);
+        Assert.Null(TestHarness.FindActive("panel_ui_getnewachievement"));
+        int diamond = Forver.Diamond;
+
+        TestHarness.Click("(Button)achieve");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)getaward");
+        PlayerLoop.Step(10);
+
+        Assert.Equal(diamond + content.Award, Forver.Diamond);
+        Assert.Null(TestHarness.FindActive("(Button)getaward"));
+    }
+
+    [Fact]
+    public void ALotteryDrawTakesKeysAndPutsAWheelPrizeInTheBag()
+    {
+        TestHarness.EnterHome();
+        OpenGM();
+        TestHarness.SendGM("/lottery 100");
+        // Snow's menu leads to the wheel.
+        TestHarness.Click("1019");
+        PlayerLoop.Step(60);
+        GameObject row = null;
+        foreach (UILabel label in TestHarness.FindActive("panel_ui_snowmain").GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == "(Label)name" && label.text == Common.GetText(8800005))
+                row = label.transform.parent.gameObject;
+        }
+        Assert.True(UICamera.Click(row.transform.Find("(Button)select").gameObject));
+        PlayerLoop.Step(10);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_lottery"));
+
+        LotteryManager lottery = SingletonObject<LotteryManager>.GetInst();
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        int price = lottery.GetPrice();
+        Dictionary<int, int[]> wheel = new Dictionary<int, int[]>();
+        foreach (ItemData item in Forver.LotteryList)
+            wheel[item.Pos] = new int[] { item.ItemID, item.Num, items.GetItemNum(item.ItemID) };
+
+        TestHarness.Click("(Button)Once");
+        PlayerLoop.Step(150);
+
+        Assert.Equal(100 - price, Forver.LotteryMoney);
+        Assert.Equal(wheel.Count - 1, Forver.LotteryList.Count);
+        foreach (ItemData item in Forver.LotteryList)
+            wheel.Remove(item.Pos);
+        KeyValuePair<int, int[]> won = Assert.Single(wheel);
+        // The slots marked X2, X3, X5, X10 multiply their prize.
+        Dictionary<int, int> ratio = new Dictionary<int, int> { { 1, 2 }, { 4, 3 }, { 7, 5 }, { 10, 10 } };
+        int times = ratio.ContainsKey(won.Key) ? ratio[won.Key] : 1;
+        Assert.Equal(won.Value[2] + won.Value[1] * times, items.GetItemNum(won.Value[0]));
+        Assert.True(lottery.GetPrice() > price);
+    }
+
+    [Fact]
+    public void FeedingGemsToARelicHoleSpendsThemAndRaisesItsLevel()
+    {
+        TestHarness.EnterHome();
+        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        // The god road's relic node hands out relic 1.
+        Dictionary<int, bool> road = avatar.GetGodRoadData();
+        road[1024] = true;
+        avatar.SaveGodRoadData(road);
+        OpenGM();
+        TestHarness.SendGM("/item 49000007 1");
+        ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
+        ReliceTechContent tech = HolderManager.m_ReliceTechHolder.GetStaticInfo(relice.nFirstTechID);
+        TestHarness.SendGM("/item " + relice.nFirstCostItem + " " + (tech.nNeedExp + 5));
+        TestHarness.Click("(Button)godroad");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)1025");
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(5);
+        Assert.Equal(tech.Key, avatar.ReliceRedLevel);
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(10);
+
+        TestHarness.Click("(Button)shenqi");
+        PlayerLoop.Step(30);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_relicsuplevel"));
+        for (int i = 0; i < tech.nNeedExp; i++)
+            TestHarness.Click("(Button)holeclick1");
+
+        Assert.Equal(tech.nNextID, avatar.ReliceRedLevel);
+        Assert.Equal(0, avatar.ReliceRedExp);
+        Assert.Equal(5, items.GetItemNum(relice.nFirstCostItem));
+        Assert.Equal(tech.nNextID % 100 + "/10", TestHarness.FindActive("(Label)progress1").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void TheMerchantsStoryDialogueRunsToItsEndAndThenTheShopOpens()
+    {
+        TestHarness.EnterHome();
+        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        MainStoryContent story = HolderManager.m_MainStoryHolder.GetStaticInfo(avatar.MainStoryID);
+        Assert.Equal(1001, story.HomeNpcID);
+
+        TestHarness.Click("1001");
+        PlayerLoop.Step(60);
+        Assert.True(CBaseStory.IsInGameStory);
+        Assert.Null(TestHarness.FindActive("panel_ui_shop"));
+        // Each tap shows the next line of the talk chain; the last one closes the dialogue.
+        int lines = 0;
+        for (int talk = story.Key; talk != 0; talk = HolderManager.m_TalkHolder.GetStaticInfo(talk).NextID)
+        {
+            Assert.Equal(Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(talk).Text), Label("panel_ui_task", "(Label)dialoguetext"));
+            lines++;
+            TestHarness.Click("(Button)fullscreen");
+            PlayerLoop.Step(30);
+        }
+        Assert.Equal(3, lines);
+        Assert.False(CBaseStory.IsInGameStory);
+        Assert.Null(TestHarness.FindActive("panel_ui_task"));
+        Assert.Equal(story.NextStory, avatar.MainStoryID);
+
+        // The step is done: the merchant now opens his shop.
+        TestHarness.Click("1001");
+        PlayerLoop.Step(60);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_shop"));
+    }
+
+    [Fact]
+    public void TheOfflineScreenShowsTheTimeAwayAndGivesItsAward()
+    {
+        int port = 20000 + new System.Random().Next(20000);
+        using (CloudService server = new CloudService(port))
+        {
+            long clock = 1800000000;
+            server.Clock = () => Interlocked.Read(ref clock);
+            server.Start();
+            TestHarness.EnterHome();
+            HttpMgr.GetInstance().Clear();
+            CDNData.CloudServer = "http://127.0.0.1:" + port;
+            ClientMain main = SingletonBehaviour<ClientMain>.GetInst();
+            MyNetTime.GetNetTime(null);
+            WaitFor(() => main.NetTime.Ticks > 0);
+
+            TestHarness.Click("(Button)offline");
+            PlayerLoop.Step(15);
+            TestHarness.Click("(Button)begin");
+            AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+            Assert.Equal(avatar.PlayerID, Forver.OfflinePlayerID);
+
+            // Two hours and five minutes away: the screen asks the time again and counts the award.
+            Interlocked.Add(ref clock, (2 * 60 + 5) * 60);
+            WaitFor(() => Label("panel_ui_offline", "(Label)tip") == Common.GetTextS(6300004, 2, 5));
+            Assert.Equal(3, avatar.GetOffItemList().Count);
+            OfflineContent content = HolderManager.m_OfflineHolder.GetStaticInfo(1);
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            int gold = Forver.Gold;
+            int drops = items.GetItemNum(content.DorpItem);
+
+            TestHarness.Click("(Button)begin");
+            PlayerLoop.Step(15);
+            TestHarness.Click("(Button)msg_ok");
+
+            Assert.Equal(gold + content.GoldArg * 125, Forver.Gold);
+            Assert.Equal(drops + 2, items.GetItemNum(content.DorpItem));
+            Assert.Equal(0, Forver.OfflinePlayerID);
+            Assert.Empty(avatar.GetOffItemList());
+        }
+    }
+}

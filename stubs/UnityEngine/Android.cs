@@ -1,5 +1,6 @@
 // Stand-in for the phone's native side: Unity's Java bridge (AndroidJavaClass/AndroidJavaObject) and the Android activity behind it, which answers as an unpaid phone.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -71,11 +72,44 @@ namespace UnityEngine
         /// <summary>Handles methodName called on the Java object className; returns the Java result or null.</summary>
         public abstract object Call(string className, string methodName, object[] args);
 
-        /// <summary>What the Java side's UnitySendMessage does: a message to the named GameObject.</summary>
+        /// <summary>
+        /// What the Java side's UnitySendMessage does: a message to the named GameObject, delivered on the main thread
+        /// a second (30 frames) later, while the phone's own screen (its billing dialog, its ad) is up.
+        /// </summary>
         protected static void UnitySendMessage(string gameObjectName, string methodName, string message)
         {
-            GameObject go = GameObject.Find(gameObjectName);
-            if (go != null) go.SendMessage(methodName, message, SendMessageOptions.DontRequireReceiver);
+            if (s_Messages == null)
+            {
+                GameObject host = new GameObject("AndroidMessages");
+                s_Messages = host.AddComponent<MessageQueue>();
+            }
+            s_Messages.Add(gameObjectName, methodName, message);
+        }
+
+        static MessageQueue s_Messages;
+
+        class MessageQueue : MonoBehaviour
+        {
+            readonly List<string[]> m_Pending = new List<string[]>();
+            readonly List<int> m_Due = new List<int>();
+
+            public void Add(string gameObjectName, string methodName, string message)
+            {
+                m_Pending.Add(new[] { gameObjectName, methodName, message });
+                m_Due.Add(Time.frameCount + 30);
+            }
+
+            void Update()
+            {
+                while (m_Pending.Count > 0 && m_Due[0] <= Time.frameCount)
+                {
+                    string[] m = m_Pending[0];
+                    m_Pending.RemoveAt(0);
+                    m_Due.RemoveAt(0);
+                    GameObject go = GameObject.Find(m[0]);
+                    if (go != null) go.SendMessage(m[1], m[2], SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
     }
 

@@ -39,19 +39,27 @@ public class CloudTests
         PlayerLoop.Step();
     }
 
-    /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
-    static void AnswerMessage(int textId)
+    /// <summary>Runs frames until the condition holds (the HTTP work happens off the frame loop).</summary>
+    static void WaitUntil(Func<bool> done)
     {
-        string text = Common.GetText(textId);
-        for (int i = 0; i < 2000; i++)
+        for (int i = 0; i < 2000 && !done(); i++)
         {
-            GameObject label = TestHarness.FindActive("(Label)msg_text");
-            if (label != null && label.GetComponent<UILabel>().text == text)
-                break;
             PlayerLoop.Step();
             Thread.Sleep(2);
         }
-        Assert.Equal(text, TestHarness.FindActive("(Label)msg_text").GetComponent<UILabel>().text);
+    }
+
+    static string LabelText(string name)
+    {
+        GameObject label = TestHarness.FindActive(name);
+        return label != null ? label.GetComponent<UILabel>().text : null;
+    }
+
+    /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
+    static void AnswerMessage(int textId)
+    {
+        WaitUntil(() => LabelText("(Label)msg_text") == Common.GetText(textId));
+        Assert.Equal(Common.GetText(textId), LabelText("(Label)msg_text"));
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(15);
@@ -82,17 +90,15 @@ public class CloudTests
             AnswerMessage(6600038);
             Type("(Input)login_password", "secret1");
             TestHarness.Click("(Button)login");
-            for (int i = 0; i < 2000 && TestHarness.FindActive("(Button)upload") == null; i++)
-            {
-                PlayerLoop.Step();
-                Thread.Sleep(2);
-            }
+            WaitUntil(() => TestHarness.FindActive("(Button)upload") != null);
             Assert.Equal(server.GetAccount("tester01").Uuid, SingletonObject<AvatarDataManager>.GetInst().ForverData.CloundUUID);
 
             int diamonds = SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond;
             TestHarness.Click("(Button)upload");
             AnswerMessage(6600020);
             AnswerMessage(6600022);
+            // The screen logs in again on its own; its answer shows the upload countdown.
+            WaitUntil(() => !string.IsNullOrEmpty(LabelText("(Label)lastuptime")));
             Assert.NotNull(server.GetAccount("tester01").Data);
 
             Assert.True(GUI.Click("GM"));
@@ -149,11 +155,7 @@ public class CloudTests
 
             bool done = false;
             MyNetTime.GetNetTime(() => done = true);
-            for (int i = 0; i < 2000 && !done; i++)
-            {
-                PlayerLoop.Step();
-                Thread.Sleep(2);
-            }
+            WaitUntil(() => done);
             Assert.True(done);
             Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8), ClientMain.GetInst().NetTime);
         }
@@ -172,11 +174,7 @@ public class CloudTests
             HttpMgr.GetInstance().Clear();
             bool done = false;
             MyNetTime.GetNetTime(() => done = true);
-            for (int i = 0; i < 2000 && !done; i++)
-            {
-                PlayerLoop.Step();
-                Thread.Sleep(2);
-            }
+            WaitUntil(() => done);
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             forver.TitleID = 1;
             int red = forver.RedDiamond;

@@ -17,7 +17,7 @@ public class PaymentTests
         }
     }
 
-    const int DiamondPack = 1; // shop row 1: 60 diamonds (ItemType 1)
+    const int BigDiamondPack = 5002; // shop row 5002: 680 diamonds (ItemType 1)
 
     [Fact]
     public void SaveTextSurvivesTheCloudFormat()
@@ -35,58 +35,69 @@ public class PaymentTests
     }
 
     [Fact]
-    public void AnUnpaidPaymentGrantsNothingAndClosesTheWaitingPanel()
+    public void AnUnpaidBuyOnTheRechargeScreenGrantsNothingAndClosesTheWaitingPanel()
     {
         TestHarness.EnterHome();
         ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
         int diamonds = forver.Diamond;
         int totalPay = forver.TotalPay;
-        bool called = false;
 
-        SingletonObject<SDKManager>.GetInst().Pay(DiamondPack, () => called = true);
-        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)pay");
+        TestHarness.Click("(Button)rechargegiftbag");
+        Assert.NotNull(TestHarness.FindActive("panel_ui_waiting"));
+        PlayerLoop.Step(40);
 
-        Assert.False(called);
         Assert.Equal(diamonds, forver.Diamond);
         Assert.Equal(totalPay, forver.TotalPay);
+        Assert.Equal(0, forver.TotalPayState);
         Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
     }
 
     [Fact]
-    public void APaidPaymentGrantsTheShopRow()
+    public void PaidPaymentsGrantTheShopRowAndTheFirstRechargeAtAThousand()
     {
         TestHarness.EnterHome();
         ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
         int diamonds = forver.Diamond;
         int totalPay = forver.TotalPay;
-        bool called = false;
+        int called = 0;
 
         AndroidNative.Current = new PaidPhone();
         try
         {
-            SingletonObject<SDKManager>.GetInst().Pay(DiamondPack, () => called = true);
-            PlayerLoop.Step(5);
+            SingletonObject<SDKManager>.GetInst().Pay(BigDiamondPack, () => called++);
+            PlayerLoop.Step(40);
+            Assert.Equal(0, forver.TotalPayState);
+            SingletonObject<SDKManager>.GetInst().Pay(BigDiamondPack, () => called++);
+            PlayerLoop.Step(40);
         }
         finally
         {
             AndroidNative.Current = null;
         }
 
-        Assert.True(called);
-        Assert.Equal(diamonds + 60, forver.Diamond);
-        Assert.Equal(totalPay + 60, forver.TotalPay);
+        Assert.Equal(2, called);
+        Assert.Equal(diamonds + 1360, forver.Diamond);
+        Assert.Equal(totalPay + 1360, forver.TotalPay);
+        Assert.Equal(1, forver.TotalPayState);
         Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
     }
 
     [Fact]
-    public void NoAdIsAvailable()
+    public void TheAdButtonReportsNoAd()
     {
         TestHarness.EnterHome();
-        bool rewarded = false;
+        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        int diamonds = forver.Diamond;
+        int adsLeft = forver.LeftAdvertisingNum;
 
-        SingletonObject<SDKManager>.GetInst().ShowItemAd(() => rewarded = true);
-        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)advertising");
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(35);
 
-        Assert.False(rewarded);
+        Assert.Equal("当前无广告可以播放", TestHarness.FindActive("HUDText0").GetComponent<UILabel>().text);
+        Assert.Equal(diamonds, forver.Diamond);
+        Assert.Equal(adsLeft, forver.LeftAdvertisingNum);
     }
 }

@@ -20,19 +20,28 @@ public class BaseFactory
 			list = new List<FactoryObject>();
 			m_memory.Add(fo.path, list);
 		}
-		list.Add(fo);
+		if (!list.Contains(fo))
+			list.Add(fo);
 	}
 
-	/// <summary>A pooled object of that path, or null when the pool has none.</summary>
+	/// <summary>A pooled object of that path, or null when the pool has none (destroyed ones are dropped).</summary>
 	public FactoryObject GetMemoryObj(string path)
 	{
 		List<FactoryObject> list;
-		if (!m_memory.TryGetValue(path, out list) || list.Count == 0)
-			return null;
-		FactoryObject fo = list[list.Count - 1];
-		list.RemoveAt(list.Count - 1);
-		fo.obj.SetActive(true);
-		return fo;
+		if (m_memory.TryGetValue(path, out list))
+		{
+			while (list.Count > 0)
+			{
+				FactoryObject pooled = list[list.Count - 1];
+				list.RemoveAt(list.Count - 1);
+				if (pooled.obj != null)
+				{
+					pooled.obj.SetActive(true);
+					return pooled;
+				}
+			}
+		}
+		return null;
 	}
 
 	public void ClearAllMemory(bool bUnload = false)

@@ -24,11 +24,6 @@ public class BattleTests
         return TestHarness.FindActive(panel) != null;
     }
 
-    static string Text(string name)
-    {
-        return TestHarness.FindActive(name).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void ChallengeNpcEnterAutoBattleWinsAndExitBringsTheAwardsHome()
     {
@@ -40,7 +35,7 @@ public class BattleTests
 
         BattleScene scene = EnterFromTheChallengeNpc();
         Avatar avatar = SingletonObject<Avatar>.GetInst();
-        Assert.Equal(avatar.GetHp() + " / " + avatar.GetMaxHp(), Text("(Label)avatarhp"));
+        Assert.Equal(avatar.GetHp() + " / " + avatar.GetMaxHp(), TestHarness.Text("(Label)avatarhp"));
         Assert.NotNull(scene.ProtectNpc);
         for (int i = 0; i < 300 && scene.GetMonsterNum() == 0; i++)
             PlayerLoop.Step();
@@ -76,8 +71,7 @@ public class BattleTests
     public void AvatarKilledShowsTheLoseScreenAndReliveForDiamondsFightsOn()
     {
         TestHarness.EnterHome();
-        Assert.True(GUI.Click("GM"));
-        PlayerLoop.Step();
+        TestHarness.OpenGM();
         TestHarness.SendGM("/diamond 10");
         ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
         Assert.Equal(10, data.Diamond);
@@ -90,7 +84,7 @@ public class BattleTests
         Assert.True(avatar.IsDead());
         Assert.True(scene.IsGameOver());
         Assert.NotNull(TestHarness.FindActive("(Button)relive"));
-        Assert.Equal("10", Text("(Label)reliveprice"));
+        Assert.Equal("10", TestHarness.Text("(Label)reliveprice"));
 
         // Relive takes the scene's price and the fight goes on.
         TestHarness.Click("(Button)relive");

@@ -39,27 +39,11 @@ public class CloudTests
         PlayerLoop.Step();
     }
 
-    /// <summary>Runs frames until the condition holds (the HTTP work happens off the frame loop).</summary>
-    static void WaitUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 2000 && !done(); i++)
-        {
-            PlayerLoop.Step();
-            Thread.Sleep(2);
-        }
-    }
-
-    static string LabelText(string name)
-    {
-        GameObject label = TestHarness.FindActive(name);
-        return label != null ? label.GetComponent<UILabel>().text : null;
-    }
-
     /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
     static void AnswerMessage(int textId)
     {
-        WaitUntil(() => LabelText("(Label)msg_text") == Common.GetText(textId));
-        Assert.Equal(Common.GetText(textId), LabelText("(Label)msg_text"));
+        TestHarness.WaitFor(() => TestHarness.Text("(Label)msg_text") == Common.GetText(textId));
+        Assert.Equal(Common.GetText(textId), TestHarness.Text("(Label)msg_text"));
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(15);
@@ -90,7 +74,7 @@ public class CloudTests
             AnswerMessage(6600038);
             Type("(Input)login_password", "secret1");
             TestHarness.Click("(Button)login");
-            WaitUntil(() => TestHarness.FindActive("(Button)upload") != null);
+            TestHarness.WaitFor(() => TestHarness.FindActive("(Button)upload") != null);
             Assert.Equal(server.GetAccount("tester01").Uuid, SingletonObject<AvatarDataManager>.GetInst().ForverData.CloundUUID);
 
             int diamonds = SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond;
@@ -98,11 +82,10 @@ public class CloudTests
             AnswerMessage(6600020);
             AnswerMessage(6600022);
             // The screen logs in again on its own; its answer shows the upload countdown.
-            WaitUntil(() => !string.IsNullOrEmpty(LabelText("(Label)lastuptime")));
+            TestHarness.WaitFor(() => !string.IsNullOrEmpty(TestHarness.Text("(Label)lastuptime")));
             Assert.NotNull(server.GetAccount("tester01").Data);
 
-            Assert.True(GUI.Click("GM"));
-            PlayerLoop.Step();
+            TestHarness.OpenGM();
             TestHarness.SendGM("/diamond " + (diamonds + 500));
             Assert.Equal(diamonds + 500, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
 
@@ -155,7 +138,7 @@ public class CloudTests
 
             bool done = false;
             MyNetTime.GetNetTime(() => done = true);
-            WaitUntil(() => done);
+            TestHarness.WaitFor(() => done);
             Assert.True(done);
             Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8), ClientMain.GetInst().NetTime);
         }
@@ -174,7 +157,7 @@ public class CloudTests
             HttpMgr.GetInstance().Clear();
             bool done = false;
             MyNetTime.GetNetTime(() => done = true);
-            WaitUntil(() => done);
+            TestHarness.WaitFor(() => done);
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             forver.TitleID = 1;
             int red = forver.RedDiamond;

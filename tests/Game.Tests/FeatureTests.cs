@@ -12,34 +12,6 @@ public class FeatureTests
         get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
     }
 
-    static void OpenGM()
-    {
-        Assert.True(GUI.Click("GM"));
-        PlayerLoop.Step();
-    }
-
-    /// <summary>The text of a label of that name inside the open panel.</summary>
-    static string Label(string panel, string name)
-    {
-        foreach (UILabel label in TestHarness.FindActive(panel).GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == name)
-                return label.text;
-        }
-        return null;
-    }
-
-    /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop).</summary>
-    static void WaitFor(Func<bool> done)
-    {
-        for (int i = 0; i < 3000 && !done(); i++)
-        {
-            PlayerLoop.Step();
-            Thread.Sleep(1);
-        }
-        Assert.True(done());
-    }
-
     [Fact]
     public void AFinishedMissionIsClaimedOnTheMissionScreen()
     {
@@ -75,7 +47,7 @@ public class FeatureTests
         TestHarness.EnterHome();
         AchieveContent content = HolderManager.m_AchieveHolder.GetStaticInfo(1);
         Assert.Equal((byte)eAchieveType.Level, content.UnLockCondition);
-        OpenGM();
+        TestHarness.OpenGM();
         TestHarness.SendGM("/lv " + content.UnLockArg);
 
         Assert.NotNull(TestHarness.FindActive("panel_ui_getnewachievement"));
@@ -97,7 +69,7 @@ public class FeatureTests
     public void ALotteryDrawTakesKeysAndPutsAWheelPrizeInTheBag()
     {
         TestHarness.EnterHome();
-        OpenGM();
+        TestHarness.OpenGM();
         TestHarness.SendGM("/lottery 100");
         // Snow's menu leads to the wheel.
         TestHarness.Click("1019");
@@ -144,7 +116,7 @@ public class FeatureTests
         Dictionary<int, bool> road = avatar.GetGodRoadData();
         road[1024] = true;
         avatar.SaveGodRoadData(road);
-        OpenGM();
+        TestHarness.OpenGM();
         TestHarness.SendGM("/item 49000007 1");
         ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
         ReliceTechContent tech = HolderManager.m_ReliceTechHolder.GetStaticInfo(relice.nFirstTechID);
@@ -187,7 +159,7 @@ public class FeatureTests
         int lines = 0;
         for (int talk = story.Key; talk != 0; talk = HolderManager.m_TalkHolder.GetStaticInfo(talk).NextID)
         {
-            Assert.Equal(Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(talk).Text), Label("panel_ui_task", "(Label)dialoguetext"));
+            Assert.Equal(Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(talk).Text), TestHarness.Text("(Label)dialoguetext"));
             lines++;
             TestHarness.Click("(Button)fullscreen");
             PlayerLoop.Step(30);
@@ -217,7 +189,7 @@ public class FeatureTests
             CDNData.CloudServer = "http://127.0.0.1:" + port;
             ClientMain main = SingletonBehaviour<ClientMain>.GetInst();
             MyNetTime.GetNetTime(null);
-            WaitFor(() => main.NetTime.Ticks > 0);
+            TestHarness.WaitFor(() => main.NetTime.Ticks > 0);
 
             TestHarness.Click("(Button)offline");
             PlayerLoop.Step(15);
@@ -227,7 +199,7 @@ public class FeatureTests
 
             // Two hours and five minutes away: the screen asks the time again and counts the award.
             Interlocked.Add(ref clock, (2 * 60 + 5) * 60);
-            WaitFor(() => Label("panel_ui_offline", "(Label)tip") == Common.GetTextS(6300004, 2, 5));
+            TestHarness.WaitFor(() => TestHarness.Text("(Label)tip") == Common.GetTextS(6300004, 2, 5));
             Assert.Equal(3, avatar.GetOffItemList().Count);
             OfflineContent content = HolderManager.m_OfflineHolder.GetStaticInfo(1);
             ItemManager items = SingletonObject<ItemManager>.GetInst();

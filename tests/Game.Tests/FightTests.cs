@@ -10,8 +10,7 @@ public class FightTests
         TestHarness.EnterHome();
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
 
-        Assert.True(GUI.Click("GM"));
-        PlayerLoop.Step();
+        TestHarness.OpenGM();
         TestHarness.SendGM("/challenge " + challengeID);
         PlayerLoop.Step(10);
         Assert.Equal(eGameState.Battle, ClientMain.GetInst().GetCurrentState());

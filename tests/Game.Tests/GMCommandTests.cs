@@ -11,8 +11,7 @@ public class GMCommandTests
 
         // The panel is closed until its toggle is clicked.
         Assert.False(GUI.Type("GMCommand", "/gold 1000"));
-        Assert.True(GUI.Click("GM"));
-        PlayerLoop.Step();
+        TestHarness.OpenGM();
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;

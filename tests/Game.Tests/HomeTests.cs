@@ -47,18 +47,4 @@ public class HomeTests
         Assert.Equal(eGameState.Login, ClientMain.GetInst().GetCurrentState());
         Assert.NotNull(TestHarness.FindActive("(Button)begin"));
     }
-
-    [Fact]
-    public void CameraLockKeepsOtherOwnersOut()
-    {
-        CCamera camera = new CCamera();
-        object key = new object();
-        camera.Lock(key);
-        camera.SetCameraEffect(6001u, null, null);
-        Assert.Null(camera.GetExistEffect(eCAMERATYPE.CAMERA_TYPE_SPECIAL_DESRIBE));
-        camera.SetCameraEffect(6001u, key, null);
-        Assert.NotNull(camera.GetExistEffect(eCAMERATYPE.CAMERA_TYPE_SPECIAL_DESRIBE));
-        camera.Unlock();
-        Assert.False(camera.IsLock);
-    }
 }

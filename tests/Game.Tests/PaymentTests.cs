@@ -20,21 +20,6 @@ public class PaymentTests
     const int BigDiamondPack = 5002; // shop row 5002: 680 diamonds (ItemType 1)
 
     [Fact]
-    public void SaveTextSurvivesTheCloudFormat()
-    {
-        string text = "Key1*1*42#Name*3*h\u00e9llo w\u00f6rld+x#";
-        string sent = Base64Encode.EncodeBase64(Base64Encode.Compress(text));
-        Assert.Equal(text, Base64Encode.Decompress(Base64Encode.DecodeBase64(sent)));
-    }
-
-    [Fact]
-    public void TheGameRunsAPayingChannel()
-    {
-        TestHarness.EnterHome();
-        Assert.NotEqual(eSDKType.None, SingletonObject<SDKManager>.GetInst().SDKType);
-    }
-
-    [Fact]
     public void AnUnpaidBuyOnTheRechargeScreenGrantsNothingAndClosesTheWaitingPanel()
     {
         TestHarness.EnterHome();

@@ -3,10 +3,11 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Helpers of the tests: a fresh game before each test (GameReset), finding and clicking, the way home.</summary>
+/// <summary>Helpers of the tests: a fresh game before each test (GameReset), finding, reading and clicking, waiting, the GM box, the way home.</summary>
 public static class TestHarness
 {
     static string AssetsFolder([CallerFilePath] string source = "")
@@ -92,6 +93,32 @@ public static class TestHarness
         GameObject go = FindActive(name);
         Assert.True(go != null, "no active " + name);
         Assert.True(UICamera.Click(go), "not clickable: " + name);
+        PlayerLoop.Step();
+    }
+
+    /// <summary>The text of the active label of that name (the panel opened last wins), or null.</summary>
+    public static string Text(string name)
+    {
+        GameObject go = FindActive(name);
+        UILabel label = go != null ? go.GetComponent<UILabel>() : null;
+        return label != null ? label.text : null;
+    }
+
+    /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop); asserts it does.</summary>
+    public static void WaitFor(Func<bool> done)
+    {
+        for (int i = 0; i < 3000 && !done(); i++)
+        {
+            PlayerLoop.Step();
+            Thread.Sleep(1);
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>The Player's `click GM`: the GM command box opens.</summary>
+    public static void OpenGM()
+    {
+        Assert.True(GUI.Click("GM"), "no GM button");
         PlayerLoop.Step();
     }
 

@@ -76,4 +76,42 @@ public class ViewTests
 
         Assert.Empty(faults);
     }
+
+    static int CountActive(Transform t, string name)
+    {
+        if (!t.gameObject.activeInHierarchy) return 0;
+        int n = t.name == name ? 1 : 0;
+        for (int i = 0; i < t.childCount; i++) n += CountActive(t.GetChild(i), name);
+        return n;
+    }
+
+    static int CountActive(string name)
+    {
+        int n = 0;
+        foreach (GameObject root in PlayerLoop.Roots()) n += CountActive(root.transform, name);
+        return n;
+    }
+
+    // The home screens that list table rows show more than one of them.
+    [Fact]
+    public void HomeScreensListTheirRows()
+    {
+        TestHarness.EnterHome();
+        string[,] lists =
+        {
+            { "(Button)sign", "(Button)component_sign" },
+            { "(Button)mission", "(Label)missioncontent" },
+            { "(Button)achieve", "(Label)achievetitle" },
+            { "(Button)diamondshop", "(Label)rechargegiftbagname" },
+        };
+        for (int i = 0; i < lists.GetLength(0); i++)
+        {
+            TestHarness.Click(lists[i, 0]);
+            PlayerLoop.Step(20);
+            Assert.True(CountActive(lists[i, 1]) >= 2, lists[i, 1]);
+            if (TestHarness.FindActive("(Button)back") != null)
+                TestHarness.Click("(Button)back");
+            PlayerLoop.Step(20);
+        }
+    }
 }

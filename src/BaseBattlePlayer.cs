@@ -80,6 +80,7 @@ public class BaseBattlePlayer : CBaseNpc
         m_nLayer = layer;
         m_strTag = tag;
         m_bDead = false;
+        m_bPause = false;
         m_bLoadComplete = false;
         IsPauseMove = false;
         m_bRunTo = false;

@@ -283,14 +283,16 @@ public class Common
     }
 
     /// <summary>
-    /// The same check value for a real number; a whole number in int range gives exactly the int
-    /// result.
+    /// The same check value for a real number in int range: the int result of its whole part plus
+    /// its fraction, so that a whole-number field (an int or long attribute) that keeps the number
+    /// and its check value both cut to whole numbers still matches.
     /// </summary>
     public static double EncryptNumber(double value, int key1, int key2)
     {
-        if (value == Math.Floor(value) && value >= int.MinValue && value <= int.MaxValue)
+        if (value >= int.MinValue && value <= int.MaxValue)
         {
-            return EncryptNumber((int)value, key1, key2);
+            int whole = (int)value;
+            return EncryptNumber(whole, key1, key2) + (value - whole);
         }
         int factor = 7 + Math.Abs(key1 % 13);
         return value * factor + key2 % 100003;

@@ -25,7 +25,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void ChallengeNpcEnterAutoBattleWinsAndExitBringsTheAwardsHome()
+    public void ChallengeNpcEnterAutoBattleWinsAgainAndExitBringsTheAwardsHome()
     {
         TestHarness.EnterHome();
         ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
@@ -54,6 +54,12 @@ public class BattleTests
                 awards.Add(label.text);
         }
         Assert.Equal(new[] { "X500", "X10" }, awards);
+
+        // Again: the level starts over, the avatar fights on from the pause the win left, and wins again.
+        TestHarness.Click("(Button)again");
+        Assert.True(StepUntil("panel_ui_battle", 300), "no second fight");
+        Assert.False(avatar.IsNotCtrl());
+        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "the second fight is not won");
 
         TestHarness.Click("(Button)exit");
         Assert.True(StepUntil("panel_ui_home", 300), "not home");

@@ -27,4 +27,20 @@ public class GMCommandTests
         TestHarness.SendGM("/gold");
         Assert.Equal(gold + 1000, forver.Gold);
     }
+
+    [Fact]
+    public void LevelUpRaisesMaxHpByTheStrengthTheLevelRowsGrow()
+    {
+        TestHarness.EnterHome();
+        AvatarDataManager manager = SingletonObject<AvatarDataManager>.GetInst();
+        PlayerContent row = HolderManager.m_PlayerHolder.GetStaticInfo(manager.MyAvatarData.PlayerID);
+        Assert.Equal(row.Hp + row.Strength[0] * 4, manager.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP));
+
+        // Level 6: strength grows by a fraction a level; the card keeps its whole part.
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/lv 6");
+        int strength = (int)(row.Strength[0] + row.Strength[1] * 5);
+        Assert.Equal(strength, manager.CurrCharacterCard.GetAttr(EnumAttr.ATTR_STRENGTH));
+        Assert.Equal(row.Hp + strength * 4, manager.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP));
+    }
 }

@@ -1,6 +1,7 @@
 /*
  * Base of the player-like fighters, Avatar and its clone Ghost. It adds to CBaseNpc the player
- * row (PlayerContent: model, normal and roll skills), the active skills (m_skillList), commands
+ * row (PlayerContent: model, normal and roll skills), the hero's active skills (m_skillList: a
+ * cast spends its mp or hp cost and starts its cooldown), commands
  * (UseSkill starts a skill through the state machine, RunTo runs to a point), auto-battle
  * (Trusteeship: the AI drives the player each frame) and the per-second hp/mp recovery from the
  * card (ATTR_HPRECOVER_VALUE, ATTR_MPRECOVER_VALUE).
@@ -99,14 +100,14 @@ public class BaseBattlePlayer : CBaseNpc
             m_replaceModelController.enabled = false;
         }
 
+        // The hero's active skills (SkillType 1) as the save keeps them, each with its upgrade row and level.
         m_skillList.Clear();
-        if (m_pPlayerLoader != null && m_pPlayerLoader.SkillList != null)
+        List<SkillData> skills = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.SkillData;
+        for (int i = 0; i < skills.Count; i++)
         {
-            for (int i = 0; i < m_pPlayerLoader.SkillList.Count; i++)
-            {
-                if (m_pPlayerLoader.SkillList[i] != 0)
-                    m_skillList.Add(new CInitiativeSkill((uint)m_pPlayerLoader.SkillList[i], null));
-            }
+            SkillUpContent loader = HolderManager.m_SkillUpHolder.GetStaticInfo(skills[i].SkillUpID);
+            if (loader != null && loader.SkillType == 1 && loader.SkillId.Count > 0)
+                m_skillList.Add(new CInitiativeSkill((uint)loader.SkillId[0], new CSkillupInfo(skills[i].Level, loader, this)));
         }
 
         InitCharacterCard(wLevel);
@@ -267,6 +268,30 @@ public class BaseBattlePlayer : CBaseNpc
         m_bRunTo = true;
         EnterState(eActionState.Run, false);
         return eCommandReply.YesSir;
+    }
+
+    /// <summary>
+    /// An active skill of the list casts only when its cooldown is over and its cost (CostType:
+    /// 1, 2 mp, 3, 4 hp) is there; the cast spends the cost and starts the skill row's cooldown,
+    /// which the avatar's skill bar shows. Other skills (the normal attack, rolls) cast freely.
+    /// </summary>
+    public override bool UseSkill(uint uiSkillID, List<CBaseNpc> targets)
+    {
+        CInitiativeSkill skill = m_skillList.Find(s => s.GetSkillID() == uiSkillID && s.GetSkillUpInfo() != null);
+        if (skill == null)
+            return base.UseSkill(uiSkillID, targets);
+        int cost = skill.GetSkillUpInfo().GetCostValue();
+        bool byMp = skill.GetSkillUpInfo().skilluploader.CostType <= (byte)eSkillUpCostType.MaxMp;
+        if (skill.CD > 0 || (byMp ? m_nMp : m_nHp) < cost || !base.UseSkill(uiSkillID, targets))
+            return false;
+        if (byMp)
+            AddMp(-cost);
+        else
+            AddHp(-cost);
+        skill.CD = skill.GetSkillInfo().CD;
+        if (m_eSort == eNpcSort.Avatar)
+            SingletonObject<SkillBarMediator>.GetInst().SetSkillCD(uiSkillID, skill.CD);
+        return true;
     }
 
     public void DoUseSkillEvent(UseSkillCommandArg arg)

@@ -260,6 +260,7 @@ public class BattleInfoMediator : ResourceMediator {
         if (this.skillBarInfo != null)
         {
             this.skillBarInfo.UpdatePanel();
+            SingletonObject<Avatar>.GetInst().UpdateSkillPanel();
         }
 
         BattleScene battleScene = SingletonObject<BattleScene>.GetInst();

@@ -6,7 +6,8 @@ using UnityEngine;
 /// skills it may use (skill id -> skill level info, null for a plain skill). Each Update, while
 /// the npc is alive, loaded and idle, it keeps a target (the current one or the nearest enemy
 /// within SIGHT), uses the first skill whose cooldown is over once the target is in that skill's
-/// range, and otherwise walks toward the target.
+/// range (one it cannot cast, short of mp, gives way to the next), and otherwise walks toward
+/// the target.
 /// </summary>
 public class CNpcAI
 {
@@ -100,8 +101,9 @@ public class CNpcAI
 				continue;
 			List<CBaseNpc> targets = new List<CBaseNpc>();
 			targets.Add(target);
-			if (m_pNpc.UseSkill((uint)kv.Key, targets))
-				cd.SetTimer(Mathf.Max(skill.CD, skill.LastTime));
+			if (!m_pNpc.UseSkill((uint)kv.Key, targets))
+				continue;
+			cd.SetTimer(Mathf.Max(skill.CD, skill.LastTime));
 			return;
 		}
 

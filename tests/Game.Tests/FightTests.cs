@@ -97,4 +97,41 @@ public class FightTests
         Assert.Null(scene.GetNpc(monster.Index));
         Assert.False(avatar.IsDead());
     }
+
+    [Fact]
+    public void ALearnedSkillCastFromTheBarSpendsItsMpAndCoolsDown()
+    {
+        BattleScene scene = EnterChallenge(1001);
+        TestHarness.SendGM("/lv 3");
+        Avatar avatar = SingletonObject<Avatar>.GetInst();
+        Assert.NotEmpty(avatar.SkillList);
+        Assert.All(avatar.SkillList, s => Assert.NotNull(s.GetSkillUpInfo()));
+        // Not learned yet: the bar shows the skill but does not take the tap.
+        Assert.False(UICamera.Click(TestHarness.FindActive("(Button)joystick_skill1")));
+
+        // The hero screen's skill tab spends the level-up points on the active skills.
+        TestHarness.Click("(Button)playerinfo");
+        TestHarness.Click("(Toggle)skills");
+        foreach (Transform t in TestHarness.FindActive("(DynamicComponent)zhudongskill").GetComponentsInChildren<Transform>())
+        {
+            if (t.name == "(Button)addlevel")
+                Assert.True(UICamera.Click(t.gameObject));
+        }
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step();
+
+        long mp = avatar.GetMp();
+        TestHarness.Click("(Button)joystick_skill1");
+        CInitiativeSkill cast = avatar.SkillList.Find(s => s.CD > 0);
+        Assert.NotNull(cast);
+        Assert.Equal(mp - cast.GetSkillUpInfo().GetCostValue(), avatar.GetMp());
+        Assert.Equal(((int)cast.GetSkillInfo().CD).ToString(), TestHarness.Text("(Label)joystick_cdtime1"));
+
+        // Cooling down: a second tap spends nothing and the cooldown runs on.
+        PlayerLoop.Step(30);
+        mp = avatar.GetMp();
+        TestHarness.Click("(Button)joystick_skill1");
+        Assert.True(avatar.GetMp() >= mp);
+        Assert.True(cast.CD < cast.GetSkillInfo().CD - 1f);
+    }
 }

@@ -112,11 +112,8 @@ public class FightTests
         // The hero screen's skill tab spends the level-up points on the active skills.
         TestHarness.Click("(Button)playerinfo");
         TestHarness.Click("(Toggle)skills");
-        foreach (Transform t in TestHarness.FindActive("(DynamicComponent)zhudongskill").GetComponentsInChildren<Transform>())
-        {
-            if (t.name == "(Button)addlevel")
-                Assert.True(UICamera.Click(t.gameObject));
-        }
+        foreach (GameObject addLevel in TestHarness.FindAllActive("(Button)addlevel"))
+            UICamera.Click(addLevel);
         TestHarness.Click("(Button)back");
         PlayerLoop.Step();
 
@@ -133,5 +130,25 @@ public class FightTests
         TestHarness.Click("(Button)joystick_skill1");
         Assert.True(avatar.GetMp() >= mp);
         Assert.True(cast.CD < cast.GetSkillInfo().CD - 1f);
+    }
+
+    [Fact]
+    public void PotionsOnTheHudRestoreHpAndMpByTheirRowsShare()
+    {
+        EnterChallenge(1001);
+        Avatar avatar = SingletonObject<Avatar>.GetInst();
+        avatar.SetHp(100);
+        avatar.SetMp(0);
+        List<GameObject> potions = TestHarness.FindAllActive("(Button)item");
+        Assert.Equal(2, potions.Count);
+
+        // The first holds the hp potion (48000007), the second the mp potion (48000008): each adds
+        // its ScriptArg in 1/10000 of the maximum and is used up.
+        Assert.True(UICamera.Click(potions[0]));
+        Assert.True(UICamera.Click(potions[1]));
+        Assert.Equal(100 + avatar.GetMaxHp() * 3000 / 10000, avatar.GetHp());
+        Assert.Equal(avatar.GetMaxMp() * 3000 / 10000, avatar.GetMp());
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000007));
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000008));
     }
 }

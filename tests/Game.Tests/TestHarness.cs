@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -85,6 +86,23 @@ public static class TestHarness
             if (found != null) result = found;
         }
         return result;
+    }
+
+    static void FindAllActive(Transform t, string name, List<GameObject> found)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        if (t.name == name) found.Add(t.gameObject);
+        for (int i = 0; i < t.childCount; i++)
+            FindAllActive(t.GetChild(i), name, found);
+    }
+
+    /// <summary>Every active GameObject of that name, in hierarchy order (the Player's `click NAME#N` takes the Nth).</summary>
+    public static List<GameObject> FindAllActive(string name)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject root in PlayerLoop.Roots())
+            FindAllActive(root.transform, name, found);
+        return found;
     }
 
     /// <summary>A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame.</summary>

@@ -3,8 +3,8 @@
  * releases the scene before it and starts the level's triggers and drops), puts the avatar on
  * the "born" point (it summons its fighting mercenary itself), the npc to protect and the one to
  * rescue when the level names them, and the pet, sets the Battle state, takes the loading screen
- * down and opens the battle HUD as for a new battle; once the HUD is up (the conditions show on
- * it) the level's win and lose conditions are set.
+ * down and opens the battle HUD as for a new battle; once the HUD is up the battle's clock and
+ * kill count start and (the conditions show on it) the level's win and lose conditions are set.
  */
 public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
 {
@@ -31,6 +31,7 @@ public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
         battleInfo.IsInit = true;
         battleInfo.Open(delegate()
         {
+            SingletonObject<TriggerManager>.GetInst().StartBattle();
             scene.InitProcess();
         });
     }

@@ -3,7 +3,8 @@
  * that died since the last frame; a dead monster whose id has a drop row rolls that row's list
  * for the battle type (Protect, Forver, PhypleMap, else Challenge): each entry is
  * [item id, odds in a million, number or equip quality]. What drops lies for PICK_DELAY seconds,
- * then goes into the bag (an equip is made at the quality rolled) and the pick-up line shows it.
+ * then goes into the bag (an equip is made at the quality rolled), the pick-up line shows it and
+ * each item picked counts on the collect missions of its id.
  * Release drops what was not picked yet.
  */
 using System.Collections.Generic;
@@ -112,6 +113,10 @@ public class CDropObjectManager : SingletonObject<CDropObjectManager>
             ItemData item = itemManager.AddItem(itemID, num);
             byte quality = item != null ? item.Quality : (byte)1;
             SingletonObject<BattleGetItemMediiator>.GetInst().AddItemList(itemID, quality, num);
+            for (int i = 0; i < num; i++)
+            {
+                SingletonObject<MissionManager>.GetInst().UpdateMission(eMissionType.Collect, itemID);
+            }
         }
     }
 }

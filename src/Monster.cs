@@ -2,8 +2,8 @@
  * A monster in a BattleScene, made from its MonsterContent row (fight numbers that grow with the
  * level, skills, model id) and its MonsterModelContent (model and animator paths). It fights
  * through its AI, may have a summoner (whose side it takes), and on death reports the kill to
- * the TriggerManager (the scene's kill count and win checks), then leaves the scene after
- * DEAD_REMOVE_TIME.
+ * the TriggerManager (the scene's kill count and win checks) and the kill missions, then leaves
+ * the scene after DEAD_REMOVE_TIME. The protected npc's hp shows on the battle HUD.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -188,7 +188,8 @@ public class Monster : CBaseNpc
     /// <summary>
     /// An enemy's death counts as a kill: TriggerManager.NpcDead adds it to the kill count and runs
     /// the scene's win and lose checks; the protected npc's death goes there too, for the NpcDead
-    /// lose condition. The body leaves the scene after DEAD_REMOVE_TIME.
+    /// lose condition. The kill (and a boss's kill) counts on the kill missions of its id. The body
+    /// leaves the scene after DEAD_REMOVE_TIME.
     /// </summary>
     public override void NpcDead(bool bNaturalDeath, CBaseNpc attack = null, bool fromMsg = false)
     {
@@ -200,6 +201,20 @@ public class Monster : CBaseNpc
         m_deadTimer.SetTimer(DEAD_REMOVE_TIME);
         if (m_eSort == eNpcSort.Monster && (m_eGroup == eNpcGroup.Evil || (m_pBattleScene != null && m_pBattleScene.ProtectNpc == this)))
             SingletonObject<TriggerManager>.GetInst().NpcDead(m_uiNpcType);
+        if (m_eGroup == eNpcGroup.Evil)
+        {
+            SingletonObject<MissionManager>.GetInst().UpdateMission(eMissionType.KillMonster, (int)m_uiNpcType);
+            if (IsBoss())
+                SingletonObject<MissionManager>.GetInst().UpdateMission(eMissionType.KillBoss, (int)m_uiNpcType);
+        }
+    }
+
+    /// <summary>The camp's hp on the battle HUD follows the protected npc's hp.</summary>
+    public override void RrefeshHPComponent()
+    {
+        base.RrefeshHPComponent();
+        if (m_pBattleScene != null && m_pBattleScene.ProtectNpc == this && SingletonObject<BattleInfoMediator>.GetInst().IsOpen)
+            SingletonObject<BattleInfoMediator>.GetInst().SetCityHp(this);
     }
 
     public override void RemoveNpc()

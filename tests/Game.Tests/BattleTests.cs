@@ -113,7 +113,11 @@ public class BattleTests
 
         // The protected camp falls: the scene's NpcDead lose condition ends the level.
         Monster camp = scene.ProtectNpc;
+        Assert.Equal(camp.GetMaxHp() + " / " + camp.GetMaxHp(), TestHarness.Text("(Label)cityhp"));
+        camp.AddHp(-500);
+        Assert.Equal((camp.GetMaxHp() - 500) + " / " + camp.GetMaxHp(), TestHarness.Text("(Label)cityhp"));
         camp.AddHp(-camp.GetHp());
+        Assert.Equal("0 / " + camp.GetMaxHp(), TestHarness.Text("(Label)cityhp"));
         Assert.True(scene.IsGameOver());
         Assert.True(StepUntil("panel_ui_battleresult_lose", 600), "no lose screen");
         Assert.Null(TestHarness.FindActive("(Button)relive"));

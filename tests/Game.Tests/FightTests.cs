@@ -151,4 +151,66 @@ public class FightTests
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000007));
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000008));
     }
+
+    static bool StepUntil(string panel, int frames)
+    {
+        for (int i = 0; i < frames && TestHarness.FindActive(panel) == null; i++)
+            PlayerLoop.Step();
+        return TestHarness.FindActive(panel) != null;
+    }
+
+    [Fact]
+    public void AWonTowerFloorOpensTheNextOneAndItsChiefCountsForTheBossMission()
+    {
+        EnterChallenge(2001);
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        int tries = data.TowerNum;
+        MissionData bossMission = data.MissionList.Find(m => m.MissionID == 2);
+        Assert.Equal(0, bossMission.Process);
+
+        // The floor is won by killing its chief (the scene's KillNpc condition).
+        TestHarness.Click("(Button)auto");
+        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "floor 1 not won");
+        Assert.Equal(1, data.TowerFloor);
+        Assert.Equal(tries - 1, data.TowerNum);
+        Assert.Equal(1, bossMission.Process);
+
+        // Next: the second floor, its own row and map.
+        TestHarness.Click("(Button)next");
+        Assert.True(StepUntil("panel_ui_battle", 300), "no second floor");
+        Assert.Equal(2002, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
+        Assert.Equal(20002, SingletonObject<BattleScene>.GetInst().SceneContent.Key);
+        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "floor 2 not won");
+        Assert.Equal(2, data.TowerFloor);
+    }
+
+    [Fact]
+    public void EndlessFloorsFollowOneAnotherAsTheirMonstersFall()
+    {
+        BattleScene scene = EnterChallenge(3001);
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        Assert.Equal(0, data.ForverFloor);
+        // Floor 1 takes its monsters from the first endless row, at the floor's level (floor + 50).
+        List<Monster> monsters = EvilMonsters(scene);
+        Assert.All(monsters, m => Assert.Contains((int)m.NpcType, HolderManager.m_ForverFightHolder.GetStaticInfo(1).MonsterList));
+        Assert.All(monsters, m => Assert.Equal(50, m.Level));
+
+        TestHarness.Click("(Button)auto");
+        for (int i = 0; i < 3000 && data.ForverFloor < 2; i++)
+            PlayerLoop.Step();
+        Assert.True(data.ForverFloor >= 2, "floor " + data.ForverFloor);
+        Assert.False(SingletonObject<Avatar>.GetInst().IsDead());
+    }
+
+    [Fact]
+    public void MonstersOfALevelWithExtraSkillsShowThemOnTheHud()
+    {
+        BattleScene scene = EnterChallenge(2002);
+        // The floor's trigger gives its monsters the Tower Lord skill: a passive skill on each and
+        // the HUD's special-skill button, which lists it.
+        Assert.All(EvilMonsters(scene), m => Assert.Contains(m.UnActiveSkillList, s => s.GetSkillUpID() == 7502501));
+        TestHarness.Click("(Button)viewspecial");
+        List<string> titles = TestHarness.FindAllActive("(Label)title").ConvertAll(go => go.GetComponent<UILabel>().text);
+        Assert.Contains(Common.GetText(HolderManager.m_SkillUpHolder.GetStaticInfo(7502501).SkillName), titles);
+    }
 }

@@ -533,6 +533,7 @@ public class BagPanel : BaseBag
                 m_selectItemElement.SetItemElement(0, null);
             }
         }
+        UpdateBagNum();
 
         return success;
     }

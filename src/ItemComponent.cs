@@ -10,7 +10,7 @@ public class ItemComponent
     private List<ItemData> lineItem;
     public int Row;
 
-    public ItemComponent(BaseMediator parentMediator, UIScrollView scrollview, BaseBag parentPanel, CDynamicComponent dynamic, List<ItemData> lineItem = null, int index = 0, bool isRecuit = true, bool allowDrag = true)
+    public ItemComponent(BaseMediator parentMediator, UIScrollView scrollview, BaseBag parentPanel, CDynamicComponent dynamic, List<ItemData> lineItem = null, int index = 0, bool isRecuit = false, bool allowDrag = false)
     {
         dynamicCom = dynamic;
         this.lineItem = lineItem;

@@ -96,6 +96,16 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
+    /// <summary>A click on the first active GameObject of that name inside the active one named within, then a frame.</summary>
+    public static void Click(string within, string name)
+    {
+        GameObject parent = FindActive(within);
+        GameObject go = parent != null ? FindActive(parent.transform, name) : null;
+        Assert.True(go != null, "no active " + name + " in " + within);
+        Assert.True(UICamera.Click(go), "not clickable: " + name);
+        PlayerLoop.Step();
+    }
+
     /// <summary>The text of the active label of that name (the panel opened last wins), or null.</summary>
     public static string Text(string name)
     {

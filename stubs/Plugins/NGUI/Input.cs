@@ -131,7 +131,7 @@ public class UIToggle : MonoBehaviour
             for (int i = 0; i < all.Length; ++i)
             {
                 UIToggle other = all[i];
-                if (other != this && other.group == group) other.Set(false);
+                if (other != null && other != this && other.group == group) other.Set(false); // a destroyed toggle has left its group
             }
         }
         mIsActive = state;

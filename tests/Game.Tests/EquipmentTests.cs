@@ -1,0 +1,200 @@
+using UnityEngine;
+using Xunit;
+
+public class EquipmentTests
+{
+    const int IronHelm = 31100001, IronBoots = 31101001; // the Iron Guard set's pieces, level 1
+    const int Ore = 44000001, WeaponSoul = 43230001, Drill = 44000031, Book = 44000032, Ruby = 44000007;
+
+    static ItemManager Items
+    {
+        get { return SingletonObject<ItemManager>.GetInst(); }
+    }
+
+    static AvatarDataManager Avatar
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst(); }
+    }
+
+    static double MaxHp
+    {
+        get { return Avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP); }
+    }
+
+    static void OpenBag()
+    {
+        TestHarness.Click("(Button)playerinfo");
+        PlayerLoop.Step(10);
+    }
+
+    static void Open(BaseMediator screen)
+    {
+        screen.Open();
+        PlayerLoop.Step(10);
+    }
+
+    [Fact]
+    public void SplitTurnsTheChosenQualityIntoTheRowsMaterial()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/equip " + IronHelm + " 1"); // a red (quality 7) helm
+        ItemData helm = Items.FindItem(IronHelm);
+        XilianContent row = Items.GetXilianContent(helm);
+        Assert.Equal(Ore, row.SplitItem[0]);
+        OpenBag();
+
+        TestHarness.Click("(Button)multisplit");
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Toggle)red");
+        TestHarness.Click("panel_ui_multisell", "(Button)sell"); // the bag has a (Button)sell too
+
+        Assert.Null(Items.FindItem(IronHelm));
+        Assert.Equal(row.SplitItem[1], Items.GetItemNum(Ore));
+    }
+
+    [Fact]
+    public void UsingTheLastWeaponSoulRefreshesTheBagCountAndFeedsTheWeaponThatThenEvolves()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/item " + WeaponSoul + " 1");
+        OpenBag();
+        Assert.Equal(Common.GetText(2950008) + "1 / 100", TestHarness.Text("(Label)itemnum"));
+
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Button)use");
+        Assert.Equal(Common.GetText(2950008) + "0 / 100", TestHarness.Text("(Label)itemnum"));
+        Assert.Equal(100, Avatar.MyAvatarData.WeaponExp);
+
+        // The green tier asks for its challenge and five ore; evolving adds its Max HP +50.
+        TestHarness.SendGM("/weaponchallenge");
+        TestHarness.SendGM("/item " + Ore + " 5");
+        TestHarness.Click("(Toggle)weapon");
+        PlayerLoop.Step(5);
+        Assert.Contains(Common.GetText(9523101), TestHarness.Text("(Label)weaponname"));
+        double hp = MaxHp;
+        TestHarness.Click("(Button)evolve");
+
+        Assert.Equal((byte)eItemQuality.Green, Avatar.MyAvatarData.WeaponQuality);
+        Assert.Equal(0, Items.GetItemNum(Ore));
+        Assert.Equal(0, Avatar.MyAvatarData.WeaponExp);
+        Assert.Equal(hp + 50, MaxHp, 3);
+    }
+
+    [Fact]
+    public void TheSecondPieceOfASetAddsTheSetBonus()
+    {
+        TestHarness.EnterHome();
+        // Defence-only pieces without an extra skill: only the set touches Max HP.
+        foreach (int id in new[] { IronHelm, IronBoots })
+        {
+            ItemData piece = Items.CreateSpecifiedEquip(id, 1, 1, 0, new[] { (byte)eEquipAttr.ATTR_DEFENSE });
+            piece.ExtraSkill2 = 0;
+            Items.AddEquip(piece);
+        }
+        OpenBag();
+        double hp = MaxHp;
+
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Button)use");
+        Assert.Equal(hp, MaxHp, 3);
+        TestHarness.Click("(Toggle)item2");
+        TestHarness.Click("(Button)use");
+
+        Assert.Equal(2, Avatar.MyAvatarData.EquipData.Count);
+        Assert.Equal(hp + 50, MaxHp, 3);
+    }
+
+    [Fact]
+    public void ReforgeSpendsTheRowsOreAndThePriceAndRerollsTheChosenAttribute()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/gold 10000");
+        TestHarness.SendGM("/equip " + IronHelm + " 1");
+        TestHarness.SendGM("/item " + Ore + " 10");
+        ItemData helm = Items.FindItem(IronHelm);
+        int need = Items.GetXilianContent(helm).NeedItem[0].list[1];
+        int price = Items.GetChongzhuPrice(helm);
+        int gold = Avatar.ForverData.Gold;
+        Open(SingletonObject<EquipRemakeMediator>.GetInst());
+
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Toggle)attr");
+        TestHarness.Click("(Button)xilian");
+
+        Assert.Equal(1, helm.ChongzhuNum);
+        Assert.Equal(10 - need, Items.GetItemNum(Ore));
+        Assert.Equal(gold - price, Avatar.ForverData.Gold);
+    }
+
+    [Fact]
+    public void ADrilledSocketTakesAGemAndThreeGemsFuseForTheBooksAndPrice()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/gold 200000");
+        TestHarness.SendGM("/equip " + IronHelm + " 1");
+        TestHarness.SendGM("/item " + Drill + " 1");
+        TestHarness.SendGM("/item " + Ruby + " 4");
+        TestHarness.SendGM("/item " + Book + " 3");
+        ItemData helm = Items.FindItem(IronHelm);
+        int gold = Avatar.ForverData.Gold;
+        Open(SingletonObject<HoleMediator>.GetInst());
+
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Button)hole");
+        Assert.Equal(1, helm.HasHole);
+        Assert.Equal(0, Items.GetItemNum(Drill));
+        Assert.Equal(gold - Items.GetHolePrice(helm), Avatar.ForverData.Gold);
+
+        gold = Avatar.ForverData.Gold;
+        TestHarness.Click("(Toggle)inlay");
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Toggle)item2");
+        TestHarness.Click("(Button)hole");
+        Assert.Equal(Ruby, helm.JewelID);
+        Assert.Equal(3, Items.GetItemNum(Ruby));
+        Assert.Equal(gold - Items.GetInlayPrice(helm), Avatar.ForverData.Gold);
+        SingletonObject<HoleMediator>.GetInst().Close();
+
+        // Fusing: a book for each gem put in, and the row's price.
+        gold = Avatar.ForverData.Gold;
+        int price = Items.GetHechengPrice(Items.FindItem(Ruby));
+        Open(SingletonObject<JewelMediator>.GetInst());
+        for (int i = 0; i < 3; i++)
+        {
+            TestHarness.Click("(Toggle)item1");
+            PlayerLoop.Step(10); // apart, or the bag takes it for a double click
+        }
+        TestHarness.Click("(Button)hecheng");
+
+        Assert.Equal(0, Items.GetItemNum(Book));
+        Assert.Equal(0, Items.GetItemNum(Ruby));
+        Assert.Equal(gold - price, Avatar.ForverData.Gold);
+        Assert.True(Items.GetItemNum(Ruby + 1) <= 1);
+    }
+
+    [Fact]
+    public void ThreeBlueCopiesTransformIntoOneOfABetterQuality()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/gold 100000");
+        for (int i = 0; i < 3; i++)
+            Items.AddEquip(Items.CreateEquip((byte)eItemQuality.Blue, IronHelm, 1));
+        int gold = Avatar.ForverData.Gold;
+        Open(SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_transform"));
+
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Toggle)item2");
+        TestHarness.Click("(Toggle)item3");
+        TestHarness.Click("(Button)hecheng");
+
+        ItemData made = Items.FindItem(IronHelm);
+        Assert.Single(Items.GetShowItemList(eBagSort.Equip));
+        Assert.InRange(made.Quality, (byte)eItemQuality.Purple, (byte)eItemQuality.DarkGold);
+        Assert.Equal(gold - SingletonObject<TransformManager>.GetInst().TransformGold(), Avatar.ForverData.Gold);
+    }
+}

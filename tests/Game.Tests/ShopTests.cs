@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    const int IronHelm = 31100001, StarCoin = 49000108;
+
+    static ItemManager Items
+    {
+        get { return SingletonObject<ItemManager>.GetInst(); }
+    }
+
+    static AvatarData MyData
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
+    }
+
+    static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
+    }
+
+    static void Open(string panel)
+    {
+        SingletonObject<UIManager>.GetInst().GetMediator(panel).Open();
+        PlayerLoop.Step(10);
+    }
+
+    static ItemData Slot(List<ItemData> shop, int pos)
+    {
+        return shop.Find(data => data.Pos == pos);
+    }
+
+    [Fact]
+    public void AnItemGoesIntoTheDepotAndComesOutAgainAndAPageIsBoughtWithDiamonds()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/equip " + IronHelm + " 1");
+        TestHarness.SendGM("/diamond 300");
+        ItemData helm = Items.FindItem(IronHelm);
+        Open("panel_ui_depot");
+
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Button)getin");
+        Assert.Contains(helm, Forver.DepotList);
+        Assert.Null(Items.FindItem(IronHelm));
+
+        // The depot's rows offer the way out.
+        TestHarness.Click("(DynamicComponent)depot", "(Toggle)item1");
+        Assert.Null(TestHarness.FindActive("(Button)getin"));
+        TestHarness.Click("(Button)getout");
+        Assert.Empty(Forver.DepotList);
+        Assert.NotNull(Items.FindItem(IronHelm));
+
+        int price = Items.GetDepotPagePrice();
+        TestHarness.Click("(Button)page2");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        Assert.Equal(300 - price, Forver.Diamond);
+        Assert.Equal(1, Forver.DepotPage);
+    }
+
+    [Fact]
+    public void TheGeneralShopSellsAnEquipmentSlotForItsPrice()
+    {
+        TestHarness.EnterHome();
+        // The shop draws an equipment or an item for each slot: redraw until slot 0 holds equipment.
+        for (int i = 0; i < 100 && (Slot(MyData.ShopData, 0) == null || Slot(MyData.ShopData, 0).ItemID / 10000000 != 3); i++)
+            Items.RefreshShop();
+        ItemData equip = Slot(MyData.ShopData, 0);
+        EquipContent row = HolderManager.m_EquipHolder.GetStaticInfo(equip.ItemID);
+        int price = Items.BuyPrice(equip);
+        Assert.True(price > 0);
+        int gold = Forver.Gold;
+        TestHarness.Click("1019");
+        PlayerLoop.Step(60);
+        TestHarness.Click("(Button)select");
+        PlayerLoop.Step(10);
+        Assert.Equal(Common.GetText(row.Name), TestHarness.Text("(Label)name"));
+        Assert.Equal(price.ToString(), TestHarness.Text("(Label)price"));
+
+        TestHarness.Click("(Button)buy");
+
+        Assert.Equal(gold - price, Forver.Gold);
+        Assert.Contains(equip, MyData.ItemData);
+        Assert.Null(Slot(MyData.ShopData, 0));
+    }
+
+    [Fact]
+    public void TheSecretShopSellsItsRowForDiamonds()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/diamond 1000");
+        Items.RefreshSecretShop();
+        SecretShopData slot = MyData.SecretShopData.Find(data => data.ShopItemData.Pos == 0);
+        int price = Items.GetSecretPrice(HolderManager.m_SecretShopHolder.GetStaticInfo(slot.ShopID));
+        int id = slot.ShopItemData.ItemID, num = slot.ShopItemData.Num, owned = Items.GetItemNum(id);
+        Open("panel_ui_secretshop");
+
+        TestHarness.Click("(Button)buy");
+
+        Assert.Equal(1000 - price, Forver.Diamond);
+        Assert.Equal(owned + num, Items.GetItemNum(id));
+    }
+
+    [Fact]
+    public void TheRiftMerchantSellsItsEquipmentForStarCoins()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/item " + StarCoin + " 100");
+        SingletonObject<SpaceShopManager>.GetInst().RefreshSpaceShop();
+        SpaceShopData slot = MyData.SpaceShopData.Find(data => data.ShopItemData.Pos == 0);
+        SpaceShopContent row = HolderManager.m_SpaceShopHolder.GetStaticInfo(slot.ShopID);
+        Open("panel_ui_spaceshop");
+
+        TestHarness.Click("(Button)buy");
+
+        Assert.Equal(100 - row.EquipPrice, Items.GetItemNum(StarCoin));
+        Assert.NotNull(Items.FindItem(row.EquipID));
+    }
+}

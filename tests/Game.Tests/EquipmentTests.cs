@@ -36,9 +36,7 @@ public class EquipmentTests
     [Fact]
     public void SplitTurnsTheChosenQualityIntoTheRowsMaterial()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/equip " + IronHelm + " 1"); // a red (quality 7) helm
+        TestHarness.EnterHome("/equip " + IronHelm + " 1"); // a red (quality 7) helm
         ItemData helm = Items.FindItem(IronHelm);
         XilianContent row = Items.GetXilianContent(helm);
         Assert.Equal(Ore, row.SplitItem[0]);
@@ -56,9 +54,7 @@ public class EquipmentTests
     [Fact]
     public void UsingTheLastWeaponSoulRefreshesTheBagCountAndFeedsTheWeaponThatThenEvolves()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/item " + WeaponSoul + " 1");
+        TestHarness.EnterHome("/item " + WeaponSoul + " 1");
         OpenBag();
         Assert.Equal(Common.GetText(2950008) + "1 / 100", TestHarness.Text("(Label)itemnum"));
 
@@ -107,13 +103,9 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void ReforgeSpendsTheRowsOreAndThePriceAndRerollsTheChosenAttribute()
+    public void ReforgeOfAnAttributeSpendsTheRowsOreAndItsPrice()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/gold 10000");
-        TestHarness.SendGM("/equip " + IronHelm + " 1");
-        TestHarness.SendGM("/item " + Ore + " 10");
+        TestHarness.EnterHome("/gold 10000", "/equip " + IronHelm + " 1", "/item " + Ore + " 10");
         ItemData helm = Items.FindItem(IronHelm);
         int need = Items.GetXilianContent(helm).NeedItem[0].list[1];
         int price = Items.GetChongzhuPrice(helm);
@@ -132,13 +124,7 @@ public class EquipmentTests
     [Fact]
     public void ADrilledSocketTakesAGemAndThreeGemsFuseForTheBooksAndPrice()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/gold 200000");
-        TestHarness.SendGM("/equip " + IronHelm + " 1");
-        TestHarness.SendGM("/item " + Drill + " 1");
-        TestHarness.SendGM("/item " + Ruby + " 4");
-        TestHarness.SendGM("/item " + Book + " 3");
+        TestHarness.EnterHome("/gold 200000", "/equip " + IronHelm + " 1", "/item " + Drill + " 1", "/item " + Ruby + " 4", "/item " + Book + " 3");
         ItemData helm = Items.FindItem(IronHelm);
         int gold = Avatar.ForverData.Gold;
         Open(SingletonObject<HoleMediator>.GetInst());
@@ -179,9 +165,7 @@ public class EquipmentTests
     [Fact]
     public void ThreeBlueCopiesTransformIntoOneOfABetterQuality()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/gold 100000");
+        TestHarness.EnterHome("/gold 100000");
         for (int i = 0; i < 3; i++)
             Items.AddEquip(Items.CreateEquip((byte)eItemQuality.Blue, IronHelm, 1));
         int gold = Avatar.ForverData.Gold;

@@ -35,10 +35,7 @@ public class ShopTests
     [Fact]
     public void AnItemGoesIntoTheDepotAndComesOutAgainAndAPageIsBoughtWithDiamonds()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/equip " + IronHelm + " 1");
-        TestHarness.SendGM("/diamond 300");
+        TestHarness.EnterHome("/equip " + IronHelm + " 1", "/diamond 300");
         ItemData helm = Items.FindItem(IronHelm);
         Open("panel_ui_depot");
 
@@ -91,9 +88,7 @@ public class ShopTests
     [Fact]
     public void TheSecretShopSellsItsRowForDiamonds()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/diamond 1000");
+        TestHarness.EnterHome("/diamond 1000");
         Items.RefreshSecretShop();
         SecretShopData slot = MyData.SecretShopData.Find(data => data.ShopItemData.Pos == 0);
         int price = Items.GetSecretPrice(HolderManager.m_SecretShopHolder.GetStaticInfo(slot.ShopID));
@@ -109,9 +104,7 @@ public class ShopTests
     [Fact]
     public void TheRiftMerchantSellsItsEquipmentForStarCoins()
     {
-        TestHarness.EnterHome();
-        TestHarness.OpenGM();
-        TestHarness.SendGM("/item " + StarCoin + " 100");
+        TestHarness.EnterHome("/item " + StarCoin + " 100");
         SingletonObject<SpaceShopManager>.GetInst().RefreshSpaceShop();
         SpaceShopData slot = MyData.SpaceShopData.Find(data => data.ShopItemData.Pos == 0);
         SpaceShopContent row = HolderManager.m_SpaceShopHolder.GetStaticInfo(slot.ShopID);

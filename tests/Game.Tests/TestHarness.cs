@@ -143,6 +143,16 @@ public static class TestHarness
         PlayerLoop.Step(30);
     }
 
+    /// <summary>EnterHome, then the GM box opens and sends each command in turn.</summary>
+    public static void EnterHome(string gmCommand, params string[] more)
+    {
+        EnterHome();
+        OpenGM();
+        SendGM(gmCommand);
+        foreach (string command in more)
+            SendGM(command);
+    }
+
     /// <summary>What the Player's `type GMCommand TEXT` and `click Send` do: the command goes through GMCommand's OnGUI.</summary>
     public static void SendGM(string command)
     {

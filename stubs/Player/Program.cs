@@ -65,6 +65,10 @@ namespace Player
                 case "click":
                     Click(rest, output);
                     break;
+                case "press":
+                case "release":
+                    Press(rest, command == "press", output);
+                    break;
                 case "type":
                     Type(rest, output);
                     break;
@@ -74,7 +78,7 @@ namespace Player
                 case "quit":
                     return false;
                 default:
-                    output.WriteLine("unknown command: " + command + " (frames N, click NAME, type NAME TEXT, screen, quit)");
+                    output.WriteLine("unknown command: " + command + " (frames N, click NAME[#N], press NAME[#N], release NAME[#N], type NAME TEXT, screen, quit)");
                     break;
             }
             return !Application.quitRequested;
@@ -82,7 +86,7 @@ namespace Player
 
         static void Click(string name, TextWriter output)
         {
-            GameObject go = FindActive(name, true);
+            GameObject go = FindTarget(name);
             if (go == null)
             {
                 // Else a button the immediate-mode GUI drew with that caption.
@@ -94,16 +98,31 @@ namespace Player
                 output.WriteLine("no active object: " + name);
                 return;
             }
-            if (!UICamera.CanReceive(go))
-            {
-                GameObject inside = FindReceiver(go.transform);
-                if (inside != null) go = inside;
-            }
             if (!UICamera.Click(go))
             {
                 output.WriteLine("not clickable: " + go.name);
                 return;
             }
+            PlayerLoop.Step();
+        }
+
+        /// <summary>The object held down by `press`, until `release`.</summary>
+        static GameObject s_pressed;
+
+        static void Press(string name, bool down, TextWriter output)
+        {
+            GameObject go = !down && s_pressed != null && Matches(s_pressed.name, s_pressed.name, name.Split('#')[0]) ? s_pressed : FindTarget(name);
+            if (go == null)
+            {
+                output.WriteLine("no active object: " + name);
+                return;
+            }
+            if (!UICamera.Press(go, down))
+            {
+                output.WriteLine("not clickable: " + go.name);
+                return;
+            }
+            s_pressed = down ? go : null;
             PlayerLoop.Step();
         }
 
@@ -135,6 +154,30 @@ namespace Player
 
         // ---- finding objects ----
 
+        /// <summary>What a tap on NAME or NAME#N lands on: that match, or the first object inside it NGUI's camera can hit.</summary>
+        static GameObject FindTarget(string name)
+        {
+            int n = 1;
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n >= 1)
+            {
+                name = name.Substring(0, hash);
+            }
+            else
+            {
+                n = 1;
+            }
+            List<GameObject> found = FindAll(name, true);
+            if (found.Count < n) return null;
+            GameObject go = found[n - 1];
+            if (!UICamera.CanReceive(go))
+            {
+                GameObject inside = FindReceiver(go.transform);
+                if (inside != null) go = inside;
+            }
+            return go;
+        }
+
         /// <summary>
         /// The active GameObject whose name is NAME, whose name without its "(Type)" prefix is NAME, or whose
         /// path ends with "/NAME". Objects NGUI's camera can hit come first when asked; then the first match
@@ -142,25 +185,30 @@ namespace Player
         /// </summary>
         static GameObject FindActive(string name, bool clickable, Type component = null)
         {
+            List<GameObject> found = FindAll(name, clickable, component);
+            return found.Count > 0 ? found[0] : null;
+        }
+
+        /// <summary>Every match, in the order FindActive takes them: the better ranked first, then hierarchy order.</summary>
+        static List<GameObject> FindAll(string name, bool clickable, Type component = null)
+        {
             List<GameObject> found = new List<GameObject>();
             foreach (GameObject root in PlayerLoop.Roots())
             {
                 Collect(root.transform, root.name, name, found);
             }
-            GameObject best = null;
-            int bestRank = -1;
-            foreach (GameObject go in found)
+            List<GameObject> ordered = new List<GameObject>();
+            for (int rank = 4; rank >= 0; rank -= 2)
             {
-                int rank = 0;
-                if (component != null && go.GetComponent(component) != null) rank += 2;
-                if (clickable && UICamera.CanReceive(go)) rank += 2;
-                if (rank > bestRank)
+                foreach (GameObject go in found)
                 {
-                    best = go;
-                    bestRank = rank;
+                    int own = 0;
+                    if (component != null && go.GetComponent(component) != null) own += 2;
+                    if (clickable && UICamera.CanReceive(go)) own += 2;
+                    if (own == rank) ordered.Add(go);
                 }
             }
-            return best;
+            return ordered;
         }
 
         /// <summary>A tap on a region lands on the first object inside it that NGUI's camera can hit.</summary>

@@ -8,8 +8,8 @@ public class CUIEffectLoading
         Loading,          // 载入资源中
         LoadComplete,   // 载入结束
         UnLoad,           // 未载入
-        Free = UnLoad,    // the same state as UnLoad
-        NotLoad = UnLoad, // the same state as UnLoad
+        Free = UnLoad,    // 同 UnLoad
+        NotLoad = UnLoad, // 同 UnLoad
     }
 
     public delegate void EffectLoadCompleteDelegate(params object[] args);

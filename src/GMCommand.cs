@@ -13,11 +13,20 @@ public class GMCommand : MonoBehaviour
 
     void OnGUI()
     {
-        if (GUI.Button(new Rect(0, 0, 60, 30), "GM")) m_bShowPanel = !m_bShowPanel;
-        if (!m_bShowPanel) return;
+        if (GUI.Button(new Rect(0, 0, 60, 30), "GM"))
+        {
+            m_bShowPanel = !m_bShowPanel;
+        }
+        if (!m_bShowPanel)
+        {
+            return;
+        }
         GUI.SetNextControlName("GMCommand");
         m_sCommand = GUI.TextField(new Rect(60, 0, 300, 30), m_sCommand);
-        if (GUI.Button(new Rect(360, 0, 60, 30), "Send")) SendGMCommand();
+        if (GUI.Button(new Rect(360, 0, 60, 30), "Send"))
+        {
+            SendGMCommand();
+        }
     }
 
     void SendGMCommand()

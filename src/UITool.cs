@@ -270,11 +270,6 @@ public class UITool
     /// is rejected, or when the texture already shown has the same name, in which case eve runs at
     /// once.
     /// </summary>
-    public static string LoadIconTexture(CUITexture uitexture, string resName, eResType type, bool bNeedPerfect)
-    {
-        return LoadIconTexture(uitexture, resName, type, null, bNeedPerfect);
-    }
-
     public static string LoadIconTexture(CUITexture uitexture,string resName,eResType type = eResType.None, RegisterEvent eve = null, bool bNeedPerfect = false)
     {
         if (string.IsNullOrEmpty(resName) || resName.Equals("0"))
@@ -323,6 +318,11 @@ public class UITool
         m_loadTextureDict.Add(interimIndex.ToString(), textureInfo);
         LoadHelp.LoadObject(interimIndex.ToString(), respath, ThreadPriority.Normal, OnLoadTextrueComplete, false, true);
         return respath;
+    }
+
+    public static string LoadIconTexture(CUITexture uitexture, string resName, eResType type, bool bNeedPerfect)
+    {
+        return LoadIconTexture(uitexture, resName, type, null, bNeedPerfect);
     }
     private static uint m_nIndex2 = 0;
     private static uint GetEmptyIndex2()

@@ -33,8 +33,6 @@ namespace CloudServer
         readonly Dictionary<string, Account> m_ByUuid = new Dictionary<string, Account>();
         readonly object m_Lock = new object();
 
-        public string SignSalt = DefaultSignSalt;
-
         /// <summary>The server's clock in Unix seconds.</summary>
         public Func<long> Clock = () => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
@@ -57,15 +55,6 @@ namespace CloudServer
             if (m_Listener.IsListening)
                 m_Listener.Stop();
             m_Listener.Close();
-        }
-
-        public Account GetAccount(string name)
-        {
-            lock (m_Lock)
-            {
-                Account account;
-                return m_Accounts.TryGetValue(name, out account) ? account : null;
-            }
         }
 
         async Task Listen()
@@ -195,7 +184,7 @@ namespace CloudServer
             Account account;
             if (!m_ByUuid.TryGetValue(uuid, out account))
                 return Ret(NoAccount);
-            if (Get(form, "sign") != Md5(uuid + SignSalt))
+            if (Get(form, "sign") != Md5(uuid + DefaultSignSalt))
                 return Ret(WrongPassword);
 
             account.Data = Get(form, "data");

@@ -208,25 +208,6 @@ namespace UnityEngine
                 s.time = 0f;
             }
         }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return s != null && s.enabled;
-        }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        internal string m_name;
-
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-
-        public bool IsName(string name)
-        {
-            return m_name == name;
-        }
     }
 
     /// <summary>Keeps its controller and speed; Play and CrossFade record the current state.</summary>
@@ -261,17 +242,6 @@ namespace UnityEngine
         public void CrossFade(string stateName, float transitionDuration, int layer)
         {
             Play(stateName, layer, 0f);
-        }
-
-        /// <summary>The state last played. Placeholder clips have no length, so a played state
-        /// reads as finished (normalizedTime 1).</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimatorStateInfo info = new AnimatorStateInfo();
-            info.m_name = m_state;
-            info.length = 0f;
-            info.normalizedTime = m_state == null ? 0f : 1f;
-            return info;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: paths, platform, reachability, log callbacks, Quit/OpenURL recorded for the host.
+// Stand-in for UnityEngine.Application: paths, platform, reachability, log callbacks, Quit recorded for the host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +12,6 @@ namespace UnityEngine
         static string s_DataPath;
         static string s_PersistentDataPath;
         static LogCallback s_RegisteredCallback;
-        static readonly List<string> s_OpenedUrls = new List<string>();
 
         public static event LogCallback logMessageReceived;
 
@@ -46,17 +45,12 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";
 
         /// <summary>True once Quit() was called; the host decides what to do.</summary>
         public static bool quitRequested { get; private set; }
-        /// <summary>Every URL passed to OpenURL, in order.</summary>
-        public static List<string> openedUrls { get { return s_OpenedUrls; } }
 
         public static void Quit() { quitRequested = true; }
-        public static void OpenURL(string url) { s_OpenedUrls.Add(url); }
 
         public static void RegisterLogCallback(LogCallback handler) { s_RegisteredCallback = handler; }
 
@@ -71,7 +65,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             quitRequested = false;
-            s_OpenedUrls.Clear();
             s_RegisteredCallback = null;
             logMessageReceived = null;
         }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
         public float pitch { get; set; } = 1f;
 
         /// <summary>Set by Play and Stop; a clip that does not loop ends after its length.</summary>
@@ -48,8 +47,5 @@ namespace UnityEngine
             m_playing = false;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
     }
 }

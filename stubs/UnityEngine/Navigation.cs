@@ -19,10 +19,6 @@ namespace UnityEngine
         public Vector3[] corners { get; internal set; }
         public NavMeshPathStatus status { get; internal set; }
 
-        public void ClearCorners()
-        {
-            corners = new Vector3[0];
-        }
     }
 
     public struct NavMeshHit
@@ -35,8 +31,6 @@ namespace UnityEngine
     /// <summary>With no nav mesh loaded, every point counts as on the mesh.</summary>
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit();
@@ -67,11 +61,6 @@ namespace UnityEngine
             set { SetDestination(value); }
         }
 
-        public float remainingDistance
-        {
-            get { return m_hasPath ? Vector3.Distance(transform.position, m_destination) : 0f; }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             m_destination = target;
@@ -83,11 +72,6 @@ namespace UnityEngine
         public void Stop()
         {
             m_stopped = true;
-        }
-
-        public void Resume()
-        {
-            m_stopped = false;
         }
 
         /// <summary>A straight path from the agent to the target.</summary>

@@ -250,10 +250,7 @@ namespace UnityEngine
         public float GetFloat(string propertyName) { return Get<float>(propertyName); }
         public void SetInt(string propertyName, int value) { m_props[propertyName] = (float)value; }
         public int GetInt(string propertyName) { return (int)Get<float>(propertyName); }
-        public void SetVector(string propertyName, Vector4 value) { m_props[propertyName] = value; }
-        public Vector4 GetVector(string propertyName) { return Get<Vector4>(propertyName); }
         public void SetMatrix(string propertyName, Matrix4x4 value) { m_props[propertyName] = value; }
-        public Matrix4x4 GetMatrix(string propertyName) { return Get<Matrix4x4>(propertyName); }
         public void SetTexture(string propertyName, Texture value) { m_props[propertyName] = value; }
         public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName); }
     }
@@ -269,8 +266,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private Color[] m_pixels;
-
         /// <summary>The blank placeholder for a texture that is not shipped: one pixel, as no real texture is empty.</summary>
         internal Texture2D()
         {
@@ -287,38 +282,9 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
-        private Color[] Pixels()
-        {
-            int n = Math.Max(0, width * height);
-            if (m_pixels == null || m_pixels.Length != n)
-                m_pixels = new Color[n];
-            return m_pixels;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (width <= 0 || height <= 0)
-                return new Color(0f, 0f, 0f, 0f);
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return Pixels()[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height)
-                return;
-            Pixels()[y * width + x] = color;
-        }
-
-        /// <summary>Copies a block of the active render texture; nothing is drawn there, so it reads back clear.</summary>
+        /// <summary>Copies a block of the active render texture; nothing is drawn there and no pixel is read back.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            int w = (int)source.width;
-            int h = (int)source.height;
-            for (int y = 0; y < h; y++)
-                for (int x = 0; x < w; x++)
-                    SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 0f));
         }
 
         public void Apply()

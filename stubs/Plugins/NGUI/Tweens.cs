@@ -38,11 +38,6 @@ public abstract class UITweener : MonoBehaviour
     private float mDirection = 1f;
     private bool mRestarted = false;
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-    }
-
     protected virtual void Update()
     {
         float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;

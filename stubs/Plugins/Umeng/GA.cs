@@ -1,7 +1,4 @@
-// Stand-in for the Umeng game analytics SDK (Umeng.GA): records each payment report in a static list, sends nothing.
-using System.Collections.Generic;
-using System.Globalization;
-
+// Stand-in for the Umeng game analytics SDK (Umeng.GA): the payment report sends nothing.
 namespace Umeng
 {
     public class GA
@@ -11,11 +8,8 @@ namespace Umeng
             支付宝,
         }
 
-        public static readonly List<string> Calls = new List<string>();
-
         public static void Pay(double price, PaySource source, double item)
         {
-            Calls.Add("Pay " + price.ToString(CultureInfo.InvariantCulture) + " " + source + " " + item.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

@@ -1,9 +1,9 @@
 /*
  * The remote switches and numbers the game reads: whether login, payment, offline award, ads, cloud
  * save, activities and the forum are open, the cloud save intervals (hours), the ad and sponsor
- * arguments, the space event odds (out of 10000) and the redeem codes. Load fills them from the
- * settings text asset "cdndata" (JSON, one member per field); a field the asset does not name keeps
- * its value.
+ * arguments, the space event odds (out of 10000), the redeem codes and the system notice. Load
+ * fills them from the settings text asset "cdndata" (JSON, one member per field); a field the
+ * asset does not name keeps its value.
  */
 using System.Collections.Generic;
 using LitJson;
@@ -44,6 +44,11 @@ public class CDNData
     public static string AdvertisingDescribe = string.Empty;
 
     public static Dictionary<int, CDK> CDKDict = new Dictionary<int, CDK>();
+
+    /// <summary>
+    /// The system notice the main menu shows ('@' starts a new line); empty shows none.
+    /// </summary>
+    public static string Notice = string.Empty;
 
     /// <summary>
     /// Where the cloud save and time services are reached ("http://host:port"); empty keeps the URLs
@@ -87,6 +92,10 @@ public class CDNData
         if (data.ContainsKey("AdvertisingDescribe"))
         {
             AdvertisingDescribe = (string)data["AdvertisingDescribe"];
+        }
+        if (data.ContainsKey("Notice"))
+        {
+            Notice = (string)data["Notice"];
         }
         if (data.ContainsKey("CloudServer"))
         {

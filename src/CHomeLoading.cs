@@ -1,8 +1,9 @@
 /*
  * Enters the home town (SingletonObject): EnterScene loads the town scene, the player's avatar
- * (which sets the Home state once it is in) and the town's npcs, takes the loading screen down,
- * then opens the home hub with the npc names, title and companion names over the town, and
- * starts the guide.
+ * (which sets the Home state once it is in) and the town's npcs, rolls the day if the network time
+ * brings a new one, takes the loading screen down, then opens the home hub with the npc names,
+ * title and companion names over the town, and starts the guide. A hero left hanging up offline
+ * is greeted by the offline screen, the only way to collect and end the hang-up.
  */
 public class CHomeLoading : SingletonObject<CHomeLoading>
 {
@@ -17,6 +18,8 @@ public class CHomeLoading : SingletonObject<CHomeLoading>
         homeNpc.ReleaseHomeNpc(eObjectDestroyType.Memory);
         homeNpc.CreateHomeNpc();
 
+        SingletonBehaviour<ClientMain>.GetInst().RollDay();
+
         if (bCloseLoading)
         {
             SingletonObject<MainMediator>.GetInst().Close();
@@ -28,6 +31,10 @@ public class CHomeLoading : SingletonObject<CHomeLoading>
             SingletonObject<TitleNameMediator>.GetInst().Open(null);
             SingletonObject<MercenaryNameMediator>.GetInst().Open(null);
             SingletonObject<GuideManager>.GetInst().CheckGuide();
+            if (SingletonObject<AvatarDataManager>.GetInst().ForverData.OfflinePlayerID != 0)
+            {
+                SingletonObject<OfflineMediator>.GetInst().Open();
+            }
         });
     }
 }

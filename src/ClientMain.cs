@@ -4,7 +4,8 @@
  * SDKManager.Init, so the phone's answers sent to this GameObject reach it). Start boots the game:
  * remote settings, save keys and the lasting save data, the SDK, sound, the network time and the UI,
  * whose first loads go on to the splash, the static data and the main menu. Each frame it drives the
- * managers nothing else ticks, and the scene of the current state.
+ * managers nothing else ticks, and the scene of the current state. The network time, when it comes,
+ * rolls the daily counts on a new day.
  */
 using System;
 using UnityEngine;
@@ -51,12 +52,17 @@ public class ClientMain : SingletonBehaviour<ClientMain>
     private DateTime m_netTime = DateTime.MinValue;
 
     /// <summary>
-    /// The time from the network (time service or cloud login); MinValue while unknown.
+    /// The time from the network (time service or cloud login); MinValue while unknown. Each time
+    /// that arrives rolls the day when it is a new one (RollDay).
     /// </summary>
     public DateTime NetTime
     {
         get { return m_netTime; }
-        set { m_netTime = value; }
+        set
+        {
+            m_netTime = value;
+            RollDay();
+        }
     }
 
     public override void Awake()
@@ -117,6 +123,32 @@ public class ClientMain : SingletonBehaviour<ClientMain>
         SingletonObject<UIManager>.GetInst().LateUpdate();
     }
 
+    /// <summary>
+    /// Once the network time and a hero are known, and the time's day differs from the day saved
+    /// with the last roll (ForverData.LastNetTime, ticks): the sign-in moves on a day (after the
+    /// last row back to day 1) and may be signed again, the day's ad views and daily missions are
+    /// new, and the day is saved. The home's loader asks again when a hero comes in.
+    /// </summary>
+    public void RollDay()
+    {
+        AvatarDataManager manager = SingletonObject<AvatarDataManager>.GetInst();
+        if (m_netTime == DateTime.MinValue || manager.MyAvatarData == null)
+        {
+            return;
+        }
+        ForverData forverData = manager.ForverData;
+        long last;
+        if (long.TryParse(forverData.LastNetTime, out last) && new DateTime(last).Date == m_netTime.Date)
+        {
+            return;
+        }
+        forverData.SignInDay = (byte)(forverData.SignInDay % HolderManager.m_SignInHolder.GetDict().Count + 1);
+        forverData.HasSignIn = 0;
+        forverData.LeftAdvertisingNum = CDNData.MaxAdvertisingNum;
+        SingletonObject<MissionManager>.GetInst().RefreshMissionEveryday();
+        forverData.LastNetTime = m_netTime.Ticks.ToString();
+    }
+
     public global::eGameState GetCurrentState()
     {
         return m_gameState;
@@ -141,6 +173,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
                 mainMediator.Open(delegate()
                 {
                     mainMediator.ShowMainMenu(true);
+                    SingletonObject<SystemNoticeMediator>.GetInst().UpdateNotice(CDNData.Notice);
                 });
                 break;
             case global::eGameState.ChooseRole:

@@ -79,7 +79,9 @@ public class MainStoryManager : SingletonObject<MainStoryManager>
                     }
                     break;
                 case CONDITION_CHALLENGE:
-                    if (!SingletonObject<AvatarDataManager>.GetInst().ForverData.IsContainChallengeID(arg))
+                    // A challenge has a record once its entry is shown; First drops to 0 when it is cleared.
+                    ForverData forverData = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+                    if (!forverData.IsContainChallengeID(arg) || forverData.GetBattleData(arg).First != 0)
                     {
                         return false;
                     }

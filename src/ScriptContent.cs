@@ -1,13 +1,13 @@
 /*
- * A script row: the check type, the action and value for a true and a false result, and the
- * two comparisons (sign and value) joined by Relation.
+ * A script row: the check type (eScriptCheckType, values up to 9999), the action and value for a
+ * true and a false result, and the two comparisons (sign and value) joined by Relation.
  */
 using System;
 
 [Serializable]
 public class ScriptContent : BaseContent
 {
-    public byte ScriptType;
+    public int ScriptType;
     public int TrueAction;
     public string TrueValue;
     public int FalseAction;
@@ -21,15 +21,15 @@ public class ScriptContent : BaseContent
     public override void Init(FileStreamElement element)
     {
         base.Init(element);
-        ScriptType = element.byteList[0];
-        TrueAction = element.intList[1];
+        ScriptType = element.intList[1];
+        TrueAction = element.intList[2];
         TrueValue = element.stringList[0];
-        FalseAction = element.intList[2];
+        FalseAction = element.intList[3];
         FalseValue = element.stringList[1];
-        Sign1 = element.byteList[1];
-        Value1 = element.intList[3];
-        Sign2 = element.byteList[2];
-        Value2 = element.intList[4];
-        Relation = element.byteList[3];
+        Sign1 = element.byteList[0];
+        Value1 = element.intList[4];
+        Sign2 = element.byteList[1];
+        Value2 = element.intList[5];
+        Relation = element.byteList[2];
     }
 }

@@ -30,15 +30,6 @@ public class CloudTests
         return result;
     }
 
-    /// <summary>What the Player's `type NAME TEXT` does on the cloud screen's input.</summary>
-    static void Type(string name, string text)
-    {
-        GameObject go = TestHarness.FindActive(name);
-        Assert.True(go != null, "no active " + name);
-        go.GetComponent<UIInput>().value = text;
-        PlayerLoop.Step();
-    }
-
     /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
     static void AnswerMessage(int textId)
     {
@@ -61,18 +52,18 @@ public class CloudTests
 
             TestHarness.Click("(Button)clound");
             TestHarness.Click("(Button)registclound");
-            Type("(Input)username", "tester01");
-            Type("(Input)password", "secret1");
-            Type("(Input)repeatpassword", "secret1");
+            TestHarness.Type("(Input)username", "tester01");
+            TestHarness.Type("(Input)password", "secret1");
+            TestHarness.Type("(Input)repeatpassword", "secret1");
             TestHarness.Click("(Button)regist");
             AnswerMessage(6600026);
 
             TestHarness.Click("(Button)loginclound");
-            Type("(Input)login_username", "tester01");
-            Type("(Input)login_password", "wrongpw");
+            TestHarness.Type("(Input)login_username", "tester01");
+            TestHarness.Type("(Input)login_password", "wrongpw");
             TestHarness.Click("(Button)login");
             AnswerMessage(6600038);
-            Type("(Input)login_password", "secret1");
+            TestHarness.Type("(Input)login_password", "secret1");
             TestHarness.Click("(Button)login");
             TestHarness.WaitFor(() => TestHarness.FindActive("(Button)upload") != null);
             Assert.Equal(server.GetAccount("tester01").Uuid, SingletonObject<AvatarDataManager>.GetInst().ForverData.CloundUUID);

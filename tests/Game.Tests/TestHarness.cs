@@ -4,10 +4,11 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using CloudServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Helpers of the tests: a fresh game before each test (GameReset), finding, reading and clicking, waiting, the GM box, the way home.</summary>
+/// <summary>Helpers of the tests: a fresh game before each test (GameReset), a restart, finding, reading, clicking and typing, waiting, the GM box, the way home, the time server.</summary>
 public static class TestHarness
 {
     static string AssetsFolder([CallerFilePath] string source = "")
@@ -29,6 +30,20 @@ public static class TestHarness
         Directory.CreateDirectory(data);
         Application.persistentDataPath = data;
         return data;
+    }
+
+    /// <summary>A restart: the frame loop, the game's state and the save cache go; the save folder and its keys stay.</summary>
+    public static void Restart()
+    {
+        string data = Application.persistentDataPath;
+        string key = LoginInit.EncryptionKey;
+        int key1 = LoginInit.GameGuardkey1;
+        int key2 = LoginInit.GameGuardkey2;
+        Fresh();
+        Application.persistentDataPath = data;
+        LoginInit.EncryptionKey = key;
+        LoginInit.GameGuardkey1 = key1;
+        LoginInit.GameGuardkey2 = key2;
     }
 
     /// <summary>
@@ -54,7 +69,7 @@ public static class TestHarness
             }
             if (t.TypeInitializer != null)
             {
-                DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t.Module, true);
+                DynamicMethod rerun = new DynamicMethod("rerun", null, System.Type.EmptyTypes, t.Module, true);
                 ILGenerator il = rerun.GetILGenerator();
                 il.Emit(OpCodes.Call, t.TypeInitializer);
                 il.Emit(OpCodes.Ret);
@@ -104,6 +119,15 @@ public static class TestHarness
         return label != null ? label.text : null;
     }
 
+    /// <summary>What the Player's `type NAME TEXT` does to the active input of that name (its value), then a frame.</summary>
+    public static void Type(string name, string text)
+    {
+        GameObject go = FindActive(name);
+        Assert.True(go != null, "no active " + name);
+        go.GetComponent<UIInput>().value = text;
+        PlayerLoop.Step();
+    }
+
     /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop); asserts it does.</summary>
     public static void WaitFor(Func<bool> done)
     {
@@ -122,15 +146,48 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
-    /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
-    public static void EnterHome()
+    /// <summary>Boots ClientMain as the Player does: the splash plays, then the main menu shows.</summary>
+    public static void Boot()
     {
         new GameObject("ClientMain").AddComponent<ClientMain>();
         PlayerLoop.Step(300);
+    }
+
+    /// <summary>From the main menu through hero select's enter (the hero last chosen): the home town.</summary>
+    public static void EnterFromMenu()
+    {
         Click("(Button)begin");
         PlayerLoop.Step(10);
         Click("(Button)ok");
         PlayerLoop.Step(30);
+    }
+
+    /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
+    public static void EnterHome()
+    {
+        Boot();
+        EnterFromMenu();
+    }
+
+    /// <summary>A stand-in cloud and time server on a free port, started; its clock answers the seconds given.</summary>
+    public static CloudService StartServer(Func<long> clock)
+    {
+        CloudService server = new CloudService(20000 + new System.Random().Next(20000));
+        server.Clock = clock;
+        server.Start();
+        return server;
+    }
+
+    /// <summary>
+    /// The game asks the time of that server (a request still open to the cdndata one is dropped)
+    /// and runs frames until the answer is in.
+    /// </summary>
+    public static void AskTime(CloudService server)
+    {
+        HttpMgr.GetInstance().Clear();
+        CDNData.CloudServer = server.Prefix;
+        MyNetTime.GetNetTime(null);
+        WaitFor(() => ClientMain.GetInst().NetTime.Ticks > 0);
     }
 
     /// <summary>What the Player's `type GMCommand TEXT` and `click Send` do: the command goes through GMCommand's OnGUI.</summary>

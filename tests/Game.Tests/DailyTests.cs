@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using CloudServer;
+using UnityEngine;
+using Xunit;
+
+public class DailyTests
+{
+    const long Now = 1800000000;
+
+    static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
+    }
+
+    /// <summary>The day the game reads from the server's clock (its time zone is UTC+8).</summary>
+    static DateTime Today
+    {
+        get { return new DateTime(1970, 1, 1).AddSeconds(Now).AddHours(8); }
+    }
+
+    [Fact]
+    public void ANewDayLetsTheHeroSignOnceAndRenewsTheDailyCounts()
+    {
+        using (CloudService server = TestHarness.StartServer(() => Now))
+        {
+            TestHarness.EnterHome();
+            // The save's day moved back one day, before the first sign-in; yesterday's ads are used up.
+            Forver.LastNetTime = Today.AddDays(-1).Ticks.ToString();
+            Forver.SignInDay = 0;
+            Forver.HasSignIn = 1;
+            Forver.LeftAdvertisingNum = 0;
+            MissionData mission = Forver.MissionList[0];
+            TestHarness.AskTime(server);
+
+            Assert.Equal(1, Forver.SignInDay);
+            Assert.Equal(CDNData.MaxAdvertisingNum, Forver.LeftAdvertisingNum);
+            Assert.DoesNotContain(mission, Forver.MissionList);
+            int gold = Forver.Gold;
+            TestHarness.Click("(Button)sign");
+            PlayerLoop.Step(10);
+            Assert.Equal(Common.GetTextS(5000002, "  1  "), TestHarness.Text("(Label)choiceequip"));
+            TestHarness.Click("(Button)component_sign");
+            Assert.Equal(gold + HolderManager.m_SignInHolder.GetStaticInfo(1).FirstAward[1], Forver.Gold);
+            Assert.Equal(1, Forver.HasSignIn);
+
+            // The same day again: the day stays signed.
+            TestHarness.Click("(Button)back");
+            TestHarness.AskTime(server);
+            TestHarness.Click("(Button)sign");
+            PlayerLoop.Step(10);
+            TestHarness.Click("(Button)component_sign");
+            Assert.Equal(1, Forver.SignInDay);
+            Assert.Equal(gold + HolderManager.m_SignInHolder.GetStaticInfo(1).FirstAward[1], Forver.Gold);
+        }
+    }
+
+    [Fact]
+    public void TheDayRollsOnceAHeroIsInAndWrapsAfterTheLastSignInDay()
+    {
+        using (CloudService server = TestHarness.StartServer(() => Now))
+        {
+            TestHarness.Boot();
+            TestHarness.AskTime(server);
+            // No hero yet: the daily missions can't be drawn, so nothing rolls.
+            Assert.Equal(0, Forver.SignInDay);
+            Assert.True(string.IsNullOrEmpty(Forver.LastNetTime));
+
+            TestHarness.EnterFromMenu();
+            Assert.Equal(1, Forver.SignInDay);
+            Assert.Equal(Today.Ticks.ToString(), Forver.LastNetTime);
+
+            Forver.SignInDay = (byte)HolderManager.m_SignInHolder.GetDict().Count;
+            Forver.LastNetTime = Today.AddDays(-1).Ticks.ToString();
+            TestHarness.AskTime(server);
+            Assert.Equal(1, Forver.SignInDay);
+        }
+    }
+
+    [Fact]
+    public void AHeroLeftHangingUpIsGreetedByTheOfflineScreenAfterARestart()
+    {
+        long clock = Now;
+        using (CloudService server = TestHarness.StartServer(() => Interlocked.Read(ref clock)))
+        {
+            TestHarness.EnterHome();
+            TestHarness.AskTime(server);
+            TestHarness.Click("(Button)offline");
+            PlayerLoop.Step(15);
+            TestHarness.Click("(Button)begin");
+            Assert.NotEqual(0, Forver.OfflinePlayerID);
+
+            Interlocked.Add(ref clock, 3 * 3600);
+            TestHarness.Restart();
+            TestHarness.Boot();
+            TestHarness.AskTime(server);
+            TestHarness.EnterFromMenu();
+            Assert.Equal(Common.GetTextS(6300004, 3, 0), TestHarness.Text("(Label)tip"));
+            Assert.Null(TestHarness.FindActive("(Button)back"));
+            int gold = Forver.Gold;
+
+            TestHarness.Click("(Button)begin");
+            PlayerLoop.Step(15);
+            TestHarness.Click("(Button)msg_ok");
+            Assert.Equal(0, Forver.OfflinePlayerID);
+            Assert.Equal(gold + HolderManager.m_OfflineHolder.GetStaticInfo(1).GoldArg * 180, Forver.Gold);
+            Assert.NotNull(TestHarness.FindActive("(Button)back"));
+        }
+    }
+
+    [Fact]
+    public void TheMainMenuShowsTheSystemNotice()
+    {
+        TestHarness.Boot();
+
+        Assert.NotNull(TestHarness.FindActive("(Button)begin"));
+        Assert.Equal(CDNData.Notice.Replace("@", "\n"), TestHarness.Text("(Label)content"));
+        TestHarness.Click("(Button)fanhui");
+        Assert.Null(TestHarness.FindActive("panel_ui_systemnotice"));
+    }
+
+    /// <summary>The text of the newest tip floating on the tip panel.</summary>
+    static string LastTip()
+    {
+        Transform tips = TestHarness.FindActive("SystemTextTips").transform;
+        return tips.GetChild(tips.childCount - 1).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void AGiftCodeRedeemsOnceAndAWrongCodeIsRefused()
+    {
+        TestHarness.EnterHome();
+        CDK cdk = CDNData.CDKDict[1];
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        int gold = Forver.Gold;
+        int potions = items.GetItemNum(41000001);
+        TestHarness.Click("(Button)pause");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)cdk");
+
+        TestHarness.Type("(Input)cdkey", cdk.code);
+        TestHarness.Click("(Button)duihuan");
+        Assert.Equal(Common.GetText(9000058), LastTip());
+        Assert.Equal(gold + cdk.itemDict[41900101], Forver.Gold);
+        Assert.Equal(potions + cdk.itemDict[41000001], items.GetItemNum(41000001));
+
+        TestHarness.Type("(Input)cdkey", cdk.code);
+        TestHarness.Click("(Button)duihuan");
+        Assert.Equal(Common.GetText(9000056), LastTip());
+        TestHarness.Type("(Input)cdkey", "NOSUCHCODE");
+        TestHarness.Click("(Button)duihuan");
+        Assert.Equal(Common.GetText(9000057), LastTip());
+        Assert.Equal(gold + cdk.itemDict[41900101], Forver.Gold);
+    }
+
+    [Fact]
+    public void TheHelpScreenListsItsRowsAndShowsTheFirst()
+    {
+        TestHarness.Boot();
+        TestHarness.Click("(Button)fanhui");
+        TestHarness.Click("(Button)set");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)readme");
+        PlayerLoop.Step(10);
+
+        List<string> shown = new List<string>();
+        foreach (UILabel label in TestHarness.FindActive("panel_ui_help").GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == "(Label)name")
+                shown.Add(label.text);
+        }
+        // Rows that want the forum stay out while it is closed.
+        List<string> rows = new List<string>();
+        foreach (GameHelpContent row in HolderManager.m_GameHelpHolder.GetDict().Values)
+        {
+            if (row.ShowCondition != 1)
+                rows.Add(Common.GetText(row.Name));
+        }
+        Assert.True(rows.Count > 1);
+        Assert.Equal(rows, shown);
+        Assert.Equal(Common.GetText(HolderManager.m_GameHelpHolder.GetStaticInfo(1).Content), TestHarness.Text("(Label)content"));
+    }
+
+    [Fact]
+    public void ALevelGainedShowsTheLevelUpPanelWhichClosesItself()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/lv 5");
+
+        Assert.NotNull(TestHarness.FindActive("panel_ui_levelup"));
+        Assert.Equal("number_level_5", TestHarness.FindActive("(Sprite)num1").GetComponent<UISprite>().spriteName);
+        PlayerLoop.Step(15);
+        Assert.NotNull(TestHarness.FindActive("levelup"));
+        PlayerLoop.Step(60);
+        Assert.Null(TestHarness.FindActive("panel_ui_levelup"));
+    }
+}

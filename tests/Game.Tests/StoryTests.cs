@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class StoryTests
+{
+    /// <summary>Taps through the dialogue from its first talk row, checking each line; the lines shown.</summary>
+    static int TapThrough(int talk)
+    {
+        int lines = 0;
+        for (; talk != 0; talk = HolderManager.m_TalkHolder.GetStaticInfo(talk).NextID)
+        {
+            Assert.True(CBaseStory.IsInGameStory);
+            Assert.Equal(Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(talk).Text), TestHarness.Text("(Label)dialoguetext"));
+            lines++;
+            TestHarness.Click("(Button)fullscreen");
+            PlayerLoop.Step(30);
+        }
+        Assert.False(CBaseStory.IsInGameStory);
+        return lines;
+    }
+
+    [Fact]
+    public void TheMerchantsSecondStepWaitsForTheClearedTrialThenSendsTheHeroBack()
+    {
+        TestHarness.EnterHome();
+        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/mainstory 1002");
+        MainStoryContent story = HolderManager.m_MainStoryHolder.GetStaticInfo(1002);
+
+        // The trial only seen, not cleared: the merchant keeps to his shop.
+        SingletonObject<AvatarDataManager>.GetInst().ForverData.GetBattleData(story.Arg[0]);
+        TestHarness.Click("1001");
+        PlayerLoop.Step(60);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_shop"));
+        Assert.Equal(1002, avatar.MainStoryID);
+        TestHarness.Click("(Button)back");
+
+        SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(story.Arg[0]);
+        TestHarness.Click("1001");
+        PlayerLoop.Step(60);
+        Assert.Equal(3, TapThrough(story.Key));
+        Assert.Equal(story.NextStory, avatar.MainStoryID);
+        // Its script sends the hero into the trial again.
+        PlayerLoop.Step(60);
+        Assert.Equal(eGameState.Battle, ClientMain.GetInst().GetCurrentState());
+        Assert.Equal(story.Arg[0], SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
+    }
+
+    [Fact]
+    public void AVillagerTellsOneOfItsOwnStoriesThenTheTownComesBack()
+    {
+        TestHarness.EnterHome();
+        HomeNPCContent villager = HolderManager.m_HomeNPCHolder.GetStaticInfo(1030);
+
+        TestHarness.Click("1030");
+        TestHarness.WaitFor(() => CBaseStory.IsInGameStory);
+        PlayerLoop.Step(60);
+        int first = TestHarness.Text("(Label)dialoguetext") == Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(villager.StroyIDs[0]).Text)
+            ? villager.StroyIDs[0] : villager.StroyIDs[1];
+        Assert.Equal(2, TapThrough(first));
+        Assert.Null(TestHarness.FindActive("panel_ui_task"));
+        Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
+    }
+}

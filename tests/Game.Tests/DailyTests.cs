@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using CloudServer;
 using UnityEngine;
 using Xunit;
@@ -82,7 +81,7 @@ public class DailyTests
     public void AHeroLeftHangingUpIsGreetedByTheOfflineScreenAfterARestart()
     {
         long clock = Now;
-        using (CloudService server = TestHarness.StartServer(() => Interlocked.Read(ref clock)))
+        using (CloudService server = TestHarness.StartServer(() => System.Threading.Interlocked.Read(ref clock)))
         {
             TestHarness.EnterHome();
             TestHarness.AskTime(server);
@@ -91,7 +90,7 @@ public class DailyTests
             TestHarness.Click("(Button)begin");
             Assert.NotEqual(0, Forver.OfflinePlayerID);
 
-            Interlocked.Add(ref clock, 3 * 3600);
+            System.Threading.Interlocked.Add(ref clock, 3 * 3600);
             TestHarness.Restart();
             TestHarness.Boot();
             TestHarness.AskTime(server);

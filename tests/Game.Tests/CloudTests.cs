@@ -141,43 +141,4 @@ public class CloudTests
             Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8), ClientMain.GetInst().NetTime);
         }
     }
-
-    [Fact]
-    public void SnowPaysTheTitleSalaryOncePerServerDay()
-    {
-        int port = 20000 + new System.Random().Next(20000);
-        using (CloudService server = new CloudService(port))
-        {
-            server.Clock = () => 1700000000;
-            server.Start();
-            TestHarness.EnterHome();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
-            HttpMgr.GetInstance().Clear();
-            bool done = false;
-            MyNetTime.GetNetTime(() => done = true);
-            TestHarness.WaitFor(() => done);
-            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-            forver.TitleID = 1;
-            int red = forver.RedDiamond;
-
-            TestHarness.Click("1019");
-            PlayerLoop.Step(60);
-            Assert.True(UICamera.Click(SalaryRow().transform.Find("(Button)select").gameObject));
-            PlayerLoop.Step();
-
-            Assert.Equal(red + HolderManager.m_TitleHolder.GetStaticInfo(1).Award, forver.RedDiamond);
-            Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8).Ticks.ToString(), forver.LastSalaryTime);
-            Assert.Null(SalaryRow());
-        }
-    }
-
-    static GameObject SalaryRow()
-    {
-        foreach (UILabel label in TestHarness.FindActive("panel_ui_snowmain").GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == "(Label)name" && label.text == Common.GetText(6800005))
-                return label.transform.parent.gameObject;
-        }
-        return null;
-    }
 }

@@ -74,13 +74,7 @@ public class FeatureTests
         // Snow's menu leads to the wheel.
         TestHarness.Click("1019");
         PlayerLoop.Step(60);
-        GameObject row = null;
-        foreach (UILabel label in TestHarness.FindActive("panel_ui_snowmain").GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == "(Label)name" && label.text == Common.GetText(8800005))
-                row = label.transform.parent.gameObject;
-        }
-        Assert.True(UICamera.Click(row.transform.Find("(Button)select").gameObject));
+        Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(8800005), "(Button)select")));
         PlayerLoop.Step(10);
         Assert.NotNull(TestHarness.FindActive("panel_ui_lottery"));
 
@@ -106,30 +100,36 @@ public class FeatureTests
         Assert.True(lottery.GetPrice() > price);
     }
 
-    [Fact]
-    public void FeedingGemsToARelicHoleSpendsThemAndRaisesItsLevel()
+    /// <summary>The god road's relic node hands out relic 1 (the GM box stays open).</summary>
+    static void LearnTheRelicNode()
     {
-        TestHarness.EnterHome();
         AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
-        ItemManager items = SingletonObject<ItemManager>.GetInst();
-        // The god road's relic node hands out relic 1.
         Dictionary<int, bool> road = avatar.GetGodRoadData();
         road[1024] = true;
         avatar.SaveGodRoadData(road);
         TestHarness.OpenGM();
         TestHarness.SendGM("/item 49000007 1");
-        ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
-        ReliceTechContent tech = HolderManager.m_ReliceTechHolder.GetStaticInfo(relice.nFirstTechID);
-        TestHarness.SendGM("/item " + relice.nFirstCostItem + " " + (tech.nNeedExp + 5));
         TestHarness.Click("(Button)godroad");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)1025");
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(5);
-        Assert.Equal(tech.Key, avatar.ReliceRedLevel);
         TestHarness.Click("(Button)back");
         PlayerLoop.Step(10);
+    }
+
+    [Fact]
+    public void FeedingGemsToARelicHoleSpendsThemAndRaisesItsLevel()
+    {
+        TestHarness.EnterHome();
+        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
+        ReliceTechContent tech = HolderManager.m_ReliceTechHolder.GetStaticInfo(relice.nFirstTechID);
+        LearnTheRelicNode();
+        Assert.Equal(tech.Key, avatar.ReliceRedLevel);
+        TestHarness.SendGM("/item " + relice.nFirstCostItem + " " + (tech.nNeedExp + 5));
 
         TestHarness.Click("(Button)shenqi");
         PlayerLoop.Step(30);
@@ -141,6 +141,41 @@ public class FeatureTests
         Assert.Equal(0, avatar.ReliceRedExp);
         Assert.Equal(5, items.GetItemNum(relice.nFirstCostItem));
         Assert.Equal(tech.nNextID % 100 + "/10", TestHarness.FindActive("(Label)progress1").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void HoldingEachRelicHoleClimbsItsTenLevelsAndTheFullSetComesInForce()
+    {
+        TestHarness.EnterHome();
+        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
+        LearnTheRelicNode();
+        foreach (int gem in new[] { relice.nFirstCostItem, relice.nSecondCostItem, relice.nThirdCostItem })
+            TestHarness.SendGM("/item " + gem + " 999");
+        ReliceManager relics = SingletonObject<ReliceManager>.GetInst();
+        Assert.Equal(0, relics.GetExtraArg(eReliceFullType.SkillUpID));
+
+        TestHarness.Click("(Button)shenqi");
+        PlayerLoop.Step(30);
+        // A held press feeds faster and faster; each hole climbs to its tenth level.
+        for (int hole = 1; hole <= 3; hole++)
+        {
+            GameObject button = TestHarness.FindActive("(Button)holeclick" + hole);
+            Assert.True(UICamera.Press(button, true));
+            PlayerLoop.Step(240);
+            UICamera.Press(button, false);
+            PlayerLoop.Step();
+            Assert.Equal("10/10", TestHarness.Text("(Label)progress" + hole));
+        }
+
+        ReliceTechContent last = HolderManager.m_ReliceTechHolder.GetStaticInfo(avatar.ReliceYellowLevel);
+        Assert.Equal(0, last.nNextID);
+        Assert.Equal(last.nNeedExp, avatar.ReliceYellowExp);
+        Assert.True(relics.IsAllFull());
+        Assert.Equal(relice.nFullArg, relics.GetExtraArg(eReliceFullType.SkillUpID));
+        List<int> skills = new List<int>();
+        SingletonObject<SkillManager>.GetInst().GetAllUnactiveSkill(ref skills);
+        Assert.Contains(relice.nFullArg, skills);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using CloudServer;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,7 @@ public class PaymentTests
     }
 
     const int BigDiamondPack = 5002; // shop row 5002: 680 diamonds (ItemType 1)
+    const int ExpCharm = 5008;       // shop row 5008: ShopType 6, the timed gift of exp (ItemType 15)
 
     [Fact]
     public void AnUnpaidBuyOnTheRechargeScreenGrantsNothingAndClosesTheWaitingPanel()
@@ -84,5 +86,120 @@ public class PaymentTests
         Assert.Equal("当前无广告可以播放", TestHarness.FindActive("HUDText0").GetComponent<UILabel>().text);
         Assert.Equal(diamonds, forver.Diamond);
         Assert.Equal(adsLeft, forver.LeftAdvertisingNum);
+    }
+
+    [Fact]
+    public void PaidTiersGiveATitleWornOverThePlayerThatPaysASalaryAtSnowsOnceAServerDay()
+    {
+        int port = 20000 + new System.Random().Next(20000);
+        using (CloudService server = new CloudService(port))
+        {
+            server.Clock = () => 1700000000;
+            server.Start();
+            TestHarness.EnterHome();
+            CDNData.CloudServer = "http://127.0.0.1:" + port;
+            HttpMgr.GetInstance().Clear();
+            bool done = false;
+            MyNetTime.GetNetTime(() => done = true);
+            TestHarness.WaitFor(() => done);
+            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+            SponsorContent tier = HolderManager.m_SponsorHolder.GetStaticInfo(1002);
+            Assert.Equal(3, tier.AwardType);
+
+            TestHarness.Click("(Button)pay");
+            string price = "¥" + Common.GetShopPrice(HolderManager.m_ShopHolder.GetStaticInfo(BigDiamondPack));
+            AndroidNative.Current = new PaidPhone();
+            try
+            {
+                while (forver.TotalPay < tier.SponsorNum)
+                {
+                    Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_recharge", "(Label)needpaid", price, "(Button)rechargegiftbag")));
+                    PlayerLoop.Step(40);
+                }
+            }
+            finally
+            {
+                AndroidNative.Current = null;
+            }
+            // The first recharge's award (the patron's proof) opens the tiers after it; this one is a title.
+            TestHarness.Click("(Button)component_award");
+            Assert.Equal(2, forver.TotalPayState);
+            TestHarness.Click("(Button)component_title");
+            Assert.Equal(tier.AwardList[0], forver.TitleID);
+            TestHarness.Click("(Button)back");
+            PlayerLoop.Step(10);
+
+            TitleContent title = HolderManager.m_TitleHolder.GetStaticInfo(forver.TitleID);
+            GameObject worn = TestHarness.FindActive("panel_ui_titlename").transform.Find("(DynamicComponent)item").GetChild(0).gameObject;
+            Assert.Equal(title.Icon, worn.transform.Find("(Texture)title").GetComponent<UITexture>().mainTexture.name);
+
+            int red = forver.RedDiamond;
+            TestHarness.Click("1019");
+            PlayerLoop.Step(60);
+            Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(6800005), "(Button)select")));
+            PlayerLoop.Step();
+            Assert.Equal(red + title.Award, forver.RedDiamond);
+            Assert.Equal(new System.DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8).Ticks.ToString(), forver.LastSalaryTime);
+            Assert.Null(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(6800005), "(Button)select"));
+        }
+    }
+
+    [Fact]
+    public void ATimedGiftsBuyWaitsForThePhoneAndItsBuffRunsOutOnItsTimer()
+    {
+        TestHarness.EnterHome();
+        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ShopContent shop = HolderManager.m_ShopHolder.GetStaticInfo(ExpCharm);
+        TimeGiftContent gift = HolderManager.m_TimeGiftHolder.GetStaticInfo(shop.GetItem[0].list[0]);
+        TimeGiftManager gifts = SingletonObject<TimeGiftManager>.GetInst();
+        TestHarness.Click("(Button)diamondshop");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(TabButton)timegift");
+        GameObject buy = TestHarness.InRow("panel_ui_sponsorshop", "(Label)rechargegiftbagname", Common.GetText(shop.Name), "(Button)rechargegiftbag");
+
+        Assert.True(UICamera.Click(buy));
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        Assert.NotNull(TestHarness.FindActive("panel_ui_waiting"));
+        PlayerLoop.Step(40);
+        Assert.Empty(forver.TimeGiftList);
+        Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
+
+        AndroidNative.Current = new PaidPhone();
+        try
+        {
+            Assert.True(UICamera.Click(buy));
+            PlayerLoop.Step(10);
+            TestHarness.Click("(Button)msg_ok");
+            PlayerLoop.Step(40);
+        }
+        finally
+        {
+            AndroidNative.Current = null;
+        }
+        Assert.Single(forver.TimeGiftList);
+        Assert.Equal(gift.Buff[1], gifts.GetTimeGiftArg((eTimeGiftType)gift.Buff[0]));
+        // The hub shows the buff; a press on it tells what it is.
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(10);
+        GameObject icon = TestHarness.FindActive("component_timegift_buff").transform.Find("(Texture)icon").gameObject;
+        Assert.True(UICamera.Press(icon, true));
+        PlayerLoop.Step(10);
+        Assert.Equal(Common.GetText(gift.Name), TestHarness.TextIn("panel_ui_bufftips", "(Label)name"));
+        UICamera.Press(icon, false);
+
+        // The gift's hours pass (each frame two minutes).
+        Time.timeScale = 3600f;
+        try
+        {
+            PlayerLoop.Step(gift.Time * 30 + 5);
+        }
+        finally
+        {
+            Time.timeScale = 1f;
+        }
+        Assert.Empty(forver.TimeGiftList);
+        Assert.Equal(0, gifts.GetTimeGiftArg((eTimeGiftType)gift.Buff[0]));
+        Assert.Null(TestHarness.FindActive("component_timegift_buff"));
     }
 }

@@ -104,6 +104,28 @@ public static class TestHarness
         return label != null ? label.text : null;
     }
 
+    /// <summary>The child `name` of the panel's list row whose label `label` reads `text`.</summary>
+    public static GameObject InRow(string panel, string label, string text, string name)
+    {
+        foreach (UILabel found in FindActive(panel).GetComponentsInChildren<UILabel>())
+        {
+            if (found.name == label && found.text == text)
+                return found.transform.parent.Find(name).gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>The text of the first label of that name in the panel.</summary>
+    public static string TextIn(string panel, string name)
+    {
+        foreach (UILabel label in FindActive(panel).GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == name)
+                return label.text;
+        }
+        return null;
+    }
+
     /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop); asserts it does.</summary>
     public static void WaitFor(Func<bool> done)
     {

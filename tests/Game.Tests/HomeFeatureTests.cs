@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class HomeFeatureTests
+{
+    const int FateBook = 49000301; // item row: ScriptID 12 (eItemUseType.FateBook)
+    const int GoldBag = 5403;      // shop row: ShopType 4, a bag of gold for 10 red diamonds
+
+    static AvatarData Avatar
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
+    }
+
+    [Fact]
+    public void ASacrificeLevelsTheTattoosUpAndATattooGoesIntoAnOpenSlot()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/item 47000001 1");
+        TestHarness.SendGM("/item 47000003 1");
+        // The hub's button shows from level 15 on.
+        SingletonObject<WenshenMediator>.GetInst().Open();
+        PlayerLoop.Step(5);
+
+        TestHarness.Click("(Button)xianji");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(5);
+        Assert.True(Avatar.WenshenLevel >= 2);
+        Assert.Equal(Avatar.WenshenLevel.ToString(), TestHarness.Text("(Label)level"));
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(47000001) + SingletonObject<ItemManager>.GetInst().GetItemNum(47000003));
+
+        // A small slot the level opened takes a tattoo of level 1 to 3 from the bag.
+        TestHarness.SendGM("/item 47000002 1");
+        TestHarness.Click("(Texture)small");
+        ItemData worn = Assert.Single(Avatar.WenshenData);
+        Assert.Equal(47000002, worn.ItemID);
+        Assert.True(HolderManager.m_WenshenHolder.GetStaticInfo(worn.Pos).UnlockLevel <= Avatar.WenshenLevel);
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(47000002));
+    }
+
+    [Fact]
+    public void CardsRaiseAMonstersCollectionQualityAndItsInfoOpens()
+    {
+        TestHarness.EnterHome();
+        CollectContent goblin = HolderManager.m_CollectHolder.GetStaticInfo(1);
+        string name = Common.GetText(HolderManager.m_MonsterHolder.GetStaticInfo(goblin.MonsterID).NpcName);
+        int need = SingletonObject<CollectManager>.GetInst().GetNeedNum(eItemQuality.Normal, goblin.IsBoss);
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/item " + goblin.ItemID + " " + (need + 1));
+
+        TestHarness.Click("(Button)collect");
+        PlayerLoop.Step(60);
+        Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_collect", "(Label)name", name, "(Button)add")));
+        PlayerLoop.Step();
+
+        Assert.Equal((int)eItemQuality.Normal, Avatar.GetCollectData(1).Quality);
+        Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(goblin.ItemID));
+        Assert.Equal(Common.GetTechStr(goblin.WhiteAttr)[0], TestHarness.InRow("panel_ui_collect", "(Label)name", name, "(Label)attr").GetComponent<UILabel>().text);
+
+        Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_collect", "(Label)name", name, "(Button)click")));
+        PlayerLoop.Step(5);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_collectinfo"));
+        Assert.Equal(name, TestHarness.TextIn("panel_ui_collectinfo", "(Label)name"));
+        Assert.Equal(Common.GetPhyleString((ePhyleType)goblin.Race), TestHarness.TextIn("panel_ui_collectinfo", "(Label)race"));
+    }
+
+    [Fact]
+    public void AFateBookStartsAnExplorationWhoseBattleEndsWithItsAward()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/item " + FateBook + " 10");
+
+        // The bag's use button reads the book: a random event, some of them an exploration.
+        TestHarness.Click("(Button)playerinfo");
+        PlayerLoop.Step(10);
+        string icon = HolderManager.m_ItemHolder.GetStaticInfo(FateBook).m_icon;
+        foreach (UITexture slot in TestHarness.FindActive("panel_ui_playerinfo").GetComponentsInChildren<UITexture>())
+        {
+            if (slot.name.StartsWith("(Texture)itemicon") && slot.mainTexture != null && slot.mainTexture.name == icon)
+                TestHarness.Click("(Toggle)item" + slot.name.Substring("(Texture)itemicon".Length));
+        }
+        for (int i = 0; i < 10 && Avatar.TanxianData.Count == 0; i++)
+        {
+            TestHarness.Click("(Button)use");
+            PlayerLoop.Step(35);
+        }
+        TanxianData exploration = Assert.Single(Avatar.TanxianData);
+        TanxianContent content = HolderManager.m_TanxianHolder.GetStaticInfo(exploration.TanxianID);
+        ChallengeContent challenge = HolderManager.m_ChallengeHolder.GetStaticInfo(content.ChallengeID);
+        Assert.Equal((int)eBattleType.Challenge, challenge.BattleType);
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(10);
+
+        // The hub's button shows from level 10 on.
+        SingletonObject<TanxianMediator>.GetInst().Open();
+        PlayerLoop.Step(5);
+        Assert.Equal(Common.GetText(content.Target), TestHarness.Text("(Label)target"));
+        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        int gold = forver.Gold;
+        TestHarness.Click("(Button)start");
+        PlayerLoop.Step(200);
+        Assert.Equal(eGameState.Battle, ClientMain.GetInst().GetCurrentState());
+        Assert.Equal(eBattleType.Challenge, SingletonObject<BattleScene>.GetInst().BattleType);
+        TestHarness.Click("(Button)auto");
+        for (int i = 0; i < 4000 && TestHarness.FindActive("panel_ui_battleresult_win") == null; i++)
+            PlayerLoop.Step();
+
+        Assert.NotNull(TestHarness.FindActive("panel_ui_battleresult_win"));
+        Assert.Empty(Avatar.TanxianData);
+        // The win screen lists the exploration's award, and it is handed out.
+        List<string> counts = new List<string>();
+        foreach (UILabel label in TestHarness.FindActive("panel_ui_battleresult_win").GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == "(Label)count")
+                counts.Add(label.text);
+        }
+        List<string> awards = new List<string>();
+        foreach (BaseIntContent award in challenge.FirstAward)
+            awards.Add("X" + award.list[1]);
+        Assert.Equal(awards, counts);
+        if (challenge.FirstAward[0].list[0] == 41900101)
+            Assert.True(forver.Gold >= gold + challenge.FirstAward[0].list[1]);
+    }
+
+    [Fact]
+    public void ASearchOfSnowsRoomCostsFriendshipAndGivesAnAwardWithSnowsLine()
+    {
+        TestHarness.EnterHome();
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/friendship 100");
+        TestHarness.Click("1019");
+        PlayerLoop.Step(60);
+        TestHarness.Click("(Button)home");
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)search");
+        PlayerLoop.Step(150);
+
+        Assert.Equal(0, SingletonObject<AvatarDataManager>.GetInst().ForverData.Friendship);
+        string talk = TestHarness.Text("(Label)talk");
+        SnowAwardContent award = null;
+        foreach (SnowAwardContent row in HolderManager.m_SnowAwardHolder.GetDict().Values)
+        {
+            if (Common.GetText(row.talkID) == talk)
+                award = row;
+        }
+        Assert.NotNull(award);
+        Assert.Contains(Avatar.ItemData, item => item.ItemID == award.AwardList[0]);
+    }
+
+    [Fact]
+    public void TheRedDiamondTabListsItsGoodsAndABuyNeedsEnoughRedDiamonds()
+    {
+        TestHarness.EnterHome();
+        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        int goods = 0;
+        foreach (ShopContent row in HolderManager.m_ShopHolder.GetDict().Values)
+        {
+            if (row.ShopType == 4)
+                goods++;
+        }
+        TestHarness.Click("(Button)diamondshop");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(TabButton)sponsorshop");
+        PlayerLoop.Step(5);
+        Assert.True(goods >= 2);
+        Assert.Equal(goods, TestHarness.FindActive("(DynamicComponent)diamond").GetComponentsInChildren<UIButton>().Length);
+
+        // With no red diamonds the bag of gold is refused.
+        GameObject buy = TestHarness.InRow("panel_ui_sponsorshop", "(Label)rechargegiftbagname", Common.GetText(HolderManager.m_ShopHolder.GetStaticInfo(GoldBag).Name), "(Button)rechargegiftbag");
+        int gold = forver.Gold;
+        Assert.True(UICamera.Click(buy));
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(10);
+        Assert.Equal(Common.GetText(2920012), TestHarness.Text("(Label)msg_text"));
+        TestHarness.Click("(Button)msg_cancel");
+        Assert.Equal(gold, forver.Gold);
+
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/reddiamond 30");
+        Assert.True(UICamera.Click(buy));
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(5);
+        Assert.Equal(20, forver.RedDiamond);
+        Assert.True(forver.Gold > gold);
+    }
+}

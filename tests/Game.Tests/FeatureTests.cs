@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using CloudServer;
 using UnityEngine;
 using Xunit;
 
@@ -213,18 +212,9 @@ public class FeatureTests
     [Fact]
     public void TheOfflineScreenShowsTheTimeAwayAndGivesItsAward()
     {
-        int port = 20000 + new System.Random().Next(20000);
-        using (CloudService server = new CloudService(port))
+        long clock = 1800000000;
+        using (TestHarness.EnterHomeWithTimeServer(() => Interlocked.Read(ref clock)))
         {
-            long clock = 1800000000;
-            server.Clock = () => Interlocked.Read(ref clock);
-            server.Start();
-            TestHarness.EnterHome();
-            HttpMgr.GetInstance().Clear();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
-            ClientMain main = SingletonBehaviour<ClientMain>.GetInst();
-            MyNetTime.GetNetTime(null);
-            TestHarness.WaitFor(() => main.NetTime.Ticks > 0);
 
             TestHarness.Click("(Button)offline");
             PlayerLoop.Step(15);

@@ -1,4 +1,3 @@
-using CloudServer;
 using UnityEngine;
 using Xunit;
 
@@ -91,17 +90,8 @@ public class PaymentTests
     [Fact]
     public void PaidTiersGiveATitleWornOverThePlayerThatPaysASalaryAtSnowsOnceAServerDay()
     {
-        int port = 20000 + new System.Random().Next(20000);
-        using (CloudService server = new CloudService(port))
+        using (TestHarness.EnterHomeWithTimeServer(() => 1700000000))
         {
-            server.Clock = () => 1700000000;
-            server.Start();
-            TestHarness.EnterHome();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
-            HttpMgr.GetInstance().Clear();
-            bool done = false;
-            MyNetTime.GetNetTime(() => done = true);
-            TestHarness.WaitFor(() => done);
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             SponsorContent tier = HolderManager.m_SponsorHolder.GetStaticInfo(1002);
             Assert.Equal(3, tier.AwardType);

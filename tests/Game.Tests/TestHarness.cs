@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using CloudServer;
 using UnityEngine;
 using Xunit;
 
@@ -153,6 +154,24 @@ public static class TestHarness
         PlayerLoop.Step(10);
         Click("(Button)ok");
         PlayerLoop.Step(30);
+    }
+
+    /// <summary>
+    /// The home town with the cloud and time stand-in server on a free port, its time read from `clock`
+    /// (seconds); the game has asked it the time once. The caller disposes the server.
+    /// </summary>
+    public static CloudService EnterHomeWithTimeServer(Func<long> clock)
+    {
+        int port = 20000 + new System.Random().Next(20000);
+        CloudService server = new CloudService(port);
+        server.Clock = clock;
+        server.Start();
+        EnterHome();
+        HttpMgr.GetInstance().Clear();
+        CDNData.CloudServer = "http://127.0.0.1:" + port;
+        MyNetTime.GetNetTime(null);
+        WaitFor(() => ClientMain.GetInst().NetTime.Ticks > 0);
+        return server;
     }
 
     /// <summary>What the Player's `type GMCommand TEXT` and `click Send` do: the command goes through GMCommand's OnGUI.</summary>

@@ -130,8 +130,9 @@ public class UIToggle : MonoBehaviour
             UIToggle[] all = mList.ToArray();
             for (int i = 0; i < all.Length; ++i)
             {
+                // A toggle of a scene the host dropped (PlayerLoop.Reset sends no OnDisable) is gone.
                 UIToggle other = all[i];
-                if (other != this && other.group == group) other.Set(false);
+                if (other != this && other != null && other.group == group) other.Set(false);
             }
         }
         mIsActive = state;

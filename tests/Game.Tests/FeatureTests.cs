@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using CloudServer;
 using UnityEngine;
 using Xunit;
 
@@ -213,8 +214,10 @@ public class FeatureTests
     public void TheOfflineScreenShowsTheTimeAwayAndGivesItsAward()
     {
         long clock = 1800000000;
-        using (TestHarness.EnterHomeWithTimeServer(() => Interlocked.Read(ref clock)))
+        using (CloudService server = TestHarness.StartServer(() => Interlocked.Read(ref clock)))
         {
+            TestHarness.EnterHome();
+            TestHarness.AskTime(server);
 
             TestHarness.Click("(Button)offline");
             PlayerLoop.Step(15);

@@ -1,3 +1,4 @@
+using CloudServer;
 using UnityEngine;
 using Xunit;
 
@@ -90,8 +91,10 @@ public class PaymentTests
     [Fact]
     public void PaidTiersGiveATitleWornOverThePlayerThatPaysASalaryAtSnowsOnceAServerDay()
     {
-        using (TestHarness.EnterHomeWithTimeServer(() => 1700000000))
+        using (CloudService server = TestHarness.StartServer(() => 1700000000))
         {
+            TestHarness.EnterHome();
+            TestHarness.AskTime(server);
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             SponsorContent tier = HolderManager.m_SponsorHolder.GetStaticInfo(1002);
             Assert.Equal(3, tier.AwardType);

@@ -84,14 +84,6 @@ public class CCamera : SingletonObject<CCamera>
         {
             m_camera = o.AddComponent<Camera>();
         }
-        // Taps on the town's npcs (their layer) reach them through this camera, as NGUI's
-        // camera delivers them to 3D colliders.
-        UICamera uiCam = o.GetComponent<UICamera>();
-        if (uiCam == null)
-        {
-            uiCam = o.AddComponent<UICamera>();
-            uiCam.eventReceiverMask = 1 << DEFINE.HOMENPC_LAYER;
-        }
         if (o.GetComponent<CameraEffectUpdater>() == null)
         {
             o.AddComponent<CameraEffectUpdater>();

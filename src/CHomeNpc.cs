@@ -1,11 +1,10 @@
 /*
- * The town's npcs (SingletonObject). CreateHomeNpc loads every row of the home npc table into
- * the town (NpcLoaderDic by id, the loaded npcs by id); InitNpcName opens the name panel and puts
- * a name over each npc (NpcNameDic); ReleaseHomeNpc removes them all. A tap on an npc walks the
- * player to it (NpcClickReceiver).
+ * The town's npcs (SingletonObject). CreateHomeNpc loads the rows of the home npc table into the
+ * town (NpcLoaderDic by id, the loaded npcs by id): the merchants of the secret shop and the
+ * space shop only while their shop's time runs; InitNpcName opens the name panel and puts a name
+ * over each npc (NpcNameDic); ReleaseHomeNpc removes them all.
  */
 using System.Collections.Generic;
-using UnityEngine;
 
 public class CHomeNpc : SingletonObject<CHomeNpc>
 {
@@ -28,7 +27,7 @@ public class CHomeNpc : SingletonObject<CHomeNpc>
         foreach (HomeNPCContent content in HolderManager.m_HomeNPCHolder.GetDict().Values)
         {
             uint id = (uint)content.Key;
-            if (m_npcDic.ContainsKey(id))
+            if (m_npcDic.ContainsKey(id) || !IsShow(content))
             {
                 continue;
             }
@@ -36,12 +35,22 @@ public class CHomeNpc : SingletonObject<CHomeNpc>
             HomeNpcAvatar npc = new HomeNpcAvatar(content);
             m_npcDic.Add(id, npc);
             npc.InitAvatar(id);
-            GameObject o = npc.gameObject;
-            if (o != null && o.GetComponent<NpcClickReceiver>() == null)
-            {
-                o.AddComponent<NpcClickReceiver>();
-            }
         }
+    }
+
+    /// <summary>The secret and space merchants come with their shop's time and go when it runs out.</summary>
+    private bool IsShow(HomeNPCContent content)
+    {
+        AvatarData data = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        if (content.UiName == "panel_ui_secretshop")
+        {
+            return data.LeftSecretShopTime > 0;
+        }
+        if (content.UiName == "panel_ui_spaceshop")
+        {
+            return data.LeftSpaceShopTime > 0;
+        }
+        return true;
     }
 
     public void ReleaseHomeNpc(eObjectDestroyType type)

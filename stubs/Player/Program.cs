@@ -98,12 +98,49 @@ namespace Player
                 output.WriteLine("no active object: " + name);
                 return;
             }
+            if (!UICamera.CanReceive(go) && UICamera.FindCameraForLayer(go.layer) == null)
+            {
+                if (!Tap(go)) output.WriteLine("not on screen: " + go.name);
+                return;
+            }
             if (!UICamera.Click(go))
             {
                 output.WriteLine("not clickable: " + go.name);
                 return;
             }
             PlayerLoop.Step();
+        }
+
+        /// <summary>
+        /// A tap on an object no UI camera listens to, as a phone delivers it: the mouse at the object's point
+        /// on the screen of the camera that draws it, Mouse0 down for a frame, then up for a frame. False when
+        /// no camera shows it on the screen.
+        /// </summary>
+        public static bool Tap(GameObject go)
+        {
+            Collider col = go.GetComponent<Collider>();
+            Vector3 point = col != null ? col.bounds.center : go.transform.position;
+            Camera cam = null;
+            Vector3 screen = Vector3.zero;
+            foreach (GameObject root in PlayerLoop.Roots())
+            {
+                foreach (Camera c in root.GetComponentsInChildren<Camera>())
+                {
+                    if (!c.enabled || c.targetTexture != null || c.GetComponent<UICamera>() != null || (c.cullingMask & (1 << go.layer)) == 0) continue;
+                    if (cam != null && c.depth <= cam.depth) continue;
+                    Vector3 p = c.WorldToScreenPoint(point);
+                    if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) continue;
+                    cam = c;
+                    screen = p;
+                }
+            }
+            if (cam == null) return false;
+            Input.mousePosition = new Vector3(screen.x, screen.y, 0f);
+            Input.SetMouseButton(0, true);
+            PlayerLoop.Step();
+            Input.SetMouseButton(0, false);
+            PlayerLoop.Step();
+            return true;
         }
 
         /// <summary>The object held down by `press`, until `release`.</summary>

@@ -87,11 +87,19 @@ public static class TestHarness
         return result;
     }
 
-    /// <summary>A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame.</summary>
+    /// <summary>
+    /// A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame; on an object
+    /// no UI camera listens to (a town npc), the Player's tap as a phone delivers it.
+    /// </summary>
     public static void Click(string name)
     {
         GameObject go = FindActive(name);
         Assert.True(go != null, "no active " + name);
+        if (!UICamera.CanReceive(go) && UICamera.FindCameraForLayer(go.layer) == null)
+        {
+            Assert.True(Player.Program.Tap(go), "not on screen: " + name);
+            return;
+        }
         Assert.True(UICamera.Click(go), "not clickable: " + name);
         PlayerLoop.Step();
     }
@@ -122,11 +130,18 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
-    /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
-    public static void EnterHome()
+    /// <summary>
+    /// Boots ClientMain as the Player does, then hero select's enter: the home town. The save is a returning
+    /// one that has finished the new player's guide, unless guide is asked.
+    /// </summary>
+    public static void EnterHome(bool guide = false)
     {
         new GameObject("ClientMain").AddComponent<ClientMain>();
         PlayerLoop.Step(300);
+        if (!guide)
+        {
+            SingletonObject<AvatarDataManager>.GetInst().ForverData.IsGuideFished = 1;
+        }
         Click("(Button)begin");
         PlayerLoop.Step(10);
         Click("(Button)ok");

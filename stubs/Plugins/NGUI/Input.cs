@@ -293,8 +293,52 @@ public class UIPopupList : MonoBehaviour
         }
     }
 
+    // The open drop-down: a label for each item, named by its index, as NGUI builds it.
+    protected GameObject mChild;
+
     void Start()
     {
         if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0) value = items[0];
+    }
+
+    // A tap opens the list; a tap on the open list closes it.
+    void OnClick()
+    {
+        if (mChild != null) Close();
+        else Show();
+    }
+
+    void Show()
+    {
+        if (items.Count == 0) return;
+        UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject);
+        mChild = new GameObject("Drop-down List");
+        mChild.layer = gameObject.layer;
+        mChild.transform.parent = panel != null ? panel.transform : transform;
+        mChild.transform.position = transform.position;
+        for (int i = 0; i < items.Count; ++i)
+        {
+            GameObject item = new GameObject(i.ToString());
+            item.layer = gameObject.layer;
+            item.transform.parent = mChild.transform;
+            item.transform.localPosition = new Vector3(0f, -20f * i, 0f);
+            item.AddComponent<UILabel>().text = items[i];
+            NGUITools.AddWidgetCollider(item);
+            item.AddComponent<UIEventListener>().onClick = OnItemClick;
+        }
+    }
+
+    void Close()
+    {
+        if (mChild != null) Object.Destroy(mChild);
+        mChild = null;
+    }
+
+    // Choosing an item closes the list and sets the value, which fires onChange.
+    void OnItemClick(GameObject go)
+    {
+        string item = go.GetComponent<UILabel>().text;
+        Close();
+        value = item;
     }
 }

@@ -47,4 +47,75 @@ public class HomeTests
         Assert.Equal(eGameState.Login, ClientMain.GetInst().GetCurrentState());
         Assert.NotNull(TestHarness.FindActive("(Button)begin"));
     }
+
+    [Fact]
+    public void NewSaveRunsTheGuideOnceThenATownTapOpensAnNpcScreen()
+    {
+        TestHarness.EnterHome(true);
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        GuideManager guide = SingletonObject<GuideManager>.GetInst();
+
+        // The guide walks the new player to the trial master, whose screen opens, and points at the camp's start.
+        Assert.True(guide.IsGuide);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_challenge"));
+        Assert.Equal(Common.GetText(8800102), TestHarness.Text("(Label)info"));
+        TestHarness.Click("(Button)start");
+        Assert.False(guide.IsGuide);
+        Assert.Equal(1, data.IsGuideFished);
+        Assert.Null(TestHarness.FindActive("panel_ui_forceguide"));
+
+        // Back home from the fight, a tap on the warehouse keeper walks there and opens the depot.
+        PlayerLoop.Step(30);
+        TestHarness.Click("(Button)pause");
+        TestHarness.Click("(Button)09exit");
+        TestHarness.WaitFor(() => TestHarness.FindActive("panel_ui_home") != null);
+        Assert.False(guide.IsGuide);
+        TestHarness.Click("1004");
+        TestHarness.WaitFor(() => TestHarness.FindActive("panel_ui_depot") != null);
+    }
+
+    [Fact]
+    public void SecretAndSpaceMerchantsComeWithTheirShopTimeAndGoWhenItRunsOut()
+    {
+        TestHarness.EnterHome();
+        CHomeNpc town = SingletonObject<CHomeNpc>.GetInst();
+        Assert.Null(town.GetNpcTrans(1009));
+        Assert.Null(town.GetNpcTrans(1010));
+
+        // As the merchant's call does: the secret shop's time starts and the town is built again.
+        SingletonObject<ItemManager>.GetInst().RefreshSecretShop(true);
+        SingletonObject<SpaceShopManager>.GetInst().RefreshSpaceShop();
+        town.ReleaseHomeNpc(eObjectDestroyType.Memory);
+        town.CreateHomeNpc();
+        Assert.NotNull(town.GetNpcTrans(1009));
+        Assert.NotNull(town.GetNpcTrans(1010));
+
+        SingletonObject<CTimerManager>.GetInst().SerSecretShopLeftTime(1);
+        PlayerLoop.Step(60);
+        Assert.Null(town.GetNpcTrans(1009));
+        Assert.NotNull(town.GetNpcTrans(1010));
+        SingletonObject<CTimerManager>.GetInst().SetSpaceShopLeftTime(1);
+        PlayerLoop.Step(60);
+        Assert.Null(town.GetNpcTrans(1010));
+        Assert.NotNull(town.GetNpcTrans(1004));
+    }
+
+    [Fact]
+    public void ChallengeScreenChoosesADifficultyAndTheCampShowsNoTowerButtons()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Click("1002");
+        TestHarness.WaitFor(() => TestHarness.FindActive("panel_ui_challenge") != null);
+        Transform camp = TestHarness.FindActive("(PopupList)selectmode").transform.parent.parent;
+        foreach (UIButton button in camp.GetComponentsInChildren<UIButton>())
+        {
+            Assert.DoesNotContain(button.name, new[] { "(Button)last", "(Button)next", "(Button)forver_last", "(Button)forver_next", "(Button)resetforver" });
+        }
+
+        // A tap opens the list; choosing its second item sets the camp's mode.
+        TestHarness.Click("(PopupList)selectmode");
+        TestHarness.Click("1");
+        Assert.Equal(1, SingletonObject<AvatarDataManager>.GetInst().CurrProtectMode);
+        Assert.Null(TestHarness.FindActive("Drop-down List"));
+    }
 }

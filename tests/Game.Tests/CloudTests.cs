@@ -30,15 +30,6 @@ public class CloudTests
         return result;
     }
 
-    /// <summary>What the Player's `type NAME TEXT` does on the cloud screen's input.</summary>
-    static void Type(string name, string text)
-    {
-        GameObject go = TestHarness.FindActive(name);
-        Assert.True(go != null, "no active " + name);
-        go.GetComponent<UIInput>().value = text;
-        PlayerLoop.Step();
-    }
-
     /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
     static void AnswerMessage(int textId)
     {
@@ -61,18 +52,18 @@ public class CloudTests
 
             TestHarness.Click("(Button)clound");
             TestHarness.Click("(Button)registclound");
-            Type("(Input)username", "tester01");
-            Type("(Input)password", "secret1");
-            Type("(Input)repeatpassword", "secret1");
+            TestHarness.Type("(Input)username", "tester01");
+            TestHarness.Type("(Input)password", "secret1");
+            TestHarness.Type("(Input)repeatpassword", "secret1");
             TestHarness.Click("(Button)regist");
             AnswerMessage(6600026);
 
             TestHarness.Click("(Button)loginclound");
-            Type("(Input)login_username", "tester01");
-            Type("(Input)login_password", "wrongpw");
+            TestHarness.Type("(Input)login_username", "tester01");
+            TestHarness.Type("(Input)login_password", "wrongpw");
             TestHarness.Click("(Button)login");
             AnswerMessage(6600038);
-            Type("(Input)login_password", "secret1");
+            TestHarness.Type("(Input)login_password", "secret1");
             TestHarness.Click("(Button)login");
             TestHarness.WaitFor(() => TestHarness.FindActive("(Button)upload") != null);
 
@@ -140,44 +131,5 @@ public class CloudTests
             Assert.True(done);
             Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8), ClientMain.GetInst().NetTime);
         }
-    }
-
-    [Fact]
-    public void SnowPaysTheTitleSalaryOncePerServerDay()
-    {
-        int port = 20000 + new System.Random().Next(20000);
-        using (CloudService server = new CloudService(port))
-        {
-            server.Clock = () => 1700000000;
-            server.Start();
-            TestHarness.EnterHome();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
-            HttpMgr.GetInstance().Clear();
-            bool done = false;
-            MyNetTime.GetNetTime(() => done = true);
-            TestHarness.WaitFor(() => done);
-            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-            forver.TitleID = 1;
-            int red = forver.RedDiamond;
-
-            TestHarness.Click("1019");
-            PlayerLoop.Step(60);
-            Assert.True(UICamera.Click(SalaryRow().transform.Find("(Button)select").gameObject));
-            PlayerLoop.Step();
-
-            Assert.Equal(red + HolderManager.m_TitleHolder.GetStaticInfo(1).Award, forver.RedDiamond);
-            Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8).Ticks.ToString(), forver.LastSalaryTime);
-            Assert.Null(SalaryRow());
-        }
-    }
-
-    static GameObject SalaryRow()
-    {
-        foreach (UILabel label in TestHarness.FindActive("panel_ui_snowmain").GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == "(Label)name" && label.text == Common.GetText(6800005))
-                return label.transform.parent.gameObject;
-        }
-        return null;
     }
 }

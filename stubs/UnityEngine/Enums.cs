@@ -1,4 +1,4 @@
-// Stand-in for the engine's small enums (RuntimePlatform, NetworkReachability, LogType, Space, PrimitiveType, SendMessageOptions, ThreadPriority, TouchPhase, EventType).
+// Stand-in for the engine's small enums (RuntimePlatform, NetworkReachability, LogType, Space, PrimitiveType, SendMessageOptions, ThreadPriority, EventType).
 namespace UnityEngine
 {
     public enum RuntimePlatform
@@ -51,15 +51,6 @@ namespace UnityEngine
         BelowNormal = 1,
         Normal = 2,
         High = 4
-    }
-
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
     }
 
     public enum EventType

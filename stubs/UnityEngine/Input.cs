@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: mouse, keys and touches as the host feeds them (no device).
+// Stand-in for UnityEngine.Input: mouse and keys as the host feeds them (no device; the host taps with the mouse, so no touch is down).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,20 +8,14 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly List<KeyCode> s_Down = new List<KeyCode>();
         static readonly List<KeyCode> s_Up = new List<KeyCode>();
-        static Touch[] s_Touches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
 
-        public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
+        public static int touchCount { get { return 0; } }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         // ---- host side ----
 
@@ -35,7 +29,6 @@ namespace UnityEngine
             else if (s_Held.Remove(key)) s_Up.Add(key);
         }
         public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
-        public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 
         internal static List<KeyCode> FrameKeysDown() { return new List<KeyCode>(s_Down); }
         internal static List<KeyCode> FrameKeysUp() { return new List<KeyCode>(s_Up); }
@@ -51,7 +44,6 @@ namespace UnityEngine
             s_Held.Clear();
             s_Down.Clear();
             s_Up.Clear();
-            s_Touches = new Touch[0];
             mousePosition = Vector3.zero;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the EasyTouch add-on's touch dispatcher (HedgehogTeam.EasyTouch.EasyTouch): a touch-start hook the host raises on a picked GameObject, and the camera it picks with.
+// Stand-in for the EasyTouch add-on's touch dispatcher (HedgehogTeam.EasyTouch.EasyTouch): the touch-start hook the game sets (no touch is raised: the host taps with the mouse), and the camera it picks with.
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
@@ -15,18 +15,6 @@ namespace HedgehogTeam.EasyTouch
         public static void SetCamera(Camera cam)
         {
             m_camera = cam;
-        }
-
-        // Called by the host when a touch begins on a GameObject (null when nothing was picked).
-        public static void RaiseTouchStart(GameObject picked)
-        {
-            TouchStartHandler handler = On_TouchStart;
-            if (handler != null)
-            {
-                Gesture gesture = new Gesture();
-                gesture.pickObject = picked;
-                handler(gesture);
-            }
         }
     }
 }

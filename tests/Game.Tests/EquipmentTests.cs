@@ -27,9 +27,11 @@ public class EquipmentTests
         PlayerLoop.Step(10);
     }
 
-    static void Open(BaseMediator screen)
+    /// <summary>The blacksmith's strengthening screen, then its entry of that title.</summary>
+    static void Blacksmith(int title)
     {
-        screen.Open();
+        TestHarness.Visit("1005", "panel_ui_equipstrength");
+        Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_equipstrength", "(Label)title", Common.GetText(title), "(Texture)bg")));
         PlayerLoop.Step(10);
     }
 
@@ -110,7 +112,7 @@ public class EquipmentTests
         int need = Items.GetXilianContent(helm).NeedItem[0].list[1];
         int price = Items.GetChongzhuPrice(helm);
         int gold = Avatar.ForverData.Gold;
-        Open(SingletonObject<EquipRemakeMediator>.GetInst());
+        Blacksmith(LanguageManager.TEXT_3500003);
 
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Toggle)attr");
@@ -127,7 +129,7 @@ public class EquipmentTests
         TestHarness.EnterHome("/gold 200000", "/equip " + IronHelm + " 1", "/item " + Drill + " 1", "/item " + Ruby + " 4", "/item " + Book + " 3");
         ItemData helm = Items.FindItem(IronHelm);
         int gold = Avatar.ForverData.Gold;
-        Open(SingletonObject<HoleMediator>.GetInst());
+        Blacksmith(LanguageManager.TEXT_3500004);
 
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)hole");
@@ -143,12 +145,13 @@ public class EquipmentTests
         Assert.Equal(Ruby, helm.JewelID);
         Assert.Equal(3, Items.GetItemNum(Ruby));
         Assert.Equal(gold - Items.GetInlayPrice(helm), Avatar.ForverData.Gold);
-        SingletonObject<HoleMediator>.GetInst().Close();
+        TestHarness.Click("(Button)back"); // to the strengthening screen
 
         // Fusing: a book for each gem put in, and the row's price.
         gold = Avatar.ForverData.Gold;
         int price = Items.GetHechengPrice(Items.FindItem(Ruby));
-        Open(SingletonObject<JewelMediator>.GetInst());
+        Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_equipstrength", "(Label)title", Common.GetText(LanguageManager.TEXT_3500005), "(Texture)bg")));
+        PlayerLoop.Step(10);
         for (int i = 0; i < 3; i++)
         {
             TestHarness.Click("(Toggle)item1");
@@ -169,7 +172,7 @@ public class EquipmentTests
         for (int i = 0; i < 3; i++)
             Items.AddEquip(Items.CreateEquip((byte)eItemQuality.Blue, IronHelm, 1));
         int gold = Avatar.ForverData.Gold;
-        Open(SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_transform"));
+        TestHarness.Visit("1008", "panel_ui_transform");
 
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Toggle)item2");

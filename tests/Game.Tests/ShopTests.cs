@@ -21,10 +21,11 @@ public class ShopTests
         get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
     }
 
-    static void Open(string panel)
+    /// <summary>As a merchant's call does: the town is built again with the merchants whose shop time runs.</summary>
+    static void RebuildTown()
     {
-        SingletonObject<UIManager>.GetInst().GetMediator(panel).Open();
-        PlayerLoop.Step(10);
+        SingletonObject<CHomeNpc>.GetInst().ReleaseHomeNpc(eObjectDestroyType.Memory);
+        SingletonObject<CHomeNpc>.GetInst().CreateHomeNpc();
     }
 
     static ItemData Slot(List<ItemData> shop, int pos)
@@ -37,7 +38,7 @@ public class ShopTests
     {
         TestHarness.EnterHome("/equip " + IronHelm + " 1", "/diamond 300");
         ItemData helm = Items.FindItem(IronHelm);
-        Open("panel_ui_depot");
+        TestHarness.Visit("1004", "panel_ui_depot");
 
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)getin");
@@ -71,8 +72,7 @@ public class ShopTests
         int price = Items.BuyPrice(equip);
         Assert.True(price > 0);
         int gold = Forver.Gold;
-        TestHarness.Click("1019");
-        PlayerLoop.Step(60);
+        TestHarness.Visit("1019", "panel_ui_snowmain");
         TestHarness.Click("(Button)select");
         PlayerLoop.Step(10);
         Assert.Equal(Common.GetText(row.Name), TestHarness.Text("(Label)name"));
@@ -90,10 +90,11 @@ public class ShopTests
     {
         TestHarness.EnterHome("/diamond 1000");
         Items.RefreshSecretShop();
+        RebuildTown();
         SecretShopData slot = MyData.SecretShopData.Find(data => data.ShopItemData.Pos == 0);
         int price = Items.GetSecretPrice(HolderManager.m_SecretShopHolder.GetStaticInfo(slot.ShopID));
         int id = slot.ShopItemData.ItemID, num = slot.ShopItemData.Num, owned = Items.GetItemNum(id);
-        Open("panel_ui_secretshop");
+        TestHarness.Visit("1009", "panel_ui_secretshop");
 
         TestHarness.Click("(Button)buy");
 
@@ -106,9 +107,10 @@ public class ShopTests
     {
         TestHarness.EnterHome("/item " + StarCoin + " 100");
         SingletonObject<SpaceShopManager>.GetInst().RefreshSpaceShop();
+        RebuildTown();
         SpaceShopData slot = MyData.SpaceShopData.Find(data => data.ShopItemData.Pos == 0);
         SpaceShopContent row = HolderManager.m_SpaceShopHolder.GetStaticInfo(slot.ShopID);
-        Open("panel_ui_spaceshop");
+        TestHarness.Visit("1010", "panel_ui_spaceshop");
 
         TestHarness.Click("(Button)buy");
 

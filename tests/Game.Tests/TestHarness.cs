@@ -119,6 +119,14 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
+    /// <summary>A tap on a town npc: the hero walks there and the npc's screen (panel) opens.</summary>
+    public static void Visit(string npc, string panel)
+    {
+        Click(npc);
+        WaitFor(() => FindActive(panel) != null);
+        PlayerLoop.Step(10);
+    }
+
     /// <summary>A click on the first active GameObject of that name inside the active one named within, then a frame.</summary>
     public static void Click(string within, string name)
     {

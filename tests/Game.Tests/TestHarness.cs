@@ -5,10 +5,11 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using CloudServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Helpers of the tests: a fresh game before each test (GameReset), finding, reading and clicking, waiting, the GM box, the way home.</summary>
+/// <summary>Helpers of the tests: a fresh game before each test (GameReset), a restart, finding, reading, clicking and typing, waiting, the GM box, the way home, the time server.</summary>
 public static class TestHarness
 {
     static string AssetsFolder([CallerFilePath] string source = "")
@@ -30,6 +31,20 @@ public static class TestHarness
         Directory.CreateDirectory(data);
         Application.persistentDataPath = data;
         return data;
+    }
+
+    /// <summary>A restart: the frame loop, the game's state and the save cache go; the save folder and its keys stay.</summary>
+    public static void Restart()
+    {
+        string data = Application.persistentDataPath;
+        string key = LoginInit.EncryptionKey;
+        int key1 = LoginInit.GameGuardkey1;
+        int key2 = LoginInit.GameGuardkey2;
+        Fresh();
+        Application.persistentDataPath = data;
+        LoginInit.EncryptionKey = key;
+        LoginInit.GameGuardkey1 = key1;
+        LoginInit.GameGuardkey2 = key2;
     }
 
     /// <summary>
@@ -55,7 +70,7 @@ public static class TestHarness
             }
             if (t.TypeInitializer != null)
             {
-                DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t.Module, true);
+                DynamicMethod rerun = new DynamicMethod("rerun", null, System.Type.EmptyTypes, t.Module, true);
                 ILGenerator il = rerun.GetILGenerator();
                 il.Emit(OpCodes.Call, t.TypeInitializer);
                 il.Emit(OpCodes.Ret);
@@ -105,11 +120,37 @@ public static class TestHarness
         return found;
     }
 
-    /// <summary>A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame.</summary>
+    /// <summary>
+    /// A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame; on an object
+    /// no UI camera listens to (a town npc), the Player's tap as a phone delivers it.
+    /// </summary>
     public static void Click(string name)
     {
         GameObject go = FindActive(name);
         Assert.True(go != null, "no active " + name);
+        if (!UICamera.CanReceive(go) && UICamera.FindCameraForLayer(go.layer) == null)
+        {
+            Assert.True(Player.Program.Tap(go), "not on screen: " + name);
+            return;
+        }
+        Assert.True(UICamera.Click(go), "not clickable: " + name);
+        PlayerLoop.Step();
+    }
+
+    /// <summary>A tap on a town npc: the hero walks there and the npc's screen (panel) opens.</summary>
+    public static void Visit(string npc, string panel)
+    {
+        Click(npc);
+        WaitFor(() => FindActive(panel) != null);
+        PlayerLoop.Step(10);
+    }
+
+    /// <summary>A click on the first active GameObject of that name inside the active one named within, then a frame.</summary>
+    public static void Click(string within, string name)
+    {
+        GameObject parent = FindActive(within);
+        GameObject go = parent != null ? FindActive(parent.transform, name) : null;
+        Assert.True(go != null, "no active " + name + " in " + within);
         Assert.True(UICamera.Click(go), "not clickable: " + name);
         PlayerLoop.Step();
     }
@@ -120,6 +161,37 @@ public static class TestHarness
         GameObject go = FindActive(name);
         UILabel label = go != null ? go.GetComponent<UILabel>() : null;
         return label != null ? label.text : null;
+    }
+
+    /// <summary>The child `name` of the panel's list row whose label `label` reads `text`.</summary>
+    public static GameObject InRow(string panel, string label, string text, string name)
+    {
+        foreach (UILabel found in FindActive(panel).GetComponentsInChildren<UILabel>())
+        {
+            if (found.name == label && found.text == text)
+                return found.transform.parent.Find(name).gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>The text of the first label of that name in the panel.</summary>
+    public static string TextIn(string panel, string name)
+    {
+        foreach (UILabel label in FindActive(panel).GetComponentsInChildren<UILabel>())
+        {
+            if (label.name == name)
+                return label.text;
+        }
+        return null;
+    }
+
+    /// <summary>What the Player's `type NAME TEXT` does to the active input of that name (its value), then a frame.</summary>
+    public static void Type(string name, string text)
+    {
+        GameObject go = FindActive(name);
+        Assert.True(go != null, "no active " + name);
+        go.GetComponent<UIInput>().value = text;
+        PlayerLoop.Step();
     }
 
     /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop); asserts it does.</summary>
@@ -140,15 +212,65 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
-    /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
-    public static void EnterHome()
+    /// <summary>
+    /// Boots ClientMain as the Player does: the splash plays, then the main menu shows. The save is a
+    /// returning one that has finished the new player's guide, unless guide is asked.
+    /// </summary>
+    public static void Boot(bool guide = false)
     {
         new GameObject("ClientMain").AddComponent<ClientMain>();
         PlayerLoop.Step(300);
+        if (!guide)
+        {
+            SingletonObject<AvatarDataManager>.GetInst().ForverData.IsGuideFished = 1;
+        }
+    }
+
+    /// <summary>From the main menu through hero select's enter (the hero last chosen): the home town.</summary>
+    public static void EnterFromMenu()
+    {
         Click("(Button)begin");
         PlayerLoop.Step(10);
         Click("(Button)ok");
         PlayerLoop.Step(30);
+    }
+
+    /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
+    public static void EnterHome(bool guide = false)
+    {
+        Boot(guide);
+        EnterFromMenu();
+    }
+
+    /// <summary>A stand-in cloud and time server on a free port, started; its clock answers the seconds given.</summary>
+    public static CloudService StartServer(Func<long> clock)
+    {
+        CloudService server = new CloudService(20000 + new System.Random().Next(20000));
+        server.Clock = clock;
+        server.Start();
+        return server;
+    }
+
+    /// <summary>
+    /// The game asks the time of that server (a request still open to the cdndata one is dropped)
+    /// and runs frames until the answer is in.
+    /// </summary>
+    public static void AskTime(CloudService server)
+    {
+        HttpMgr.GetInstance().Clear();
+        CDNData.CloudServer = server.Prefix;
+        MyNetTime.GetNetTime(null);
+        WaitFor(() => ClientMain.GetInst().NetTime.Ticks > 0);
+    }
+
+    /// <summary>EnterHome, then the GM box opens and sends each command in turn.</summary>
+    public static void EnterHome(string gmCommand, params string[] more)
+    {
+        EnterHome();
+        OpenGM();
+        SendGM(gmCommand);
+        foreach (string command in more)
+            SendGM(command);
     }
 
     /// <summary>What the Player's `type GMCommand TEXT` and `click Send` do: the command goes through GMCommand's OnGUI.</summary>

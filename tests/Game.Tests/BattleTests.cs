@@ -30,6 +30,8 @@ public class BattleTests
         TestHarness.EnterHome();
         ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
         int gold = data.Gold, diamond = data.Diamond;
+        MissionData kills = data.MissionList.Find(m => m.MissionID == 3);
+        Assert.Equal(0, kills.Process);
         Assert.Equal(1, data.GetBattleData(1001).First);
         Assert.Equal(1, data.GetBattleData(2001).Lock);
 
@@ -54,6 +56,9 @@ public class BattleTests
                 awards.Add(label.text);
         }
         Assert.Equal(new[] { "X500", "X10" }, awards);
+        // The third wave came from behind the camp, which took hits; each kill counted on the kill mission.
+        Assert.True(scene.ProtectNpc.GetHp() < scene.ProtectNpc.GetMaxHp());
+        Assert.Equal(SingletonObject<TriggerManager>.GetInst().KillMonsterNum(), kills.Process);
 
         // Again: the level starts over, the avatar fights on from the pause the win left, and wins again.
         TestHarness.Click("(Button)again");
@@ -66,6 +71,7 @@ public class BattleTests
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
         Assert.Equal(gold + 500, data.Gold);
         Assert.Equal(diamond + 10, data.Diamond);
+
         // Passed: no first-pass awards any more, the next try starts from the first wave, and the
         // tower that waits for it opens.
         Assert.Equal(0, data.GetBattleData(1001).First);
@@ -127,5 +133,94 @@ public class BattleTests
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
         Assert.Equal(gold, data.Gold);
         Assert.Equal(1, data.GetBattleData(1001).First);
+    }
+
+    [Fact]
+    public void TheCampsHardModeOpensWithTheNormalWinAndIsChosenFromTheModeList()
+    {
+        TestHarness.EnterHome();
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        Assert.Equal(1, data.GetBattleData(1002).Lock);
+        EnterFromTheChallengeNpc();
+        TestHarness.Click("(Button)auto");
+        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        TestHarness.Click("(Button)exit");
+        Assert.True(StepUntil("panel_ui_home", 300), "not home");
+        Assert.Equal(0, data.GetBattleData(1002).Lock);
+        Assert.Equal(1, data.GetBattleData(1003).Lock);
+
+        // Hard from the camp's mode list: its own row and map, whose monsters come at a higher level.
+        TestHarness.Visit("1002", "panel_ui_challenge");
+        TestHarness.Click("(PopupList)selectmode");
+        TestHarness.Click("1");
+        Assert.True(UICamera.Click(TestHarness.FindAllActive("(Button)start")[0]));
+        Assert.True(StepUntil("panel_ui_battle", 300), "no fight");
+        BattleScene scene = SingletonObject<BattleScene>.GetInst();
+        Assert.Equal(1002, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
+        Assert.Equal(10002, scene.SceneContent.Key);
+        Assert.EndsWith(Common.GetText(1800003), TestHarness.Text("(Label)currmode"));
+        for (int i = 0; i < 300 && scene.GetMonsterNum() == 0; i++)
+            PlayerLoop.Step();
+        foreach (CBaseNpc npc in scene.GetNpcDict().Values)
+        {
+            if (npc.NpcGroup == eNpcGroup.Evil)
+                Assert.Equal(3, npc.Level);
+        }
+    }
+
+    [Fact]
+    public void TheEndlessTowersDifficultyAwardIsClaimedOnceItsDifficultyIsReached()
+    {
+        TestHarness.EnterHome("/unlock", "/difficulty 1");
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        int hpPotions = items.GetItemNum(48000007), equips = items.GetShowItemList(eBagSort.Equip).Count;
+        TestHarness.Visit("1002", "panel_ui_challenge");
+
+        // The first award row asks for difficulty 1: claimed, its potion goes to the bag and the
+        // next row (difficulty 2, an equipment) shows, not yet to be claimed.
+        TestHarness.Click("(DynamicComponent2)difficultyawardlist", "(Button)component_award");
+        Assert.Equal(hpPotions + 1, items.GetItemNum(48000007));
+        Assert.Equal(2, data.CurrForverAwardID);
+        PlayerLoop.Step();
+        TestHarness.Click("(DynamicComponent2)difficultyawardlist", "(Button)component_award");
+        Assert.Equal(equips, items.GetShowItemList(eBagSort.Equip).Count);
+        Assert.Equal(2, data.CurrForverAwardID);
+    }
+
+    [Fact]
+    public void AutoHuntRunsTheSlottedMapForARedDiamondAndStopsWhenNoMapIsLeft()
+    {
+        TestHarness.EnterHome("/item 46000001 1", "/reddiamond 5");
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        MapTrusteeshipManager hunt = SingletonObject<MapTrusteeshipManager>.GetInst();
+        int gold = data.Gold;
+
+        // Snow's menu opens map trusteeship; the bag's map goes into a slot.
+        TestHarness.Visit("1019", "panel_ui_snowmain");
+        Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(8800014), "(Button)select")));
+        Assert.True(StepUntil("panel_ui_maptrusteeship", 60), "no trusteeship screen");
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Button)getin");
+        Assert.Single(data.MapTrusteeshipList);
+        Assert.Equal("[22ff22]1[-]", TestHarness.Text("(Label)cost"));
+
+        // Start: the map's dungeon (its challenge row) for one red diamond, fought on auto.
+        TestHarness.Click("(Button)start");
+        Assert.True(StepUntil("panel_ui_battle", 300), "no fight");
+        Assert.Equal(4001, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
+        Assert.Equal(eBattleType.PhypleMap, SingletonObject<BattleScene>.GetInst().BattleType);
+        Assert.Equal(4, data.RedDiamond);
+        Assert.Empty(data.MapTrusteeshipList);
+        PlayerLoop.Step();
+        Assert.True(SingletonObject<Avatar>.GetInst().Trusteeship);
+
+        // Won: the map's award, and with no map left the run stops on the win screen.
+        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        Assert.Equal(gold + 300, data.Gold);
+        PlayerLoop.Step(120);
+        Assert.False(hunt.IsTrusteeship);
+        Assert.Equal(1, hunt.TrusteeshipNum);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_battleresult_win"));
     }
 }

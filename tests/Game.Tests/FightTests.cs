@@ -213,4 +213,28 @@ public class FightTests
         List<string> titles = TestHarness.FindAllActive("(Label)title").ConvertAll(go => go.GetComponent<UILabel>().text);
         Assert.Contains(Common.GetText(HolderManager.m_SkillUpHolder.GetStaticInfo(7502501).SkillName), titles);
     }
+
+    [Fact]
+    public void DropsPickedUpInBattleCountOnTheCollectMission()
+    {
+        // From level 5 the mission screen's refresh offers the collect mission (41000001).
+        TestHarness.EnterHome("/lv 5", "/diamond 50");
+        TestHarness.Click("(Button)mission");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)refresh");
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        MissionData pickUps = data.MissionList.Find(m => m.MissionID == 4);
+        Assert.Equal(0, pickUps.Process);
+
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        int loot = items.GetItemNum(41000001);
+        TestHarness.SendGM("/challenge 1001");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)auto");
+        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        TestHarness.Click("(Button)exit");
+        int picked = items.GetItemNum(41000001) - loot;
+        Assert.True(picked > 0, "nothing dropped");
+        Assert.Equal(System.Math.Min(picked, HolderManager.m_MissionHolder.GetStaticInfo(4).CompleteArg[1] * pickUps.Quality), pickUps.Process);
+    }
 }

@@ -17,13 +17,6 @@ public class BattleTests
         return SingletonObject<BattleScene>.GetInst();
     }
 
-    static bool StepUntil(string panel, int frames)
-    {
-        for (int i = 0; i < frames && TestHarness.FindActive(panel) == null; i++)
-            PlayerLoop.Step();
-        return TestHarness.FindActive(panel) != null;
-    }
-
     [Fact]
     public void ChallengeNpcEnterAutoBattleWinsAgainAndExitBringsTheAwardsHome()
     {
@@ -46,7 +39,7 @@ public class BattleTests
         // Auto-battle fights the waves out; the level's end shows the win screen with the first-pass awards.
         TestHarness.Click("(Button)auto");
         Assert.True(avatar.Trusteeship);
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         Assert.True(scene.IsGameOver());
         Assert.Equal(scene.SceneContent.WinArg[1], SingletonObject<TriggerManager>.GetInst().byCurrWave);
         List<string> awards = new List<string>();
@@ -62,12 +55,12 @@ public class BattleTests
 
         // Again: the level starts over, the avatar fights on from the pause the win left, and wins again.
         TestHarness.Click("(Button)again");
-        Assert.True(StepUntil("panel_ui_battle", 300), "no second fight");
+        Assert.True(TestHarness.StepUntil("panel_ui_battle", 300), "no second fight");
         Assert.False(avatar.IsNotCtrl());
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "the second fight is not won");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "the second fight is not won");
 
         TestHarness.Click("(Button)exit");
-        Assert.True(StepUntil("panel_ui_home", 300), "not home");
+        Assert.True(TestHarness.StepUntil("panel_ui_home", 300), "not home");
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
         Assert.Equal(gold + 500, data.Gold);
         Assert.Equal(diamond + 10, data.Diamond);
@@ -92,7 +85,7 @@ public class BattleTests
         Avatar avatar = SingletonObject<Avatar>.GetInst();
 
         // Left standing, the avatar falls to the monsters.
-        Assert.True(StepUntil("panel_ui_battleresult_lose", 6000), "no lose screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_lose", 6000), "no lose screen");
         Assert.True(avatar.IsDead());
         Assert.True(scene.IsGameOver());
         Assert.NotNull(TestHarness.FindActive("(Button)relive"));
@@ -125,11 +118,11 @@ public class BattleTests
         camp.AddHp(-camp.GetHp());
         Assert.Equal("0 / " + camp.GetMaxHp(), TestHarness.Text("(Label)cityhp"));
         Assert.True(scene.IsGameOver());
-        Assert.True(StepUntil("panel_ui_battleresult_lose", 600), "no lose screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_lose", 600), "no lose screen");
         Assert.Null(TestHarness.FindActive("(Button)relive"));
 
         TestHarness.Click("(Button)exit");
-        Assert.True(StepUntil("panel_ui_home", 300), "not home");
+        Assert.True(TestHarness.StepUntil("panel_ui_home", 300), "not home");
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
         Assert.Equal(gold, data.Gold);
         Assert.Equal(1, data.GetBattleData(1001).First);
@@ -143,9 +136,9 @@ public class BattleTests
         Assert.Equal(1, data.GetBattleData(1002).Lock);
         EnterFromTheChallengeNpc();
         TestHarness.Click("(Button)auto");
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         TestHarness.Click("(Button)exit");
-        Assert.True(StepUntil("panel_ui_home", 300), "not home");
+        Assert.True(TestHarness.StepUntil("panel_ui_home", 300), "not home");
         Assert.Equal(0, data.GetBattleData(1002).Lock);
         Assert.Equal(1, data.GetBattleData(1003).Lock);
 
@@ -154,7 +147,7 @@ public class BattleTests
         TestHarness.Click("(PopupList)selectmode");
         TestHarness.Click("1");
         Assert.True(UICamera.Click(TestHarness.FindAllActive("(Button)start")[0]));
-        Assert.True(StepUntil("panel_ui_battle", 300), "no fight");
+        Assert.True(TestHarness.StepUntil("panel_ui_battle", 300), "no fight");
         BattleScene scene = SingletonObject<BattleScene>.GetInst();
         Assert.Equal(1002, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
         Assert.Equal(10002, scene.SceneContent.Key);
@@ -192,14 +185,12 @@ public class BattleTests
     public void AutoHuntRunsTheSlottedMapForARedDiamondAndStopsWhenNoMapIsLeft()
     {
         TestHarness.EnterHome("/item 46000001 1", "/reddiamond 5");
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-        MapTrusteeshipManager hunt = SingletonObject<MapTrusteeshipManager>.GetInst();
-        int gold = data.Gold;
-
         // Snow's menu opens map trusteeship; the bag's map goes into a slot.
         TestHarness.Visit("1019", "panel_ui_snowmain");
+        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        int gold = data.Gold;
         Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(8800014), "(Button)select")));
-        Assert.True(StepUntil("panel_ui_maptrusteeship", 60), "no trusteeship screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_maptrusteeship", 60), "no trusteeship screen");
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)getin");
         Assert.Single(data.MapTrusteeshipList);
@@ -207,7 +198,7 @@ public class BattleTests
 
         // Start: the map's dungeon (its challenge row) for one red diamond, fought on auto.
         TestHarness.Click("(Button)start");
-        Assert.True(StepUntil("panel_ui_battle", 300), "no fight");
+        Assert.True(TestHarness.StepUntil("panel_ui_battle", 300), "no fight");
         Assert.Equal(4001, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
         Assert.Equal(eBattleType.PhypleMap, SingletonObject<BattleScene>.GetInst().BattleType);
         Assert.Equal(4, data.RedDiamond);
@@ -216,11 +207,11 @@ public class BattleTests
         Assert.True(SingletonObject<Avatar>.GetInst().Trusteeship);
 
         // Won: the map's award, and with no map left the run stops on the win screen.
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         Assert.Equal(gold + 300, data.Gold);
         PlayerLoop.Step(120);
-        Assert.False(hunt.IsTrusteeship);
-        Assert.Equal(1, hunt.TrusteeshipNum);
+        Assert.False(SingletonObject<MapTrusteeshipManager>.GetInst().IsTrusteeship);
+        Assert.Equal(1, SingletonObject<MapTrusteeshipManager>.GetInst().TrusteeshipNum);
         Assert.NotNull(TestHarness.FindActive("panel_ui_battleresult_win"));
     }
 }

@@ -152,13 +152,6 @@ public class FightTests
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000008));
     }
 
-    static bool StepUntil(string panel, int frames)
-    {
-        for (int i = 0; i < frames && TestHarness.FindActive(panel) == null; i++)
-            PlayerLoop.Step();
-        return TestHarness.FindActive(panel) != null;
-    }
-
     [Fact]
     public void AWonTowerFloorOpensTheNextOneAndItsChiefCountsForTheBossMission()
     {
@@ -170,17 +163,17 @@ public class FightTests
 
         // The floor is won by killing its chief (the scene's KillNpc condition).
         TestHarness.Click("(Button)auto");
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "floor 1 not won");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "floor 1 not won");
         Assert.Equal(1, data.TowerFloor);
         Assert.Equal(tries - 1, data.TowerNum);
         Assert.Equal(1, bossMission.Process);
 
         // Next: the second floor, its own row and map.
         TestHarness.Click("(Button)next");
-        Assert.True(StepUntil("panel_ui_battle", 300), "no second floor");
+        Assert.True(TestHarness.StepUntil("panel_ui_battle", 300), "no second floor");
         Assert.Equal(2002, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
         Assert.Equal(20002, SingletonObject<BattleScene>.GetInst().SceneContent.Key);
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "floor 2 not won");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "floor 2 not won");
         Assert.Equal(2, data.TowerFloor);
     }
 
@@ -231,7 +224,7 @@ public class FightTests
         TestHarness.SendGM("/challenge 1001");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)auto");
-        Assert.True(StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         TestHarness.Click("(Button)exit");
         int picked = items.GetItemNum(41000001) - loot;
         Assert.True(picked > 0, "nothing dropped");

@@ -194,6 +194,14 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
+    /// <summary>Runs up to that many frames until the panel is open (a fight's end, a loading); whether it opened.</summary>
+    public static bool StepUntil(string panel, int frames)
+    {
+        for (int i = 0; i < frames && FindActive(panel) == null; i++)
+            PlayerLoop.Step();
+        return FindActive(panel) != null;
+    }
+
     /// <summary>Runs frames until the condition holds (HTTP answers come off the frame loop); asserts it does.</summary>
     public static void WaitFor(Func<bool> done)
     {

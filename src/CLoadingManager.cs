@@ -11,7 +11,7 @@ public class CLoadingManager : SingletonObject<CLoadingManager>
 {
     private Action m_pendingAction;
 
-    public void JumpTo(eGameState from, eGameState to, Action action, bool showLoading = false, string loadingMap = null)
+    public void JumpTo(eGameState from, eGameState to, Action action, bool showLoading = true, string loadingMap = null)
     {
         if (!showLoading)
         {

@@ -113,8 +113,9 @@ namespace Player
 
         /// <summary>
         /// A tap on an object no UI camera listens to, as a phone delivers it: the mouse at the object's point
-        /// on the screen of the camera that draws it, Mouse0 down for a frame, then up for a frame. False when
-        /// no camera shows it on the screen.
+        /// on the screen of the camera that draws it (a part of it that nothing in front hides, as a user taps
+        /// what can be seen), Mouse0 down for a frame, then up for a frame. False when no camera shows it on
+        /// the screen.
         /// </summary>
         public static bool Tap(GameObject go)
         {
@@ -135,6 +136,21 @@ namespace Player
                 }
             }
             if (cam == null) return false;
+            if (col != null)
+            {
+                Vector3 up = Vector3.up * col.bounds.extents.y * 0.8f;
+                Vector3 side = cam.transform.right * col.bounds.extents.x * 0.8f;
+                foreach (Vector3 part in new[] { point, point + up, point + up + side, point + up - side, point + side, point - side, point - up })
+                {
+                    Vector3 p = cam.WorldToScreenPoint(part);
+                    RaycastHit hit;
+                    if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, float.MaxValue, 1 << go.layer) && hit.collider.gameObject == go)
+                    {
+                        screen = p;
+                        break;
+                    }
+                }
+            }
             Input.mousePosition = new Vector3(screen.x, screen.y, 0f);
             Input.SetMouseButton(0, true);
             PlayerLoop.Step();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -87,10 +88,38 @@ public static class TestHarness
         return result;
     }
 
+    static void CollectActive(Transform t, string name, List<GameObject> found)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        if (t.name == name) found.Add(t.gameObject);
+        for (int i = 0; i < t.childCount; i++)
+            CollectActive(t.GetChild(i), name, found);
+    }
+
+    /// <summary>The active GameObjects of that name, in hierarchy order (the rows of a list).</summary>
+    public static List<GameObject> FindAllActive(string name)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject root in PlayerLoop.Roots())
+            CollectActive(root.transform, name, found);
+        return found;
+    }
+
     /// <summary>A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame.</summary>
     public static void Click(string name)
     {
-        GameObject go = FindActive(name);
+        Click(FindActive(name), name);
+    }
+
+    /// <summary>A click on the index-th (from 0, in hierarchy order) active GameObject of that name, then a frame.</summary>
+    public static void Click(string name, int index)
+    {
+        List<GameObject> found = FindAllActive(name);
+        Click(index < found.Count ? found[index] : null, name + "#" + index);
+    }
+
+    static void Click(GameObject go, string name)
+    {
         Assert.True(go != null, "no active " + name);
         Assert.True(UICamera.Click(go), "not clickable: " + name);
         PlayerLoop.Step();

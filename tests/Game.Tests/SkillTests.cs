@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class SkillTests
+{
+    static AvatarData Hero
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
+    }
+
+    static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
+    }
+
+    static List<SkillData> OfType(int type)
+    {
+        return Hero.SkillData.FindAll(s => HolderManager.m_SkillUpHolder.GetStaticInfo(s.SkillUpID).SkillType == type);
+    }
+
+    static void OpenSkillShop()
+    {
+        SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_skill").Open();
+        PlayerLoop.Step(5);
+    }
+
+    [Fact]
+    public void ANewHeroHasItsActiveSkillsAndTalentAndASkillPointLearnsOne()
+    {
+        TestHarness.EnterHome();
+        PlayerContent row = HolderManager.m_PlayerHolder.GetStaticInfo(Hero.PlayerID);
+        Assert.Equal(row.SkillList, OfType(1).ConvertAll(s => s.SkillUpID));
+        Assert.Equal(row.Tianfu, Assert.Single(OfType(2)).SkillUpID);
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/lv 4");
+
+        TestHarness.Click("(Button)playerinfo");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Toggle)skills");
+        PlayerLoop.Step(5);
+        Assert.Equal(3, TestHarness.FindAllActive("(Button)zhudong").Count);
+        Assert.Equal("X 3", TestHarness.Text("(Label)skillpoint"));
+        TestHarness.Click("(Button)addlevel", 0);
+
+        Assert.Equal(1, OfType(1)[0].Level);
+        Assert.Equal("LV 1", TestHarness.Text("(Label)zhudonglevel"));
+        Assert.Equal("X 2", TestHarness.Text("(Label)skillpoint"));
+    }
+
+    [Fact]
+    public void TheSkillShopTeachesAPassiveForGoldAndRefusesWithTooLittle()
+    {
+        TestHarness.EnterHome();
+        OpenSkillShop();
+        Assert.Equal(3, Hero.SkillShopData.Count);
+        SkillData offered = Hero.SkillShopData.Find(s => s.Pos == 0);
+        int price = 100 * offered.Level * offered.Level;
+        Assert.Equal(price.ToString(), TestHarness.Text("(Label)price"));
+
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(price - 1 - Forver.Gold);
+        TestHarness.Click("(Button)buy", 0);
+        PlayerLoop.Step(5);
+        Assert.Empty(OfType(0));
+        Assert.Equal(price - 1, Forver.Gold);
+        Assert.NotNull(TestHarness.FindActive("(Button)msg_ok"));
+        TestHarness.Click("(Button)msg_cancel");
+
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(1);
+        TestHarness.Click("(Button)buy", 0);
+        Assert.Equal(offered.SkillUpID, Assert.Single(OfType(0)).SkillUpID);
+        Assert.Equal(0, Forver.Gold);
+        Assert.Equal(2, Hero.SkillShopData.Count);
+    }
+
+    [Fact]
+    public void RefreshAndAutoLearnTakeGoldAndTheResetForgetsEveryPassive()
+    {
+        TestHarness.EnterHome();
+        OpenSkillShop();
+        UnityEngine.Random.InitState(11);
+        int gold = Forver.Gold;
+        int refresh = SingletonObject<ItemManager>.GetInst().GetRefreshGold();
+        TestHarness.Click("(Button)refresh");
+        Assert.Equal(gold - refresh, Forver.Gold);
+        Assert.Equal(3, Hero.SkillShopData.Count);
+
+        // Auto-learn refreshes while the gold lasts and learns the offers it already knows.
+        TestHarness.Click("(Button)buy", 0);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(3000 - Forver.Gold);
+        TestHarness.Click("(Button)autolearn");
+        PlayerLoop.Step(600);
+        Assert.Contains(OfType(0), s => s.Level > 1);
+        Assert.True(Forver.Gold < SingletonObject<ItemManager>.GetInst().GetRefreshGold());
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_cancel");
+
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)playerinfo");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Toggle)skills");
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)resetbeidong");
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(5);
+        Assert.Empty(OfType(0));
+        Assert.Equal(3, OfType(1).Count);
+        Assert.Single(OfType(2));
+    }
+}

@@ -131,7 +131,8 @@ public class UIToggle : MonoBehaviour
             for (int i = 0; i < all.Length; ++i)
             {
                 UIToggle other = all[i];
-                if (other != this && other.group == group) other.Set(false);
+                // A toggle of a scene that went away without being disabled (a test's fresh start) is skipped.
+                if (other != this && other != null && other.group == group) other.Set(false);
             }
         }
         mIsActive = state;

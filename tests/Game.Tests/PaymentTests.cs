@@ -85,4 +85,37 @@ public class PaymentTests
         Assert.Equal(diamonds, forver.Diamond);
         Assert.Equal(adsLeft, forver.LeftAdvertisingNum);
     }
+
+    [Fact]
+    public void TheMercenaryGiftIsRefusedUnpaidAndPaidItsMercenaryJoinsAndTheShopOpens()
+    {
+        TestHarness.EnterHome();
+        AvatarData hero = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        BaseMediator shop = SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_mercenaryshop");
+        int gift = HolderManager.m_ShopHolder.GetStaticInfo(4004).GetItem[0].list[0];
+        shop.Open();
+        PlayerLoop.Step(5);
+        Assert.Equal(Common.GetText(HolderManager.m_MercenaryHolder.GetStaticInfo(gift).Name), TestHarness.Text("(Label)name"));
+        TestHarness.Click("(Button)pay");
+        PlayerLoop.Step(40);
+        Assert.Empty(hero.MyMercenaryData);
+
+        AndroidNative.Current = new PaidPhone();
+        try
+        {
+            TestHarness.Click("(Button)pay");
+            PlayerLoop.Step(40);
+        }
+        finally
+        {
+            AndroidNative.Current = null;
+        }
+
+        Assert.Equal(gift, Assert.Single(hero.MyMercenaryData).MercenaryID);
+        Assert.Equal(1, hero.IsBuyMercenary);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
+        shop.Open();
+        PlayerLoop.Step(5);
+        Assert.True(shop.IsOpen);
+    }
 }

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class MercenaryTests
+{
+    static AvatarData Hero
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
+    }
+
+    static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
+    }
+
+    /// <summary>The mercenary shop's way in: before the gift is bought it shows the gift, whose back leads to the shop.</summary>
+    static void OpenShopPastTheGift()
+    {
+        SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_mercenaryshop").Open();
+        PlayerLoop.Step(5);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_mercenarygift"));
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(5);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_mercenaryshop"));
+    }
+
+    [Fact]
+    public void TheShopHiresAnOfferForItsPrice()
+    {
+        TestHarness.EnterHome();
+        OpenShopPastTheGift();
+        MercenaryData offer = Hero.MercenaryShopData.Find(d => d.Pos == 0);
+        int price = SingletonObject<MercenaryManager>.GetInst().GetEmployPrice(offer);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(price);
+        int gold = Forver.Gold;
+        Assert.Equal(Common.GetText(HolderManager.m_MercenaryHolder.GetStaticInfo(offer.MercenaryID).Name), TestHarness.Text("(Label)name"));
+
+        TestHarness.Click("(Button)buy", 0);
+
+        Assert.Same(offer, Assert.Single(Hero.MyMercenaryData));
+        Assert.Equal(gold - price, Forver.Gold);
+        Assert.DoesNotContain(offer, Hero.MercenaryShopData);
+    }
+
+    [Fact]
+    public void AMercenaryIsSentToFightAndAtItsLevelCapEvolvesAStar()
+    {
+        TestHarness.EnterHome();
+        MercenaryData hired = SingletonObject<MercenaryManager>.GetInst().CreateMercenary(60001, 0);
+        SingletonObject<MercenaryManager>.GetInst().EmployMercenary(hired, false);
+        MercenaryContent content = HolderManager.m_MercenaryHolder.GetStaticInfo(60001);
+        TestHarness.Click("(Button)mercenary");
+        PlayerLoop.Step(10);
+        Assert.Null(TestHarness.FindActive("(Button)evolve"));
+        TestHarness.Click("(Button)fight");
+        Assert.Equal(hired.Pos, Hero.MercenaryFightPos);
+        Assert.Same(hired, SingletonObject<MercenaryManager>.GetInst().GetCurrFightMercenary());
+        // It follows the hero in town, its name over its head.
+        PlayerLoop.Step(5);
+        Assert.Contains(Common.GetText(content.Name), TestHarness.FindActive("panel_ui_mercenaryname").GetComponentInChildren<UILabel>().text);
+
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/mercenaryexp 1000000");
+        TestHarness.SendGM("/item " + content.Cost[0] + " " + content.Cost[1]);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(100000);
+        int gold = Forver.Gold;
+        Assert.Equal(content.MaxLevel, hired.Level);
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)mercenary");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)evolve");
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(5);
+
+        Assert.Equal(content.MaxLevel + 1, hired.Level);
+        Assert.Equal(gold - 100000, Forver.Gold);
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(content.Cost[0]));
+        Assert.Null(TestHarness.FindActive("(Button)evolve"));
+    }
+}

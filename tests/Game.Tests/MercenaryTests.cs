@@ -4,16 +4,6 @@ using Xunit;
 
 public class MercenaryTests
 {
-    static AvatarData Hero
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
-    }
-
-    static ForverData Forver
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
-    }
-
     /// <summary>The mercenary shop's way in: before the gift is bought it shows the gift, whose back leads to the shop.</summary>
     static void OpenShopPastTheGift()
     {
@@ -30,17 +20,17 @@ public class MercenaryTests
     {
         TestHarness.EnterHome();
         OpenShopPastTheGift();
-        MercenaryData offer = Hero.MercenaryShopData.Find(d => d.Pos == 0);
+        MercenaryData offer = TestHarness.Hero.MercenaryShopData.Find(d => d.Pos == 0);
         int price = SingletonObject<MercenaryManager>.GetInst().GetEmployPrice(offer);
         SingletonObject<AvatarDataManager>.GetInst().AddGold(price);
-        int gold = Forver.Gold;
+        int gold = TestHarness.Forver.Gold;
         Assert.Equal(Common.GetText(HolderManager.m_MercenaryHolder.GetStaticInfo(offer.MercenaryID).Name), TestHarness.Text("(Label)name"));
 
         TestHarness.Click("(Button)buy", 0);
 
-        Assert.Same(offer, Assert.Single(Hero.MyMercenaryData));
-        Assert.Equal(gold - price, Forver.Gold);
-        Assert.DoesNotContain(offer, Hero.MercenaryShopData);
+        Assert.Same(offer, Assert.Single(TestHarness.Hero.MyMercenaryData));
+        Assert.Equal(gold - price, TestHarness.Forver.Gold);
+        Assert.DoesNotContain(offer, TestHarness.Hero.MercenaryShopData);
     }
 
     [Fact]
@@ -54,7 +44,7 @@ public class MercenaryTests
         PlayerLoop.Step(10);
         Assert.Null(TestHarness.FindActive("(Button)evolve"));
         TestHarness.Click("(Button)fight");
-        Assert.Equal(hired.Pos, Hero.MercenaryFightPos);
+        Assert.Equal(hired.Pos, TestHarness.Hero.MercenaryFightPos);
         Assert.Same(hired, SingletonObject<MercenaryManager>.GetInst().GetCurrFightMercenary());
         // It follows the hero in town, its name over its head.
         PlayerLoop.Step(5);
@@ -64,7 +54,7 @@ public class MercenaryTests
         TestHarness.SendGM("/mercenaryexp 1000000");
         TestHarness.SendGM("/item " + content.Cost[0] + " " + content.Cost[1]);
         SingletonObject<AvatarDataManager>.GetInst().AddGold(100000);
-        int gold = Forver.Gold;
+        int gold = TestHarness.Forver.Gold;
         Assert.Equal(content.MaxLevel, hired.Level);
         TestHarness.Click("(Button)back");
         PlayerLoop.Step(5);
@@ -76,7 +66,7 @@ public class MercenaryTests
         PlayerLoop.Step(5);
 
         Assert.Equal(content.MaxLevel + 1, hired.Level);
-        Assert.Equal(gold - 100000, Forver.Gold);
+        Assert.Equal(gold - 100000, TestHarness.Forver.Gold);
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(content.Cost[0]));
         Assert.Null(TestHarness.FindActive("(Button)evolve"));
     }

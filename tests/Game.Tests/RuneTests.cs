@@ -4,11 +4,6 @@ using Xunit;
 
 public class RuneTests
 {
-    static AvatarData Hero
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
-    }
-
     static void OpenRuneTab()
     {
         TestHarness.Click("(Button)playerinfo");
@@ -38,7 +33,7 @@ public class RuneTests
         Assert.Equal(describe, TestHarness.Text("(Label)fuwenattr"));
         TestHarness.Click("(Button)fuwenactive");
 
-        Assert.Contains(1, Hero.FuwenList);
+        Assert.Contains(1, TestHarness.Hero.FuwenList);
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(45000301));
         Assert.Equal(bag + word.EffectArg, SingletonObject<ItemManager>.GetInst().GetMaxBagNum());
         TestHarness.Click("(Button)fuwenrecord");
@@ -50,7 +45,7 @@ public class RuneTests
     public void EachRuneShopRefreshTakesTheShownPriceAndThreeOfOneColourAreGiven()
     {
         TestHarness.EnterHome();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData forver = TestHarness.Forver;
         forver.Diamond = 5000;
         SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_fuwenshop").Open();
         PlayerLoop.Step(5);
@@ -59,7 +54,7 @@ public class RuneTests
         UnityEngine.Random.InitState(7);
 
         List<byte> colours = new List<byte>();
-        for (int i = 0; i < 60 && !Hero.ItemData.Exists(d => HolderManager.m_ItemHolder.GetStaticInfo(d.ItemID).Sort == 5); i++)
+        for (int i = 0; i < 60 && !TestHarness.Hero.ItemData.Exists(d => HolderManager.m_ItemHolder.GetStaticInfo(d.ItemID).Sort == 5); i++)
         {
             int diamond = forver.Diamond;
             TestHarness.Click("(Button)refresh");
@@ -68,8 +63,8 @@ public class RuneTests
         }
 
         // Only a draw of one colour is given, each of its three runes.
-        Assert.Equal(3, Hero.FuwenShopData.Count);
-        foreach (ItemData offered in Hero.FuwenShopData)
+        Assert.Equal(3, TestHarness.Hero.FuwenShopData.Count);
+        foreach (ItemData offered in TestHarness.Hero.FuwenShopData)
         {
             colours.Add(HolderManager.m_ItemHolder.GetStaticInfo(offered.ItemID).Quality);
             Assert.True(SingletonObject<ItemManager>.GetInst().GetItemNum(offered.ItemID) > 0);

@@ -4,19 +4,9 @@ using Xunit;
 
 public class SkillTests
 {
-    static AvatarData Hero
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
-    }
-
-    static ForverData Forver
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
-    }
-
     static List<SkillData> OfType(int type)
     {
-        return Hero.SkillData.FindAll(s => HolderManager.m_SkillUpHolder.GetStaticInfo(s.SkillUpID).SkillType == type);
+        return TestHarness.Hero.SkillData.FindAll(s => HolderManager.m_SkillUpHolder.GetStaticInfo(s.SkillUpID).SkillType == type);
     }
 
     static void OpenSkillShop()
@@ -29,7 +19,7 @@ public class SkillTests
     public void ANewHeroHasItsActiveSkillsAndTalentAndASkillPointLearnsOne()
     {
         TestHarness.EnterHome();
-        PlayerContent row = HolderManager.m_PlayerHolder.GetStaticInfo(Hero.PlayerID);
+        PlayerContent row = HolderManager.m_PlayerHolder.GetStaticInfo(TestHarness.Hero.PlayerID);
         Assert.Equal(row.SkillList, OfType(1).ConvertAll(s => s.SkillUpID));
         Assert.Equal(row.Tianfu, Assert.Single(OfType(2)).SkillUpID);
         TestHarness.OpenGM();
@@ -53,24 +43,24 @@ public class SkillTests
     {
         TestHarness.EnterHome();
         OpenSkillShop();
-        Assert.Equal(3, Hero.SkillShopData.Count);
-        SkillData offered = Hero.SkillShopData.Find(s => s.Pos == 0);
+        Assert.Equal(3, TestHarness.Hero.SkillShopData.Count);
+        SkillData offered = TestHarness.Hero.SkillShopData.Find(s => s.Pos == 0);
         int price = 100 * offered.Level * offered.Level;
         Assert.Equal(price.ToString(), TestHarness.Text("(Label)price"));
 
-        SingletonObject<AvatarDataManager>.GetInst().AddGold(price - 1 - Forver.Gold);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(price - 1 - TestHarness.Forver.Gold);
         TestHarness.Click("(Button)buy", 0);
         PlayerLoop.Step(5);
         Assert.Empty(OfType(0));
-        Assert.Equal(price - 1, Forver.Gold);
+        Assert.Equal(price - 1, TestHarness.Forver.Gold);
         Assert.NotNull(TestHarness.FindActive("(Button)msg_ok"));
         TestHarness.Click("(Button)msg_cancel");
 
         SingletonObject<AvatarDataManager>.GetInst().AddGold(1);
         TestHarness.Click("(Button)buy", 0);
         Assert.Equal(offered.SkillUpID, Assert.Single(OfType(0)).SkillUpID);
-        Assert.Equal(0, Forver.Gold);
-        Assert.Equal(2, Hero.SkillShopData.Count);
+        Assert.Equal(0, TestHarness.Forver.Gold);
+        Assert.Equal(2, TestHarness.Hero.SkillShopData.Count);
     }
 
     [Fact]
@@ -79,19 +69,19 @@ public class SkillTests
         TestHarness.EnterHome();
         OpenSkillShop();
         UnityEngine.Random.InitState(11);
-        int gold = Forver.Gold;
+        int gold = TestHarness.Forver.Gold;
         int refresh = SingletonObject<ItemManager>.GetInst().GetRefreshGold();
         TestHarness.Click("(Button)refresh");
-        Assert.Equal(gold - refresh, Forver.Gold);
-        Assert.Equal(3, Hero.SkillShopData.Count);
+        Assert.Equal(gold - refresh, TestHarness.Forver.Gold);
+        Assert.Equal(3, TestHarness.Hero.SkillShopData.Count);
 
         // Auto-learn refreshes while the gold lasts and learns the offers it already knows.
         TestHarness.Click("(Button)buy", 0);
-        SingletonObject<AvatarDataManager>.GetInst().AddGold(3000 - Forver.Gold);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(3000 - TestHarness.Forver.Gold);
         TestHarness.Click("(Button)autolearn");
         PlayerLoop.Step(600);
         Assert.Contains(OfType(0), s => s.Level > 1);
-        Assert.True(Forver.Gold < SingletonObject<ItemManager>.GetInst().GetRefreshGold());
+        Assert.True(TestHarness.Forver.Gold < SingletonObject<ItemManager>.GetInst().GetRefreshGold());
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_cancel");
 

@@ -4,15 +4,10 @@ using Xunit;
 
 public class TarotTests
 {
-    static ForverData Forver
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
-    }
-
     static List<int> DealtCards()
     {
         List<int> cards = new List<int>();
-        foreach (TarotData data in Forver.TarotData)
+        foreach (TarotData data in TestHarness.Forver.TarotData)
         {
             if (!cards.Contains(data.TarotID)) cards.Add(data.TarotID);
         }
@@ -36,20 +31,20 @@ public class TarotTests
         List<int> cards = DealtCards();
         Assert.Equal(3, cards.Count);
         Assert.Equal(3, new HashSet<int>(cards.ConvertAll(c => HolderManager.m_TarotHolder.GetStaticInfo(c).CardGroup)).Count);
-        Assert.All(Forver.TarotData, d => Assert.Equal(1, d.IsOpen));
+        Assert.All(TestHarness.Forver.TarotData, d => Assert.Equal(1, d.IsOpen));
         List<string> names = TestHarness.FindAllActive("(Label)name").ConvertAll(l => l.GetComponent<UILabel>().text);
         Assert.All(cards, c => Assert.Contains(names, n => n.StartsWith(Common.GetText(HolderManager.m_TarotHolder.GetStaticInfo(c).Name))));
         Assert.True(TestHarness.FindAllActive("(Label)attr").Count >= 3);
 
-        Forver.Diamond = 100;
+        TestHarness.Forver.Diamond = 100;
         int price = int.Parse(TestHarness.Text("(Label)price"));
         TestHarness.Click("(Button)refresh");
-        Assert.Equal(100 - price, Forver.Diamond);
-        Assert.All(Forver.TarotData, d => Assert.Equal(0, d.IsOpen));
+        Assert.Equal(100 - price, TestHarness.Forver.Diamond);
+        Assert.All(TestHarness.Forver.TarotData, d => Assert.Equal(0, d.IsOpen));
         // Another refresh waits until every card is open.
         TestHarness.Click("(Button)refresh");
-        Assert.Equal(100 - price, Forver.Diamond);
+        Assert.Equal(100 - price, TestHarness.Forver.Diamond);
         PlayerLoop.Step(150);
-        Assert.All(Forver.TarotData, d => Assert.Equal(1, d.IsOpen));
+        Assert.All(TestHarness.Forver.TarotData, d => Assert.Equal(1, d.IsOpen));
     }
 }

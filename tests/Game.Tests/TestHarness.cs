@@ -144,6 +144,18 @@ public static class TestHarness
         Assert.True(done());
     }
 
+    /// <summary>The hero being played (its save data).</summary>
+    public static AvatarData Hero
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
+    }
+
+    /// <summary>The save data every hero shares (gold, diamonds...).</summary>
+    public static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
+    }
+
     /// <summary>The Player's `click GM`: the GM command box opens.</summary>
     public static void OpenGM()
     {

@@ -77,21 +77,6 @@ public class ViewTests
         Assert.Empty(faults);
     }
 
-    static int CountActive(Transform t, string name)
-    {
-        if (!t.gameObject.activeInHierarchy) return 0;
-        int n = t.name == name ? 1 : 0;
-        for (int i = 0; i < t.childCount; i++) n += CountActive(t.GetChild(i), name);
-        return n;
-    }
-
-    static int CountActive(string name)
-    {
-        int n = 0;
-        foreach (GameObject root in PlayerLoop.Roots()) n += CountActive(root.transform, name);
-        return n;
-    }
-
     // The home screens that list table rows show more than one of them.
     [Fact]
     public void HomeScreensListTheirRows()
@@ -108,7 +93,7 @@ public class ViewTests
         {
             TestHarness.Click(lists[i, 0]);
             PlayerLoop.Step(20);
-            Assert.True(CountActive(lists[i, 1]) >= 2, lists[i, 1]);
+            Assert.True(TestHarness.FindAllActive(lists[i, 1]).Count >= 2, lists[i, 1]);
             if (TestHarness.FindActive("(Button)back") != null)
                 TestHarness.Click("(Button)back");
             PlayerLoop.Step(20);

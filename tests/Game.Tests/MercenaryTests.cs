@@ -20,6 +20,13 @@ public class MercenaryTests
     {
         TestHarness.EnterHome();
         OpenShopPastTheGift();
+        // A refresh draws three new offers for its gold.
+        UnityEngine.Random.InitState(3);
+        int refresh = SingletonObject<MercenaryManager>.GetInst().GetRefreshGold();
+        int before = TestHarness.Forver.Gold;
+        TestHarness.Click("(Button)refresh");
+        Assert.Equal(before - refresh, TestHarness.Forver.Gold);
+        Assert.Equal(3, TestHarness.Hero.MercenaryShopData.Count);
         MercenaryData offer = TestHarness.Hero.MercenaryShopData.Find(d => d.Pos == 0);
         int price = SingletonObject<MercenaryManager>.GetInst().GetEmployPrice(offer);
         SingletonObject<AvatarDataManager>.GetInst().AddGold(price);

@@ -130,8 +130,8 @@ public class UIToggle : MonoBehaviour
             UIToggle[] all = mList.ToArray();
             for (int i = 0; i < all.Length; ++i)
             {
+                // A toggle of a scene the host dropped (PlayerLoop.Reset sends no OnDisable) is gone.
                 UIToggle other = all[i];
-                // A toggle of a scene that went away without being disabled (a test's fresh start) is skipped.
                 if (other != this && other != null && other.group == group) other.Set(false);
             }
         }

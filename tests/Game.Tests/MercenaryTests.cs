@@ -38,6 +38,7 @@ public class MercenaryTests
         Assert.Same(offer, Assert.Single(TestHarness.Hero.MyMercenaryData));
         Assert.Equal(gold - price, TestHarness.Forver.Gold);
         Assert.DoesNotContain(offer, TestHarness.Hero.MercenaryShopData);
+        Assert.Equal(2, TestHarness.FindAllActive("(Button)buy").Count);
     }
 
     [Fact]

@@ -61,6 +61,8 @@ public class SkillTests
         Assert.Equal(offered.SkillUpID, Assert.Single(OfType(0)).SkillUpID);
         Assert.Equal(0, TestHarness.Forver.Gold);
         Assert.Equal(2, TestHarness.Hero.SkillShopData.Count);
+        // The slot it was sold from empties.
+        Assert.Equal(2, TestHarness.FindAllActive("(Button)buy").Count);
     }
 
     [Fact]

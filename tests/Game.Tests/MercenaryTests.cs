@@ -4,12 +4,11 @@ using Xunit;
 
 public class MercenaryTests
 {
-    /// <summary>The mercenary shop's way in: before the gift is bought it shows the gift, whose back leads to the shop.</summary>
+    /// <summary>The mercenary shop's way in: before the gift is bought the tavern keeper shows the gift, whose back leads to the shop.</summary>
     static void OpenShopPastTheGift()
     {
-        SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_mercenaryshop").Open();
-        PlayerLoop.Step(5);
-        Assert.NotNull(TestHarness.FindActive("panel_ui_mercenarygift"));
+        // The tavern keeper's shop.
+        TestHarness.Visit("1006", "panel_ui_mercenarygift");
         TestHarness.Click("(Button)back");
         PlayerLoop.Step(5);
         Assert.NotNull(TestHarness.FindActive("panel_ui_mercenaryshop"));

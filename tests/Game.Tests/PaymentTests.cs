@@ -201,10 +201,8 @@ public class PaymentTests
     {
         TestHarness.EnterHome();
         AvatarData hero = TestHarness.Hero;
-        BaseMediator shop = SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_mercenaryshop");
         int gift = HolderManager.m_ShopHolder.GetStaticInfo(4004).GetItem[0].list[0];
-        shop.Open();
-        PlayerLoop.Step(5);
+        TestHarness.Visit("1006", "panel_ui_mercenarygift");
         Assert.Equal(Common.GetText(HolderManager.m_MercenaryHolder.GetStaticInfo(gift).Name), TestHarness.Text("(Label)name"));
         TestHarness.Click("(Button)pay");
         PlayerLoop.Step(40);
@@ -224,8 +222,6 @@ public class PaymentTests
         Assert.Equal(gift, Assert.Single(hero.MyMercenaryData).MercenaryID);
         Assert.Equal(1, hero.IsBuyMercenary);
         Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
-        shop.Open();
-        PlayerLoop.Step(5);
-        Assert.True(shop.IsOpen);
+        TestHarness.Visit("1006", "panel_ui_mercenaryshop");
     }
 }

@@ -47,8 +47,8 @@ public class RuneTests
         TestHarness.EnterHome();
         ForverData forver = TestHarness.Forver;
         forver.Diamond = 5000;
-        SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_fuwenshop").Open();
-        PlayerLoop.Step(5);
+        // The rune merchant's shop.
+        TestHarness.Visit("1007", "panel_ui_fuwenshop");
         int price = SingletonObject<FuwenManager>.GetInst().GetRefreshCost();
         Assert.Equal(Common.GetTextS(5500001, price), TestHarness.Text("(Label)tip"));
         UnityEngine.Random.InitState(7);

@@ -11,8 +11,8 @@ public class SkillTests
 
     static void OpenSkillShop()
     {
-        SingletonObject<UIManager>.GetInst().GetMediator("panel_ui_skill").Open();
-        PlayerLoop.Step(5);
+        // The skill mentor's shop.
+        TestHarness.Visit("1003", "panel_ui_skill");
     }
 
     [Fact]

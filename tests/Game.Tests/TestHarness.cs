@@ -120,7 +120,10 @@ public static class TestHarness
         return found;
     }
 
-    /// <summary>A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame.</summary>
+    /// <summary>
+    /// A click on the active GameObject of that name, as NGUI's camera delivers it, then a frame; on an object
+    /// no UI camera listens to (a town npc), the Player's tap as a phone delivers it.
+    /// </summary>
     public static void Click(string name)
     {
         Click(FindActive(name), name);
@@ -136,8 +139,23 @@ public static class TestHarness
     static void Click(GameObject go, string name)
     {
         Assert.True(go != null, "no active " + name);
+        if (!UICamera.CanReceive(go) && UICamera.FindCameraForLayer(go.layer) == null)
+        {
+            Assert.True(Player.Program.Tap(go), "not on screen: " + name);
+            return;
+        }
         Assert.True(UICamera.Click(go), "not clickable: " + name);
         PlayerLoop.Step();
+    }
+
+    /// <summary>A tap on a town npc: the hero walks there and the npc's screen (the panel named) opens.</summary>
+    public static void Visit(string npc, string panel)
+    {
+        Click(npc);
+        for (int i = 0; i < 300 && FindActive(panel) == null; i++)
+            PlayerLoop.Step();
+        Assert.True(FindActive(panel) != null, npc + " opened no " + panel);
+        PlayerLoop.Step(5);
     }
 
     /// <summary>The text of the active label of that name (the panel opened last wins), or null.</summary>
@@ -209,11 +227,18 @@ public static class TestHarness
         PlayerLoop.Step();
     }
 
-    /// <summary>Boots ClientMain as the Player does: the splash plays, then the main menu shows.</summary>
-    public static void Boot()
+    /// <summary>
+    /// Boots ClientMain as the Player does: the splash plays, then the main menu shows. The save is a
+    /// returning one that has finished the new player's guide, unless guide is asked.
+    /// </summary>
+    public static void Boot(bool guide = false)
     {
         new GameObject("ClientMain").AddComponent<ClientMain>();
         PlayerLoop.Step(300);
+        if (!guide)
+        {
+            SingletonObject<AvatarDataManager>.GetInst().ForverData.IsGuideFished = 1;
+        }
     }
 
     /// <summary>From the main menu through hero select's enter (the hero last chosen): the home town.</summary>
@@ -226,9 +251,9 @@ public static class TestHarness
     }
 
     /// <summary>Boots ClientMain as the Player does, then hero select's enter: the home town.</summary>
-    public static void EnterHome()
+    public static void EnterHome(bool guide = false)
     {
-        Boot();
+        Boot(guide);
         EnterFromMenu();
     }
 

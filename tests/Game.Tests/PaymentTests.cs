@@ -195,4 +195,33 @@ public class PaymentTests
         Assert.Equal(0, gifts.GetTimeGiftArg((eTimeGiftType)gift.Buff[0]));
         Assert.Null(TestHarness.FindActive("component_timegift_buff"));
     }
+
+    [Fact]
+    public void TheMercenaryGiftIsRefusedUnpaidAndPaidItsMercenaryJoinsAndTheShopOpens()
+    {
+        TestHarness.EnterHome();
+        AvatarData hero = TestHarness.Hero;
+        int gift = HolderManager.m_ShopHolder.GetStaticInfo(4004).GetItem[0].list[0];
+        TestHarness.Visit("1006", "panel_ui_mercenarygift");
+        Assert.Equal(Common.GetText(HolderManager.m_MercenaryHolder.GetStaticInfo(gift).Name), TestHarness.Text("(Label)name"));
+        TestHarness.Click("(Button)pay");
+        PlayerLoop.Step(40);
+        Assert.Empty(hero.MyMercenaryData);
+
+        AndroidNative.Current = new PaidPhone();
+        try
+        {
+            TestHarness.Click("(Button)pay");
+            PlayerLoop.Step(40);
+        }
+        finally
+        {
+            AndroidNative.Current = null;
+        }
+
+        Assert.Equal(gift, Assert.Single(hero.MyMercenaryData).MercenaryID);
+        Assert.Equal(1, hero.IsBuyMercenary);
+        Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
+        TestHarness.Visit("1006", "panel_ui_mercenaryshop");
+    }
 }

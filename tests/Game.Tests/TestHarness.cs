@@ -126,7 +126,18 @@ public static class TestHarness
     /// </summary>
     public static void Click(string name)
     {
-        GameObject go = FindActive(name);
+        Click(FindActive(name), name);
+    }
+
+    /// <summary>A click on the index-th (from 0, in hierarchy order) active GameObject of that name, then a frame.</summary>
+    public static void Click(string name, int index)
+    {
+        List<GameObject> found = FindAllActive(name);
+        Click(index < found.Count ? found[index] : null, name + "#" + index);
+    }
+
+    static void Click(GameObject go, string name)
+    {
         Assert.True(go != null, "no active " + name);
         if (!UICamera.CanReceive(go) && UICamera.FindCameraForLayer(go.layer) == null)
         {
@@ -211,6 +222,18 @@ public static class TestHarness
             Thread.Sleep(1);
         }
         Assert.True(done());
+    }
+
+    /// <summary>The hero being played (its save data).</summary>
+    public static AvatarData Hero
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
+    }
+
+    /// <summary>The save data every hero shares (gold, diamonds...).</summary>
+    public static ForverData Forver
+    {
+        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
     }
 
     /// <summary>The Player's `click GM`: the GM command box opens.</summary>

@@ -885,14 +885,11 @@ public class BattleInfoMediator : ResourceMediator {
     public void ClearSpecialList()
     {
         this.m_extraSkillList.Clear();
-        if (this.m_specialComponent != null)
-        {
-            this.m_specialComponent.ClearItem();
+        this.m_specialComponent.ClearItem();
 
-            this.lab_monsterSpecialSkill.Text = string.Empty;
-            this.btn_viewSpecial.SetActive(false);
-            this.btn_eatSpecial.SetActive(false);
-        }
+        this.lab_monsterSpecialSkill.Text = string.Empty;
+        this.btn_viewSpecial.SetActive(false);
+        this.btn_eatSpecial.SetActive(false);
 
         SingletonObject<ViewSpecialMediator>.GetInst().ClearAll();
     }

@@ -17,16 +17,6 @@ public class AvatarGestureCtrl
 		m_camera = camera;
 	}
 
-	public Camera GestureCamera
-	{
-		get { return m_camera; }
-	}
-
-	public bool IsCharging
-	{
-		get { return m_bCharging; }
-	}
-
 	public void Update()
 	{
 		if (m_bCharging && (m_pAvatar == null || m_pAvatar.IsDead()))

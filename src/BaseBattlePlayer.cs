@@ -60,13 +60,10 @@ public class BaseBattlePlayer : CBaseNpc
     public bool IsPauseMove { get; set; }
     public bool Chase { get; set; }
     public Vector3 LastUpdatePosition { get; set; }
-    public float AttackRange { get { return m_fAttackRange; } }
-    public int NormalSkillCount { get { return m_nNormalSkillCount; } }
     public List<Dragonshard> DragonshardList { get { return m_DragonshardList; } }
     public List<int> EatUnActiveSkillList { get { return m_eatUnActiveSkillList; } }
     public List<CInitiativeSkill> SkillList { get { return m_skillList; } }
     public CharacterController ReplaceModelController { get { return m_replaceModelController; } }
-    public Pet MyPet { get { return m_pPet; } }
 
     // ------------------------------------------------------------------ creation
 

@@ -8,7 +8,6 @@ public class CAnimator
 {
 	Animator m_animator;
 	int m_nLayer;
-	string m_currAction = string.Empty;
 	float m_fSpeed = 1f;
 	bool m_bLoop;
 
@@ -16,16 +15,6 @@ public class CAnimator
 	{
 		m_animator = animator;
 		m_nLayer = layer;
-	}
-
-	public Animator GetAnimator()
-	{
-		return m_animator;
-	}
-
-	public string CurrAction
-	{
-		get { return m_currAction; }
 	}
 
 	public float Speed
@@ -52,7 +41,6 @@ public class CAnimator
 	/// <summary>Plays an action: cross-fades to it when fade > 0, else plays it at once.</summary>
 	public void PlayAction(string name, float speed, bool bLoop, object callback, float fade, object args)
 	{
-		m_currAction = name;
 		m_bLoop = bLoop;
 		Speed = speed;
 		if (m_animator == null)

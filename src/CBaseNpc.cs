@@ -36,7 +36,6 @@ public class CBaseNpc
     protected CObject m_pNpcObj;
     protected Transform m_myTrans;
     protected CharacterController m_characterController;
-    protected Collider m_npcCollider;
     protected SkinnedMeshRenderer m_skinnedRenderer;
     protected GameObject m_leftWeapon;
     protected GameObject m_rightWeapon;

@@ -26,16 +26,6 @@ public class CBuffManager
 		}
 	}
 
-	public List<CBuff> GetBuffList()
-	{
-		return m_buffList;
-	}
-
-	public bool HasBuff(uint uiBuffID)
-	{
-		return Find(uiBuffID) != null;
-	}
-
 	CBuff Find(uint uiBuffID)
 	{
 		for (int i = 0; i < m_buffList.Count; i++)

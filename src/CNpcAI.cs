@@ -26,11 +26,6 @@ public class CNpcAI
 		m_pNpc = npc;
 	}
 
-	public uint AIID
-	{
-		get { return m_uiAIID; }
-	}
-
 	public Dictionary<int, CSkillupInfo> SkillDict
 	{
 		get { return m_skillDict; }
@@ -59,12 +54,6 @@ public class CNpcAI
 	public bool CanTurn()
 	{
 		return m_bTurn;
-	}
-
-	public void SetCanMove(bool bMove, bool bTurn)
-	{
-		m_bMove = bMove;
-		m_bTurn = bTurn;
 	}
 
 	public void Update()

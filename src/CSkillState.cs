@@ -78,9 +78,4 @@ public class CSkillState : CBaseState
 	{
 		m_clickPosition = position;
 	}
-
-	public Vector3 GetClickPosition()
-	{
-		return m_clickPosition;
-	}
 }

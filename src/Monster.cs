@@ -56,11 +56,6 @@ public class Monster : CBaseNpc
         set { m_bornArea = value; }
     }
 
-    public MonsterContent MonsterInfo
-    {
-        get { return m_monsterContent; }
-    }
-
     public void SetSummonerNpc(CBaseNpc summoner, SummonerType type)
     {
         m_pSummoner = summoner;

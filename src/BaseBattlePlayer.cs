@@ -149,15 +149,7 @@ public class BaseBattlePlayer : CBaseNpc
     {
         if (m_pPlayerLoader == null)
             return;
-        m_pNpcObj = new CObject(m_pPlayerLoader.ModelPath);
-        m_pNpcObj.Name = m_uiIndex.ToString();
-        m_pNpcObj.Layer = m_nLayer;
-        m_pNpcObj.CallBack = new ObjectCallback(this.LoadNpcCompleted);
-        m_pNpcObj.IsMemoryFactory = true;
-        m_pNpcObj.ObjectType = eObjectType.Monster;
-        m_pNpcObj.BornPosition = position;
-        m_pNpcObj.BornRotation = rotation;
-        m_pNpcObj.LoadObject();
+        LoadModel(m_pPlayerLoader.ModelPath, m_nLayer, position, rotation);
     }
 
     protected override void LoadNpcCompleted(GameObject o, params object[] args)

@@ -159,6 +159,20 @@ public class CBaseNpc
     {
     }
 
+    /// <summary>Loads the model at path into m_pNpcObj at its born place (layer below 0 keeps the model's own); LoadNpcCompleted runs once it is in.</summary>
+    protected void LoadModel(string path, int layer, Vector3 position, Quaternion rotation)
+    {
+        m_pNpcObj = new CObject(path);
+        m_pNpcObj.Name = m_uiIndex.ToString();
+        m_pNpcObj.Layer = layer;
+        m_pNpcObj.CallBack = new ObjectCallback(this.LoadNpcCompleted);
+        m_pNpcObj.IsMemoryFactory = true;
+        m_pNpcObj.ObjectType = eObjectType.Monster;
+        m_pNpcObj.BornPosition = position;
+        m_pNpcObj.BornRotation = rotation;
+        m_pNpcObj.LoadObject();
+    }
+
     protected virtual void LoadAI()
     {
         if (m_pAI == null)

@@ -111,15 +111,7 @@ public class Monster : CBaseNpc
         if (m_monsterModelContent == null)
             return;
         m_nLayer = MONSTER_LAYER;
-        m_pNpcObj = new CObject(m_monsterModelContent.Path);
-        m_pNpcObj.Layer = m_nLayer;
-        m_pNpcObj.Name = m_uiIndex.ToString();
-        m_pNpcObj.CallBack = new ObjectCallback(this.LoadNpcCompleted);
-        m_pNpcObj.IsMemoryFactory = true;
-        m_pNpcObj.ObjectType = eObjectType.Monster;
-        m_pNpcObj.BornPosition = position;
-        m_pNpcObj.BornRotation = rotation;
-        m_pNpcObj.LoadObject();
+        LoadModel(m_monsterModelContent.Path, m_nLayer, position, rotation);
     }
 
     protected override void LoadNpcCompleted(GameObject o, params object[] args)

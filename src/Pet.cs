@@ -51,14 +51,7 @@ public class Pet : CBaseNpc
         PetModelContent model = m_petContent.ModelLoader;
         if (model == null || string.IsNullOrEmpty(model.Path))
             return;
-        m_pNpcObj = new CObject(model.Path);
-        m_pNpcObj.Name = m_uiIndex.ToString();
-        m_pNpcObj.CallBack = new ObjectCallback(this.LoadNpcCompleted);
-        m_pNpcObj.IsMemoryFactory = true;
-        m_pNpcObj.ObjectType = eObjectType.Monster;
-        m_pNpcObj.BornPosition = position;
-        m_pNpcObj.BornRotation = rotation;
-        m_pNpcObj.LoadObject();
+        LoadModel(model.Path, -1, position, rotation);
     }
 
     public override bool IsKill()

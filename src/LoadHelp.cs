@@ -2,9 +2,9 @@
  * Loads the game's assets by path (relative to the assets folder, as the callers build it) through
  * the engine's Resources.Load and hands each one to the caller's callback with the caller's
  * interim token, at once. The file's extension picks the asset type: ".tex" a texture, ".x" and
- * ".scene" a prefab, ".shader" a shader; a table (".unity3d") comes back as the FileStreamHolder
- * its file holds. A missing asset is logged and handed over as null. Assets loaded with keep set
- * stay cached by path until RemoveObject or the RemoveAll* calls drop them.
+ * ".scene" a prefab, ".shader" a shader, ".ogg" a sound clip; a table (".unity3d") comes back as
+ * the FileStreamHolder its file holds. A missing asset is logged and handed over as null. Assets
+ * loaded with keep set stay cached by path until RemoveObject or the RemoveAll* calls drop them.
  */
 using System;
 using System.Collections.Generic;
@@ -80,6 +80,10 @@ public static class LoadHelp
         if (path.EndsWith(".shader"))
         {
             return typeof(Shader);
+        }
+        if (path.EndsWith(".ogg"))
+        {
+            return typeof(AudioClip);
         }
         return null;
     }

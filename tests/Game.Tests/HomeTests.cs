@@ -34,6 +34,16 @@ public class HomeTests
     }
 
     [Fact]
+    public void ATappedButtonPlaysItsClickSound()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Click("(Button)sign");
+
+        string clip = System.IO.Path.GetFileNameWithoutExtension(HolderManager.m_AudioHolder.GetStaticInfo(1041).Path);
+        Assert.Contains(TestHarness.FindActive("UISoundSource").GetComponents<AudioSource>(), source => source.clip != null && source.clip.name == clip);
+    }
+
+    [Fact]
     public void PauseExitReturnsToTheMainMenu()
     {
         TestHarness.EnterHome();

@@ -100,6 +100,8 @@ public class ShopTests
 
         Assert.Equal(1000 - price, Forver.Diamond);
         Assert.Equal(owned + num, Items.GetItemNum(id));
+        // The sold slot offers nothing more: its buy is gone with its offer.
+        Assert.Equal(2, TestHarness.FindAllActive("(Button)buy").Count);
     }
 
     [Fact]

@@ -81,6 +81,21 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void ALongPressOnABagItemShowsItsTipWithItsSetAndNoUnusualMark()
+    {
+        TestHarness.EnterHome("/equip " + IronHelm + " 1");
+        OpenBag();
+        GameObject item = TestHarness.FindActive("(Toggle)item1");
+
+        Assert.True(UICamera.Press(item, true));
+        PlayerLoop.Step(10);
+        Assert.StartsWith(Common.GetText(HolderManager.m_EquipHolder.GetStaticInfo(IronHelm).Name), TestHarness.TextIn("panel_ui_itemtips", "(Label)name"));
+        Assert.Contains("(1/4)", TestHarness.TextIn("panel_ui_itemtips", "(Label)suitname"));
+        Assert.Null(TestHarness.FindActive("(Label)unenable"));
+        UICamera.Press(item, false);
+    }
+
+    [Fact]
     public void TheSecondPieceOfASetAddsTheSetBonus()
     {
         TestHarness.EnterHome();

@@ -57,7 +57,8 @@ public class CDropObjectManager : SingletonObject<CDropObjectManager>
 
     private void DropFrom(CBaseNpc npc, eBattleType battleType)
     {
-        DropItemContent content = HolderManager.m_DropItemHolder.GetStaticInfo(npc.NpcType);
+        DropItemContent content;
+        HolderManager.m_DropItemHolder.GetDict().TryGetValue((int)npc.NpcType, out content);
         if (content == null)
         {
             return;

@@ -43,7 +43,7 @@ public class CloudTests
     [Fact]
     public void CloudScreenRegistersLogsInUploadsAndDownloadsTheSave()
     {
-        int port = 20000 + new System.Random().Next(20000);
+        int port = 20000 + new System.Random().Next(12000);
         using (CloudService server = new CloudService(port))
         {
             server.Start();
@@ -88,7 +88,7 @@ public class CloudTests
     [Fact]
     public void CloudRefusalsComeBackAsTheCodesTheScreenShows()
     {
-        int port = 20000 + new System.Random().Next(20000);
+        int port = 20000 + new System.Random().Next(12000);
         using (CloudService server = new CloudService(port))
         {
             server.Start();
@@ -117,7 +117,7 @@ public class CloudTests
     [Fact]
     public void TimeComesFromTheStandInServer()
     {
-        int port = 20000 + new System.Random().Next(20000);
+        int port = 20000 + new System.Random().Next(12000);
         using (CloudService server = new CloudService(port))
         {
             server.Clock = () => 1700000000;

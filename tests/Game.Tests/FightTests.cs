@@ -221,6 +221,7 @@ public class FightTests
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         int loot = items.GetItemNum(41000001);
+        UnityEngine.Random.InitState(5);
         TestHarness.SendGM("/challenge 1001");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)auto");

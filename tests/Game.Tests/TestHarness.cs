@@ -276,7 +276,7 @@ public static class TestHarness
     /// <summary>A stand-in cloud and time server on a free port, started; its clock answers the seconds given.</summary>
     public static CloudService StartServer(Func<long> clock)
     {
-        CloudService server = new CloudService(20000 + new System.Random().Next(20000));
+        CloudService server = new CloudService(20000 + new System.Random().Next(12000));
         server.Clock = clock;
         server.Start();
         return server;

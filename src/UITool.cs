@@ -324,6 +324,7 @@ public class UITool
     {
         return LoadIconTexture(uitexture, resName, type, null, bNeedPerfect);
     }
+
     private static uint m_nIndex2 = 0;
     private static uint GetEmptyIndex2()
     {

@@ -43,12 +43,10 @@ public class CloudTests
     [Fact]
     public void CloudScreenRegistersLogsInUploadsAndDownloadsTheSave()
     {
-        int port = 20000 + new System.Random().Next(12000);
-        using (CloudService server = new CloudService(port))
+        using (CloudService server = TestHarness.StartServer())
         {
-            server.Start();
             Boot();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
+            CDNData.CloudServer = server.Prefix;
 
             TestHarness.Click("(Button)clound");
             TestHarness.Click("(Button)registclound");
@@ -88,12 +86,10 @@ public class CloudTests
     [Fact]
     public void CloudRefusalsComeBackAsTheCodesTheScreenShows()
     {
-        int port = 20000 + new System.Random().Next(12000);
-        using (CloudService server = new CloudService(port))
+        using (CloudService server = TestHarness.StartServer())
         {
-            server.Start();
             Boot();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
+            CDNData.CloudServer = server.Prefix;
             LoginManager login = SingletonObject<LoginManager>.GetInst();
 
             int result = int.MinValue;
@@ -117,13 +113,10 @@ public class CloudTests
     [Fact]
     public void TimeComesFromTheStandInServer()
     {
-        int port = 20000 + new System.Random().Next(12000);
-        using (CloudService server = new CloudService(port))
+        using (CloudService server = TestHarness.StartServer(() => 1700000000))
         {
-            server.Clock = () => 1700000000;
-            server.Start();
             Boot();
-            CDNData.CloudServer = "http://127.0.0.1:" + port;
+            CDNData.CloudServer = server.Prefix;
 
             bool done = false;
             MyNetTime.GetNetTime(() => done = true);

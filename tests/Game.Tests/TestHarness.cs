@@ -160,10 +160,7 @@ public static class TestHarness
     public static void Click(string within, string name)
     {
         GameObject parent = FindActive(within);
-        GameObject go = parent != null ? FindActive(parent.transform, name) : null;
-        Assert.True(go != null, "no active " + name + " in " + within);
-        Assert.True(UICamera.Click(go), "not clickable: " + name);
-        PlayerLoop.Step();
+        Click(parent != null ? FindActive(parent.transform, name) : null, name + " in " + within);
     }
 
     /// <summary>The text of the active label of that name (the panel opened last wins), or null.</summary>
@@ -273,11 +270,14 @@ public static class TestHarness
         EnterFromMenu();
     }
 
-    /// <summary>A stand-in cloud and time server on a free port, started; its clock answers the seconds given.</summary>
-    public static CloudService StartServer(Func<long> clock)
+    /// <summary>A stand-in cloud and time server on a free port, started; its clock answers the seconds given (else the real time).</summary>
+    public static CloudService StartServer(Func<long> clock = null)
     {
         CloudService server = new CloudService(20000 + new System.Random().Next(12000));
-        server.Clock = clock;
+        if (clock != null)
+        {
+            server.Clock = clock;
+        }
         server.Start();
         return server;
     }

@@ -7,9 +7,7 @@ public class BattleTests
     /// <summary>Home → the challenge master (npc 1002) → his challenge screen → start: the camp level (1001) loads.</summary>
     static BattleScene EnterFromTheChallengeNpc()
     {
-        TestHarness.Click("1002");
-        for (int i = 0; i < 300 && TestHarness.FindActive("panel_ui_challenge") == null; i++)
-            PlayerLoop.Step();
+        TestHarness.Visit("1002", "panel_ui_challenge");
         TestHarness.Click("(Button)start");
         PlayerLoop.Step(30);
         Assert.Equal(eGameState.Battle, ClientMain.GetInst().GetCurrentState());
@@ -144,6 +142,10 @@ public class BattleTests
 
         // Hard from the camp's mode list: its own row and map, whose monsters come at a higher level.
         TestHarness.Visit("1002", "panel_ui_challenge");
+        // The camp shows no tower buttons.
+        Transform camp = TestHarness.FindActive("(PopupList)selectmode").transform.parent.parent;
+        foreach (UIButton button in camp.GetComponentsInChildren<UIButton>())
+            Assert.DoesNotContain(button.name, new[] { "(Button)last", "(Button)next", "(Button)forver_last", "(Button)forver_next", "(Button)resetforver" });
         TestHarness.Click("(PopupList)selectmode");
         TestHarness.Click("1");
         Assert.True(UICamera.Click(TestHarness.FindAllActive("(Button)start")[0]));

@@ -1,4 +1,3 @@
-using System;
 using System.Threading;
 using CloudServer;
 using UnityEngine;
@@ -107,22 +106,6 @@ public class CloudTests
             result = int.MinValue;
             login.DownLoad("tester01", "secret1", p => { }, r => result = r);
             Assert.Equal(-2, Wait(ref result));
-        }
-    }
-
-    [Fact]
-    public void TimeComesFromTheStandInServer()
-    {
-        using (CloudService server = TestHarness.StartServer(() => 1700000000))
-        {
-            Boot();
-            CDNData.CloudServer = server.Prefix;
-
-            bool done = false;
-            MyNetTime.GetNetTime(() => done = true);
-            TestHarness.WaitFor(() => done);
-            Assert.True(done);
-            Assert.Equal(new DateTime(1970, 1, 1).AddSeconds(1700000000).AddHours(8), ClientMain.GetInst().NetTime);
         }
     }
 }

@@ -8,11 +8,6 @@ public class DailyTests
 {
     const long Now = 1800000000;
 
-    static ForverData Forver
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
-    }
-
     /// <summary>The day the game reads from the server's clock (its time zone is UTC+8).</summary>
     static DateTime Today
     {
@@ -26,23 +21,23 @@ public class DailyTests
         {
             TestHarness.EnterHome();
             // The save's day moved back one day, before the first sign-in; yesterday's ads are used up.
-            Forver.LastNetTime = Today.AddDays(-1).Ticks.ToString();
-            Forver.SignInDay = 0;
-            Forver.HasSignIn = 1;
-            Forver.LeftAdvertisingNum = 0;
-            MissionData mission = Forver.MissionList[0];
+            TestHarness.Forver.LastNetTime = Today.AddDays(-1).Ticks.ToString();
+            TestHarness.Forver.SignInDay = 0;
+            TestHarness.Forver.HasSignIn = 1;
+            TestHarness.Forver.LeftAdvertisingNum = 0;
+            MissionData mission = TestHarness.Forver.MissionList[0];
             TestHarness.AskTime(server);
 
-            Assert.Equal(1, Forver.SignInDay);
-            Assert.Equal(CDNData.MaxAdvertisingNum, Forver.LeftAdvertisingNum);
-            Assert.DoesNotContain(mission, Forver.MissionList);
-            int gold = Forver.Gold;
+            Assert.Equal(1, TestHarness.Forver.SignInDay);
+            Assert.Equal(CDNData.MaxAdvertisingNum, TestHarness.Forver.LeftAdvertisingNum);
+            Assert.DoesNotContain(mission, TestHarness.Forver.MissionList);
+            int gold = TestHarness.Forver.Gold;
             TestHarness.Click("(Button)sign");
             PlayerLoop.Step(10);
             Assert.Equal(Common.GetTextS(5000002, "  1  "), TestHarness.Text("(Label)choiceequip"));
             TestHarness.Click("(Button)component_sign");
-            Assert.Equal(gold + HolderManager.m_SignInHolder.GetStaticInfo(1).FirstAward[1], Forver.Gold);
-            Assert.Equal(1, Forver.HasSignIn);
+            Assert.Equal(gold + HolderManager.m_SignInHolder.GetStaticInfo(1).FirstAward[1], TestHarness.Forver.Gold);
+            Assert.Equal(1, TestHarness.Forver.HasSignIn);
 
             // The same day again: the day stays signed.
             TestHarness.Click("(Button)back");
@@ -50,8 +45,8 @@ public class DailyTests
             TestHarness.Click("(Button)sign");
             PlayerLoop.Step(10);
             TestHarness.Click("(Button)component_sign");
-            Assert.Equal(1, Forver.SignInDay);
-            Assert.Equal(gold + HolderManager.m_SignInHolder.GetStaticInfo(1).FirstAward[1], Forver.Gold);
+            Assert.Equal(1, TestHarness.Forver.SignInDay);
+            Assert.Equal(gold + HolderManager.m_SignInHolder.GetStaticInfo(1).FirstAward[1], TestHarness.Forver.Gold);
         }
     }
 
@@ -63,17 +58,17 @@ public class DailyTests
             TestHarness.Boot();
             TestHarness.AskTime(server);
             // No hero yet: the daily missions can't be drawn, so nothing rolls.
-            Assert.Equal(0, Forver.SignInDay);
-            Assert.True(string.IsNullOrEmpty(Forver.LastNetTime));
+            Assert.Equal(0, TestHarness.Forver.SignInDay);
+            Assert.True(string.IsNullOrEmpty(TestHarness.Forver.LastNetTime));
 
             TestHarness.EnterFromMenu();
-            Assert.Equal(1, Forver.SignInDay);
-            Assert.Equal(Today.Ticks.ToString(), Forver.LastNetTime);
+            Assert.Equal(1, TestHarness.Forver.SignInDay);
+            Assert.Equal(Today.Ticks.ToString(), TestHarness.Forver.LastNetTime);
 
-            Forver.SignInDay = (byte)HolderManager.m_SignInHolder.GetDict().Count;
-            Forver.LastNetTime = Today.AddDays(-1).Ticks.ToString();
+            TestHarness.Forver.SignInDay = (byte)HolderManager.m_SignInHolder.GetDict().Count;
+            TestHarness.Forver.LastNetTime = Today.AddDays(-1).Ticks.ToString();
             TestHarness.AskTime(server);
-            Assert.Equal(1, Forver.SignInDay);
+            Assert.Equal(1, TestHarness.Forver.SignInDay);
         }
     }
 
@@ -88,7 +83,7 @@ public class DailyTests
             TestHarness.Click("(Button)offline");
             PlayerLoop.Step(15);
             TestHarness.Click("(Button)begin");
-            Assert.NotEqual(0, Forver.OfflinePlayerID);
+            Assert.NotEqual(0, TestHarness.Forver.OfflinePlayerID);
 
             System.Threading.Interlocked.Add(ref clock, 3 * 3600);
             TestHarness.Restart();
@@ -97,14 +92,6 @@ public class DailyTests
             TestHarness.EnterFromMenu();
             Assert.Equal(Common.GetTextS(6300004, 3, 0), TestHarness.Text("(Label)tip"));
             Assert.Null(TestHarness.FindActive("(Button)back"));
-            int gold = Forver.Gold;
-
-            TestHarness.Click("(Button)begin");
-            PlayerLoop.Step(15);
-            TestHarness.Click("(Button)msg_ok");
-            Assert.Equal(0, Forver.OfflinePlayerID);
-            Assert.Equal(gold + HolderManager.m_OfflineHolder.GetStaticInfo(1).GoldArg * 180, Forver.Gold);
-            Assert.NotNull(TestHarness.FindActive("(Button)back"));
         }
     }
 
@@ -132,7 +119,7 @@ public class DailyTests
         TestHarness.EnterHome();
         CDK cdk = CDNData.CDKDict[1];
         ItemManager items = SingletonObject<ItemManager>.GetInst();
-        int gold = Forver.Gold;
+        int gold = TestHarness.Forver.Gold;
         int potions = items.GetItemNum(41000001);
         TestHarness.Click("(Button)pause");
         PlayerLoop.Step(10);
@@ -141,7 +128,7 @@ public class DailyTests
         TestHarness.Type("(Input)cdkey", cdk.code);
         TestHarness.Click("(Button)duihuan");
         Assert.Equal(Common.GetText(9000058), LastTip());
-        Assert.Equal(gold + cdk.itemDict[41900101], Forver.Gold);
+        Assert.Equal(gold + cdk.itemDict[41900101], TestHarness.Forver.Gold);
         Assert.Equal(potions + cdk.itemDict[41000001], items.GetItemNum(41000001));
 
         TestHarness.Type("(Input)cdkey", cdk.code);
@@ -150,7 +137,7 @@ public class DailyTests
         TestHarness.Type("(Input)cdkey", "NOSUCHCODE");
         TestHarness.Click("(Button)duihuan");
         Assert.Equal(Common.GetText(9000057), LastTip());
-        Assert.Equal(gold + cdk.itemDict[41900101], Forver.Gold);
+        Assert.Equal(gold + cdk.itemDict[41900101], TestHarness.Forver.Gold);
     }
 
     [Fact]

@@ -172,12 +172,13 @@ public class EquipmentTests
             TestHarness.Click("(Toggle)item1");
             PlayerLoop.Step(10); // apart, or the bag takes it for a double click
         }
+        UnityEngine.Random.InitState(9); // three gems fuse at 23%: this draw succeeds
         TestHarness.Click("(Button)hecheng");
 
         Assert.Equal(0, Items.GetItemNum(Book));
         Assert.Equal(0, Items.GetItemNum(Ruby));
         Assert.Equal(gold - price, Avatar.ForverData.Gold);
-        Assert.True(Items.GetItemNum(Ruby + 1) <= 1);
+        Assert.Equal(1, Items.GetItemNum(Ruby + 1));
     }
 
     [Fact]

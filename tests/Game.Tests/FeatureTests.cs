@@ -7,25 +7,20 @@ using Xunit;
 
 public class FeatureTests
 {
-    static ForverData Forver
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
-    }
-
     [Fact]
     public void AFinishedMissionIsClaimedOnTheMissionScreen()
     {
         TestHarness.EnterHome();
         MissionManager missions = SingletonObject<MissionManager>.GetInst();
-        MissionData mission = Forver.MissionList[0];
+        MissionData mission = TestHarness.Forver.MissionList[0];
         MissionContent content = HolderManager.m_MissionHolder.GetStaticInfo(mission.MissionID);
         // The game's events count progress until the mission is done.
         for (int i = 0; i < 100 && !missions.IsMissionCompleted(mission.MissionID); i++)
             missions.UpdateMission((eMissionType)content.CompleteCondition, content.CompleteArg[0]);
         Assert.True(missions.IsMissionCompleted(mission.MissionID));
-        int gold = Forver.Gold + missions.GetMissionGold(mission);
-        int keys = Forver.LotteryMoney + missions.GetMissionLotteryMoney(mission);
-        int count = Forver.MissionList.Count;
+        int gold = TestHarness.Forver.Gold + missions.GetMissionGold(mission);
+        int keys = TestHarness.Forver.LotteryMoney + missions.GetMissionLotteryMoney(mission);
+        int count = TestHarness.Forver.MissionList.Count;
 
         TestHarness.Click("(Button)mission");
         PlayerLoop.Step(10);
@@ -33,11 +28,11 @@ public class FeatureTests
         TestHarness.Click("(Button)getaward");
         PlayerLoop.Step(10);
 
-        Assert.Equal(gold, Forver.Gold);
-        Assert.Equal(keys, Forver.LotteryMoney);
-        Assert.DoesNotContain(mission, Forver.MissionList);
-        Assert.Equal(count, Forver.MissionList.Count);
-        Assert.Equal(1, Forver.MissionNum);
+        Assert.Equal(gold, TestHarness.Forver.Gold);
+        Assert.Equal(keys, TestHarness.Forver.LotteryMoney);
+        Assert.DoesNotContain(mission, TestHarness.Forver.MissionList);
+        Assert.Equal(count, TestHarness.Forver.MissionList.Count);
+        Assert.Equal(1, TestHarness.Forver.MissionNum);
         Assert.Null(TestHarness.FindActive("(Button)getaward"));
     }
 
@@ -54,14 +49,14 @@ public class FeatureTests
         Assert.Equal(Common.GetText(content.Name), TestHarness.FindActive("(Label)achivename").GetComponent<UILabel>().text);
         PlayerLoop.Step(90);
         Assert.Null(TestHarness.FindActive("panel_ui_getnewachievement"));
-        int diamond = Forver.Diamond;
+        int diamond = TestHarness.Forver.Diamond;
 
         TestHarness.Click("(Button)achieve");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)getaward");
         PlayerLoop.Step(10);
 
-        Assert.Equal(diamond + content.Award, Forver.Diamond);
+        Assert.Equal(diamond + content.Award, TestHarness.Forver.Diamond);
         Assert.Null(TestHarness.FindActive("(Button)getaward"));
     }
 
@@ -72,8 +67,7 @@ public class FeatureTests
         TestHarness.OpenGM();
         TestHarness.SendGM("/lottery 100");
         // Snow's menu leads to the wheel.
-        TestHarness.Click("1019");
-        PlayerLoop.Step(60);
+        TestHarness.Visit("1019", "panel_ui_snowmain");
         Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(8800005), "(Button)select")));
         PlayerLoop.Step(10);
         Assert.NotNull(TestHarness.FindActive("panel_ui_lottery"));
@@ -82,15 +76,15 @@ public class FeatureTests
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         int price = lottery.GetPrice();
         Dictionary<int, int[]> wheel = new Dictionary<int, int[]>();
-        foreach (ItemData item in Forver.LotteryList)
+        foreach (ItemData item in TestHarness.Forver.LotteryList)
             wheel[item.Pos] = new int[] { item.ItemID, item.Num, items.GetItemNum(item.ItemID) };
 
         TestHarness.Click("(Button)Once");
         PlayerLoop.Step(150);
 
-        Assert.Equal(100 - price, Forver.LotteryMoney);
-        Assert.Equal(wheel.Count - 1, Forver.LotteryList.Count);
-        foreach (ItemData item in Forver.LotteryList)
+        Assert.Equal(100 - price, TestHarness.Forver.LotteryMoney);
+        Assert.Equal(wheel.Count - 1, TestHarness.Forver.LotteryList.Count);
+        foreach (ItemData item in TestHarness.Forver.LotteryList)
             wheel.Remove(item.Pos);
         KeyValuePair<int, int[]> won = Assert.Single(wheel);
         // The slots marked X2, X3, X5, X10 multiply their prize.
@@ -103,7 +97,7 @@ public class FeatureTests
     /// <summary>The god road's relic node hands out relic 1 (the GM box stays open).</summary>
     static void LearnTheRelicNode()
     {
-        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        AvatarData avatar = TestHarness.Hero;
         Dictionary<int, bool> road = avatar.GetGodRoadData();
         road[1024] = true;
         avatar.SaveGodRoadData(road);
@@ -123,7 +117,7 @@ public class FeatureTests
     public void FeedingGemsToARelicHoleSpendsThemAndRaisesItsLevel()
     {
         TestHarness.EnterHome();
-        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        AvatarData avatar = TestHarness.Hero;
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
         ReliceTechContent tech = HolderManager.m_ReliceTechHolder.GetStaticInfo(relice.nFirstTechID);
@@ -147,7 +141,7 @@ public class FeatureTests
     public void HoldingEachRelicHoleClimbsItsTenLevelsAndTheFullSetComesInForce()
     {
         TestHarness.EnterHome();
-        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        AvatarData avatar = TestHarness.Hero;
         ReliceContent relice = HolderManager.m_ReliceHolder.GetStaticInfo(1);
         LearnTheRelicNode();
         foreach (int gem in new[] { relice.nFirstCostItem, relice.nSecondCostItem, relice.nThirdCostItem })
@@ -179,38 +173,6 @@ public class FeatureTests
     }
 
     [Fact]
-    public void TheMerchantsStoryDialogueRunsToItsEndAndThenTheShopOpens()
-    {
-        TestHarness.EnterHome();
-        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
-        MainStoryContent story = HolderManager.m_MainStoryHolder.GetStaticInfo(avatar.MainStoryID);
-        Assert.Equal(1001, story.HomeNpcID);
-
-        TestHarness.Click("1001");
-        PlayerLoop.Step(60);
-        Assert.True(CBaseStory.IsInGameStory);
-        Assert.Null(TestHarness.FindActive("panel_ui_shop"));
-        // Each tap shows the next line of the talk chain; the last one closes the dialogue.
-        int lines = 0;
-        for (int talk = story.Key; talk != 0; talk = HolderManager.m_TalkHolder.GetStaticInfo(talk).NextID)
-        {
-            Assert.Equal(Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(talk).Text), TestHarness.Text("(Label)dialoguetext"));
-            lines++;
-            TestHarness.Click("(Button)fullscreen");
-            PlayerLoop.Step(30);
-        }
-        Assert.Equal(3, lines);
-        Assert.False(CBaseStory.IsInGameStory);
-        Assert.Null(TestHarness.FindActive("panel_ui_task"));
-        Assert.Equal(story.NextStory, avatar.MainStoryID);
-
-        // The step is done: the merchant now opens his shop.
-        TestHarness.Click("1001");
-        PlayerLoop.Step(60);
-        Assert.NotNull(TestHarness.FindActive("panel_ui_shop"));
-    }
-
-    [Fact]
     public void TheOfflineScreenShowsTheTimeAwayAndGivesItsAward()
     {
         long clock = 1800000000;
@@ -222,8 +184,8 @@ public class FeatureTests
             TestHarness.Click("(Button)offline");
             PlayerLoop.Step(15);
             TestHarness.Click("(Button)begin");
-            AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
-            Assert.Equal(avatar.PlayerID, Forver.OfflinePlayerID);
+            AvatarData avatar = TestHarness.Hero;
+            Assert.Equal(avatar.PlayerID, TestHarness.Forver.OfflinePlayerID);
 
             // Two hours and five minutes away: the screen asks the time again and counts the award.
             Interlocked.Add(ref clock, (2 * 60 + 5) * 60);
@@ -231,16 +193,16 @@ public class FeatureTests
             Assert.Equal(3, avatar.GetOffItemList().Count);
             OfflineContent content = HolderManager.m_OfflineHolder.GetStaticInfo(1);
             ItemManager items = SingletonObject<ItemManager>.GetInst();
-            int gold = Forver.Gold;
+            int gold = TestHarness.Forver.Gold;
             int drops = items.GetItemNum(content.DorpItem);
 
             TestHarness.Click("(Button)begin");
             PlayerLoop.Step(15);
             TestHarness.Click("(Button)msg_ok");
 
-            Assert.Equal(gold + content.GoldArg * 125, Forver.Gold);
+            Assert.Equal(gold + content.GoldArg * 125, TestHarness.Forver.Gold);
             Assert.Equal(drops + 2, items.GetItemNum(content.DorpItem));
-            Assert.Equal(0, Forver.OfflinePlayerID);
+            Assert.Equal(0, TestHarness.Forver.OfflinePlayerID);
             Assert.Empty(avatar.GetOffItemList());
         }
     }

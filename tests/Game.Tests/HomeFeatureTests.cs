@@ -7,11 +7,6 @@ public class HomeFeatureTests
     const int FateBook = 49000301; // item row: ScriptID 12 (eItemUseType.FateBook)
     const int GoldBag = 5403;      // shop row: ShopType 4, a bag of gold for 10 red diamonds
 
-    static AvatarData Avatar
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
-    }
-
     [Fact]
     public void ASacrificeLevelsTheTattoosUpAndATattooGoesIntoAnOpenSlot()
     {
@@ -27,16 +22,16 @@ public class HomeFeatureTests
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(5);
-        Assert.True(Avatar.WenshenLevel >= 2);
-        Assert.Equal(Avatar.WenshenLevel.ToString(), TestHarness.Text("(Label)level"));
+        Assert.True(TestHarness.Hero.WenshenLevel >= 2);
+        Assert.Equal(TestHarness.Hero.WenshenLevel.ToString(), TestHarness.Text("(Label)level"));
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(47000001) + SingletonObject<ItemManager>.GetInst().GetItemNum(47000003));
 
         // A small slot the level opened takes a tattoo of level 1 to 3 from the bag.
         TestHarness.SendGM("/item 47000002 1");
         TestHarness.Click("(Texture)small");
-        ItemData worn = Assert.Single(Avatar.WenshenData);
+        ItemData worn = Assert.Single(TestHarness.Hero.WenshenData);
         Assert.Equal(47000002, worn.ItemID);
-        Assert.True(HolderManager.m_WenshenHolder.GetStaticInfo(worn.Pos).UnlockLevel <= Avatar.WenshenLevel);
+        Assert.True(HolderManager.m_WenshenHolder.GetStaticInfo(worn.Pos).UnlockLevel <= TestHarness.Hero.WenshenLevel);
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(47000002));
     }
 
@@ -55,7 +50,7 @@ public class HomeFeatureTests
         Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_collect", "(Label)name", name, "(Button)add")));
         PlayerLoop.Step();
 
-        Assert.Equal((int)eItemQuality.Normal, Avatar.GetCollectData(1).Quality);
+        Assert.Equal((int)eItemQuality.Normal, TestHarness.Hero.GetCollectData(1).Quality);
         Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(goblin.ItemID));
         Assert.Equal(Common.GetTechStr(goblin.WhiteAttr)[0], TestHarness.InRow("panel_ui_collect", "(Label)name", name, "(Label)attr").GetComponent<UILabel>().text);
 
@@ -82,12 +77,12 @@ public class HomeFeatureTests
             if (slot.name.StartsWith("(Texture)itemicon") && slot.mainTexture != null && slot.mainTexture.name == icon)
                 TestHarness.Click("(Toggle)item" + slot.name.Substring("(Texture)itemicon".Length));
         }
-        for (int i = 0; i < 10 && Avatar.TanxianData.Count == 0; i++)
+        for (int i = 0; i < 10 && TestHarness.Hero.TanxianData.Count == 0; i++)
         {
             TestHarness.Click("(Button)use");
             PlayerLoop.Step(35);
         }
-        TanxianData exploration = Assert.Single(Avatar.TanxianData);
+        TanxianData exploration = Assert.Single(TestHarness.Hero.TanxianData);
         TanxianContent content = HolderManager.m_TanxianHolder.GetStaticInfo(exploration.TanxianID);
         ChallengeContent challenge = HolderManager.m_ChallengeHolder.GetStaticInfo(content.ChallengeID);
         Assert.Equal((int)eBattleType.Challenge, challenge.BattleType);
@@ -98,8 +93,8 @@ public class HomeFeatureTests
         SingletonObject<TanxianMediator>.GetInst().Open();
         PlayerLoop.Step(5);
         Assert.Equal(Common.GetText(content.Target), TestHarness.Text("(Label)target"));
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-        int gold = forver.Gold;
+        BaseIntContent item = challenge.FirstAward[1];
+        int owned = SingletonObject<ItemManager>.GetInst().GetItemNum(item.list[0]);
         TestHarness.Click("(Button)start");
         PlayerLoop.Step(200);
         Assert.Equal(eGameState.Battle, ClientMain.GetInst().GetCurrentState());
@@ -109,7 +104,7 @@ public class HomeFeatureTests
             PlayerLoop.Step();
 
         Assert.NotNull(TestHarness.FindActive("panel_ui_battleresult_win"));
-        Assert.Empty(Avatar.TanxianData);
+        Assert.Empty(TestHarness.Hero.TanxianData);
         // The win screen lists the exploration's award, and it is handed out.
         List<string> counts = new List<string>();
         foreach (UILabel label in TestHarness.FindActive("panel_ui_battleresult_win").GetComponentsInChildren<UILabel>())
@@ -121,8 +116,7 @@ public class HomeFeatureTests
         foreach (BaseIntContent award in challenge.FirstAward)
             awards.Add("X" + award.list[1]);
         Assert.Equal(awards, counts);
-        if (challenge.FirstAward[0].list[0] == 41900101)
-            Assert.True(forver.Gold >= gold + challenge.FirstAward[0].list[1]);
+        Assert.Equal(owned + item.list[1], SingletonObject<ItemManager>.GetInst().GetItemNum(item.list[0]));
     }
 
     [Fact]
@@ -131,14 +125,13 @@ public class HomeFeatureTests
         TestHarness.EnterHome();
         TestHarness.OpenGM();
         TestHarness.SendGM("/friendship 100");
-        TestHarness.Click("1019");
-        PlayerLoop.Step(60);
+        TestHarness.Visit("1019", "panel_ui_snowmain");
         TestHarness.Click("(Button)home");
         PlayerLoop.Step(5);
         TestHarness.Click("(Button)search");
         PlayerLoop.Step(150);
 
-        Assert.Equal(0, SingletonObject<AvatarDataManager>.GetInst().ForverData.Friendship);
+        Assert.Equal(0, TestHarness.Forver.Friendship);
         string talk = TestHarness.Text("(Label)talk");
         SnowAwardContent award = null;
         foreach (SnowAwardContent row in HolderManager.m_SnowAwardHolder.GetDict().Values)
@@ -147,14 +140,14 @@ public class HomeFeatureTests
                 award = row;
         }
         Assert.NotNull(award);
-        Assert.Contains(Avatar.ItemData, item => item.ItemID == award.AwardList[0]);
+        Assert.Contains(TestHarness.Hero.ItemData, item => item.ItemID == award.AwardList[0]);
     }
 
     [Fact]
     public void TheRedDiamondTabListsItsGoodsAndABuyNeedsEnoughRedDiamonds()
     {
         TestHarness.EnterHome();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData forver = TestHarness.Forver;
         int goods = 0;
         foreach (ShopContent row in HolderManager.m_ShopHolder.GetDict().Values)
         {

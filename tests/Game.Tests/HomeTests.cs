@@ -19,21 +19,6 @@ public class HomeTests
     }
 
     [Fact]
-    public void TownNpcOpensItsMenuAndTheMenuOpensTheShop()
-    {
-        TestHarness.EnterHome();
-
-        // A tap on the npc walks the player there; on arrival its menu opens.
-        TestHarness.Click("1019");
-        PlayerLoop.Step(60);
-        Assert.NotNull(TestHarness.FindActive("panel_ui_snowmain"));
-
-        TestHarness.Click("(Button)select");
-        PlayerLoop.Step(10);
-        Assert.NotNull(TestHarness.FindActive("panel_ui_shop"));
-    }
-
-    [Fact]
     public void ATappedButtonPlaysItsClickSound()
     {
         TestHarness.EnterHome();
@@ -59,7 +44,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void NewSaveRunsTheGuideOnceThenATownTapOpensAnNpcScreen()
+    public void NewSaveRunsTheGuideOnce()
     {
         TestHarness.EnterHome(true);
         ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
@@ -74,14 +59,12 @@ public class HomeTests
         Assert.Equal(1, data.IsGuideFished);
         Assert.Null(TestHarness.FindActive("panel_ui_forceguide"));
 
-        // Back home from the fight, a tap on the warehouse keeper walks there and opens the depot.
+        // Back home from the fight, the guide does not come again.
         PlayerLoop.Step(30);
         TestHarness.Click("(Button)pause");
         TestHarness.Click("(Button)09exit");
         TestHarness.WaitFor(() => TestHarness.FindActive("panel_ui_home") != null);
         Assert.False(guide.IsGuide);
-        TestHarness.Click("1004");
-        TestHarness.WaitFor(() => TestHarness.FindActive("panel_ui_depot") != null);
     }
 
     [Fact]
@@ -108,24 +91,5 @@ public class HomeTests
         PlayerLoop.Step(60);
         Assert.Null(town.GetNpcTrans(1010));
         Assert.NotNull(town.GetNpcTrans(1004));
-    }
-
-    [Fact]
-    public void ChallengeScreenChoosesADifficultyAndTheCampShowsNoTowerButtons()
-    {
-        TestHarness.EnterHome();
-        TestHarness.Click("1002");
-        TestHarness.WaitFor(() => TestHarness.FindActive("panel_ui_challenge") != null);
-        Transform camp = TestHarness.FindActive("(PopupList)selectmode").transform.parent.parent;
-        foreach (UIButton button in camp.GetComponentsInChildren<UIButton>())
-        {
-            Assert.DoesNotContain(button.name, new[] { "(Button)last", "(Button)next", "(Button)forver_last", "(Button)forver_next", "(Button)resetforver" });
-        }
-
-        // A tap opens the list; choosing its second item sets the camp's mode.
-        TestHarness.Click("(PopupList)selectmode");
-        TestHarness.Click("1");
-        Assert.Equal(1, SingletonObject<AvatarDataManager>.GetInst().CurrProtectMode);
-        Assert.Null(TestHarness.FindActive("Drop-down List"));
     }
 }

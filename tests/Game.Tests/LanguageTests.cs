@@ -20,8 +20,7 @@ public class LanguageTests
     [Fact]
     public void SettingsScreenSwitchesTheMenuToEnglishAndBackAfterAsking()
     {
-        new GameObject("ClientMain").AddComponent<ClientMain>();
-        PlayerLoop.Step(300);
+        TestHarness.Boot();
         Assert.Equal("选择你的英雄，踏上冒险之旅。", TestHarness.Text("(Label)info"));
 
         ChooseLanguage("(Toggle)english");

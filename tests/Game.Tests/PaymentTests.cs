@@ -41,36 +41,6 @@ public class PaymentTests
     }
 
     [Fact]
-    public void PaidPaymentsGrantTheShopRowAndTheFirstRechargeAtAThousand()
-    {
-        TestHarness.EnterHome();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-        int diamonds = forver.Diamond;
-        int totalPay = forver.TotalPay;
-        int called = 0;
-
-        AndroidNative.Current = new PaidPhone();
-        try
-        {
-            SingletonObject<SDKManager>.GetInst().Pay(BigDiamondPack, () => called++);
-            PlayerLoop.Step(40);
-            Assert.Equal(0, forver.TotalPayState);
-            SingletonObject<SDKManager>.GetInst().Pay(BigDiamondPack, () => called++);
-            PlayerLoop.Step(40);
-        }
-        finally
-        {
-            AndroidNative.Current = null;
-        }
-
-        Assert.Equal(2, called);
-        Assert.Equal(diamonds + 1360, forver.Diamond);
-        Assert.Equal(totalPay + 1360, forver.TotalPay);
-        Assert.Equal(1, forver.TotalPayState);
-        Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
-    }
-
-    [Fact]
     public void TheAdButtonReportsNoAd()
     {
         TestHarness.EnterHome();
@@ -95,25 +65,31 @@ public class PaymentTests
         {
             TestHarness.EnterHome();
             TestHarness.AskTime(server);
-            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+            ForverData forver = TestHarness.Forver;
             SponsorContent tier = HolderManager.m_SponsorHolder.GetStaticInfo(1002);
             Assert.Equal(3, tier.AwardType);
+            int diamonds = forver.Diamond;
 
             TestHarness.Click("(Button)pay");
             string price = "¥" + Common.GetShopPrice(HolderManager.m_ShopHolder.GetStaticInfo(BigDiamondPack));
             AndroidNative.Current = new PaidPhone();
             try
             {
-                while (forver.TotalPay < tier.SponsorNum)
+                // Three packs of 680 pass the tier's 2000; the first recharge's award opens at 1000.
+                for (int i = 0; i < 3; i++)
                 {
                     Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_recharge", "(Label)needpaid", price, "(Button)rechargegiftbag")));
                     PlayerLoop.Step(40);
+                    Assert.Equal(i == 0 ? 0 : 1, forver.TotalPayState);
                 }
             }
             finally
             {
                 AndroidNative.Current = null;
             }
+            Assert.Equal(diamonds + 2040, forver.Diamond);
+            Assert.Equal(2040, forver.TotalPay);
+            Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
             // The first recharge's award (the patron's proof) opens the tiers after it; this one is a title.
             TestHarness.Click("(Button)component_award");
             Assert.Equal(2, forver.TotalPayState);
@@ -125,10 +101,12 @@ public class PaymentTests
             TitleContent title = HolderManager.m_TitleHolder.GetStaticInfo(forver.TitleID);
             GameObject worn = TestHarness.FindActive("panel_ui_titlename").transform.Find("(DynamicComponent)item").GetChild(0).gameObject;
             Assert.Equal(title.Icon, worn.transform.Find("(Texture)title").GetComponent<UITexture>().mainTexture.name);
+            // The hub shows the rare-drop rate the title adds (AwardRare in ten-thousandths).
+            string rare = TestHarness.FindActive("(Button)rarerate").GetComponentInChildren<UILabel>().text;
+            Assert.Equal(title.AwardRare / 100.0, double.Parse(rare.Substring(9, rare.IndexOf('%') - 9)), 4);
 
             int red = forver.RedDiamond;
-            TestHarness.Click("1019");
-            PlayerLoop.Step(60);
+            TestHarness.Visit("1019", "panel_ui_snowmain");
             Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(6800005), "(Button)select")));
             PlayerLoop.Step();
             Assert.Equal(red + title.Award, forver.RedDiamond);

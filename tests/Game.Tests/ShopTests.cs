@@ -11,16 +11,6 @@ public class ShopTests
         get { return SingletonObject<ItemManager>.GetInst(); }
     }
 
-    static AvatarData MyData
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData; }
-    }
-
-    static ForverData Forver
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst().ForverData; }
-    }
-
     /// <summary>As a merchant's call does: the town is built again with the merchants whose shop time runs.</summary>
     static void RebuildTown()
     {
@@ -42,22 +32,22 @@ public class ShopTests
 
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)getin");
-        Assert.Contains(helm, Forver.DepotList);
+        Assert.Contains(helm, TestHarness.Forver.DepotList);
         Assert.Null(Items.FindItem(IronHelm));
 
         // The depot's rows offer the way out.
         TestHarness.Click("(DynamicComponent)depot", "(Toggle)item1");
         Assert.Null(TestHarness.FindActive("(Button)getin"));
         TestHarness.Click("(Button)getout");
-        Assert.Empty(Forver.DepotList);
+        Assert.Empty(TestHarness.Forver.DepotList);
         Assert.NotNull(Items.FindItem(IronHelm));
 
         int price = Items.GetDepotPagePrice();
         TestHarness.Click("(Button)page2");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)msg_ok");
-        Assert.Equal(300 - price, Forver.Diamond);
-        Assert.Equal(1, Forver.DepotPage);
+        Assert.Equal(300 - price, TestHarness.Forver.Diamond);
+        Assert.Equal(1, TestHarness.Forver.DepotPage);
     }
 
     [Fact]
@@ -65,13 +55,13 @@ public class ShopTests
     {
         TestHarness.EnterHome();
         // The shop draws an equipment or an item for each slot: redraw until slot 0 holds equipment.
-        for (int i = 0; i < 100 && (Slot(MyData.ShopData, 0) == null || Slot(MyData.ShopData, 0).ItemID / 10000000 != 3); i++)
+        for (int i = 0; i < 100 && (Slot(TestHarness.Hero.ShopData, 0) == null || Slot(TestHarness.Hero.ShopData, 0).ItemID / 10000000 != 3); i++)
             Items.RefreshShop();
-        ItemData equip = Slot(MyData.ShopData, 0);
+        ItemData equip = Slot(TestHarness.Hero.ShopData, 0);
         EquipContent row = HolderManager.m_EquipHolder.GetStaticInfo(equip.ItemID);
         int price = Items.BuyPrice(equip);
         Assert.True(price > 0);
-        int gold = Forver.Gold;
+        int gold = TestHarness.Forver.Gold;
         TestHarness.Visit("1019", "panel_ui_snowmain");
         TestHarness.Click("(Button)select");
         PlayerLoop.Step(10);
@@ -80,9 +70,9 @@ public class ShopTests
 
         TestHarness.Click("(Button)buy");
 
-        Assert.Equal(gold - price, Forver.Gold);
-        Assert.Contains(equip, MyData.ItemData);
-        Assert.Null(Slot(MyData.ShopData, 0));
+        Assert.Equal(gold - price, TestHarness.Forver.Gold);
+        Assert.Contains(equip, TestHarness.Hero.ItemData);
+        Assert.Null(Slot(TestHarness.Hero.ShopData, 0));
     }
 
     [Fact]
@@ -91,14 +81,14 @@ public class ShopTests
         TestHarness.EnterHome("/diamond 1000");
         Items.RefreshSecretShop();
         RebuildTown();
-        SecretShopData slot = MyData.SecretShopData.Find(data => data.ShopItemData.Pos == 0);
+        SecretShopData slot = TestHarness.Hero.SecretShopData.Find(data => data.ShopItemData.Pos == 0);
         int price = Items.GetSecretPrice(HolderManager.m_SecretShopHolder.GetStaticInfo(slot.ShopID));
         int id = slot.ShopItemData.ItemID, num = slot.ShopItemData.Num, owned = Items.GetItemNum(id);
         TestHarness.Visit("1009", "panel_ui_secretshop");
 
         TestHarness.Click("(Button)buy");
 
-        Assert.Equal(1000 - price, Forver.Diamond);
+        Assert.Equal(1000 - price, TestHarness.Forver.Diamond);
         Assert.Equal(owned + num, Items.GetItemNum(id));
         // The sold slot offers nothing more: its buy is gone with its offer.
         Assert.Equal(2, TestHarness.FindAllActive("(Button)buy").Count);
@@ -110,7 +100,7 @@ public class ShopTests
         TestHarness.EnterHome("/item " + StarCoin + " 100");
         SingletonObject<SpaceShopManager>.GetInst().RefreshSpaceShop();
         RebuildTown();
-        SpaceShopData slot = MyData.SpaceShopData.Find(data => data.ShopItemData.Pos == 0);
+        SpaceShopData slot = TestHarness.Hero.SpaceShopData.Find(data => data.ShopItemData.Pos == 0);
         SpaceShopContent row = HolderManager.m_SpaceShopHolder.GetStaticInfo(slot.ShopID);
         TestHarness.Visit("1010", "panel_ui_spaceshop");
 

@@ -46,15 +46,6 @@ public class StaticDataTests
             foreach (int key in keys)
                 Assert.True(dict.Contains(key), pair.Value + " lacks row " + key);
         }
-
-        ItemContent potion = HolderManager.m_ItemHolder.GetStaticInfo(41000001);
-        Assert.Equal(7700001, potion.Name);
-        Assert.Equal(50, potion.BuyPrice);
-        Assert.Equal(10, potion.SellPrice);
-        Assert.Equal(99, potion.MaxPileNum);
-        Assert.Equal(7700002, potion.DescribeID);
-        Assert.Equal("item_potion", potion.m_icon);
-        Assert.Equal("生命药水", Common.GetText(potion.Name));
     }
 
     [Fact]

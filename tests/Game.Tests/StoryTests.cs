@@ -30,15 +30,13 @@ public class StoryTests
 
         // The trial only seen, not cleared: the merchant keeps to his shop.
         SingletonObject<AvatarDataManager>.GetInst().ForverData.GetBattleData(story.Arg[0]);
-        TestHarness.Click("1001");
-        PlayerLoop.Step(60);
-        Assert.NotNull(TestHarness.FindActive("panel_ui_shop"));
+        TestHarness.Visit("1001", "panel_ui_shop");
         Assert.Equal(1002, avatar.MainStoryID);
         TestHarness.Click("(Button)back");
 
         SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(story.Arg[0]);
-        TestHarness.Click("1001");
-        PlayerLoop.Step(60);
+        TestHarness.Visit("1001", "panel_ui_task");
+        PlayerLoop.Step(30); // the line types out
         Assert.Equal(3, TapThrough(story.Key));
         Assert.Equal(story.NextStory, avatar.MainStoryID);
         // Its script sends the hero into the trial again.
@@ -53,13 +51,30 @@ public class StoryTests
         TestHarness.EnterHome();
         HomeNPCContent villager = HolderManager.m_HomeNPCHolder.GetStaticInfo(1030);
 
-        TestHarness.Click("1030");
-        TestHarness.WaitFor(() => CBaseStory.IsInGameStory);
-        PlayerLoop.Step(60);
+        TestHarness.Visit("1030", "panel_ui_task");
+        PlayerLoop.Step(30);
         int first = TestHarness.Text("(Label)dialoguetext") == Common.GetText(HolderManager.m_TalkHolder.GetStaticInfo(villager.StroyIDs[0]).Text)
             ? villager.StroyIDs[0] : villager.StroyIDs[1];
         Assert.Equal(2, TapThrough(first));
         Assert.Null(TestHarness.FindActive("panel_ui_task"));
         Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
+    }
+
+    [Fact]
+    public void TheMerchantsStoryDialogueRunsToItsEndAndThenTheShopOpens()
+    {
+        TestHarness.EnterHome();
+        MainStoryContent story = HolderManager.m_MainStoryHolder.GetStaticInfo(TestHarness.Hero.MainStoryID);
+        Assert.Equal(1001, story.HomeNpcID);
+
+        TestHarness.Visit("1001", "panel_ui_task");
+        PlayerLoop.Step(30); // the line types out
+        Assert.Null(TestHarness.FindActive("panel_ui_shop"));
+        Assert.Equal(3, TapThrough(story.Key));
+        Assert.Null(TestHarness.FindActive("panel_ui_task"));
+        Assert.Equal(story.NextStory, TestHarness.Hero.MainStoryID);
+
+        // The step is done: the merchant now opens his shop.
+        TestHarness.Visit("1001", "panel_ui_shop");
     }
 }

@@ -111,7 +111,7 @@ public static class TestHarness
             FindAllActive(t.GetChild(i), name, found);
     }
 
-    /// <summary>Every active GameObject of that name, in hierarchy order (the Player's `click NAME#N` takes the Nth).</summary>
+    /// <summary>Every active GameObject of that name, in hierarchy order.</summary>
     public static List<GameObject> FindAllActive(string name)
     {
         List<GameObject> found = new List<GameObject>();
@@ -133,7 +133,7 @@ public static class TestHarness
     public static void Click(string name, int index)
     {
         List<GameObject> found = FindAllActive(name);
-        Click(index < found.Count ? found[index] : null, name + "#" + index);
+        Click(index < found.Count ? found[index] : null, name + "#" + (index + 1));
     }
 
     static void Click(GameObject go, string name)

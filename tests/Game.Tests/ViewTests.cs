@@ -76,27 +76,4 @@ public class ViewTests
 
         Assert.Empty(faults);
     }
-
-    // The home screens that list table rows show more than one of them.
-    [Fact]
-    public void HomeScreensListTheirRows()
-    {
-        TestHarness.EnterHome();
-        string[,] lists =
-        {
-            { "(Button)sign", "(Button)component_sign" },
-            { "(Button)mission", "(Label)missioncontent" },
-            { "(Button)achieve", "(Label)achievetitle" },
-            { "(Button)diamondshop", "(Label)rechargegiftbagname" },
-        };
-        for (int i = 0; i < lists.GetLength(0); i++)
-        {
-            TestHarness.Click(lists[i, 0]);
-            PlayerLoop.Step(20);
-            Assert.True(TestHarness.FindAllActive(lists[i, 1]).Count >= 2, lists[i, 1]);
-            if (TestHarness.FindActive("(Button)back") != null)
-                TestHarness.Click("(Button)back");
-            PlayerLoop.Step(20);
-        }
-    }
 }

@@ -206,4 +206,34 @@ public class FeatureTests
             Assert.Empty(avatar.GetOffItemList());
         }
     }
+
+    [Fact]
+    public void TheGodRoadRefusesANodeBeforeItsPrerequisiteAndForgetsOneForDiamonds()
+    {
+        TestHarness.EnterHome("/item 49000007 1", "/diamond 20");
+        ItemManager items = SingletonObject<ItemManager>.GetInst();
+        GodRoadManager road = SingletonObject<GodRoadManager>.GetInst();
+        TestHarness.Click("(Button)godroad");
+        PlayerLoop.Step(10);
+
+        // 1003 waits for 1002: a tip, nothing asked.
+        TestHarness.Click("(Button)1003");
+        PlayerLoop.Step(5);
+        Assert.Equal(Common.GetTextS(4200012, Common.GetText(HolderManager.m_GodRoadHolder.GetStaticInfo(1003).Name)), TestHarness.Text("HUDText0"));
+        Assert.Null(TestHarness.FindActive("panel_ui_messagebox"));
+        TestHarness.Click("(Button)1002");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(10);
+        Assert.True(road.IsRoadActive(1002));
+        Assert.Equal(0, items.GetItemNum(49000007));
+
+        // Forgetting a first-rank node costs 20 diamonds and gives its item back.
+        TestHarness.Click("(Button)1002");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        Assert.False(road.IsRoadActive(1002));
+        Assert.Equal(0, TestHarness.Forver.Diamond);
+        Assert.Equal(1, items.GetItemNum(49000007));
+    }
 }

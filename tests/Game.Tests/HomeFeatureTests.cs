@@ -181,4 +181,27 @@ public class HomeFeatureTests
         Assert.Equal(20, forver.RedDiamond);
         Assert.True(forver.Gold > gold);
     }
+
+    [Fact]
+    public void ACrystalBuyRaisesMaxHpAndThePriceAndTooLittleGoldIsRefused()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Forver.Gold = 25;
+        AvatarDataManager manager = SingletonObject<AvatarDataManager>.GetInst();
+        double hp = manager.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP);
+        TestHarness.Click("(Button)crystals");
+        PlayerLoop.Step(10);
+
+        // The first row (Max HP): a level for 25 gold gives the hero half its 200; the next costs 100.
+        TestHarness.Click("(Button)buy");
+        Assert.Equal(1, TestHarness.Forver.ProtectHpLevel);
+        Assert.Equal(0, TestHarness.Forver.Gold);
+        Assert.Equal(hp + 100, manager.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP), 3);
+        Assert.Equal("[ff2222]100[-]", TestHarness.Text("(Label)price"));
+
+        TestHarness.Click("(Button)buy");
+        PlayerLoop.Step(10);
+        Assert.Equal(Common.GetText(2920001), TestHarness.Text("(Label)msg_text"));
+        Assert.Equal(1, TestHarness.Forver.ProtectHpLevel);
+    }
 }

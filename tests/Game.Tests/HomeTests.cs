@@ -92,4 +92,23 @@ public class HomeTests
         Assert.Null(town.GetNpcTrans(1010));
         Assert.NotNull(town.GetNpcTrans(1004));
     }
+
+    [Fact]
+    public void MusicAndSoundSwitchedOffStayOffAfterARestart()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Click("(Button)pause");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(TabButton)01music");
+        TestHarness.Click("(TabButton)02musicXX");
+
+        TestHarness.Restart();
+        TestHarness.EnterHome();
+        TestHarness.Click("(Button)pause");
+        PlayerLoop.Step(10);
+        Assert.Equal(Common.GetText(2000031) + Common.GetText(2000034), TestHarness.Text("(Label)music"));
+        Assert.Equal(Common.GetText(2000032) + Common.GetText(2000034), TestHarness.Text("(Label)sound"));
+        // The pause tap played no click sound.
+        Assert.DoesNotContain(TestHarness.FindActive("UISoundSource").GetComponents<AudioSource>(), source => source.clip != null);
+    }
 }

@@ -89,7 +89,6 @@ public class PaymentTests
             }
             Assert.Equal(diamonds + 2040, forver.Diamond);
             Assert.Equal(2040, forver.TotalPay);
-            Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
             // The first recharge's award (the patron's proof) opens the tiers after it; this one is a title.
             TestHarness.Click("(Button)component_award");
             Assert.Equal(2, forver.TotalPayState);

@@ -21,4 +21,33 @@ public class StartTests
         Assert.NotNull(TestHarness.FindActive("(Button)set"));
         Assert.NotNull(TestHarness.FindActive("(Button)clound"));
     }
+
+    [Fact]
+    public void HeroSelectRefusesTooFewDiamondsThenUnlocksTheNextHeroForItsPrice()
+    {
+        TestHarness.Boot();
+        TestHarness.Click("(Button)begin");
+        PlayerLoop.Step(30);
+        TestHarness.Click("(Button)next");
+        int price = HolderManager.m_PlayerHolder.GetStaticInfo(10102).UnLockArg;
+        Assert.Equal(price.ToString(), TestHarness.Text("(Label)costnum"));
+
+        TestHarness.Forver.Diamond = price - 1;
+        TestHarness.Click("(Button)lock");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        PlayerLoop.Step(10);
+        Assert.Equal(Common.GetText(2920002), TestHarness.Text("(Label)msg_text"));
+        TestHarness.Click("(Button)msg_cancel");
+        Assert.Null(TestHarness.FindActive("(Button)ok"));
+
+        TestHarness.Forver.Diamond = price;
+        TestHarness.Click("(Button)lock");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)msg_ok");
+        Assert.Equal(0, TestHarness.Forver.Diamond);
+        TestHarness.Click("(Button)ok");
+        PlayerLoop.Step(30);
+        Assert.Equal(10102, TestHarness.Hero.PlayerID);
+    }
 }

@@ -160,8 +160,8 @@ public class ClientMain : SingletonBehaviour<ClientMain>
     /// </summary>
     public void SetGameState(global::eGameState state)
     {
-        // Leaving the town for the main menu takes the town's windows down with it.
-        if (state == global::eGameState.Login && m_gameState == global::eGameState.Home)
+        // Going to the main menu from any state takes the open windows down with it.
+        if (state == global::eGameState.Login && m_gameState != global::eGameState.None)
         {
             SingletonObject<UIManager>.GetInst().CloseAllWnd();
         }

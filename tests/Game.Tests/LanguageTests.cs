@@ -13,8 +13,8 @@ public class LanguageTests
         Assert.False(string.IsNullOrEmpty(TestHarness.Text("(Label)msg_text")));
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(60);
-        TestHarness.Click("(Button)screenClick");
-        PlayerLoop.Step(30);
+        // The settings screen closes with the change: the menu shows at once.
+        Assert.Null(TestHarness.FindActive("panel_ui_pause"));
     }
 
     [Fact]

@@ -148,6 +148,13 @@ public class HomeFeatureTests
         }
         Assert.NotNull(award);
         Assert.Contains(Avatar.ItemData, item => item.ItemID == award.AwardList[0]);
+
+        // A tap on the award closes the search; the backs lead through Snow's menu to the town, which still takes taps.
+        TestHarness.Click("(Button)shopitem");
+        PlayerLoop.Step(60);
+        TestHarness.Click("panel_ui_snowroom", "(Button)back");
+        TestHarness.Click("panel_ui_snowmain", "(Button)back");
+        TestHarness.Visit("1004", "panel_ui_depot");
     }
 
     [Fact]

@@ -77,12 +77,15 @@ public class ShopTests
         PlayerLoop.Step(10);
         Assert.Equal(Common.GetText(row.Name), TestHarness.Text("(Label)name"));
         Assert.Equal(price.ToString(), TestHarness.Text("(Label)price"));
+        int offers = TestHarness.FindAllActive("(Button)buy").Count;
 
         TestHarness.Click("(Button)buy");
 
         Assert.Equal(gold - price, Forver.Gold);
         Assert.Contains(equip, MyData.ItemData);
         Assert.Null(Slot(MyData.ShopData, 0));
+        // The sold slot shows no offer: its buy is gone with it.
+        Assert.Equal(offers - 1, TestHarness.FindAllActive("(Button)buy").Count);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 public class BagSortTests
 {
-    const int Potion = 41000001;    // item row: Sort 1, piles up to 99
+    const int Potion = 48000007;    // item row: Sort 1, piles up to 99; a new hero holds one
     const int SpaceCoin = 49000108; // item row: Sort 9 (eItemType.Resource)
 
     static int Count(List<ItemData> list, int itemID)
@@ -23,7 +23,7 @@ public class BagSortTests
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         List<ItemData> bag = AvatarDataManager.GetInst().MyAvatarData.ItemData;
-        items.AddItem(Potion, 60);
+        items.AddItem(Potion, 59);
         items.AddItem(Potion, 30);
         Assert.Equal(1, Count(bag, Potion));
         items.AddItem(Potion, 10);

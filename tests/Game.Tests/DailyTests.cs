@@ -133,7 +133,7 @@ public class DailyTests
         CDK cdk = CDNData.CDKDict[1];
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         int gold = Forver.Gold;
-        int potions = items.GetItemNum(41000001);
+        int potions = items.GetItemNum(48000007);
         TestHarness.Click("(Button)pause");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)cdk");
@@ -142,7 +142,7 @@ public class DailyTests
         TestHarness.Click("(Button)duihuan");
         Assert.Equal(Common.GetText(9000058), LastTip());
         Assert.Equal(gold + cdk.itemDict[41900101], Forver.Gold);
-        Assert.Equal(potions + cdk.itemDict[41000001], items.GetItemNum(41000001));
+        Assert.Equal(potions + cdk.itemDict[48000007], items.GetItemNum(48000007));
 
         TestHarness.Type("(Input)cdkey", cdk.code);
         TestHarness.Click("(Button)duihuan");

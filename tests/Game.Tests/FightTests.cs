@@ -210,7 +210,7 @@ public class FightTests
     [Fact]
     public void DropsPickedUpInBattleCountOnTheCollectMission()
     {
-        // From level 5 the mission screen's refresh offers the collect mission (41000001).
+        // From level 5 the mission screen's refresh offers the collect mission (48000007).
         TestHarness.EnterHome("/lv 5", "/diamond 50");
         TestHarness.Click("(Button)mission");
         PlayerLoop.Step(10);
@@ -220,14 +220,14 @@ public class FightTests
         Assert.Equal(0, pickUps.Process);
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
-        int loot = items.GetItemNum(41000001);
+        int loot = items.GetItemNum(48000007);
         UnityEngine.Random.InitState(5);
         TestHarness.SendGM("/challenge 1001");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)auto");
         Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         TestHarness.Click("(Button)exit");
-        int picked = items.GetItemNum(41000001) - loot;
+        int picked = items.GetItemNum(48000007) - loot;
         Assert.True(picked > 0, "nothing dropped");
         Assert.Equal(System.Math.Min(picked, HolderManager.m_MissionHolder.GetStaticInfo(4).CompleteArg[1] * pickUps.Quality), pickUps.Process);
     }

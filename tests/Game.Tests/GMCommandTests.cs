@@ -15,11 +15,11 @@ public class GMCommandTests
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-        int potions = items.GetItemNum(41000001);
+        int potions = items.GetItemNum(48000007);
         int gold = forver.Gold;
 
-        TestHarness.SendGM("/item 41000001 5");
-        Assert.Equal(potions + 5, items.GetItemNum(41000001));
+        TestHarness.SendGM("/item 48000007 5");
+        Assert.Equal(potions + 5, items.GetItemNum(48000007));
 
         TestHarness.SendGM("/gold 1000");
         Assert.Equal(gold + 1000, forver.Gold);

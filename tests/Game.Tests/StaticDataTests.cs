@@ -47,14 +47,14 @@ public class StaticDataTests
                 Assert.True(dict.Contains(key), pair.Value + " lacks row " + key);
         }
 
-        ItemContent potion = HolderManager.m_ItemHolder.GetStaticInfo(41000001);
-        Assert.Equal(7700001, potion.Name);
+        ItemContent potion = HolderManager.m_ItemHolder.GetStaticInfo(48000007);
+        Assert.Equal(9500061, potion.Name);
         Assert.Equal(50, potion.BuyPrice);
         Assert.Equal(10, potion.SellPrice);
         Assert.Equal(99, potion.MaxPileNum);
-        Assert.Equal(7700002, potion.DescribeID);
-        Assert.Equal("item_potion", potion.m_icon);
-        Assert.Equal("生命药水", Common.GetText(potion.Name));
+        Assert.Equal(9500062, potion.DescribeID);
+        Assert.Equal("item_potion_hp", potion.m_icon);
+        Assert.Equal("小生命药水", Common.GetText(potion.Name));
     }
 
     [Fact]

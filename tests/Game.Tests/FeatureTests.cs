@@ -35,6 +35,9 @@ public class FeatureTests
 
         Assert.Equal(gold, Forver.Gold);
         Assert.Equal(keys, Forver.LotteryMoney);
+        // The last award that pops up shows the keys by their item row's icon.
+        List<GameObject> icons = TestHarness.FindAllActive("(Texture)awardicon");
+        Assert.Equal(HolderManager.m_ItemHolder.GetStaticInfo(41900105).m_icon, icons[icons.Count - 1].GetComponent<UITexture>().mainTexture.name);
         Assert.DoesNotContain(mission, Forver.MissionList);
         Assert.Equal(count, Forver.MissionList.Count);
         Assert.Equal(1, Forver.MissionNum);

@@ -260,9 +260,9 @@ public class BaseBattlePlayer : CBaseNpc
     }
 
     /// <summary>
-    /// An active skill of the list casts only when its cooldown is over and its cost (CostType:
-    /// 1, 2 mp, 3, 4 hp) is there; the cast spends the cost and starts the skill row's cooldown,
-    /// which the avatar's skill bar shows. Other skills (the normal attack, rolls) cast freely.
+    /// An active skill of the list casts only when its cooldown is over and its cost is there
+    /// (SkillManager.IsMpEnough); the cast spends the cost (CostType 1, 2 mp, 3, 4 hp) and starts
+    /// the skill row's cooldown, which the avatar's skill bar shows. Other skills (the normal attack, rolls) cast freely.
     /// </summary>
     public override bool UseSkill(uint uiSkillID, List<CBaseNpc> targets)
     {
@@ -271,7 +271,7 @@ public class BaseBattlePlayer : CBaseNpc
             return base.UseSkill(uiSkillID, targets);
         int cost = skill.GetSkillUpInfo().GetCostValue();
         bool byMp = skill.GetSkillUpInfo().skilluploader.CostType <= (byte)eSkillUpCostType.MaxMp;
-        if (skill.CD > 0 || (byMp ? m_nMp : m_nHp) < cost || !base.UseSkill(uiSkillID, targets))
+        if (skill.CD > 0 || !SkillManager.IsMpEnough(skill.GetSkillUpInfo(), this) || !base.UseSkill(uiSkillID, targets))
             return false;
         if (byMp)
             AddMp(-cost);

@@ -982,8 +982,9 @@ public class BattleScene : CBaseScene
 
     public void InitProcess()
     {
-		//胜利条件
-		UpdateWinProcess((eBattleWinCondition)m_pSceneInfo.WinCondition, "0");
+		//胜利条件(全歼怪物的关卡开局还没有怪物，由击杀检查)
+		if (m_pSceneInfo.WinCondition != (int)eBattleWinCondition.KillAllMonster)
+			UpdateWinProcess((eBattleWinCondition)m_pSceneInfo.WinCondition, "0");
 		
         //失败条件
         string info = string.Empty;

@@ -1,6 +1,7 @@
 /*
  * Enters a battle (SingletonObject): EnterScene loads the battle scene of that map (which
- * releases the scene before it and starts the level's triggers and drops), puts the avatar on
+ * releases the scene before it and starts the level's triggers and drops), preloads the battle
+ * HUD (the summoned mercenary shows its hp and level on it), puts the avatar on
  * the "born" point (it summons its fighting mercenary itself), the npc to protect and the one to
  * rescue when the level names them, and the pet, sets the Battle state, takes the loading screen
  * down and opens the battle HUD as for a new battle; once the HUD is up the battle's clock and
@@ -14,6 +15,7 @@ public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
         BattleScene scene = SingletonObject<BattleScene>.GetInst();
         scene.Init(mapID);
         SingletonObject<FlywordMediator>.GetInst().preload();
+        SingletonObject<BattleInfoMediator>.GetInst().PreloadUI();
 
         scene.CreateAvatar();
         scene.CreateProtectNpc();

@@ -14,6 +14,8 @@ public class CTimerManager : SingletonObject<CTimerManager>
     private Timer m_pSpaceShopTimer = new Timer();
 
     private Timer m_pSaveTimer = new Timer();
+    private float m_fNetTime;   //网络时间到达时的Time.time
+    private float m_fSaveTime;  //本局上次保存计时器时的Time.time
     
     public CTimerManager()
     {
@@ -158,10 +160,28 @@ public class CTimerManager : SingletonObject<CTimerManager>
         m_pAdTimer.AddExpireTime(-timeStamp);
         m_pSpaceShopTimer.AddExpireTime(-timeStamp);
     }
+
+    //网络时间到达:计时器上次保存以来游戏没在计时的秒数计入计时器
+    public void OnNetTime(DateTime netTime)
+    {
+        long last;
+        if (netTime == DateTime.MinValue) return;
+        if (long.TryParse(SingletonObject<AvatarDataManager>.GetInst().ForverData.LastTimerTime, out last))
+        {
+            RefreshTime((long)(netTime - new DateTime(last)).TotalSeconds - (long)(Time.time - m_fSaveTime));
+        }
+        m_fNetTime = Time.time;
+    }
     public void Update()
     {
         if (m_pSaveTimer.IsExpired(true))
         {
+            DateTime netTime = SingletonBehaviour<ClientMain>.GetInst().NetTime;
+            if (netTime != DateTime.MinValue)
+            {
+                SingletonObject<AvatarDataManager>.GetInst().ForverData.LastTimerTime = netTime.AddSeconds(Time.time - m_fNetTime).Ticks.ToString();
+                m_fSaveTime = Time.time;
+            }
             AvatarData myAvatarData = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
             if (myAvatarData != null)
             {

@@ -53,7 +53,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
 
     /// <summary>
     /// The time from the network (time service or cloud login); MinValue while unknown. Each time
-    /// that arrives rolls the day when it is a new one (RollDay).
+    /// that arrives rolls the day when it is a new one (RollDay) and counts the time away on the timers.
     /// </summary>
     public DateTime NetTime
     {
@@ -62,6 +62,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
         {
             m_netTime = value;
             RollDay();
+            SingletonObject<CTimerManager>.GetInst().OnNetTime(value);
         }
     }
 

@@ -53,6 +53,7 @@ public class ForverData:BaseData
     private byte m_byAccountLocked = 0;
 
     private string m_lastNetTime = null;
+    private string m_lastTimerTime = null;
 
     private int m_advertisingNum = 0;
     private int m_leftAdvertisingTime = 0;
@@ -1231,6 +1232,21 @@ public class ForverData:BaseData
         {
             m_lastNetTime = value;
             GameDataManager.SaveData(GameDataString.GAMEDATA_FORVERDATA_NET_TIME, value);
+        }
+    }
+
+    //计时器上次保存时的网络时间(ticks)
+    public string LastTimerTime
+    {
+        get
+        {
+            m_lastTimerTime = GameDataManager.GetStringData(GameDataString.GAMEDATA_FORVERDATA_TIMER_TIME);
+            return m_lastTimerTime;
+        }
+        set
+        {
+            m_lastTimerTime = value;
+            GameDataManager.SaveData(GameDataString.GAMEDATA_FORVERDATA_TIMER_TIME, value);
         }
     }
 

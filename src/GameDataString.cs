@@ -204,6 +204,7 @@ public class GameDataString
 	
 	public static string GAMEDATA_FORVERDATA_ACCOUNT_LOCKED="_f_account_locked";
 	public static string GAMEDATA_FORVERDATA_NET_TIME="_f_net_time";
+	public static string GAMEDATA_FORVERDATA_TIMER_TIME="_f_timer_time";
 	
 	public static string GAMEDATA_FORVERDATA_ADVERTISING_NUM = "_f_advertising_num";
 	public static string GAMEDATA_FORVERDATA_ADVERTISING_TIME = "_f_advertising_time";

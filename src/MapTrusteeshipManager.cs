@@ -1,11 +1,11 @@
 /*
  * Auto-hunt with map items (SingletonObject). The player puts map items from the bag into the 16
  * trusteeship slots (GetIn, GetOut; kept in ForverData.MapTrusteeshipList) and starts it: each
- * run takes one map from the lowest slot, pays COST_PER_MAP red diamonds and enters that map's
- * battle with the map's attributes; after a win the next run starts the same way until the
- * slots are empty (-1), the red diamonds run out (-2) or the player stops it. The counters (runs,
- * red diamonds paid, relives, space events) are shown on the battle HUD, which redraws them when
- * Changed is set.
+ * run takes one map from the lowest slot whose map the hero's level allows (as the bag does),
+ * pays COST_PER_MAP red diamonds and enters that map's battle with the map's attributes; after a
+ * win the next run starts the same way until no such map is left (-1), the red diamonds run out
+ * (-2) or the player stops it. The counters (runs, red diamonds paid, relives, space events) are
+ * shown on the battle HUD, which redraws them when Changed is set.
  */
 using UnityEngine;
 
@@ -57,7 +57,7 @@ public class MapTrusteeshipManager : SingletonObject<MapTrusteeshipManager>
         foreach (ItemData data in dataManager.ForverData.MapTrusteeshipList)
         {
             ChallengeContent content = GetMapChallenge(data);
-            if (content != null && (map == null || data.Pos < map.Pos))
+            if (content != null && HolderManager.m_ItemHolder.GetStaticInfo(data.ItemID).Level <= dataManager.MyAvatarData.Level && (map == null || data.Pos < map.Pos))
             {
                 map = data;
                 challenge = content;

@@ -184,7 +184,7 @@ public class BattleTests
     [Fact]
     public void AutoHuntRunsTheSlottedMapForARedDiamondAndStopsWhenNoMapIsLeft()
     {
-        TestHarness.EnterHome("/item 46000001 1", "/reddiamond 5");
+        TestHarness.EnterHome("/item 46000001 1", "/item 46000002 1", "/reddiamond 5");
         // Snow's menu opens map trusteeship; the bag's map goes into a slot.
         TestHarness.Visit("1019", "panel_ui_snowmain");
         ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
@@ -193,8 +193,10 @@ public class BattleTests
         Assert.True(TestHarness.StepUntil("panel_ui_maptrusteeship", 60), "no trusteeship screen");
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)getin");
-        Assert.Single(data.MapTrusteeshipList);
-        Assert.Equal("[22ff22]1[-]", TestHarness.Text("(Label)cost"));
+        TestHarness.Click("(Toggle)item1");
+        TestHarness.Click("(Button)getin");
+        Assert.Equal(2, data.MapTrusteeshipList.Count);
+        Assert.Equal("[22ff22]2[-]", TestHarness.Text("(Label)cost"));
 
         // Start: the map's dungeon (its challenge row) for one red diamond, fought on auto.
         TestHarness.Click("(Button)start");
@@ -202,12 +204,14 @@ public class BattleTests
         Assert.Equal(4001, SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
         Assert.Equal(eBattleType.PhypleMap, SingletonObject<BattleScene>.GetInst().BattleType);
         Assert.Equal(4, data.RedDiamond);
-        Assert.Empty(data.MapTrusteeshipList);
+        Assert.Equal(46000002, Assert.Single(data.MapTrusteeshipList).ItemID);
         PlayerLoop.Step();
         Assert.True(SingletonObject<Avatar>.GetInst().Trusteeship);
 
-        // Won: the map's award, and with no map left the run stops on the win screen.
+        // Won once its goblins fall: the map's award, and with no map of the hero's level (1) left
+        // (the level-5 one stays in its slot) the run stops on the win screen.
         Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
+        Assert.Equal(3, SingletonObject<TriggerManager>.GetInst().KillMonsterNum());
         Assert.Equal(gold + 300, data.Gold);
         PlayerLoop.Step(120);
         Assert.False(SingletonObject<MapTrusteeshipManager>.GetInst().IsTrusteeship);

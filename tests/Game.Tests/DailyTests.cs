@@ -195,4 +195,27 @@ public class DailyTests
         PlayerLoop.Step(60);
         Assert.Null(TestHarness.FindActive("panel_ui_levelup"));
     }
+
+    [Fact]
+    public void ADayAwayRefillsTheTowerTicketsAndTheEndlessReset()
+    {
+        long clock = Now;
+        using (CloudService server = TestHarness.StartServer(() => System.Threading.Interlocked.Read(ref clock)))
+        {
+            TestHarness.EnterHome();
+            TestHarness.AskTime(server);
+            Forver.TowerNum = 0;
+            Forver.ResetForver = 1;
+            // The timers are saved every 10 s, with the time they were saved.
+            PlayerLoop.Step(330);
+
+            System.Threading.Interlocked.Add(ref clock, 86400);
+            TestHarness.Restart();
+            TestHarness.Boot();
+            TestHarness.AskTime(server);
+            PlayerLoop.Step();
+            Assert.Equal(3, Forver.TowerNum);
+            Assert.Equal(0, Forver.ResetForver);
+        }
+    }
 }

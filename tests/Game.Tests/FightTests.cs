@@ -130,6 +130,12 @@ public class FightTests
         TestHarness.Click("(Button)joystick_skill1");
         Assert.True(avatar.GetMp() >= mp);
         Assert.True(cast.CD < cast.GetSkillInfo().CD - 1f);
+
+        // Cooled down but short of mp: refused (SkillManager.IsMpEnough), nothing spent.
+        cast.CD = 0;
+        avatar.SetMp(cast.GetSkillUpInfo().GetCostValue() - 1);
+        Assert.False(avatar.UseSkillManully(cast.GetSkillID()));
+        Assert.Equal(cast.GetSkillUpInfo().GetCostValue() - 1, avatar.GetMp());
     }
 
     [Fact]

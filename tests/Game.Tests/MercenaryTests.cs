@@ -77,4 +77,49 @@ public class MercenaryTests
         Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(content.Cost[0]));
         Assert.Null(TestHarness.FindActive("(Button)evolve"));
     }
+
+    [Fact]
+    public void AMercenarySentToFightGoesIntoTheSessionsFirstFight()
+    {
+        TestHarness.EnterHome();
+        MercenaryData hired = SingletonObject<MercenaryManager>.GetInst().CreateMercenary(60001, 0);
+        SingletonObject<MercenaryManager>.GetInst().EmployMercenary(hired, false);
+        TestHarness.Hero.MercenaryFightPos = hired.Pos;
+        TestHarness.OpenGM();
+        TestHarness.SendGM("/challenge 1001");
+
+        Assert.True(TestHarness.StepUntil("panel_ui_battle", 300), "no fight");
+        Assert.NotNull(SingletonObject<BattleScene>.GetInst().GetMercenary());
+        Assert.Equal("Lv.1", TestHarness.Text("(Label)mercenarylevel"));
+    }
+
+    [Fact]
+    public void WithTheRuneWordAQualitySevenMercenaryReachesTwentyStarsAndIsOfferedPromotion()
+    {
+        TestHarness.EnterHome("/bestmercenary 60006 910001", "/item 49000019 7", "/item 43000023 10");
+        MercenaryManager manager = SingletonObject<MercenaryManager>.GetInst();
+        TestHarness.Hero.FuwenList.Add(3);
+        MercenaryData data = TestHarness.Hero.MyMercenaryData[0];
+        // 19 stars and a full level: the 20th evolve is within the rune word's cap.
+        data.Level = 599;
+        manager.AddMercenaryExp(data, int.MaxValue);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(manager.GetEvolvePrice(data, 30));
+        TestHarness.Click("(Button)mercenary");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)evolve");
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        Assert.Equal(601, data.Level);
+
+        manager.AddMercenaryExp(data, int.MaxValue);
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)mercenary");
+        PlayerLoop.Step(10);
+        Assert.Equal(10, SingletonObject<ItemManager>.GetInst().GetItemNum(43000023));
+        TestHarness.Click("(Button)promotion");
+        PlayerLoop.Step(15);
+        TestHarness.Click("(Button)msg_ok");
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(43000023));
+    }
 }

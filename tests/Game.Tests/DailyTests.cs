@@ -120,7 +120,7 @@ public class DailyTests
         CDK cdk = CDNData.CDKDict[1];
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         int gold = TestHarness.Forver.Gold;
-        int potions = items.GetItemNum(41000001);
+        int potions = items.GetItemNum(48000007);
         TestHarness.Click("(Button)pause");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)cdk");
@@ -129,7 +129,7 @@ public class DailyTests
         TestHarness.Click("(Button)duihuan");
         Assert.Equal(Common.GetText(9000058), LastTip());
         Assert.Equal(gold + cdk.itemDict[41900101], TestHarness.Forver.Gold);
-        Assert.Equal(potions + cdk.itemDict[41000001], items.GetItemNum(41000001));
+        Assert.Equal(potions + cdk.itemDict[48000007], items.GetItemNum(48000007));
 
         TestHarness.Type("(Input)cdkey", cdk.code);
         TestHarness.Click("(Button)duihuan");
@@ -181,5 +181,28 @@ public class DailyTests
         Assert.NotNull(TestHarness.FindActive("levelup"));
         PlayerLoop.Step(60);
         Assert.Null(TestHarness.FindActive("panel_ui_levelup"));
+    }
+
+    [Fact]
+    public void ADayAwayRefillsTheTowerTicketsAndTheEndlessReset()
+    {
+        long clock = Now;
+        using (CloudService server = TestHarness.StartServer(() => System.Threading.Interlocked.Read(ref clock)))
+        {
+            TestHarness.EnterHome();
+            TestHarness.AskTime(server);
+            TestHarness.Forver.TowerNum = 0;
+            TestHarness.Forver.ResetForver = 1;
+            // The timers are saved every 10 s, with the time they were saved.
+            PlayerLoop.Step(330);
+
+            System.Threading.Interlocked.Add(ref clock, 86400);
+            TestHarness.Restart();
+            TestHarness.Boot();
+            TestHarness.AskTime(server);
+            PlayerLoop.Step();
+            Assert.Equal(3, TestHarness.Forver.TowerNum);
+            Assert.Equal(0, TestHarness.Forver.ResetForver);
+        }
     }
 }

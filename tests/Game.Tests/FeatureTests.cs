@@ -30,6 +30,9 @@ public class FeatureTests
 
         Assert.Equal(gold, TestHarness.Forver.Gold);
         Assert.Equal(keys, TestHarness.Forver.LotteryMoney);
+        // The last award that pops up shows the keys by their item row's icon.
+        List<GameObject> icons = TestHarness.FindAllActive("(Texture)awardicon");
+        Assert.Equal(HolderManager.m_ItemHolder.GetStaticInfo(41900105).m_icon, icons[icons.Count - 1].GetComponent<UITexture>().mainTexture.name);
         Assert.DoesNotContain(mission, TestHarness.Forver.MissionList);
         Assert.Equal(count, TestHarness.Forver.MissionList.Count);
         Assert.Equal(1, TestHarness.Forver.MissionNum);

@@ -1,39 +1,13 @@
-using System.Threading;
 using CloudServer;
 using UnityEngine;
 using Xunit;
 
 public class CloudTests
 {
-    /// <summary>
-    /// Boots the game; its first time request (to the cdndata server, which may be a stand-in left
-    /// running on this machine) is cancelled so that only the test's server answers.
-    /// </summary>
-    static void Boot()
-    {
-        GameObject go = new GameObject("ClientMain");
-        go.AddComponent<ClientMain>();
-        PlayerLoop.Step();
-        HttpMgr.GetInstance().Clear();
-        PlayerLoop.Step(299);
-    }
-
-    /// <summary>Runs frames until the request answers (the HTTP work happens off the frame loop).</summary>
-    static int Wait(ref int result)
-    {
-        for (int i = 0; i < 2000 && result == int.MinValue; i++)
-        {
-            PlayerLoop.Step();
-            Thread.Sleep(2);
-        }
-        return result;
-    }
-
     /// <summary>Runs frames until the message box shows that text and has opened, then clicks its OK.</summary>
     static void AnswerMessage(int textId)
     {
         TestHarness.WaitFor(() => TestHarness.Text("(Label)msg_text") == Common.GetText(textId));
-        Assert.Equal(Common.GetText(textId), TestHarness.Text("(Label)msg_text"));
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(15);
@@ -44,8 +18,8 @@ public class CloudTests
     {
         using (CloudService server = TestHarness.StartServer())
         {
-            Boot();
-            CDNData.CloudServer = server.Prefix;
+            TestHarness.Boot();
+            TestHarness.AskTime(server);
 
             TestHarness.Click("(Button)clound");
             TestHarness.Click("(Button)registclound");
@@ -64,7 +38,7 @@ public class CloudTests
             TestHarness.Click("(Button)login");
             TestHarness.WaitFor(() => TestHarness.FindActive("(Button)upload") != null);
 
-            int diamonds = SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond;
+            int diamonds = TestHarness.Forver.Diamond;
             TestHarness.Click("(Button)upload");
             AnswerMessage(6600020);
             AnswerMessage(6600022);
@@ -73,12 +47,12 @@ public class CloudTests
 
             TestHarness.OpenGM();
             TestHarness.SendGM("/diamond " + (diamonds + 500));
-            Assert.Equal(diamonds + 500, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Equal(diamonds + 500, TestHarness.Forver.Diamond);
 
             TestHarness.Click("(Button)download");
             AnswerMessage(6600021);
             AnswerMessage(6600023);
-            Assert.Equal(diamonds, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Equal(diamonds, TestHarness.Forver.Diamond);
         }
     }
 
@@ -87,25 +61,21 @@ public class CloudTests
     {
         using (CloudService server = TestHarness.StartServer())
         {
-            Boot();
-            CDNData.CloudServer = server.Prefix;
+            TestHarness.Boot();
+            TestHarness.AskTime(server);
             LoginManager login = SingletonObject<LoginManager>.GetInst();
 
             int result = int.MinValue;
             login.RegistAccount("tester01", "secret1", r => result = r);
-            Assert.Equal(0, Wait(ref result));
-
-            result = int.MinValue;
+            TestHarness.WaitFor(() => result == 0);
             login.RegistAccount("tester01", "secret1", r => result = r);
-            Assert.Equal(-1, Wait(ref result));
+            TestHarness.WaitFor(() => result == -1);
 
             result = int.MinValue;
             login.Login("nobody01", "secret1", r => result = r);
-            Assert.Equal(-1, Wait(ref result));
-
-            result = int.MinValue;
+            TestHarness.WaitFor(() => result == -1);
             login.DownLoad("tester01", "secret1", p => { }, r => result = r);
-            Assert.Equal(-2, Wait(ref result));
+            TestHarness.WaitFor(() => result == -2);
         }
     }
 }

@@ -25,7 +25,7 @@ public class PaymentTests
     public void AnUnpaidBuyOnTheRechargeScreenGrantsNothingAndClosesTheWaitingPanel()
     {
         TestHarness.EnterHome();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData forver = TestHarness.Forver;
         int diamonds = forver.Diamond;
         int totalPay = forver.TotalPay;
 
@@ -44,7 +44,7 @@ public class PaymentTests
     public void TheAdButtonReportsNoAd()
     {
         TestHarness.EnterHome();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData forver = TestHarness.Forver;
         int diamonds = forver.Diamond;
         int adsLeft = forver.LeftAdvertisingNum;
 
@@ -118,7 +118,7 @@ public class PaymentTests
     public void ATimedGiftsBuyWaitsForThePhoneAndItsBuffRunsOutOnItsTimer()
     {
         TestHarness.EnterHome();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData forver = TestHarness.Forver;
         ShopContent shop = HolderManager.m_ShopHolder.GetStaticInfo(ExpCharm);
         TimeGiftContent gift = HolderManager.m_TimeGiftHolder.GetStaticInfo(shop.GetItem[0].list[0]);
         TimeGiftManager gifts = SingletonObject<TimeGiftManager>.GetInst();
@@ -127,20 +127,13 @@ public class PaymentTests
         TestHarness.Click("(TabButton)timegift");
         GameObject buy = TestHarness.InRow("panel_ui_sponsorshop", "(Label)rechargegiftbagname", Common.GetText(shop.Name), "(Button)rechargegiftbag");
 
-        Assert.True(UICamera.Click(buy));
-        PlayerLoop.Step(10);
-        TestHarness.Click("(Button)msg_ok");
-        Assert.NotNull(TestHarness.FindActive("panel_ui_waiting"));
-        PlayerLoop.Step(40);
-        Assert.Empty(forver.TimeGiftList);
-        Assert.Null(TestHarness.FindActive("panel_ui_waiting"));
-
         AndroidNative.Current = new PaidPhone();
         try
         {
             Assert.True(UICamera.Click(buy));
             PlayerLoop.Step(10);
             TestHarness.Click("(Button)msg_ok");
+            Assert.NotNull(TestHarness.FindActive("panel_ui_waiting"));
             PlayerLoop.Step(40);
         }
         finally

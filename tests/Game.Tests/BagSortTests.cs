@@ -22,7 +22,7 @@ public class BagSortTests
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
-        List<ItemData> bag = AvatarDataManager.GetInst().MyAvatarData.ItemData;
+        List<ItemData> bag = TestHarness.Hero.ItemData;
         items.AddItem(Potion, 59);
         items.AddItem(Potion, 30);
         Assert.Equal(1, Count(bag, Potion));

@@ -19,7 +19,7 @@ public class BattleTests
     public void ChallengeNpcEnterAutoBattleWinsAgainAndExitBringsTheAwardsHome()
     {
         TestHarness.EnterHome();
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         int gold = data.Gold, diamond = data.Diamond;
         MissionData kills = data.MissionList.Find(m => m.MissionID == 3);
         Assert.Equal(0, kills.Process);
@@ -75,7 +75,7 @@ public class BattleTests
         TestHarness.EnterHome();
         TestHarness.OpenGM();
         TestHarness.SendGM("/diamond 10");
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         Assert.Equal(10, data.Diamond);
 
         BattleScene scene = EnterFromTheChallengeNpc();
@@ -102,7 +102,7 @@ public class BattleTests
     public void CampDestroyedLosesTheLevelAndExitGoesHomeWithoutAPass()
     {
         TestHarness.EnterHome();
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         int gold = data.Gold;
         BattleScene scene = EnterFromTheChallengeNpc();
 
@@ -125,7 +125,7 @@ public class BattleTests
     {
         TestHarness.EnterHome();
         // The normal pass as the win screen records it (the win's path is the first test's).
-        SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(1001);
+        TestHarness.Forver.SetChallengeSuccess(1001);
 
         // Hard from the camp's mode list: its own row and map, whose monsters come at a higher level.
         TestHarness.Visit("1002", "panel_ui_challenge");
@@ -154,7 +154,7 @@ public class BattleTests
     public void TheEndlessTowersDifficultyAwardIsClaimedOnceItsDifficultyIsReached()
     {
         TestHarness.EnterHome("/unlock", "/difficulty 1");
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         int hpPotions = items.GetItemNum(48000007), equips = items.GetShowItemList(eBagSort.Equip).Count;
         TestHarness.Visit("1002", "panel_ui_challenge");
@@ -176,7 +176,7 @@ public class BattleTests
         TestHarness.EnterHome("/item 46000001 1", "/item 46000002 1", "/reddiamond 5");
         // Snow's menu opens map trusteeship; the bag's map goes into a slot.
         TestHarness.Visit("1019", "panel_ui_snowmain");
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         int gold = data.Gold;
         Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_snowmain", "(Label)name", Common.GetText(8800014), "(Button)select")));
         Assert.True(TestHarness.StepUntil("panel_ui_maptrusteeship", 60), "no trusteeship screen");

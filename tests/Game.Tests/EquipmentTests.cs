@@ -11,14 +11,9 @@ public class EquipmentTests
         get { return SingletonObject<ItemManager>.GetInst(); }
     }
 
-    static AvatarDataManager Avatar
-    {
-        get { return SingletonObject<AvatarDataManager>.GetInst(); }
-    }
-
     static double MaxHp
     {
-        get { return Avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP); }
+        get { return SingletonObject<AvatarDataManager>.GetInst().CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP); }
     }
 
     static void OpenBag()
@@ -63,7 +58,7 @@ public class EquipmentTests
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)use");
         Assert.Equal(Common.GetText(2950008) + "0 / 100", TestHarness.Text("(Label)itemnum"));
-        Assert.Equal(100, Avatar.MyAvatarData.WeaponExp);
+        Assert.Equal(100, TestHarness.Hero.WeaponExp);
 
         // The green tier asks for its challenge and five ore; evolving adds its Max HP +50.
         TestHarness.SendGM("/weaponchallenge");
@@ -74,9 +69,9 @@ public class EquipmentTests
         double hp = MaxHp;
         TestHarness.Click("(Button)evolve");
 
-        Assert.Equal((byte)eItemQuality.Green, Avatar.MyAvatarData.WeaponQuality);
+        Assert.Equal((byte)eItemQuality.Green, TestHarness.Hero.WeaponQuality);
         Assert.Equal(0, Items.GetItemNum(Ore));
-        Assert.Equal(0, Avatar.MyAvatarData.WeaponExp);
+        Assert.Equal(0, TestHarness.Hero.WeaponExp);
         Assert.Equal(hp + 50, MaxHp, 3);
     }
 
@@ -115,7 +110,7 @@ public class EquipmentTests
         TestHarness.Click("(Toggle)item2");
         TestHarness.Click("(Button)use");
 
-        Assert.Equal(2, Avatar.MyAvatarData.EquipData.Count);
+        Assert.Equal(2, TestHarness.Hero.EquipData.Count);
         Assert.Equal(hp + 50, MaxHp, 3);
     }
 
@@ -126,7 +121,7 @@ public class EquipmentTests
         ItemData helm = Items.FindItem(IronHelm);
         int need = Items.GetXilianContent(helm).NeedItem[0].list[1];
         int price = Items.GetChongzhuPrice(helm);
-        int gold = Avatar.ForverData.Gold;
+        int gold = TestHarness.Forver.Gold;
         Blacksmith(LanguageManager.TEXT_3500003);
 
         TestHarness.Click("(Toggle)item1");
@@ -135,7 +130,7 @@ public class EquipmentTests
 
         Assert.Equal(1, helm.ChongzhuNum);
         Assert.Equal(10 - need, Items.GetItemNum(Ore));
-        Assert.Equal(gold - price, Avatar.ForverData.Gold);
+        Assert.Equal(gold - price, TestHarness.Forver.Gold);
     }
 
     [Fact]
@@ -143,27 +138,27 @@ public class EquipmentTests
     {
         TestHarness.EnterHome("/gold 200000", "/equip " + IronHelm + " 1", "/item " + Drill + " 1", "/item " + Ruby + " 4", "/item " + Book + " 3");
         ItemData helm = Items.FindItem(IronHelm);
-        int gold = Avatar.ForverData.Gold;
+        int gold = TestHarness.Forver.Gold;
         Blacksmith(LanguageManager.TEXT_3500004);
 
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Button)hole");
         Assert.Equal(1, helm.HasHole);
         Assert.Equal(0, Items.GetItemNum(Drill));
-        Assert.Equal(gold - Items.GetHolePrice(helm), Avatar.ForverData.Gold);
+        Assert.Equal(gold - Items.GetHolePrice(helm), TestHarness.Forver.Gold);
 
-        gold = Avatar.ForverData.Gold;
+        gold = TestHarness.Forver.Gold;
         TestHarness.Click("(Toggle)inlay");
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Toggle)item2");
         TestHarness.Click("(Button)hole");
         Assert.Equal(Ruby, helm.JewelID);
         Assert.Equal(3, Items.GetItemNum(Ruby));
-        Assert.Equal(gold - Items.GetInlayPrice(helm), Avatar.ForverData.Gold);
+        Assert.Equal(gold - Items.GetInlayPrice(helm), TestHarness.Forver.Gold);
         TestHarness.Click("(Button)back"); // to the strengthening screen
 
         // Fusing: a book for each gem put in, and the row's price.
-        gold = Avatar.ForverData.Gold;
+        gold = TestHarness.Forver.Gold;
         int price = Items.GetHechengPrice(Items.FindItem(Ruby));
         Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_equipstrength", "(Label)title", Common.GetText(LanguageManager.TEXT_3500005), "(Texture)bg")));
         PlayerLoop.Step(10);
@@ -177,7 +172,7 @@ public class EquipmentTests
 
         Assert.Equal(0, Items.GetItemNum(Book));
         Assert.Equal(0, Items.GetItemNum(Ruby));
-        Assert.Equal(gold - price, Avatar.ForverData.Gold);
+        Assert.Equal(gold - price, TestHarness.Forver.Gold);
         Assert.Equal(1, Items.GetItemNum(Ruby + 1));
     }
 
@@ -187,7 +182,7 @@ public class EquipmentTests
         TestHarness.EnterHome("/gold 100000");
         for (int i = 0; i < 3; i++)
             Items.AddEquip(Items.CreateEquip((byte)eItemQuality.Blue, IronHelm, 1));
-        int gold = Avatar.ForverData.Gold;
+        int gold = TestHarness.Forver.Gold;
         TestHarness.Visit("1008", "panel_ui_transform");
 
         TestHarness.Click("(Toggle)item1");
@@ -198,6 +193,6 @@ public class EquipmentTests
         ItemData made = Items.FindItem(IronHelm);
         Assert.Single(Items.GetShowItemList(eBagSort.Equip));
         Assert.InRange(made.Quality, (byte)eItemQuality.Purple, (byte)eItemQuality.DarkGold);
-        Assert.Equal(gold - SingletonObject<TransformManager>.GetInst().TransformGold(), Avatar.ForverData.Gold);
+        Assert.Equal(gold - SingletonObject<TransformManager>.GetInst().TransformGold(), TestHarness.Forver.Gold);
     }
 }

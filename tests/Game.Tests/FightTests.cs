@@ -162,7 +162,7 @@ public class FightTests
     public void AWonTowerFloorOpensTheNextOneAndItsChiefCountsForTheBossMission()
     {
         EnterChallenge(2001);
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         int tries = data.TowerNum;
         MissionData bossMission = data.MissionList.Find(m => m.MissionID == 2);
         Assert.Equal(0, bossMission.Process);
@@ -187,7 +187,7 @@ public class FightTests
     public void EndlessFloorsFollowOneAnotherAsTheirMonstersFall()
     {
         BattleScene scene = EnterChallenge(3001);
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         Assert.Equal(0, data.ForverFloor);
         // Floor 1 takes its monsters from the first endless row, at the floor's level (floor + 50).
         List<Monster> monsters = EvilMonsters(scene);
@@ -221,7 +221,7 @@ public class FightTests
         TestHarness.Click("(Button)mission");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)refresh");
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         MissionData pickUps = data.MissionList.Find(m => m.MissionID == 4);
         Assert.Equal(0, pickUps.Process);
 

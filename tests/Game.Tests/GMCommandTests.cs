@@ -14,7 +14,7 @@ public class GMCommandTests
         TestHarness.OpenGM();
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
-        ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData forver = TestHarness.Forver;
         int potions = items.GetItemNum(48000007);
         int gold = forver.Gold;
 

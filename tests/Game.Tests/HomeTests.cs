@@ -11,7 +11,7 @@ public class HomeTests
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
         Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
         Assert.NotNull(TestHarness.FindActive("(Button)pause"));
-        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        AvatarData avatar = TestHarness.Hero;
         Assert.Equal(avatar.Level.ToString(), TestHarness.FindActive("(Label)level").GetComponent<UILabel>().text);
         // The town's npcs stand where their rows put them.
         Assert.NotNull(SingletonObject<CHomeNpc>.GetInst().GetNpcTrans(1019));
@@ -47,7 +47,7 @@ public class HomeTests
     public void NewSaveRunsTheGuideOnce()
     {
         TestHarness.EnterHome(true);
-        ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+        ForverData data = TestHarness.Forver;
         GuideManager guide = SingletonObject<GuideManager>.GetInst();
 
         // The guide walks the new player to the trial master, whose screen opens, and points at the camp's start.

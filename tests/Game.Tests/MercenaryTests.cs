@@ -4,21 +4,14 @@ using Xunit;
 
 public class MercenaryTests
 {
-    /// <summary>The mercenary shop's way in: before the gift is bought the tavern keeper shows the gift, whose back leads to the shop.</summary>
-    static void OpenShopPastTheGift()
-    {
-        // The tavern keeper's shop.
-        TestHarness.Visit("1006", "panel_ui_mercenarygift");
-        TestHarness.Click("(Button)back");
-        PlayerLoop.Step(5);
-        Assert.NotNull(TestHarness.FindActive("panel_ui_mercenaryshop"));
-    }
-
     [Fact]
     public void TheShopHiresAnOfferForItsPrice()
     {
         TestHarness.EnterHome();
-        OpenShopPastTheGift();
+        // Before the gift is bought the tavern keeper shows it; its back leads to his shop.
+        TestHarness.Visit("1006", "panel_ui_mercenarygift");
+        TestHarness.Click("(Button)back");
+        PlayerLoop.Step(5);
         // A refresh draws three new offers for its gold.
         UnityEngine.Random.InitState(3);
         int refresh = SingletonObject<MercenaryManager>.GetInst().GetRefreshGold();

@@ -4,14 +4,6 @@ using Xunit;
 
 public class RuneTests
 {
-    static void OpenRuneTab()
-    {
-        TestHarness.Click("(Button)playerinfo");
-        PlayerLoop.Step(10);
-        TestHarness.Click("(Toggle)fuwen");
-        PlayerLoop.Step(5);
-    }
-
     [Fact]
     public void ThreeRunesInTheirSlotsMakeAWordThatTheRecordShows()
     {
@@ -22,7 +14,10 @@ public class RuneTests
         FuwenContent word = HolderManager.m_FuwenHolder.GetStaticInfo(1);
         string describe = SingletonObject<FuwenManager>.GetInst().GetFuwenDescribe(1);
         int bag = SingletonObject<ItemManager>.GetInst().GetMaxBagNum();
-        OpenRuneTab();
+        TestHarness.Click("(Button)playerinfo");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Toggle)fuwen");
+        PlayerLoop.Step(5);
 
         // The red, green and blue slots each take the rune of their colour.
         for (int slot = 0; slot < 3; slot++)

@@ -4,12 +4,6 @@ using Xunit;
 
 public class SaveDataTests
 {
-    static ForverData Restart()
-    {
-        TestHarness.Restart();
-        return SingletonObject<AvatarDataManager>.GetInst().ForverData;
-    }
-
     [Fact]
     public void CheckedDiamondsReadBackAndATamperedCountResetsToZero()
     {
@@ -17,10 +11,12 @@ public class SaveDataTests
         LoginInit.GameGuardkey1 = 40213;
         LoginInit.GameGuardkey2 = 918273;
 
-        SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond = 250;
-        Assert.Equal(250, Restart().Diamond);
+        TestHarness.Forver.Diamond = 250;
+        TestHarness.Restart();
+        Assert.Equal(250, TestHarness.Forver.Diamond);
 
         ObscuredPrefs.SetInt(LoginInit.EncryptionKey + GameDataString.GAMEDATA_FORVERDATA_DIAMOND, 99999);
-        Assert.Equal(0, Restart().Diamond);
+        TestHarness.Restart();
+        Assert.Equal(0, TestHarness.Forver.Diamond);
     }
 }

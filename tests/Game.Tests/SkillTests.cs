@@ -9,12 +9,6 @@ public class SkillTests
         return TestHarness.Hero.SkillData.FindAll(s => HolderManager.m_SkillUpHolder.GetStaticInfo(s.SkillUpID).SkillType == type);
     }
 
-    static void OpenSkillShop()
-    {
-        // The skill mentor's shop.
-        TestHarness.Visit("1003", "panel_ui_skill");
-    }
-
     [Fact]
     public void ANewHeroHasItsActiveSkillsAndTalentAndASkillPointLearnsOne()
     {
@@ -42,7 +36,7 @@ public class SkillTests
     public void TheSkillShopTeachesAPassiveForGoldAndRefusesWithTooLittle()
     {
         TestHarness.EnterHome();
-        OpenSkillShop();
+        TestHarness.Visit("1003", "panel_ui_skill");
         Assert.Equal(3, TestHarness.Hero.SkillShopData.Count);
         SkillData offered = TestHarness.Hero.SkillShopData.Find(s => s.Pos == 0);
         int price = 100 * offered.Level * offered.Level;
@@ -69,7 +63,7 @@ public class SkillTests
     public void RefreshAndAutoLearnTakeGoldAndTheResetForgetsEveryPassive()
     {
         TestHarness.EnterHome();
-        OpenSkillShop();
+        TestHarness.Visit("1003", "panel_ui_skill");
         UnityEngine.Random.InitState(11);
         int gold = TestHarness.Forver.Gold;
         int refresh = SingletonObject<ItemManager>.GetInst().GetRefreshGold();

@@ -23,18 +23,18 @@ public class StoryTests
     public void TheMerchantsSecondStepWaitsForTheClearedTrialThenSendsTheHeroBack()
     {
         TestHarness.EnterHome();
-        AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+        AvatarData avatar = TestHarness.Hero;
         TestHarness.OpenGM();
         TestHarness.SendGM("/mainstory 1002");
         MainStoryContent story = HolderManager.m_MainStoryHolder.GetStaticInfo(1002);
 
         // The trial only seen, not cleared: the merchant keeps to his shop.
-        SingletonObject<AvatarDataManager>.GetInst().ForverData.GetBattleData(story.Arg[0]);
+        TestHarness.Forver.GetBattleData(story.Arg[0]);
         TestHarness.Visit("1001", "panel_ui_shop");
         Assert.Equal(1002, avatar.MainStoryID);
         TestHarness.Click("(Button)back");
 
-        SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(story.Arg[0]);
+        TestHarness.Forver.SetChallengeSuccess(story.Arg[0]);
         TestHarness.Visit("1001", "panel_ui_task");
         PlayerLoop.Step(30); // the line types out
         Assert.Equal(3, TapThrough(story.Key));

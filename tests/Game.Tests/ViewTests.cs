@@ -48,7 +48,7 @@ public class ViewTests
         };
 
         // The fighter shop shows its own view once the fighter is bought (else it offers the gift instead).
-        SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.IsBuyMercenary = 1;
+        TestHarness.Hero.IsBuyMercenary = 1;
 
         List<BaseMediator> screens = new List<BaseMediator>();
         foreach (string name in ManagerPanels)

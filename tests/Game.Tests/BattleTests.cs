@@ -40,13 +40,7 @@ public class BattleTests
         Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         Assert.True(scene.IsGameOver());
         Assert.Equal(scene.SceneContent.WinArg[1], SingletonObject<TriggerManager>.GetInst().byCurrWave);
-        List<string> awards = new List<string>();
-        foreach (UILabel label in TestHarness.FindActive("panel_ui_battleresult_win").GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == "(Label)count")
-                awards.Add(label.text);
-        }
-        Assert.Equal(new[] { "X500", "X10" }, awards);
+        Assert.Equal(new[] { "X500", "X10" }, TestHarness.FindAllActive("(Label)count").ConvertAll(l => l.GetComponent<UILabel>().text));
         // The third wave came from behind the camp, which took hits; each kill counted on the kill mission.
         Assert.True(scene.ProtectNpc.GetHp() < scene.ProtectNpc.GetMaxHp());
         Assert.Equal(SingletonObject<TriggerManager>.GetInst().KillMonsterNum(), kills.Process);

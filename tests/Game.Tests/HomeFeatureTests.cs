@@ -106,16 +106,7 @@ public class HomeFeatureTests
         Assert.NotNull(TestHarness.FindActive("panel_ui_battleresult_win"));
         Assert.Empty(TestHarness.Hero.TanxianData);
         // The win screen lists the exploration's award, and it is handed out.
-        List<string> counts = new List<string>();
-        foreach (UILabel label in TestHarness.FindActive("panel_ui_battleresult_win").GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == "(Label)count")
-                counts.Add(label.text);
-        }
-        List<string> awards = new List<string>();
-        foreach (BaseIntContent award in challenge.FirstAward)
-            awards.Add("X" + award.list[1]);
-        Assert.Equal(awards, counts);
+        Assert.Equal(challenge.FirstAward.ConvertAll(a => "X" + a.list[1]), TestHarness.FindAllActive("(Label)count").ConvertAll(l => l.GetComponent<UILabel>().text));
         // Its item award comes on top of any card the fight dropped.
         Assert.True(SingletonObject<ItemManager>.GetInst().GetItemNum(item.list[0]) >= owned + item.list[1]);
     }

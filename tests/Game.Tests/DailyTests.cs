@@ -95,17 +95,6 @@ public class DailyTests
         }
     }
 
-    [Fact]
-    public void TheMainMenuShowsTheSystemNotice()
-    {
-        TestHarness.Boot();
-
-        Assert.NotNull(TestHarness.FindActive("(Button)begin"));
-        Assert.Equal(CDNData.Notice.Replace("@", "\n"), TestHarness.Text("(Label)content"));
-        TestHarness.Click("(Button)fanhui");
-        Assert.Null(TestHarness.FindActive("panel_ui_systemnotice"));
-    }
-
     /// <summary>The text of the newest tip floating on the tip panel.</summary>
     static string LastTip()
     {

@@ -6,8 +6,7 @@ public class StartTests
     [Fact]
     public void MainMenuOpensAfterTheSplash()
     {
-        GameObject go = new GameObject("ClientMain");
-        go.AddComponent<ClientMain>();
+        new GameObject("ClientMain").AddComponent<ClientMain>();
 
         PlayerLoop.Step(30);
         Assert.NotNull(TestHarness.FindActive("panel_ui_splash"));
@@ -20,6 +19,10 @@ public class StartTests
         Assert.NotNull(TestHarness.FindActive("(Button)begin"));
         Assert.NotNull(TestHarness.FindActive("(Button)set"));
         Assert.NotNull(TestHarness.FindActive("(Button)clound"));
+        // The system notice shows over it until closed.
+        Assert.Equal(CDNData.Notice.Replace("@", "\n"), TestHarness.Text("(Label)content"));
+        TestHarness.Click("(Button)fanhui");
+        Assert.Null(TestHarness.FindActive("panel_ui_systemnotice"));
     }
 
     [Fact]

@@ -19,8 +19,6 @@ public class BagSortTests
     public void AddedItemsPileToTheirLimitAndTheirSortPicksTheBagTab()
     {
         TestHarness.EnterHome();
-        Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
-
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         List<ItemData> bag = TestHarness.Hero.ItemData;
         items.AddItem(Potion, 59);

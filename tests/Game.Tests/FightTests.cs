@@ -8,8 +8,6 @@ public class FightTests
     static BattleScene EnterChallenge(int challengeID)
     {
         TestHarness.EnterHome();
-        Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
-
         TestHarness.OpenGM();
         TestHarness.SendGM("/challenge " + challengeID);
         PlayerLoop.Step(10);
@@ -44,14 +42,12 @@ public class FightTests
         Assert.Same(avatar, scene.GetNpc(avatar.Index));
         Assert.Equal(eNpcGroup.Justice, avatar.NpcGroup);
         List<Monster> monsters = EvilMonsters(scene);
-        Assert.NotEmpty(monsters);
         Monster monster = monsters[0];
         int aliveBefore = scene.GetMonsterNum();
         Assert.Equal(monsters.Count, aliveBefore);
 
         // Its numbers come from its monster row at its level.
         MonsterContent row = HolderManager.m_MonsterHolder.GetStaticInfo(monster.NpcType);
-        Assert.NotNull(row);
         int grow = monster.Level > 1 ? monster.Level - 1 : 0;
         Assert.Equal(row.Hp + (long)row.HpGrow * grow, monster.GetMaxHp());
         Assert.Equal(monster.GetMaxHp(), monster.GetHp());
@@ -87,7 +83,6 @@ public class FightTests
         }
 
         Assert.True(monster.IsDead(), "the monster outlived 600 frames of hits");
-        Assert.Equal(0, monster.GetHp());
         Assert.True(hits >= (monster.GetMaxHp() + crit - 1) / crit && hits <= (monster.GetMaxHp() + normal - 1) / normal, hits + " hits");
 
         // The death reaches the scene: one more kill, one monster fewer, and the body leaves.

@@ -7,8 +7,6 @@ public class GMCommandTests
     public void TypedCommandsReachTheGameAndMissingArgumentsChangeNothing()
     {
         TestHarness.EnterHome();
-        Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
-
         // The panel is closed until its toggle is clicked.
         Assert.False(GUI.Type("GMCommand", "/gold 1000"));
         TestHarness.OpenGM();

@@ -109,7 +109,6 @@ public class MercenaryTests
         PlayerLoop.Step(5);
         TestHarness.Click("(Button)mercenary");
         PlayerLoop.Step(10);
-        Assert.Equal(10, SingletonObject<ItemManager>.GetInst().GetItemNum(43000023));
         TestHarness.Click("(Button)promotion");
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");

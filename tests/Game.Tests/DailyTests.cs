@@ -139,12 +139,6 @@ public class DailyTests
         TestHarness.Click("(Button)readme");
         PlayerLoop.Step(10);
 
-        List<string> shown = new List<string>();
-        foreach (UILabel label in TestHarness.FindActive("panel_ui_help").GetComponentsInChildren<UILabel>())
-        {
-            if (label.name == "(Label)name")
-                shown.Add(label.text);
-        }
         // Rows that want the forum stay out while it is closed.
         List<string> rows = new List<string>();
         foreach (GameHelpContent row in HolderManager.m_GameHelpHolder.GetDict().Values)
@@ -153,7 +147,7 @@ public class DailyTests
                 rows.Add(Common.GetText(row.Name));
         }
         Assert.True(rows.Count > 1);
-        Assert.Equal(rows, shown);
+        Assert.Equal(rows, TestHarness.FindAllActive("(Label)name").ConvertAll(l => l.GetComponent<UILabel>().text));
         Assert.Equal(Common.GetText(HolderManager.m_GameHelpHolder.GetStaticInfo(1).Content), TestHarness.Text("(Label)content"));
     }
 

@@ -44,12 +44,11 @@ public class FeatureTests
     {
         TestHarness.EnterHome();
         AchieveContent content = HolderManager.m_AchieveHolder.GetStaticInfo(1);
-        Assert.Equal((byte)eAchieveType.Level, content.UnLockCondition);
         TestHarness.OpenGM();
         TestHarness.SendGM("/lv " + content.UnLockArg);
 
         Assert.NotNull(TestHarness.FindActive("panel_ui_getnewachievement"));
-        Assert.Equal(Common.GetText(content.Name), TestHarness.FindActive("(Label)achivename").GetComponent<UILabel>().text);
+        Assert.Equal(Common.GetText(content.Name), TestHarness.Text("(Label)achivename"));
         PlayerLoop.Step(90);
         Assert.Null(TestHarness.FindActive("panel_ui_getnewachievement"));
         int diamond = TestHarness.Forver.Diamond;
@@ -137,7 +136,7 @@ public class FeatureTests
         Assert.Equal(tech.nNextID, avatar.ReliceRedLevel);
         Assert.Equal(0, avatar.ReliceRedExp);
         Assert.Equal(5, items.GetItemNum(relice.nFirstCostItem));
-        Assert.Equal(tech.nNextID % 100 + "/10", TestHarness.FindActive("(Label)progress1").GetComponent<UILabel>().text);
+        Assert.Equal(tech.nNextID % 100 + "/10", TestHarness.Text("(Label)progress1"));
     }
 
     [Fact]

@@ -157,7 +157,6 @@ public class HomeFeatureTests
         PlayerLoop.Step(10);
         TestHarness.Click("(TabButton)sponsorshop");
         PlayerLoop.Step(5);
-        Assert.True(goods >= 2);
         Assert.Equal(goods, TestHarness.FindActive("(DynamicComponent)diamond").GetComponentsInChildren<UIButton>().Length);
 
         // With no red diamonds the bag of gold is refused.

@@ -11,8 +11,7 @@ public class HomeTests
         Assert.Equal(eGameState.Home, ClientMain.GetInst().GetCurrentState());
         Assert.NotNull(TestHarness.FindActive("panel_ui_home"));
         Assert.NotNull(TestHarness.FindActive("(Button)pause"));
-        AvatarData avatar = TestHarness.Hero;
-        Assert.Equal(avatar.Level.ToString(), TestHarness.FindActive("(Label)level").GetComponent<UILabel>().text);
+        Assert.Equal(TestHarness.Hero.Level.ToString(), TestHarness.Text("(Label)level"));
         // The town's npcs stand where their rows put them.
         Assert.NotNull(SingletonObject<CHomeNpc>.GetInst().GetNpcTrans(1019));
         Assert.NotNull(TestHarness.FindActive("1019"));

@@ -24,8 +24,7 @@ public class MessageBoxTests
         PlayerLoop.Step(15);
 
         Assert.True(box.IsOpen);
-        GameObject text = TestHarness.FindActive("(Label)msg_text");
-        Assert.Equal("Saved to the cloud.", text.GetComponent<UILabel>().text);
+        Assert.Equal("Saved to the cloud.", TestHarness.Text("(Label)msg_text"));
         Assert.Null(TestHarness.FindActive("(Button)msg_cancel"));
 
         TestHarness.Click("(Button)msg_ok");
@@ -48,13 +47,13 @@ public class MessageBoxTests
 
         TestHarness.Click("(Button)msg_ok");
         Assert.Empty(clicks);
-        Assert.Equal("first", TestHarness.FindActive("(Label)msg_text").GetComponent<UILabel>().text);
+        Assert.Equal("first", TestHarness.Text("(Label)msg_text"));
 
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");
         Assert.Equal(new[] { PopFrameMediator.ClickType.clickOk }, clicks);
         Assert.True(box.IsOpen);
-        Assert.Equal("second", TestHarness.FindActive("(Label)msg_text").GetComponent<UILabel>().text);
+        Assert.Equal("second", TestHarness.Text("(Label)msg_text"));
 
         PlayerLoop.Step(15);
         TestHarness.Click("(Button)msg_ok");

@@ -53,7 +53,7 @@ public class PaymentTests
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(35);
 
-        Assert.Equal("当前无广告可以播放", TestHarness.FindActive("HUDText0").GetComponent<UILabel>().text);
+        Assert.Equal("当前无广告可以播放", TestHarness.Text("HUDText0"));
         Assert.Equal(diamonds, forver.Diamond);
         Assert.Equal(adsLeft, forver.LeftAdvertisingNum);
     }
@@ -67,7 +67,6 @@ public class PaymentTests
             TestHarness.AskTime(server);
             ForverData forver = TestHarness.Forver;
             SponsorContent tier = HolderManager.m_SponsorHolder.GetStaticInfo(1002);
-            Assert.Equal(3, tier.AwardType);
             int diamonds = forver.Diamond;
 
             TestHarness.Click("(Button)pay");

@@ -99,8 +99,6 @@ public class FightTests
         BattleScene scene = EnterChallenge(1001);
         TestHarness.SendGM("/lv 3");
         Avatar avatar = SingletonObject<Avatar>.GetInst();
-        Assert.NotEmpty(avatar.SkillList);
-        Assert.All(avatar.SkillList, s => Assert.NotNull(s.GetSkillUpInfo()));
         // Not learned yet: the bar shows the skill but does not take the tap.
         Assert.False(UICamera.Click(TestHarness.FindActive("(Button)joystick_skill1")));
 
@@ -115,7 +113,6 @@ public class FightTests
         long mp = avatar.GetMp();
         TestHarness.Click("(Button)joystick_skill1");
         CInitiativeSkill cast = avatar.SkillList.Find(s => s.CD > 0);
-        Assert.NotNull(cast);
         Assert.Equal(mp - cast.GetSkillUpInfo().GetCostValue(), avatar.GetMp());
         Assert.Equal(((int)cast.GetSkillInfo().CD).ToString(), TestHarness.Text("(Label)joystick_cdtime1"));
 

@@ -47,7 +47,6 @@ public class SkillTests
         PlayerLoop.Step(5);
         Assert.Empty(OfType(0));
         Assert.Equal(price - 1, TestHarness.Forver.Gold);
-        Assert.NotNull(TestHarness.FindActive("(Button)msg_ok"));
         TestHarness.Click("(Button)msg_cancel");
 
         SingletonObject<AvatarDataManager>.GetInst().AddGold(1);

@@ -52,7 +52,7 @@ public class AchieveUnLockMediator : BaseMediator
                 Close();
             }
         }
-        if (Input.touchCount > 0 && !m_isTouch)
+        if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && !m_isTouch)
         {
             m_isTouch = true;
             m_bIsClick = true;
@@ -133,6 +133,10 @@ public class AchieveUnLockMediator : BaseMediator
         if (_sprFrameBg.EffectObj != null)
         {
             _sprFrameBg.ReleaceParticle(eObjectDestroyType.Memory);
+        }
+        if (_sprFrameBg2.EffectObj != null)
+        {
+            _sprFrameBg2.ReleaceParticle(eObjectDestroyType.Memory);
         }
         if (m_unlockllist.Count > 0)
         {

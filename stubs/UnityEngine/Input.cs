@@ -13,6 +13,9 @@ namespace UnityEngine
 
         public static int touchCount { get { return 0; } }
 
+        /// <summary>No touch is ever down (touchCount is 0), so no index is valid.</summary>
+        public static Touch GetTouch(int index) { throw new System.ArgumentOutOfRangeException(nameof(index)); }
+
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
@@ -46,5 +49,12 @@ namespace UnityEngine
             s_Up.Clear();
             mousePosition = Vector3.zero;
         }
+    }
+
+    public enum TouchPhase { Began }
+
+    public struct Touch
+    {
+        public TouchPhase phase { get; set; }
     }
 }

@@ -815,7 +815,7 @@ public class Avatar : BaseBattlePlayer
 
         for (int i = 0, iMax = removeList.Count; i < iMax; i++)
         {
-            m_unActiveSkillList.Remove(removeList[i]);
+            RemoveUnActiveSkill((int)removeList[i].GetSkillUpID());
         }
 
         m_jewelSkillUpList.Clear();
@@ -972,12 +972,12 @@ public class Avatar : BaseBattlePlayer
                         Monster monster = (Monster)c.Value;
                         if (monster.SummonerNpc == (CBaseNpc)this)
                         {
-                            monster.AddUnActiveSkill(skillUp.SummonSkillID, Level);
+                            monster.AddUnActiveSkill(skillUp.SummonSkillID, nLevel);
                         }
                     }
                     else if (c.Value.NpcSort == eNpcSort.Mercenary)
                     {
-                        c.Value.AddUnActiveSkill(skillUp.SummonSkillID, Level);
+                        c.Value.AddUnActiveSkill(skillUp.SummonSkillID, nLevel);
                     }
                 }
             }
@@ -1001,12 +1001,12 @@ public class Avatar : BaseBattlePlayer
                     Monster monster = (Monster)c.Value;
                     if (monster.SummonerNpc == (CBaseNpc)this)
                     {
-                        monster.AddUnActiveSkill(skillupLoader.SummonSkillID, Level);
+                        monster.AddUnActiveSkill(skillupLoader.SummonSkillID, nLevel);
                     }
                 }
                 else if (c.Value.NpcSort == eNpcSort.Mercenary)
                 {
-                    c.Value.AddUnActiveSkill(skillupLoader.SummonSkillID, Level);
+                    c.Value.AddUnActiveSkill(skillupLoader.SummonSkillID, nLevel);
                 }
             }
         }

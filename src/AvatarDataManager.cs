@@ -1749,11 +1749,11 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
         }
         CurrPhypleMapItemID = id;
         double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(0, eTarotEffectType.SpaceEvent) * 10000;
-        if (UnityEngine.Random.Range(0, 10000) <= CDNData.SpaceEventOdds + num2)
+        if (UnityEngine.Random.Range(0, 10000) < CDNData.SpaceEventOdds + num2)
         {
             ExistSpaceCrack = true;
             SingletonObject<MapTrusteeshipManager>.GetInst().SpaceEventNum++;
-            if (UnityEngine.Random.Range(0, 10000) <= CDNData.SpaceShopOdds)
+            if (UnityEngine.Random.Range(0, 10000) < CDNData.SpaceShopOdds)
             {
                 ExistSpaceBusinessman = true;
             }

@@ -50,6 +50,7 @@ public class BTNode
 					else if (null == pParent)
                     {
                         state = BTExcutionState.DONE;
+                        return;
                     }
                     else if (pParent.nodeType == BTNodeType.SELECTOR)
                     {
@@ -267,7 +268,7 @@ public class CSimpleFSM
 	{
 		if (_paramTableSnapshots.Contains(name))
 		{
-			_paramTable = (Hashtable)_paramTableSnapshots[name];
+			_paramTable = (Hashtable)((Hashtable)_paramTableSnapshots[name]).Clone();
 			return true;
 		}
 			
@@ -425,6 +426,8 @@ public class CSimpleFSM
         _currentState = null;
 
         _initAction = null;
+        _preUpdate = null;
+        _lateUpadate = null;
         _transitions.Clear();
         _entrys.Clear();
         _exits.Clear();

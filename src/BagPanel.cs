@@ -480,7 +480,16 @@ public class BagPanel : BaseBag
                             {
                                 success = UeItem(byUseType, itemContent);
                             }
+                            if (m_selectItemElement == null || m_selectItemElement.packItemInfo == null || m_selectItemElement.packItemInfo.Num <= 0)
+                            {
+                                SelectItem(null);
+                            }
+                            if (!success)
+                            {
+                                SetUseState(eBagUseState.Use);
+                            }
                         });
+                    return;
                 }
 		        else
 		        {

@@ -310,6 +310,8 @@ public abstract class BaseBag
 				}
 			}
 		}
+		packScrollView.RemoveItem(itemData);
+		UpdateBagNum();
 	}
 
 	public void ReplaceItem(ItemData itemData, ItemData replaceData)
@@ -368,6 +370,10 @@ public abstract class BaseBag
 					}
 					break;
 				case eBagSort.Map:
+					if (staticInfo.Sort != 10 && staticInfo.ScriptID != 25)
+					{
+						return false;
+					}
 					if (staticInfo.Sort != 10 && staticInfo.ScriptID == 25)
 					{
 						string[] array = staticInfo.ScriptArg.Split('$');

@@ -417,14 +417,16 @@ public class BaseItemTip : BaseMediator
                     }
 
                     int addHeight = 0;
+                    int suitOffset = 0;
                    
                     foreach (KeyValuePair<int, List<int>> pair in commonSuitIDs)
                     {
                         SuitTipComponent tipComp = new SuitTipComponent(m_suitComonent);
-                        tipComp.SetPosition(new Vector3(0, -addHeight, 0));
+                        tipComp.SetPosition(new Vector3(0, -suitOffset, 0));
                         addHeight = 0;
                         tipComp.SetSuitInfo(pair.Key, pair.Value, ref addHeight);
                         extraHeight += addHeight;
+                        suitOffset += addHeight;
                     }
 
                     if (data.ItemAttrCount > 0)
@@ -710,7 +712,8 @@ public class BaseItemTip : BaseMediator
                                 }                                
                             }                           
                         }
-                        extraStr = extraStr.Substring(0, extraStr.Length - 1);
+                        if (extraStr.EndsWith(","))
+                            extraStr = extraStr.Substring(0, extraStr.Length - 1);
                         extraStr += ")";
                         extraDesc += extraStr;
                     }

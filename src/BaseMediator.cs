@@ -397,7 +397,7 @@ public abstract class BaseMediator
 		// 播放动画的时候锁死
 		SingletonObject<UIManager>.GetInst().IsLockNGUIEvent(true);
 
-		m_tweenPosition.Begin(m_Obj, m_startPos, m_endPos,
+		m_tweenPosition.Begin(m_Obj, startpos, endpos,
 						MOVE_TIME_OPEN, 0f, AnimationCurveTool.CurveBaseType.SubCurve, UITweener.Method.Linear,
 						UITweener.Style.Once);
 
@@ -562,32 +562,32 @@ public abstract class BaseMediator
 		{
 			if (panelName.Equals("panel_ui_splash"))						// 开机动画界面
 			{
-				Depth = 100;
 				Fixed = true;
+				Depth = 100;
 				PopWindow = true;
 				Fade = false;
 				Collider = true;
 			}
 			else if (panelName.Equals("panel_ui_loading"))					// 缓冲界面 （CG过渡）
 			{
-				Depth = 1;
 				Fixed = true;
+				Depth = 1;
 				PopWindow = true;
 				Fade = false;
 				Collider = true;
 			}
 			else if (panelName.Equals("panel_ui_loadasset"))				// 分卷包界面
 			{
-				Depth = 800;
 				Fixed = true;
+				Depth = 800;
 				PopWindow = true;
 				Fade = false;
 				Collider = true;
 			}
             else if (panelName.Equals("panel_ui_loadassetmsb"))             // 分卷包界面(几个分包)
             {
-                Depth = 999;
                 Fixed = true;
+                Depth = 999;
                 PopWindow = true;
                 Fade = false;
                 Collider = true;

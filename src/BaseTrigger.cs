@@ -1069,6 +1069,8 @@ public class BaseTrigger
     {
         m_state = eTriggerState.NotStarted;
         m_triggerNum = m_triggerInfo.Num;
+        m_bOtherEffectTriggered = false;
+        m_createMonsterIndex = 0;
         SetTransfornActive(true);
         for (int i = 0, count = m_conditionList.Count; i < count; ++i)
         {

@@ -724,7 +724,7 @@ public class BattleInfoMediator : ResourceMediator {
                             int curWave = SingletonObject<TriggerManager>.GetInst().byCurrWave;
                             str_curWave = "(" + curWave.ToString() + " / " + scene.WinArg[0] + ")";
 
-                            this.lab_battleMode.Text = Common.GetText(1810005) + " : " + Common.GetTextS(1820002, scene.WinArg[0]);
+                            this.lab_battleMode.Text = Common.GetText(1810005) + " : " + Common.GetTextS(1820002, scene.WinArg[0]) + str_curWave;
                             break;
                         case eBattleWinCondition.AppointMonsterNum:
 
@@ -1233,11 +1233,11 @@ public class BattleInfoMediator : ResourceMediator {
 
     public void CreateComboWord(int combo, FlyWordType Type = FlyWordType.ComboWord)
     {
-        string strCombo = combo.ToString();
         if (combo >= 9999)
         {
             combo = 9999;
         }
+        string strCombo = combo.ToString();
 
         if (combo >= this.combos)
         {

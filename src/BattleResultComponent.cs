@@ -203,7 +203,8 @@ public class BattleResultComponent
 		}
 		UITool.LoadSprite(mFrame, "atlas_ui_singlegame", DEFINE.ITEM_FRAME_NAME[quality], false);
 		iconName = icon;
-		UITool.LoadIconTexture(mBackGround, DEFINE.EQUIP_QULITY_ITEM_ICON[quality], eResType.Public);
+		backgroundName = DEFINE.EQUIP_QULITY_ITEM_ICON[quality];
+		UITool.LoadIconTexture(mBackGround, backgroundName, eResType.Public);
 		UITool.LoadIconTexture(mIcon, iconName, eResType.ItemOrEquip, LoadIconCallBack);
 		if(null != mItemClick)
 		{
@@ -285,7 +286,7 @@ public class BattleResultComponent
 		mBackGround.texture = null;
 
 		UITool.ReleaseTexture(backgroundName, eResType.Public);
-		UITool.ReleaseTexture(iconName, eResType.HeadIcon);
-		UITool.ReleaseTexture(headName, eResType.ItemOrEquip);
+		UITool.ReleaseTexture(iconName, eResType.ItemOrEquip);
+		UITool.ReleaseTexture(headName, eResType.HeadIcon);
 	}
 }

@@ -456,7 +456,7 @@ public class BattleResultWinMediator : BaseMediator
                     else if (itemId / 10000000 == 3)
                     {
 
-                        ItemData data = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)count, itemId, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level);
+                        ItemData data = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)list[1], itemId, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level);
                         m_itemList.Add(data);
                         SingletonObject<HUDAwardMediator>.GetInst().ShowAward(data.ItemID, data.Quality, 1);
                         SingletonObject<ItemManager>.GetInst().AddEquip(data);

@@ -154,7 +154,13 @@ public class BattleScene : CBaseScene
 				ForverFightContent content = dic[sID];
 
 				int count = UnityEngine.Random.Range(2,4);
-				if(content.MonsterList.Count < count)
+				List<int> validIDs = new List<int>();
+				foreach(int mid in content.MonsterList)
+				{
+					if(mid != 0 && !validIDs.Contains(mid))
+						validIDs.Add(mid);
+				}
+				if(validIDs.Count < count)
 				{
 					foreach(int mid in content.MonsterList)
 					{
@@ -167,7 +173,7 @@ public class BattleScene : CBaseScene
 					for(int i= 0; i < count; i++)
 					{
 						int next = UnityEngine.Random.Range(0,content.MonsterList.Count);
-						while(m_forverMonsterList.Contains(content.MonsterList[next]))
+						while(content.MonsterList[next] == 0 || m_forverMonsterList.Contains(content.MonsterList[next]))
 						{
 							next = UnityEngine.Random.Range(0,content.MonsterList.Count);
 						}
@@ -568,6 +574,7 @@ public class BattleScene : CBaseScene
 
     public void RmoveAllMonster()
     {
+        List<CBaseNpc> released = new List<CBaseNpc>();
         for (int i = 0, nCount = m_npcAddList.Count; i < nCount; ++i)
         {
             if (m_npcAddList[i].NpcSort != eNpcSort.Monster && m_npcAddList[i].NpcSort != eNpcSort.Ghost)
@@ -580,8 +587,9 @@ public class BattleScene : CBaseScene
                 continue;
 
             m_npcAddList[i].Release(eObjectDestroyType.Memory);
+            released.Add(m_npcAddList[i]);
         }
-        m_npcAddList.Clear();
+        m_npcAddList.RemoveAll(released.Contains);
 
         foreach (KeyValuePair<uint, CBaseNpc> kv in m_npcDict)
         {
@@ -1465,7 +1473,7 @@ public class BattleScene : CBaseScene
 
     private void DelayRemoveNpc(uint id)
     {
-        if (m_npcDict != null && m_npcDict.Count > 0)
+        if (m_npcDict != null)
         {
             if (m_npcDict.ContainsKey(id))
             {

@@ -53,6 +53,8 @@ public class BeiDongComponent
 			this.m_skillTexture.texture = null;
 			this.m_skillTexture.Material = null;
 			this.lab_level.Text = string.Empty;
+			this.btn_skill.Index = string.Empty;
+			this.m_skillData = null;
 			this.m_skillTexture.ReleaceParticle(eObjectDestroyType.Memory);
 			return;
 		}

@@ -50,9 +50,10 @@ public class CBarMovement : MonoBehaviour
         if (immediatly)
         {
             this._startExp = totalExp;
-            this._currExp = this._startExp;
+            this._currExp = -1;
             this._totalExp = this._startExp;
             this._currLevel = level;
+            this._resultLevel = level;
         }
         else
         {
@@ -126,7 +127,8 @@ public class CBarMovement : MonoBehaviour
             }
             if (this._currLevel > oldLevel && null != levelupCallback)
             {
-                levelupCallback(this._currLevel);
+                for (int lv = oldLevel + 1; lv <= this._currLevel; lv++)
+                    levelupCallback(lv);
             }
 
         }

@@ -47,6 +47,11 @@ public class CBaseScene
     private stSceneFog m_pFog;
 
     /// <summary>
+    /// 场景雾是否开启
+    /// </summary>
+    private bool m_fogEnabled = true;
+
+    /// <summary>
     /// 场景lightmap
     /// </summary>
     private LightmapData[] m_lightmapData = null;
@@ -281,6 +286,7 @@ public class CBaseScene
 
         //设置场景的mapLight
         m_pFog = new stSceneFog();
+        m_fogEnabled = RenderSettings.fog;
         m_pFog.m_mode = RenderSettings.fogMode;
         m_pFog.m_color = RenderSettings.fogColor;
         m_pFog.m_density = RenderSettings.fogDensity;
@@ -443,6 +449,7 @@ public class CBaseScene
     public void ExitUIScene()
     {
         SetFog(m_pFog);
+        RenderSettings.fog = m_fogEnabled;
         ResetLightmap();
         if (m_pUIScene.pScene != null)
         {
@@ -515,6 +522,12 @@ public class CBaseScene
     private void LoadLightmapCompleted(string interim, UnityEngine.Object asset)
     {
         LightMapAsset lightmap = asset as LightMapAsset;
+        if (lightmap == null)
+        {
+            SingletonObject<UIManager>.GetInst().IsLockNGUIEvent(false);
+            m_uiSceneState = eUISceneState.None;
+            return;
+        }
         int length = lightmap.lightmapFar.Length;
         LightmapData[] datas = new LightmapData[length];
         for (int i = 0; i < length; i++)

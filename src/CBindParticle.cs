@@ -107,8 +107,9 @@ public class CBindParticle : CParticle
 
     public override void Remove(Type type = null)
     {
+        bool bLastUser = m_ParentClone != null && m_ParentClone.transform.childCount <= ((m_ParticleObj != null && m_ParticleObj.transform.parent == m_ParentClone.transform) ? 1 : 0);
         base.Remove(type);
-        if (m_ParentClone != null)
+        if (m_ParentClone != null && bLastUser)
             GameObject.Destroy(m_ParentClone);
     }
 }

@@ -337,10 +337,13 @@ public class CButton : CElementBase
 		if (this.MyButton == null)return;
 		if (bGray)
 		{
-			this.defaultColor = this.MyButton.defaultColor;
-			this.disabledColor = this.MyButton.disabledColor;
-			this.hover = this.MyButton.hover;
-			this.pressed = this.MyButton.pressed;
+			if (this.MyButton.defaultColor != grey)
+			{
+				this.defaultColor = this.MyButton.defaultColor;
+				this.disabledColor = this.MyButton.disabledColor;
+				this.hover = this.MyButton.hover;
+				this.pressed = this.MyButton.pressed;
+			}
 			this.MyButton.defaultColor = grey;
 			this.MyButton.disabledColor = grey;
 			this.MyButton.hover = grey;
@@ -348,8 +351,7 @@ public class CButton : CElementBase
 		}
 		else
 		{
-			// grey has a red of 0, so a saved colour with no red, such as grey saved by greying
-			// twice, comes back with red 1; any other colour with no red is changed the same way.
+			// grey has a red of 0, so any saved colour with no red comes back with red 1.
 			if (defaultColor.r <= 0f) defaultColor.r = 1f;
 			if (disabledColor.r <= 0f) disabledColor.r = 1f;
 			if (hover.r <= 0f) hover.r = 1f;

@@ -67,7 +67,7 @@ public class CDrakEffect : CCameraBase
             m_camStretch = eCameraStretch.BACK;
 
             CCameraBase existCameraEffect = SingletonObject<CCamera>.GetInst().GetExistEffect(eCAMERATYPE.CAMERA_TYPE_DRAG);
-            if (existCameraEffect.IsForward())
+            if (existCameraEffect != null && existCameraEffect.IsForward())
             {
                 SingletonObject<CCamera>.GetInst().ForcePauseCameraEffect(eCAMERATYPE.CAMERA_TYPE_DRAG, null);
             }

@@ -267,9 +267,10 @@ public class CLabel : CElementBase
 	}
     public Vector2 CalculatePrintedSize()
     {
-        // Sets NGUIText's shared width, font size and zero horizontal spacing from this label
-        // before measuring, while its other settings keep whatever they last held. The size is
+        // Loads this label's settings into NGUIText's shared state, then sets width, font size
+        // and zero horizontal spacing before measuring. The size is
         // fontSize divided by pixelDensity and rounded, so 24 at density 2 gives 12.
+        MyLabel.UpdateNGUIText();
         NGUIText.rectWidth = this.MyLabel.width;
         NGUIText.finalSize = Mathf.RoundToInt((float)MyLabel.fontSize / NGUIText.pixelDensity);
         NGUIText.finalSpacingX = 0f;

@@ -199,7 +199,7 @@ public class CNonChaseFlyParticle : CFlyParticle
             {
                 float hAngle = m_VAngle;
                 float vAngle = m_HAngle;
-                trans.rotation *= Quaternion.Euler(Mathf.Clamp(-hAngle, -60.0f, 60.0f), Mathf.Clamp(-vAngle, -60.0f, 60.0f), 0.0f);
+                trans.rotation = Quaternion.LookRotation(m_direction) * Quaternion.Euler(Mathf.Clamp(-hAngle, -60.0f, 60.0f), Mathf.Clamp(-vAngle, -60.0f, 60.0f), 0.0f);
             }
 
             if (m_srcTrans != null)

@@ -59,7 +59,7 @@ public class CParticle
         m_fLastTime = m_pParticleInfo.LastTime;
         m_delayTime = m_pParticleInfo.DelayTime;
         m_affectedByTimeScale = m_pParticleInfo.AffectedByTimeScale;
-        if (originTime != m_fLastTime || m_affectedByTimeScale)
+        if ((originTime != m_fLastTime || m_affectedByTimeScale) && m_fLastTime > 0)
             m_fSpeed = originTime / m_fLastTime;
         else
             m_fSpeed = 1.0f;
@@ -140,11 +140,11 @@ public class CParticle
             m_particleStructs = new ParticleStruct[m_particleSystemCount];
             for (int i = 0; i < m_particleSystemCount; i++)
             {
+                m_particleStructs[i].particleSystem = systems[i];
+                m_particleStructs[i].simulationSpace = systems[i].simulationSpace;
                 //特殊的粒子特效受开关控制    1.技能表中配置  2.主角出生特效  3.怪物登场特效
                 if (m_isSpecial || m_bOpen)
                 {
-                    m_particleStructs[i].particleSystem = systems[i];
-                    m_particleStructs[i].simulationSpace = systems[i].simulationSpace;
                     systems[i].GetComponent<Renderer>().enabled = true;                    
                 }
                 //否则直接关闭

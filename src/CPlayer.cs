@@ -212,6 +212,7 @@ public class CPlayer : CBaseHomeAvatar
         if (Common.GetHorizontalDis(target, m_myTrans.position) <= m_selectNpcDistance)
         {
             EnterState(eActionState.Idle);
+            isClickNpc = false;
             CheckIsNpc(mAgentObj);
         }
         else
@@ -643,6 +644,11 @@ public class CPlayer : CBaseHomeAvatar
         if (null == srcAnimator)
         {
             MyLog.LogError(" can not find animator source: " + srcObj.name);
+            return;
+        }
+
+        if (null == m_mercenaryObj || null == m_mercenaryObj.gameCObject)
+        {
             return;
         }
 

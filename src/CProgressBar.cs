@@ -60,6 +60,7 @@ public class CProgressBar : CElementBase
             // stops the tint, clears isValueChange and fires fillFineshed.
             if (MySlider.value < targetValue)
             {
+                this.GetForeground().gameObject.SetActive(true);
                 MySlider.value += Time.deltaTime * speed;
             }
             else
@@ -76,7 +77,10 @@ public class CProgressBar : CElementBase
             // 0 and looptimes drops by one. Once looptimes reaches 0, later calls head for
             // targetValue.
             if (MySlider.value < 1)
+            {
+                this.GetForeground().gameObject.SetActive(true);
                 MySlider.value += Time.deltaTime * speed;
+            }
             else//循环
             {
                 OnFillFineshed();

@@ -39,6 +39,7 @@ public class CUITexture : CElementBase
             }
             Bounds b = collider.bounds;
             b.size = new Vector3(Size.x, Size.y, 1);
+            collider.size = b.size;
 
             spin = m_Obj.GetComponent<SpinWithMouse>();
             if (null == spin)
@@ -85,6 +86,7 @@ public class CUITexture : CElementBase
         else
         {
             collider.enabled = true;
+            spin.enabled = true;
         }
     }
 
@@ -264,7 +266,7 @@ public class CUITexture : CElementBase
     {
         set
         {
-            MyTexture.uvRect = new Rect(0.1f, 0.1f, 0.8f, 0.8f);
+            MyTexture.uvRect = value;
         }
     }
     /// <summary>
@@ -345,11 +347,11 @@ public class CUITexture : CElementBase
         }
         set
         {
-            CheckDrag();
             if (spin.target != value)
             {
                 spin.target = value;
             }
+            CheckDrag();
         }
     }
     /// <summary>

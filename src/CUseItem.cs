@@ -73,6 +73,7 @@ public class CUseItem
     {
         if (null == data)
         {
+            m_itemData = null;
             tex_icon.texture = null;
             lab_num.Text = string.Empty;
             return;

@@ -222,6 +222,7 @@ public class ChallengeComponent
                 if (data.First == 1)
                 {
                     m_awardComponent.ClearItem();
+                    awardList.Clear();
                     for (int i = 0, count = contentTemp.FirstAward.Count; i < count; i++)
                     {
                         ChallengeAward award = new ChallengeAward(m_awardComponent, null, null);
@@ -309,6 +310,7 @@ public class ChallengeComponent
                 forverObj.SetActive(false);
 
                 m_awardComponent.ClearItem();
+                awardList.Clear();
                 for (int i = 0, count = contentTemp.FirstAward.Count; i < count; i++)
                 {
                     ChallengeAward award = new ChallengeAward(m_awardComponent, null, null);
@@ -480,7 +482,7 @@ public class ChallengeComponent
         else
         {
             tex_titleBg.SetGrayscale(false);
-            tex_bg.SetGrayscale(false);
+            tex_bg.SetGrayscale(contentTemp.BattleType == 1 && data.Lock == 1);
 
             btn_explain.SetGrayscale(false);
             btn_explain.EnabledEvent(true);

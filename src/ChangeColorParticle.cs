@@ -27,8 +27,6 @@ public class CChangeColorParticle : CParticle
         }
         if (m_state != eParticleState.WaitToDelete && m_pNpc.IsDead())
         {
-            m_pNpc = null;
-            m_material = null;
             m_state = eParticleState.WaitToDelete;
             SingletonObject<UnityCallBackManager>.GetInst().AddCallBack(3.0f, EffectEnd, null);
         }

@@ -587,11 +587,27 @@ public class CloundMediator : BaseMediator
 
         if (m_upTimer != null)
         {
-            lab_lastUpTime.Text = "[ff2222]" + Common.GetText(6600033) + Common.TimeToString((int)m_upTimer.GetLeftTime()) + "[-]";
+            if (m_upTimer.GetLeftTime() <= 0)
+            {
+                m_upTimer = null;
+                lab_lastUpTime.Text = Common.GetText(6600044);
+            }
+            else
+            {
+                lab_lastUpTime.Text = "[ff2222]" + Common.GetText(6600033) + Common.TimeToString((int)m_upTimer.GetLeftTime()) + "[-]";
+            }
         }
         if(m_downTimer != null)
         {
-            lab_lastDownTime.Text = "[ff2222]" + Common.GetText(6600034) + Common.TimeToString((int)m_downTimer.GetLeftTime()) + "[-]";
+            if (m_downTimer.GetLeftTime() <= 0)
+            {
+                m_downTimer = null;
+                lab_lastDownTime.Text = Common.GetText(6600045);
+            }
+            else
+            {
+                lab_lastDownTime.Text = "[ff2222]" + Common.GetText(6600034) + Common.TimeToString((int)m_downTimer.GetLeftTime()) + "[-]";
+            }
         }
     }
 }

@@ -23,6 +23,10 @@ public class EquipComponent : BaseEquipComponent
     public override void SetEquipInfo(ItemData data)
     {
         m_itemData = data;
+        if (spr_quality != null) spr_quality.SetGrayscale(false);
+        if (tex_icon != null) tex_icon.SetGrayscale(false);
+        if (tex_quality_bg != null) tex_quality_bg.SetGrayscale(false);
+        if (spr_defaultBg != null) spr_defaultBg.SetGrayscale(false);
         btn_equip.ReleaceParticle(eObjectDestroyType.Memory);
         spr_quality.SetAlpha(1);
         TweenAlpha tweenAlpha = spr_quality.ElementObj.GetComponent<TweenAlpha>();

@@ -116,12 +116,13 @@ public class EquipRemakeMediator : ResourceMediator
         if (state)
         {
             m_remakeType = eEquipRemakeType.Chongzhu;
+            ItemData selectItem = m_selectItem;
 
             Reset();
             btn_remake.Text = Common.GetText(3500048);
-            if (m_selectItem != null)
+            if (selectItem != null)
             {
-                SetSelectItem(m_selectItem);
+                SetSelectItem(selectItem);
             }
             lab_chongzhuTip.Text = Common.GetText(3500050);
             obj_cz_fm.SetActive(true);
@@ -134,12 +135,13 @@ public class EquipRemakeMediator : ResourceMediator
         if (state)
         {
             m_remakeType = eEquipRemakeType.Fumo;
+            ItemData selectItem = m_selectItem;
 
             Reset();
             btn_remake.Text = Common.GetText(3500049);
-            if (m_selectItem != null)
+            if (selectItem != null)
             {
-                SetSelectItem(m_selectItem);
+                SetSelectItem(selectItem);
             }
             lab_chongzhuTip.Text = string.Empty;
             obj_cz_fm.SetActive(true);
@@ -151,11 +153,12 @@ public class EquipRemakeMediator : ResourceMediator
         if (state)
         {
             m_remakeType = eEquipRemakeType.Tilian;
+            ItemData selectItem = m_selectItem;
             Reset();
             btn_remake.Text = Common.GetText(3500059);
-            if (m_selectItem != null)
+            if (selectItem != null)
             {
-                SetSelectItem(m_selectItem);
+                SetSelectItem(selectItem);
             }
             lab_tilianTip.Text = Common.GetText(3500058);
             UpdateTilianOdds();
@@ -591,7 +594,7 @@ public class EquipRemakeMediator : ResourceMediator
             }
             spr_price.ElementObj.SetActive(true);
             int price = SingletonObject<ItemManager>.GetInst().GetChongzhuPrice(m_selectItem);
-            if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+            if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
             {
                 lab_price.Text = "[ff2222]"+price.ToString()+ "[-]";
             }
@@ -615,7 +618,7 @@ public class EquipRemakeMediator : ResourceMediator
             }
             spr_price.ElementObj.SetActive(true);
             int price = SingletonObject<ItemManager>.GetInst().GetFumoPrice();
-            if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+            if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
             {
                 lab_price.Text = "[ff2222]" + price.ToString() + "[-]";
             }
@@ -634,7 +637,7 @@ public class EquipRemakeMediator : ResourceMediator
             lab_tilianOdds.SetActive(true);
             spr_price.ElementObj.SetActive(true);
             int price = SingletonObject<ItemManager>.GetInst().GetTilianPrice();
-            if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+            if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
             {
                 lab_price.Text = "[ff2222]" + price.ToString() + "[-]";
             }
@@ -660,7 +663,7 @@ public class EquipRemakeMediator : ResourceMediator
             {
                 bool isenough = true;
                 int price = SingletonObject<ItemManager>.GetInst().GetChongzhuPrice(m_selectItem);
-                if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+                if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
                 {
                     isenough = false;
                 }
@@ -699,7 +702,7 @@ public class EquipRemakeMediator : ResourceMediator
             {
                 bool isenough = true;
                 int price = SingletonObject<ItemManager>.GetInst().GetFumoPrice();
-                if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+                if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
                 {
                     isenough = false;
                 }
@@ -738,7 +741,7 @@ public class EquipRemakeMediator : ResourceMediator
 
             bool isenough = true;
             int price = SingletonObject<ItemManager>.GetInst().GetTilianPrice();
-            if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+            if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
             {
                 isenough = false;
             }

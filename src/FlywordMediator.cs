@@ -251,6 +251,7 @@ public class FlywordMediator:BillboardMediator
                     for(int i=0, icnt = stepWordLen; i<icnt; ++i)
                     {
                         string key2 = key + indexList[i].ToString();
+                        tex = null;
                         if(m_flywordDict.ContainsKey(key2))
                         {
                             tex = m_flywordDict[key2];
@@ -272,6 +273,7 @@ public class FlywordMediator:BillboardMediator
                     for(int i = stepWordLen, icnt = indexList.Count; i < icnt; ++i)
                     {
                         string key2 = key + indexList[i].ToString();
+                        tex = null;
                         if(m_flywordDict.ContainsKey(key2))
                         {
                             tex = m_flywordDict[key2];
@@ -299,6 +301,7 @@ public class FlywordMediator:BillboardMediator
                     for(int i = 0, icnt = indexList.Count; i < icnt; ++i)
                     {
                         string key2 = key + indexList[i].ToString();
+                        tex = null;
                         if(m_flywordDict.ContainsKey(key2))
                         {
                             tex = m_flywordDict[key2];

@@ -302,11 +302,13 @@ public class ForverData:BaseData
     public void RemoveMission(MissionData info, bool save = true)
     {
         bool bHad = false;
+        MissionData had = null;
         foreach (MissionData data in missionList)
         {
             if (data.gameDataStr == info.gameDataStr)
             {
                 bHad = true;
+                had = data;
                 data.IsGetAward = info.IsGetAward;
                 data.Process = info.Process;
                 break;
@@ -314,7 +316,7 @@ public class ForverData:BaseData
         }
         if (bHad)
         {
-            missionList.Remove(info);
+            missionList.Remove(had);
             info.deleteKey();
             if (save)
                 SaveMission();

@@ -76,7 +76,7 @@ public class GMCommand : MonoBehaviour
         else if (m_sCommand.Contains("/extraattr"))
         {
             string[] commands = m_sCommand.Split(' ');
-            if (commands.Length <= 3) return;
+            if (commands.Length <= 2) return;
             int attrType = MyConvert.ToInt32(commands[1]);
             int attrValue = MyConvert.ToInt32(commands[2]);
             SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.AddExtraAttr((eTechAttr)attrType, attrValue);
@@ -392,6 +392,7 @@ public class GMCommand : MonoBehaviour
             string[] commands = m_sCommand.Split(' ');
             if (commands.Length < 2) return;
             MercenaryData mercenaryData = SingletonObject<MercenaryManager>.GetInst().GetCurrFightMercenary();
+            if (mercenaryData == null) return;
             mercenaryData.ClearUnActiveSkill();
             string[] strs = MyConvert.ToString(commands[1]).Split('~');
             foreach (string str in strs)

@@ -106,6 +106,10 @@ public class GodRoadTipMediator : BaseMediator
                     sCondition += Common.GetText(4200004);
                 }
             }
+            else
+            {
+                sCondition += Common.GetText(4200004);
+            }
             lab_condition.Text = sCondition;
             //需要消耗度厄精华瓶
             if (roadTable.CostItemNUm > 0)

@@ -84,8 +84,8 @@ public class GuideManager : SingletonObject<GuideManager>
         {
             return;
         }
-        // Advancing only sets the state to Wait; the next step is then taken up by Update, which
-        // acts on GuideType 2 steps.
+        // Advancing sets the state to Wait and starts the next step through DoGuide; button steps
+        // are then taken up by Update, which acts on GuideType 2 steps.
         m_nCurrGuideID = guide.NextID;
         if(m_nCurrGuideID == 0)
         {
@@ -96,6 +96,7 @@ public class GuideManager : SingletonObject<GuideManager>
         else
         {
             m_state = eGuideState.Wait;
+            DoGuide(m_nCurrGuideID);
         }
     }
 

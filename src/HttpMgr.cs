@@ -373,6 +373,14 @@ public class HttpMgr
 
             try
             {
+                if (_client != null)
+                {
+                    _client.UploadDataCompleted -= client_UploadDataCompleted;
+                    _client.UploadProgressChanged -= client_UploadProgressChanged;
+                    _client.DownloadDataCompleted -= _client_DownloadDataCompleted;
+                    _client.CancelAsync();
+                    _client.Dispose();
+                }
                 _client = new WebClient();
                 _client.Encoding = Encoding.UTF8;
                 time = DateTime.Now.Ticks;
@@ -427,6 +435,7 @@ public class HttpMgr
                 if (TimeSpan.FromTicks(DateTime.Now.Ticks - time).TotalSeconds > C_TIME_OUT)
                 {
                     state = eHttpState.TimeOut;
+                    _error = "请求超时";
                 }
             }
         }
@@ -438,7 +447,7 @@ public class HttpMgr
         {
             if (_callBack != null)
             {
-                _callBack(uid, state, state == eHttpState.Error ? _error : data);
+                _callBack(uid, state, (state == eHttpState.Error || state == eHttpState.TimeOut) ? _error : data);
             }
             if (_client != null)
             {
@@ -509,7 +518,7 @@ public class HttpMgr
                 if (e.Error == null)
                 {
                     byte[] bt = e.Result;
-                    if (_isJson)
+                    if (_isJson && bt.Length >= 3 && bt[0] == 0xEF && bt[1] == 0xBB && bt[2] == 0xBF)
                     {
                         data = Encoding.UTF8.GetString(bt, 3, bt.Length - 3);
                     }

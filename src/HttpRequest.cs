@@ -15,14 +15,14 @@ public class HttpRequest
     {
         try
         {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             if (ServerCertificateValidation)
             {
-                ServicePointManager.ServerCertificateValidationCallback += delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors policyErrors)
+                request.ServerCertificateValidationCallback = delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors policyErrors)
                 {
                     return true;
                 };
             }
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "POST";
             request.ContentType = "application/x-www-form-urlencoded";
             request.ContentLength = Encoding.UTF8.GetByteCount(postData);
@@ -71,22 +71,33 @@ public class HttpRequest
         {
             return;
         }
+        HttpWebResponse response = null;
+        StreamReader sr = null;
+        bool invoked = false;
         try
         {
             HttpWebRequest request = httpData.request;
-            HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(asyncResult);
-            StreamReader sr = new StreamReader(response.GetResponseStream());
+            response = (HttpWebResponse)request.EndGetResponse(asyncResult);
+            sr = new StreamReader(response.GetResponseStream());
             string str = sr.ReadToEnd();
             if (httpData.action != null)
             {
+                invoked = true;
                 httpData.action.Invoke(str, string.Empty);
             }
-            response.Close();
-            sr.Close();
         }
         catch (Exception e)
         {
             Debug.LogError("ResponesProceed Exception:" + e);
+            if (!invoked && httpData.action != null)
+            {
+                httpData.action.Invoke(string.Empty, e.Message);
+            }
+        }
+        finally
+        {
+            if (sr != null) sr.Close();
+            if (response != null) response.Close();
         }
     }    
 
@@ -97,14 +108,14 @@ public class HttpRequest
     {
         try
         {
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             if (ServerCertificateValidation)
             {
-                ServicePointManager.ServerCertificateValidationCallback += delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors policyErrors)
+                request.ServerCertificateValidationCallback = delegate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors policyErrors)
                 {
                     return true;
                 };
             }
-			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.ProtocolVersion = HttpVersion.Version10;
             HttpData httpData = new HttpData();
             httpData.request = request;
@@ -182,10 +193,11 @@ public class HttpRequest
 		HttpWebRequest request = httpData.request;
 		if (request != null)
 		{
+			WebResponse webResponse = null;
 			try
 			{
 				Stream responseStream = null;
-				WebResponse webResponse = request.EndGetResponse(ar);
+				webResponse = request.EndGetResponse(ar);
 				if (webResponse != null)
 				{
 					responseStream = webResponse.GetResponseStream();
@@ -212,6 +224,10 @@ public class HttpRequest
 			catch (System.Exception e)
 			{
 				Debug.LogError("e:" + e);
+			}
+			finally
+			{
+				if (webResponse != null) webResponse.Close();
 			}
 
 		}

@@ -252,12 +252,18 @@ public class ItemData : BaseData
     {
         get
         {
-            pos = GameDataManager.GetIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, false);
+            if (!string.IsNullOrEmpty(gameDataStr))
+            {
+                pos = GameDataManager.GetIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, false);
+            }
             return pos;
         }
         set
         {
-            GameDataManager.SaveIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, value, false, false);
+            if (!string.IsNullOrEmpty(gameDataStr))
+            {
+                GameDataManager.SaveIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, value, false, false);
+            }
             pos = value;
         }
     }
@@ -488,13 +494,13 @@ public class ItemData : BaseData
             HasHole = byHasHole;
             JewelID = nJewelID;
             FumoNum = byFumo;
-            IsSpecial = isSpecial;
             Exp = exp;
         }
         Num = nNum;
         Quality = byQuality;
         Pos = pos;
         IsLocked = isLocked;
+        IsSpecial = isSpecial;
         if (ItemAttrList.Count > 0)
         {
             for (int i = 0; i < ItemAttrList.Count; i++)

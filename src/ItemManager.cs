@@ -851,9 +851,9 @@ public class ItemManager : SingletonObject<ItemManager>
                                 ItemContent staticInfo5 = HolderManager.m_ItemHolder.GetStaticInfo(num39);
                                 if (staticInfo5 != null)
                                 {
-                                    AddItem(num39, num40);
-                                    HUDAwardMediator.GetInst().ShowAward(num39, staticInfo5.Quality, (long)num);
-                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData);
+                                    ItemData itemData9 = AddItem(num39, num40);
+                                    HUDAwardMediator.GetInst().ShowAward(num39, staticInfo5.Quality, (long)num40);
+                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData9);
                                 }
                             }
                             i++;
@@ -2452,7 +2452,7 @@ public class ItemManager : SingletonObject<ItemManager>
             int index = UnityEngine.Random.Range(0, list.Count);
             num = list[index];
         }
-        ItemData itemData = this.CreateEquip((byte)quality, num, nLevel, save, 0, null, true);
+        ItemData itemData = this.CreateEquip((byte)quality, num, nLevel, false, 0, null, save);
         return itemData;
     }
 

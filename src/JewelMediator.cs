@@ -101,7 +101,7 @@ public class JewelMediator : ResourceMediator
         int wId = m_selectJewel.ItemID;
         int num = GetJewelNum();
         int price = SingletonObject<ItemManager>.GetInst().GetHechengPrice(m_selectJewel);
-        SingletonObject<AvatarDataManager>.GetInst().AddGold(-price, true, false);
+        SingletonObject<AvatarDataManager>.GetInst().AddGold(-price * num, true, false);
         SingletonObject<ItemManager>.GetInst().CostItem(44000032, num, true);
         SingletonObject<ItemManager>.GetInst().CostItem(wId, num, true);
         int odds = SingletonObject<ItemManager>.GetInst().GetHechengOdds(num);
@@ -569,7 +569,7 @@ public class JewelMediator : ResourceMediator
         {
             enough = true;
         }
-        if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+        if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
         {
             lab_price.Text = "[ff2222]" + price.ToString() + "[-]";
         }

@@ -157,7 +157,7 @@ public class EquipmentTests
         Assert.Equal(gold - Items.GetInlayPrice(helm), TestHarness.Forver.Gold);
         TestHarness.Click("(Button)back"); // to the strengthening screen
 
-        // Fusing: a book for each gem put in, and the row's price.
+        // Fusing: a book and the price for each gem put in, as the price label shows.
         gold = TestHarness.Forver.Gold;
         int price = Items.GetHechengPrice(Items.FindItem(Ruby));
         Assert.True(UICamera.Click(TestHarness.InRow("panel_ui_equipstrength", "(Label)title", Common.GetText(LanguageManager.TEXT_3500005), "(Texture)bg")));
@@ -172,7 +172,7 @@ public class EquipmentTests
 
         Assert.Equal(0, Items.GetItemNum(Book));
         Assert.Equal(0, Items.GetItemNum(Ruby));
-        Assert.Equal(gold - price, TestHarness.Forver.Gold);
+        Assert.Equal(gold - price * 3, TestHarness.Forver.Gold);
         Assert.Equal(1, Items.GetItemNum(Ruby + 1));
     }
 

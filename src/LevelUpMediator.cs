@@ -30,7 +30,7 @@ public class LevelUpMediator : BaseMediator
     public override void Close(CButton source = null)
     {
         base.Close(source);
-        mLevel[1].ReleaceParticle(eObjectDestroyType.Memory);
+        mLevel[0].ReleaceParticle(eObjectDestroyType.Memory);
     }
 
     public override void Update()

@@ -56,6 +56,13 @@ public class LoginManager : SingletonObject<LoginManager>
                 }
             }
         }
+        else
+        {
+            if (m_completeCallback != null)
+            {
+                m_completeCallback(-1);
+            }
+        }
     }
 
     public void Login(string account, string password, Action<int> completeCallback)
@@ -122,6 +129,20 @@ public class LoginManager : SingletonObject<LoginManager>
                     m_completeCallback(-2);
                 }
             }
+            else
+            {
+                if (m_completeCallback != null)
+                {
+                    m_completeCallback(-1);
+                }
+            }
+        }
+        else
+        {
+            if (m_completeCallback != null)
+            {
+                m_completeCallback(-1);
+            }
         }
     }
 
@@ -166,6 +187,13 @@ public class LoginManager : SingletonObject<LoginManager>
                 {
                     m_completeCallback(-1);
                 }
+            }
+        }
+        else
+        {
+            if (m_completeCallback != null)
+            {
+                m_completeCallback(-1);
             }
         }
     }
@@ -234,6 +262,20 @@ public class LoginManager : SingletonObject<LoginManager>
                 {
                     m_completeCallback(-4);
                 }
+            }
+            else
+            {
+                if (m_completeCallback != null)
+                {
+                    m_completeCallback(-1);
+                }
+            }
+        }
+        else
+        {
+            if (m_completeCallback != null)
+            {
+                m_completeCallback(-1);
             }
         }
     }

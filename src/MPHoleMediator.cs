@@ -133,6 +133,8 @@ public class HoleMediator : ResourceMediator
             lab_tip.Text = Common.GetText(3500046);
             UITool.LoadIconTexture(tex_jewelBg, "btn_craftsman_floor2", eResType.Public);
             tex_jewel.texture = null;
+            m_selectJewel = null;
+            m_selectItem = null;
 
             m_holeParentComponent.ClearItem();
             m_inlayParentComponent.ClearItem();
@@ -482,7 +484,7 @@ public class HoleMediator : ResourceMediator
             default: break;
         }
 
-        if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+        if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
         {
             lab_price.Text = "[ff2222]" + price + "[-]";
         }

@@ -149,6 +149,7 @@ public class EquipmentTests
 
         gold = TestHarness.Forver.Gold;
         TestHarness.Click("(Toggle)inlay");
+        PlayerLoop.Step(10); // the tab starts with nothing chosen: the helm is chosen again, not double clicked
         TestHarness.Click("(Toggle)item1");
         TestHarness.Click("(Toggle)item2");
         TestHarness.Click("(Button)hole");

@@ -32,7 +32,7 @@ public class MapTrusteeshipPanel : BaseBag
 
     void OnClickGetIn(CButton button)
     {
-        if (m_selectItemElement == null)
+        if (m_selectItemElement == null || m_selectItemElement.packItemInfo == null)
         {
             return;
         }

@@ -19,6 +19,7 @@ public class MercenaryData : BaseData
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_MERCENARY_EXP);
 
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_MERCENARY_UNACTIVE_SKILL);
+        GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_MERCENARY_UNACTIVE_UP);
         
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_MERCENARY_HP);
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_MERCENARY_ATTACK);

@@ -132,8 +132,8 @@ public class MissionComponent
         int nMissionLottery = SingletonObject<MissionManager>.GetInst().GetMissionLotteryMoney(missionInfo);
 
         // 显示奖励
-        missionReward1.Text = nMissionExp.ToString();
-        missionReward2.Text = nMissionGold.ToString();
+        missionReward1.Text = nMissionGold.ToString();
+        missionReward2.Text = nMissionExp.ToString();
         missionReward3.Text = nMissionLottery.ToString();
 
         // 根据任务等级设置背景

@@ -22,6 +22,8 @@ public class MissionData : BaseData
 		GameDataManager.DeleteKey (gameDataStr + GameDataString.GAMEDATA_FORVERDATA_MISSION_PROCESS);
 		GameDataManager.DeleteKey (gameDataStr + GameDataString.GAMEDATA_FORVERDATA_MISSION_GETAWARD);
         GameDataManager.DeleteKey (gameDataStr + GameDataString.GAMEDATA_FORVERDATA_MISSION_QUALITY);
+		nMissionID = 0;
+		byQuality = 0;
 	}
 	#region 访问和修改函数
 

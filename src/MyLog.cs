@@ -160,7 +160,7 @@ public class MyLog : MonoBehaviour
             if (m_logQueue.Contains(eachLog)) return;
             //重复的log 不添加到队列中，这样在下次发生不同的log，也好立刻保存到日志中
             //比如多个相同的 Invalid shader 的log
-            if (m_logHistoryList.Contains(eachLog)) return;
+            if (m_logHistoryList.Contains(new LogStruct(null, l, s, t))) return;
             m_logQueue.Enqueue(eachLog);
         }
         catch

@@ -56,7 +56,8 @@ public class MylogRendFile
                 }
             }
         }
-        m_Stream.Close();
+        if (m_Stream != null)
+            m_Stream.Close();
         m_Stream = null;
     }
 
@@ -67,6 +68,8 @@ public class MylogRendFile
         do
         {
             line = m_Stream.ReadLine();
+            if (line == null)
+                break;
             // Each substring offset equals its marker's length. For example, "[LogType]:Exception"
             // yields "Exception" for Enum.Parse, and a type that will not parse is swallowed and
             // leaves the default.
@@ -117,6 +120,6 @@ public class MylogRendFile
             }
         } while (m_isDispose == false && m_Stream.EndOfStream == false && !string.IsNullOrEmpty(line) && line != "\r\n" && line != "\n");
 
-        return m_Stream.EndOfStream;
+        return line != null;
     }
 }

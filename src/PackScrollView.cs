@@ -168,7 +168,7 @@ public class PackScrollView : UIScrollView
         {
             return;
         }
-        relative.y = Mathf.Clamp(-50, relative.y, 50);
+        relative.y = Mathf.Clamp(relative.y, -50, 50);
         if (relative.y > 150) relative.y = 150;
         if (relative.y < -150) relative.y = -150;
 

@@ -1020,6 +1020,10 @@ public class PauseGameMediator : BaseMediator
                 cb_gold.IsChecked = ((autoSellQuality & 16) == 16);
                 //神话属性
                 cb_drakgold.IsChecked = ((autoSellQuality & 32) == 32);
+                //传世属性
+                cb_red.IsChecked = ((autoSellQuality & 64) == 64);
+                //至圣属性
+                cb_fruit.IsChecked = ((autoSellQuality & 128) == 128);
                 break;
             case ePauseGameState.CDK:
                 m_gameSettingObj.SetActive(false);

@@ -560,9 +560,9 @@ public class PlayerInfoMediator : ResourceMediator
 
     void ReleaseAvatar()
     {
-        if (avatarLoad != null && avatarLoad.avatarObj != null)
+        if (avatarLoad != null)
         {
-            BoxCollider boxCollider = avatarLoad.avatarObj.GetComponent<BoxCollider>();
+            BoxCollider boxCollider = avatarLoad.avatarObj != null ? avatarLoad.avatarObj.GetComponent<BoxCollider>() : null;
             if (boxCollider != null)
             {
                 UnityEngine.Object.Destroy(boxCollider);

@@ -3,6 +3,7 @@ using UnityEngine;
 public class ProjectorTexture 
 {
     private RenderTexture _RenderTexture;
+    private Camera _Camera;
 
     public ProjectorTexture(Camera camera,int size)
     {
@@ -15,6 +16,7 @@ public class ProjectorTexture
         _RenderTexture.useMipMap = false;
 
         camera.targetTexture = _RenderTexture; 
+        _Camera = camera;
     }
 
     public Texture GetTexture()
@@ -29,6 +31,14 @@ public class ProjectorTexture
 
     public void Release()
     { 
+        if (_RenderTexture != null)
+        {
+            if (_Camera != null && _Camera.targetTexture == _RenderTexture)
+                _Camera.targetTexture = null;
+            _RenderTexture.Release();
+            Object.Destroy(_RenderTexture);
+        }
+        _Camera = null;
         _RenderTexture = null;
     }
 

@@ -316,6 +316,10 @@ namespace UnityEngine
         {
             return true;
         }
+        /// <summary>Nothing was allocated, so nothing is freed.</summary>
+        public void Release()
+        {
+        }
     }
 
     public class Font : Object

@@ -503,11 +503,11 @@ public class RainOrSnow : SingletonObject<RainOrSnow>
 			break;
 		case eWeatherType.SNOW:
 		{
-			if (!m_rain)
+			if (!m_snow)
 			{
 				break;
 			}
-			RainManage component = m_rain.GetComponent<RainManage>();
+			RainManage component = m_snow.GetComponent<RainManage>();
 			if (!(component == null) && component.Open && (m_werthers & 2) > 0)
 			{
 				m_audioSourceRain = SingletonBehaviour<ClientMain>.GetInst().GetComponent<AudioSource>();

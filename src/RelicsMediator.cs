@@ -418,11 +418,11 @@ public class RelicsMediator : BaseMediator
 
 		if (SingletonObject<ReliceManager>.GetInst().IsAllFull())
 		{
-			mMaxAttribute.SetColor(new Color(34, 255, 34));
+			mMaxAttribute.SetColor(new Color(34f / 255f, 1f, 34f / 255f));
 		}
 		else
 		{
-			mMaxAttribute.SetColor(new Color(122, 122, 122));
+			mMaxAttribute.SetColor(new Color(122f / 255f, 122f / 255f, 122f / 255f));
 		}
 		string[] strArgs2 = new string[reliceContent.FullDescribeArgs.Count];
 		for (int i = 0, count = reliceContent.FullDescribeArgs.Count; i < count; i++)

@@ -187,7 +187,6 @@ public class ScriptManager
 				{
 					index = 4;
 				}
-				index = 1;
 
 				bFlag1 = bCheckSign((float)index, pScriptInfo.Sign1, pScriptInfo.Value1);
 

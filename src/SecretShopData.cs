@@ -24,6 +24,7 @@ public class SecretShopData : BaseData
         }
 
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SRCRETSHOP_ID);
+        GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SRCRETSHOP_ITEMDATA);
     }
 
 

@@ -355,6 +355,8 @@ public class ShadowManagerEx : SingletonBehaviour<ShadowManagerEx>
 
     private void CreateProjectorEyeTexture()
     {
+        if (null != m_projectorTexture)
+            m_projectorTexture.Release();
 		m_projectorTexture = new ProjectorTexture(m_projectorCamera, m_shadowResolutions[m_globalShadowResolution]); 
     } 
 

@@ -578,7 +578,7 @@ public class SkillManager : SingletonObject<SkillManager>
                             break;
                         case eWenshenAttrType.WENSHEN_GROBAL_DEFENCE:
                             {
-                                InsertWenshenTechAttr(ref result, eTechAttr.TECH_ATTR_DEFENCE_PERCENT, resultValue, true);
+                                InsertWenshenTechAttr(ref result, eTechAttr.TECH_ATTR_FINAL_DEFENCE_PERCENT, resultValue, true);
                             }
                             break;
                         case eWenshenAttrType.WENSHEN_GROBAL_BINGO:

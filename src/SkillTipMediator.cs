@@ -180,6 +180,7 @@ public class SkillTipMediator : BaseMediator
             lab_skillType.Text = Common.GetText(2000080);
 
             lab_currmp.Text = "CD:" + skillContent.CD;
+            lab_nextmp.Text = string.Empty;
             lab_skillName.Text = Common.GetText(skillContent.SkillName);
             lab_currDes.Text = Common.GetText(skillContent.Describe);
             lab_nextDes.SetActive(false);

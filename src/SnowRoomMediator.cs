@@ -119,7 +119,7 @@ public class SnowRoomMediator : BaseMediator
     void InitData()
     {
         lab_friendship.Text = Common.GetText(6800003) + SingletonObject<AvatarDataManager>.GetInst().ForverData.Friendship;        //友情点数：
-        lab_heartReduce.Text = "-" + 100;  //搜索消耗
+        lab_heartReduce.Text = "-" + UnityEngine.Mathf.CeilToInt((float)(100 * (1 - SingletonObject<AvatarDataManager>.GetInst().CurrCharacterCard.GetAttr(EnumAttr.ATTR_ITEM_REDUCE))));  //搜索消耗
 
         UITool.LoadIconTexture(tex_heart, "item_energy", eResType.Public);
         UITool.LoadIconTexture(tex_heart2, "item_energy", eResType.Public);

@@ -204,7 +204,6 @@ public class SplashMediator : BaseMediator
     private void OnTextEndFinished()//文本逐渐变暗后调用。
     {
         Close();
-        ReleaseTexture();
         ResourceManager.GetInst().SplashedCompleted();
     }
 }

@@ -475,7 +475,7 @@ public class SponsorShopMediator : ResourceMediator
 
     private void ReleaseAvatar()
     {
-        if (avatarLoad != null && avatarLoad.avatarObj != null)
+        if (avatarLoad != null)
         {
             avatarLoad.Release();
             avatarLoad = null;

@@ -63,14 +63,14 @@ public class SuitTipComponent
                 lab_suitParts[i].SetColor(new Color(34f / 255f, 1, 34f / 255f));
             }
             lab_suitParts[i].ElementObj.transform.localPosition = new Vector3(lab_suitParts[i].ElementObj.transform.localPosition.x, -heightOffset, lab_suitParts[i].ElementObj.transform.localPosition.z);
+            if (lab_suitParts[i].MyLabel.height > heightMaxTemp)//获取一组中较大的高度保证不会相互覆盖
+            {
+                heightMaxTemp = lab_suitParts[i].MyLabel.height;
+            }
             if (i % 2 == 1)//因为两个为一组所以只需要每两个重新高度
             {
                 heightOffset += heightMaxTemp + 5;//在i为奇数的后一个加上最大的高度和五个像素的差
                 heightMaxTemp = 0;//归零激活非顶对齐参数
-            }
-            if (lab_suitParts[i].MyLabel.height > heightMaxTemp)//获取一组中较大的高度保证不会相互覆盖
-            {
-                heightMaxTemp = lab_suitParts[i].MyLabel.height;
             }
         }
         if (contentTemp.EquipList.Count % 2 != 0)//为防止最后一个未加高度
@@ -117,7 +117,7 @@ public class SuitTipComponent
                         {
                             lab_suitAttrs[index].SetColor(new Color(0.5f, 0.5f, 0.5f));
                         }
-                        lab_suitAttrs[index].Text = "(" + suitContent.NeedNum.ToString() + Common.GetText(1000019) + ")" + Common.GetText(suitContent.DescribeID);
+                        lab_suitAttrs[index].Text = "(" + needNum.ToString() + Common.GetText(1000019) + ")" + Common.GetText(suitContent.DescribeID);
                         lab_suitAttrs[index].ElementObj.transform.localPosition = new Vector3(lab_suitAttrs[index].ElementObj.transform.localPosition.x, -heightOffset, lab_suitAttrs[index].ElementObj.transform.localPosition.z);
 
                         heightOffset += lab_suitAttrs[index].MyLabel.height + 5;

@@ -228,6 +228,10 @@ public class SystemOpenMediator : BaseMediator
             else
             {
                 spr_icon.ElementObj.transform.parent = panel.ElementObj.transform;
+                if (m_currElementBase == null)
+                {
+                    EventDelegate.Add(alpha4.onFinished, OnAlphaCompleted);
+                }
                 if (m_currElementBase != null)
                 {
                     GameObject obj = GameObject.Find("UIRoot(2D)(1)/UICamera");
@@ -277,6 +281,11 @@ public class SystemOpenMediator : BaseMediator
     {
         m_bCompleted = true;
         m_openList.Remove(m_currID);
+
+        if (m_currElementBase != null)
+        {
+            m_currElementBase.SetActive(true);
+        }
     }
 
     /// <summary>

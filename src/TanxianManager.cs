@@ -5,6 +5,8 @@ public class TanxianManager : SingletonObject<TanxianManager>
 {
     //当前探险关卡数据  
     public TanxianData m_currTanxianData;
+    //进入战斗时是否已消耗当前份数
+    private bool m_copyConsumedOnEnter;
 
     public TanxianManager()
     {
@@ -40,6 +42,7 @@ public class TanxianManager : SingletonObject<TanxianManager>
     public void EnterBattle(TanxianData tanxianData)
     { 
         m_currTanxianData = tanxianData;
+        m_copyConsumedOnEnter = false;
         int tanxianID = tanxianData.TanxianID;
         List<TanxianData> TanxianList = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.TanxianData;
         for (int i = 0, iMax = TanxianList.Count; i < iMax; i++)
@@ -49,6 +52,7 @@ public class TanxianManager : SingletonObject<TanxianManager>
                 TanxianList[i].Times--;
                 if (TanxianList[i].Times <= 0)
                 {
+                    m_copyConsumedOnEnter = true;
                     if (TanxianList[i].Multi <= 0)
                     {
                         SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.RemoveTanxianItem(TanxianList[i]); 
@@ -94,7 +98,7 @@ public class TanxianManager : SingletonObject<TanxianManager>
     {
         TanxianData tanxianData = SingletonObject<TanxianManager>.GetInst().m_currTanxianData;
 
-        if (tanxianData != null)
+        if (tanxianData != null && !m_copyConsumedOnEnter)
         {
             if (tanxianData.Multi <= 0)
             {
@@ -106,6 +110,7 @@ public class TanxianManager : SingletonObject<TanxianManager>
                 tanxianData.Times = ResetTimes(tanxianData.TanxianID);
             }  
         }
+        m_copyConsumedOnEnter = false;
 
         if (tanxianData != null && tanxianData.Multi > 0)
             return false;

@@ -109,7 +109,7 @@ public class TarotManager : SingletonObject<TarotManager>
                     tData.TarotKey = content.EffectArgs[rand].list[1];
 
                     //特殊处理，绝望之刃，只有正面效果，但属于天谕牌  
-                    if (content.EffectArgs[i].list[2] > 0)
+                    if (content.EffectArgs[rand].list[2] > 0)
                     {
                         tData.TarotValue = UnityEngine.Random.Range(content.EffectArgs[rand].list[2] / 3, content.EffectArgs[rand].list[2]);
                     }

@@ -79,7 +79,7 @@ public class Timer
 
     public void ExpireNow()
     {
-        m_fExpireTime = Time.time;
+        m_fExpireTime = m_realTime ? m_lostTime : Time.time;
     }
 
     public bool IsExpired(bool bReset = true)

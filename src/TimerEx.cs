@@ -47,7 +47,7 @@ public class TimerEx
 
     public void ExpireNow()
     {
-        m_fExpireTime += DeltaTime;
+        m_currentTimeSum = m_fExpireTime;
     }
 
     public bool IsExpired(bool bReset)

@@ -60,7 +60,8 @@ public class TypeWriteEffectExtend : MonoBehaviour
                     mLabel.supportEncoding = true;
                     // Encoding is switched on so revealed tags are treated as markup, not as
                     // visible text.
-                    mLabel.text = mText.Substring(0, ++mOffset);
+                    mOffset = Mathf.Min(mOffset + 1, mText.Length);
+                    mLabel.text = mText.Substring(0, mOffset);
                 }
             }
             else

@@ -169,7 +169,7 @@ public class UIManager : SingletonObject<UIManager>
         uiroot.scalingStyle = UIRoot.Scaling.PixelPerfect;
         uiroot.manualHeight = 768;
         uiroot.minimumHeight = 320;
-        uiroot.manualHeight = uiroot.activeHeight;
+        uiroot.maximumHeight = uiroot.activeHeight;
 
         //===============
         GameObject cameraObject = new GameObject("UICamera");

@@ -41,6 +41,8 @@ public class UIScrollNumber : MonoBehaviour {
     {
         m_uiLabel = this.gameObject.GetComponent<UILabel>();
         GetStartNumber();
+        fristNumScroolType = eScrollType.None;
+        secondNumScrollType = eScrollType.None;
         startScroll = true;
         mfristNum = firstnumber;
         msecondNum = secondnumer;

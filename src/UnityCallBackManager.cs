@@ -84,6 +84,8 @@ public class UnityCallBackManager : SingletonObject<UnityCallBackManager>
     //当前放回回调序列号
     private UInt32 m_uiCurrIndex = 0;
     bool m_bClear = false;
+    //请求清除时的最大回调序列号
+    UInt32 m_uiClearIndex = 0;
 
     //得到空闲回调索引序列
     UInt32 GetEmptyIndex()
@@ -113,6 +115,7 @@ public class UnityCallBackManager : SingletonObject<UnityCallBackManager>
     //清除所有回调，主要是进场景用
     public void ClearCallBack()
     {
+        m_uiClearIndex = m_uiCurrIndex;
         m_bClear = true;
     }
 
@@ -140,7 +143,14 @@ public class UnityCallBackManager : SingletonObject<UnityCallBackManager>
     {
         if (m_bClear)
         {
-            Release();
+            List<UInt32> keys = new List<UInt32>(m_CallBackDict.Keys);
+            foreach (UInt32 key in keys)
+            {
+                if (key <= m_uiClearIndex)
+                    m_CallBackDict.Remove(key);
+            }
+            m_DestroyList.Clear();
+            m_EventList.Clear();
             m_bClear = false;
             return;
         }

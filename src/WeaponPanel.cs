@@ -283,6 +283,16 @@ public class WeaponPanel
 	private void SetWeaponAtttr(WeaponAttrContent curr, WeaponAttrContent next)
 	{
 		this.SetAttr(this.m_currAttrComponent, curr, false);
+		if (next != null)
+		{
+			this.m_nextAttrObj.SetActive(true);
+			this.SetAttr(this.m_nextAttrComponent, next, true);
+		}
+		else
+		{
+			this.m_nextAttrComponent.ClearItem();
+			this.m_nextAttrObj.SetActive(false);
+		}
 	}
 
 	private void SetAttr(CDynamicComponent parent, WeaponAttrContent attr, bool bNext)

@@ -68,7 +68,14 @@ public class WeiXinSDK : BaseSDK
                 m_currOrder = string.Empty;
                 string errorMsg = (string)jd["errorMsg"];
                 Common.ShowTip("拉取订单失败:" + errorMsg, Color.red);
+                m_state = eWxState.NotStart;
+                PayResult("0");
             }
+        }
+        else
+        {
+            m_state = eWxState.NotStart;
+            PayResult("0");
         }
     }
 

@@ -286,7 +286,7 @@ public class WenshenTipMediator : BaseMediator
 
             #region 隐藏属性
             m_otherAttrComponent.ClearItem();
-            if (otherAttrDic.ContainsKey(info.Level + 1))
+            if (info != null && otherAttrDic.ContainsKey(info.Level + 1))
             {
                 foreach (var kvp in otherAttrDic[info.Level + 1])
                 {

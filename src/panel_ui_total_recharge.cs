@@ -493,7 +493,7 @@ public class GemComponent
     private CPanel mPanel;
 
 
-    private static Bezier mBezier = null;
+    private Bezier mBezier = null;
     private Timer mTimer = new Timer();
     private float mIndex = 0;
     public static float mSpeed = 0;

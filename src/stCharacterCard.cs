@@ -170,7 +170,7 @@ public struct stCharacterCard {
                 return m_orignCard.nSecondMpRate;
             case EnumAttr.ATTR_HURTREDUCE:
                 if (bEncrypt && !Common.IsNumberAccordFormula(m_orignCard.fDamageReduce, m_encryptCard.fDamageReduce, key1, key2))
-                    m_orignCard.fDamageReduce = 1;
+                    m_orignCard.fDamageReduce = 0;
                 return m_orignCard.fDamageReduce;
             case EnumAttr.ATTR_HURTADD:
                 if (bEncrypt && !Common.IsNumberAccordFormula(m_orignCard.fDamagePromote, m_encryptCard.fDamagePromote, key1, key2))

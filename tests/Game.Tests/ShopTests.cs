@@ -58,6 +58,7 @@ public class ShopTests
         for (int i = 0; i < 100 && (Slot(TestHarness.Hero.ShopData, 0) == null || Slot(TestHarness.Hero.ShopData, 0).ItemID / 10000000 != 3); i++)
             Items.RefreshShop();
         ItemData equip = Slot(TestHarness.Hero.ShopData, 0);
+        Assert.NotEqual(2, equip.IsSpecial); // a drawn piece, not one forced to its best attributes
         EquipContent row = HolderManager.m_EquipHolder.GetStaticInfo(equip.ItemID);
         int price = Items.BuyPrice(equip);
         Assert.True(price > 0);

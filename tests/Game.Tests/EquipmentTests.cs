@@ -178,6 +178,23 @@ public class EquipmentTests
     }
 
     [Fact]
+    public void AHelmChosenOnTheDrillTabTakesNoGemOnTheInlayTab()
+    {
+        TestHarness.EnterHome("/gold 200000", "/equip " + IronHelm + " 1", "/item " + Ruby + " 1");
+        ItemData helm = Items.FindItem(IronHelm);
+        Blacksmith(LanguageManager.TEXT_3500004);
+
+        TestHarness.Click("(Toggle)item1"); // the helm, not drilled
+        TestHarness.Click("(Toggle)inlay");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Toggle)item2"); // the ruby
+
+        Assert.False(UICamera.Click(TestHarness.FindActive("(Button)hole")));
+        Assert.Equal(0, helm.JewelID);
+        Assert.Equal(1, Items.GetItemNum(Ruby));
+    }
+
+    [Fact]
     public void ThreeBlueCopiesTransformIntoOneOfABetterQuality()
     {
         TestHarness.EnterHome("/gold 100000");

@@ -108,6 +108,7 @@ public class HoleMediator : ResourceMediator
             btn_hole.Enabled = false;
             btn_hole.SetGrayscale(true);
             lab_tip.Text = Common.GetText(3500045);
+            m_selectItem = null;
 
             m_holeParentComponent.ClearItem();
             m_inlayParentComponent.ClearItem();
@@ -158,6 +159,7 @@ public class HoleMediator : ResourceMediator
             btn_hole.Enabled = false;
             btn_hole.SetGrayscale(true);
             lab_tip.Text = Common.GetText(3500047);
+            m_selectItem = null;
 
             m_holeParentComponent.ClearItem();
             m_inlayParentComponent.ClearItem();

@@ -110,4 +110,17 @@ public class HomeTests
         // The pause tap played no click sound.
         Assert.DoesNotContain(TestHarness.FindActive("UISoundSource").GetComponents<AudioSource>(), source => source.clip != null);
     }
+
+    [Fact]
+    public void ATappedNpcIsMarkedWhileTheHeroWalksThere()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Click("1004");
+        PlayerLoop.Step(5);
+
+        // The marker's row lasts without end (LastTime -1); it still loads under the npc.
+        GameObject marker = TestHarness.FindActive("npc_select");
+        Assert.NotNull(marker);
+        Assert.Equal(TestHarness.FindActive("1004").transform.position.x, marker.transform.position.x, 3);
+    }
 }

@@ -76,6 +76,12 @@ public class CloudTests
             TestHarness.WaitFor(() => result == -1);
             login.DownLoad("tester01", "secret1", p => { }, r => result = r);
             TestHarness.WaitFor(() => result == -2);
+
+            // With the server gone the request fails, and the screen still hears of it.
+            server.Dispose();
+            result = int.MinValue;
+            login.Login("tester01", "secret1", r => result = r);
+            TestHarness.WaitFor(() => result == -1);
         }
     }
 }

@@ -151,6 +151,11 @@ public class BaseRenderAvatar
         }
         if (m_stageObj != null)
         {
+            if (m_camera.targetTexture != null)
+            {
+                m_camera.targetTexture.Release();
+                Object.Destroy(m_camera.targetTexture);
+            }
             Object.Destroy(m_stageObj);
             m_stageObj = null;
             m_camera = null;

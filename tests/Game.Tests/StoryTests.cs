@@ -77,4 +77,15 @@ public class StoryTests
         // The step is done: the merchant now opens his shop.
         TestHarness.Visit("1001", "panel_ui_shop");
     }
+
+    [Fact]
+    public void ALineThatEndsInAColourTagTypesOutWhole()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Visit("1001", "panel_ui_task");
+        const string line = "Look at my [ffd700]wares[-]";
+        SingletonObject<TaskMediator>.GetInst().SetDialogText(line);
+        PlayerLoop.Step(30); // the line types out
+        Assert.Equal(line, TestHarness.Text("(Label)dialoguetext"));
+    }
 }

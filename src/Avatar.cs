@@ -845,7 +845,7 @@ public class Avatar : BaseBattlePlayer
 
         for (int i = 0, iMax = removeList.Count; i < iMax; i++)
         {
-            m_unActiveSkillList.Remove(removeList[i]);
+            RemoveUnActiveSkill((int)removeList[i].GetSkillUpID());
         }
 
         m_equipSkillList.Clear();

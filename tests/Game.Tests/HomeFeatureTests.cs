@@ -112,6 +112,32 @@ public class HomeFeatureTests
     }
 
     [Fact]
+    public void AWinOnTheLastAttemptOfStackedExplorationsUsesOneCopyPerClear()
+    {
+        TestHarness.EnterHome();
+        // Three copies of exploration 1 stacked; two of the first copy's attempts are gone.
+        TanxianManager manager = SingletonObject<TanxianManager>.GetInst();
+        for (int i = 0; i < 3; i++)
+            manager.AddTanxianData(1);
+        TanxianData exploration = Assert.Single(TestHarness.Hero.TanxianData);
+        exploration.Times = 1;
+
+        SingletonObject<TanxianMediator>.GetInst().Open();
+        PlayerLoop.Step(5);
+        TestHarness.Click("(Button)start");
+        PlayerLoop.Step(200);
+        TestHarness.Click("(Button)auto");
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 4000));
+        Assert.Equal(1, exploration.Multi);
+
+        // With copies left the win screen fights the exploration again; that clear uses the next copy.
+        for (int i = 0; i < 300 && TestHarness.FindActive("panel_ui_battleresult_win") != null; i++)
+            PlayerLoop.Step();
+        Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 4000));
+        Assert.Equal(0, exploration.Multi);
+    }
+
+    [Fact]
     public void ASearchOfSnowsRoomCostsFriendshipAndGivesAnAwardWithSnowsLine()
     {
         TestHarness.EnterHome();

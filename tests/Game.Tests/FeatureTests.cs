@@ -40,6 +40,20 @@ public class FeatureTests
     }
 
     [Fact]
+    public void AMissionRowShowsItsGoldAndExperienceEachInItsOwnLabel()
+    {
+        TestHarness.EnterHome();
+        MissionManager missions = SingletonObject<MissionManager>.GetInst();
+        MissionData mission = TestHarness.Forver.MissionList[0];
+
+        TestHarness.Click("(Button)mission");
+        PlayerLoop.Step(10);
+
+        Assert.Equal(missions.GetMissionGold(mission).ToString(), TestHarness.Text("(Label)awardnum1"));
+        Assert.Equal(missions.GetMissionExp(mission).ToString(), TestHarness.Text("(Label)awardnum2"));
+    }
+
+    [Fact]
     public void ALevelAchievementPopsUpAndIsClaimedOnce()
     {
         TestHarness.EnterHome();

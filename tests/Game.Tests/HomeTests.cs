@@ -123,4 +123,24 @@ public class HomeTests
         Assert.NotNull(marker);
         Assert.Equal(TestHarness.FindActive("1004").transform.position.x, marker.transform.position.x, 3);
     }
+
+    [Fact]
+    public void AutoSellQualitiesTickedStayTickedAfterARestart()
+    {
+        TestHarness.EnterHome();
+        TestHarness.Click("(Button)pause");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)battlesetting");
+        TestHarness.Click("(Toggle)red");
+        TestHarness.Click("(Toggle)fruit");
+        Assert.Equal(64 | 128, CGameConfig.GetInst().AutoSellQuality & (64 | 128));
+
+        TestHarness.Restart();
+        TestHarness.EnterHome();
+        TestHarness.Click("(Button)pause");
+        PlayerLoop.Step(10);
+        TestHarness.Click("(Button)battlesetting");
+        Assert.True(TestHarness.FindActive("(Toggle)red").GetComponent<UIToggle>().value);
+        Assert.True(TestHarness.FindActive("(Toggle)fruit").GetComponent<UIToggle>().value);
+    }
 }

@@ -21,6 +21,7 @@ public class SpaceShopData : BaseData
         }
 
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SPACESHOP_ID);
+        GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SPACESHOP_ITEMDATA);
 	}
 	
 

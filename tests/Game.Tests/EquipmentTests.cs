@@ -66,6 +66,13 @@ public class EquipmentTests
         TestHarness.Click("(Toggle)weapon");
         PlayerLoop.Step(5);
         Assert.Contains(Common.GetText(9523101), TestHarness.Text("(Label)weaponname"));
+        // The attribute view shows the green tier's attributes, in green, beside the current ones.
+        TestHarness.Click("(Button)switchweapon");
+        UILabel[] next = TestHarness.FindActive("weapon_next_attr_view").GetComponentsInChildren<UILabel>();
+        Assert.Equal(2, next.Length);
+        Assert.StartsWith("[22ff22]", next[1].text);
+        Assert.Contains("+50", next[1].text);
+        TestHarness.Click("(Button)switchweapon");
         double hp = MaxHp;
         TestHarness.Click("(Button)evolve");
 

@@ -132,8 +132,7 @@ public class CCamera : SingletonObject<CCamera>
             case eCAMERATYPE.CAMERA_TYPE_DRAG_BACK:
                 return new CDrakEffect();
         }
-        CCameraBase effect = new CCameraBase();
-        return effect;
+        return new CCameraBase();
     }
 
     public CCameraBase GetExistEffect(eCAMERATYPE type)

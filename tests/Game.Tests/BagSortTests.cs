@@ -4,8 +4,8 @@ using Xunit;
 
 public class BagSortTests
 {
-    const int Potion = 48000007;    // item row: Sort 1, piles up to 99; a new hero holds one
-    const int SpaceCoin = 49000108; // item row: Sort 9 (eItemType.Resource)
+    const int Potion = DEFINE.ITEM_HP;  // item row: Sort 1, piles up to 99; a new hero holds one
+    const int SpaceCoin = DEFINE.ITEM_SPACE_CURRENCY; // item row: Sort 9 (eItemType.Resource)
 
     static int Count(List<ItemData> list, int itemID)
     {

@@ -150,13 +150,13 @@ public class BattleTests
         TestHarness.EnterHome("/unlock", "/difficulty 1");
         ForverData data = TestHarness.Forver;
         ItemManager items = SingletonObject<ItemManager>.GetInst();
-        int hpPotions = items.GetItemNum(48000007), equips = items.GetShowItemList(eBagSort.Equip).Count;
+        int hpPotions = items.GetItemNum(DEFINE.ITEM_HP), equips = items.GetShowItemList(eBagSort.Equip).Count;
         TestHarness.Visit("1002", "panel_ui_challenge");
 
         // The first award row asks for difficulty 1: claimed, its potion goes to the bag and the
         // next row (difficulty 2, an equipment) shows, not yet to be claimed.
         TestHarness.Click("(DynamicComponent2)difficultyawardlist", "(Button)component_award");
-        Assert.Equal(hpPotions + 1, items.GetItemNum(48000007));
+        Assert.Equal(hpPotions + 1, items.GetItemNum(DEFINE.ITEM_HP));
         Assert.Equal(2, data.CurrForverAwardID);
         PlayerLoop.Step();
         TestHarness.Click("(DynamicComponent2)difficultyawardlist", "(Button)component_award");

@@ -109,7 +109,7 @@ public class DailyTests
         CDK cdk = CDNData.CDKDict[1];
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         int gold = TestHarness.Forver.Gold;
-        int potions = items.GetItemNum(48000007);
+        int potions = items.GetItemNum(DEFINE.ITEM_HP);
         TestHarness.Click("(Button)pause");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)cdk");
@@ -118,7 +118,7 @@ public class DailyTests
         TestHarness.Click("(Button)duihuan");
         Assert.Equal(Common.GetText(9000058), LastTip());
         Assert.Equal(gold + cdk.itemDict[41900101], TestHarness.Forver.Gold);
-        Assert.Equal(potions + cdk.itemDict[48000007], items.GetItemNum(48000007));
+        Assert.Equal(potions + cdk.itemDict[DEFINE.ITEM_HP], items.GetItemNum(DEFINE.ITEM_HP));
 
         TestHarness.Type("(Input)cdkey", cdk.code);
         TestHarness.Click("(Button)duihuan");

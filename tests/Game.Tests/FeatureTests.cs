@@ -242,7 +242,7 @@ public class FeatureTests
         TestHarness.Click("(Button)msg_ok");
         PlayerLoop.Step(10);
         Assert.True(road.IsRoadActive(1002));
-        Assert.Equal(0, items.GetItemNum(49000007));
+        Assert.Equal(0, items.GetItemNum(DEFINE.GOD_ROAD_ITEM_ID));
 
         // Forgetting a first-rank node costs 20 diamonds and gives its item back.
         TestHarness.Click("(Button)1002");
@@ -250,6 +250,6 @@ public class FeatureTests
         TestHarness.Click("(Button)msg_ok");
         Assert.False(road.IsRoadActive(1002));
         Assert.Equal(0, TestHarness.Forver.Diamond);
-        Assert.Equal(1, items.GetItemNum(49000007));
+        Assert.Equal(1, items.GetItemNum(DEFINE.GOD_ROAD_ITEM_ID));
     }
 }

@@ -146,8 +146,8 @@ public class FightTests
         Assert.True(UICamera.Click(potions[1]));
         Assert.Equal(100 + avatar.GetMaxHp() * 3000 / 10000, avatar.GetHp());
         Assert.Equal(avatar.GetMaxMp() * 3000 / 10000, avatar.GetMp());
-        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000007));
-        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000008));
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(DEFINE.ITEM_HP));
+        Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(DEFINE.ITEM_MP));
     }
 
     [Fact]
@@ -218,14 +218,14 @@ public class FightTests
         Assert.Equal(0, pickUps.Process);
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
-        int loot = items.GetItemNum(48000007);
+        int loot = items.GetItemNum(DEFINE.ITEM_HP);
         UnityEngine.Random.InitState(5);
         TestHarness.SendGM("/challenge 1001");
         PlayerLoop.Step(10);
         TestHarness.Click("(Button)auto");
         Assert.True(TestHarness.StepUntil("panel_ui_battleresult_win", 6000), "no win screen");
         TestHarness.Click("(Button)exit");
-        int picked = items.GetItemNum(48000007) - loot;
+        int picked = items.GetItemNum(DEFINE.ITEM_HP) - loot;
         Assert.True(picked > 0, "nothing dropped");
         Assert.Equal(System.Math.Min(picked, HolderManager.m_MissionHolder.GetStaticInfo(4).CompleteArg[1] * pickUps.Quality), pickUps.Process);
     }

@@ -13,11 +13,11 @@ public class GMCommandTests
 
         ItemManager items = SingletonObject<ItemManager>.GetInst();
         ForverData forver = TestHarness.Forver;
-        int potions = items.GetItemNum(48000007);
+        int potions = items.GetItemNum(DEFINE.ITEM_HP);
         int gold = forver.Gold;
 
         TestHarness.SendGM("/item 48000007 5");
-        Assert.Equal(potions + 5, items.GetItemNum(48000007));
+        Assert.Equal(potions + 5, items.GetItemNum(DEFINE.ITEM_HP));
 
         TestHarness.SendGM("/gold 1000");
         Assert.Equal(gold + 1000, forver.Gold);

@@ -4,7 +4,7 @@ using Xunit;
 
 public class ShopTests
 {
-    const int IronHelm = 31100001, StarCoin = 49000108;
+    const int IronHelm = 31100001, StarCoin = DEFINE.ITEM_SPACE_CURRENCY;
 
     static ItemManager Items
     {

@@ -149,33 +149,33 @@ public class ItemManager : SingletonObject<ItemManager>
 
     //消耗道具，按引用销毁
     public bool CostItem(int itemID, int num, bool bSave = true){
-        int num2 = num;
+        int remaining = num;
         stCharacterCard currCharacterCard = AvatarDataManager.GetInst().CurrCharacterCard;
-        double num3 = currCharacterCard.GetAttr(EnumAttr.ATTR_ITEM_REDUCE);
-        num2 = Mathf.CeilToInt((float)((double)num2 * (1.0 - num3)));
+        double reduceRate = currCharacterCard.GetAttr(EnumAttr.ATTR_ITEM_REDUCE);
+        remaining = Mathf.CeilToInt((float)((double)remaining * (1.0 - reduceRate)));
         List<ItemData> itemData = AvatarDataManager.GetInst().MyAvatarData.ItemData;
         List<ItemData> list = new List<ItemData>();
         foreach (ItemData current in itemData)
         {
-            int itemID2 = current.ItemID;
-            int num4 = current.Num;
-            if (itemID2 / 10000000 == 4)
+            int currentID = current.ItemID;
+            int currentNum = current.Num;
+            if (currentID / 10000000 == 4)
             {
-                if (itemID2 == itemID)
+                if (currentID == itemID)
                 {
-                    if (num4 > num2)
+                    if (currentNum > remaining)
                     {
-                        num4 -= num2;
-                        current.Num = num4;
-                        num2 = 0;
+                        currentNum -= remaining;
+                        current.Num = currentNum;
+                        remaining = 0;
                     }
                     else
                     {
                         current.Num = 0;
                         list.Add(current);
-                        num2 -= num4;
+                        remaining -= currentNum;
                     }
-                    if (num2 <= 0)
+                    if (remaining <= 0)
                     {
                         for (int i = 0; i < list.Count; i++)
                         {
@@ -290,15 +290,15 @@ public class ItemManager : SingletonObject<ItemManager>
                     {
                         return false;
                     }
-                    int num2 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    long num3 = (long)Avatar.GetInst().GetMaxHp();
-                    long num4 = (long)(num3 / 10000f * num2) * num;
-                    Avatar.GetInst().AddHp(num4, false, null, false);
-                    PlayerInfoMediator.GetInst().SetHPValue(Avatar.GetInst().GetHp(), num3);
+                    int hpRate = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    long maxHp = (long)Avatar.GetInst().GetMaxHp();
+                    long addHp = (long)(maxHp / 10000f * hpRate) * num;
+                    Avatar.GetInst().AddHp(addHp, false, null, false);
+                    PlayerInfoMediator.GetInst().SetHPValue(Avatar.GetInst().GetHp(), maxHp);
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(2000074) + "+" + num4);
+					}) + Common.GetText(2000074) + "+" + addHp);
 
                     itemData.CD = 30;
                 }
@@ -326,15 +326,15 @@ public class ItemManager : SingletonObject<ItemManager>
                     {
                         return false;
                     }
-                    int num5 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    long num6 = (long)Avatar.GetInst().GetMaxMp();
-                    int num7 = (int)(num6 * num5 / 10000f) * num;
-                    Avatar.GetInst().AddMp((long)num7);
-                    PlayerInfoMediator.GetInst().SetEnergyValue(Avatar.GetInst().GetMp(), num6);
+                    int mpRate = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    long maxMp = (long)Avatar.GetInst().GetMaxMp();
+                    int addMp = (int)(maxMp * mpRate / 10000f) * num;
+                    Avatar.GetInst().AddMp((long)addMp);
+                    PlayerInfoMediator.GetInst().SetEnergyValue(Avatar.GetInst().GetMp(), maxMp);
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(2000075) + "+" + num7);
+					}) + Common.GetText(2000075) + "+" + addMp);
 
                     itemData.CD = 30;
                 }
@@ -347,15 +347,15 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
 
-                    int num8 = AvatarDataManager.GetInst().GetMaxLevel();
-                    if (level >= num8)
+                    int maxLevel = AvatarDataManager.GetInst().GetMaxLevel();
+                    if (level >= maxLevel)
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000004)), Color.red);
                         return false;
                     }
-                    int num9 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num10 = num9 * num;
-                    AvatarDataManager.GetInst().AddExp(num10, true);
+                    int expPerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addExp = expPerItem * num;
+                    AvatarDataManager.GetInst().AddExp(addExp, true);
                     if (PlayerInfoMediator.GetInst().IsOpen)
                     {
                         PlayerInfoMediator.GetInst().UpdateExp();
@@ -375,15 +375,15 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000098)), Color.red);
                         return false;
                     }
-                    int num11 = AvatarDataManager.GetInst().GetMaxLevel();
-                    if (level >= num11)
+                    int maxLevel = AvatarDataManager.GetInst().GetMaxLevel();
+                    if (level >= maxLevel)
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000004)), Color.red);
                         return false;
                     }
-                    int num12 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num13 = num12 * num;
-                    AvatarDataManager.GetInst().LevelUp(level + num13);
+                    int levelsPerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addLevel = levelsPerItem * num;
+                    AvatarDataManager.GetInst().LevelUp(level + addLevel);
                     if (PlayerInfoMediator.GetInst().IsOpen)
                     {
                         PlayerInfoMediator.GetInst().UpdateExp();
@@ -400,42 +400,42 @@ public class ItemManager : SingletonObject<ItemManager>
                     }
 
                     int itemID = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    DropItemContent staticInfo2 = HolderManager.m_DropItemHolder.GetStaticInfo(itemID);
-                    if (staticInfo2 != null)
+                    DropItemContent dropInfo = HolderManager.m_DropItemHolder.GetStaticInfo(itemID);
+                    if (dropInfo != null)
                     {
-                        for (int i = 0; i < staticInfo2.ProtectDrop.Count; i++)
+                        for (int i = 0; i < dropInfo.ProtectDrop.Count; i++)
                         {
-                            int num14 = UnityEngine.Random.Range(0, 1000000);
-                            int num15 = staticInfo2.ProtectDrop[i].list[0];
-                            int num16 = staticInfo2.ProtectDrop[i].list[1];
-                            int num17 = 0;
-                            if (staticInfo2.ProtectDrop[i].list.Count == 2)
+                            int roll = UnityEngine.Random.Range(0, 1000000);
+                            int dropID = dropInfo.ProtectDrop[i].list[0];
+                            int dropOdds = dropInfo.ProtectDrop[i].list[1];
+                            int dropNum = 0;
+                            if (dropInfo.ProtectDrop[i].list.Count == 2)
                             {
-                                num17 = 1;
+                                dropNum = 1;
                             }
-                            else if (staticInfo2.ProtectDrop[i].list.Count == 3)
+                            else if (dropInfo.ProtectDrop[i].list.Count == 3)
                             {
-                                num17 = (int)staticInfo2.ProtectDrop[i].list[2];
+                                dropNum = (int)dropInfo.ProtectDrop[i].list[2];
                             }
-                            if (num16 >= num14)
+                            if (dropOdds >= roll)
                             {
-                                if (num15 / 10000000 == 3)
+                                if (dropID / 10000000 == 3)
                                 {
-                                    ItemData itemData2 = ItemManager.GetInst().MapDropEquip(num15, (byte)num17);
-                                    ItemManager.GetInst().AddEquip(itemData2);
-                                    HUDAwardMediator.GetInst().ShowAward(num15, itemData2.Quality, 1L);
-                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData2);
+                                    ItemData dropEquip = ItemManager.GetInst().MapDropEquip(dropID, (byte)dropNum);
+                                    ItemManager.GetInst().AddEquip(dropEquip);
+                                    HUDAwardMediator.GetInst().ShowAward(dropID, dropEquip.Quality, 1L);
+                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(dropEquip);
                                 }
                                 else
                                 {
-                                    ItemData itemData3 = ItemManager.GetInst().AddItem(num15, num17);
+                                    ItemData dropItem = ItemManager.GetInst().AddItem(dropID, dropNum);
                                     byte quality = 1;
-                                    if (itemData3 != null)
+                                    if (dropItem != null)
                                     {
-                                        quality = itemData3.Quality;
+                                        quality = dropItem.Quality;
                                     }
-                                    HUDAwardMediator.GetInst().ShowAward(num15, quality, (long)num17);
-                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData3);
+                                    HUDAwardMediator.GetInst().ShowAward(dropID, quality, (long)dropNum);
+                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(dropItem);
                                 }
                             }
                         }
@@ -450,20 +450,20 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
                     double strengthBookNum = AvatarDataManager.GetInst().MyAvatarData.StrengthBookNum;
-                    stCharacterCard currCharacterCard2 = AvatarDataManager.GetInst().CurrCharacterCard;
-                    if (strengthBookNum >= currCharacterCard2.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM))
+                    stCharacterCard currCharacterCard = AvatarDataManager.GetInst().CurrCharacterCard;
+                    if (strengthBookNum >= currCharacterCard.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM))
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000020)), Color.red);
                         return false;
                     }
-                    int num18 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num19 = num18 * num;
-                    AvatarDataManager.GetInst().AddStrength(num19, num);
+                    int strengthPerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addStrength = strengthPerItem * num;
+                    AvatarDataManager.GetInst().AddStrength(addStrength, num);
                     PlayerInfoMediator.GetInst().UpdateHpAndMp();
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(2000048) + "+" + num19);
+					}) + Common.GetText(2000048) + "+" + addStrength);
                 }
                 break;
             case eItemUseType.AddAgility:
@@ -474,19 +474,19 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
                     double agilityBookNum = AvatarDataManager.GetInst().MyAvatarData.AgilityBookNum;
-                    stCharacterCard currCharacterCard3 = AvatarDataManager.GetInst().CurrCharacterCard;
-                    if (agilityBookNum >= currCharacterCard3.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM))
+                    stCharacterCard currCharacterCard = AvatarDataManager.GetInst().CurrCharacterCard;
+                    if (agilityBookNum >= currCharacterCard.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM))
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000020)), Color.red);
                         return false;
                     }
-                    int num20 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num21 = num20 * num;
-                    AvatarDataManager.GetInst().AddAgility(num21, num);
+                    int agilityPerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addAgility = agilityPerItem * num;
+                    AvatarDataManager.GetInst().AddAgility(addAgility, num);
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(2000049) + "+" + num21);
+					}) + Common.GetText(2000049) + "+" + addAgility);
                 }
                 break;
             case eItemUseType.AddIntelligence:
@@ -497,20 +497,20 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
                     double intelligenceBookNum = AvatarDataManager.GetInst().MyAvatarData.IntelligenceBookNum;
-                    stCharacterCard currCharacterCard4 = AvatarDataManager.GetInst().CurrCharacterCard;
-                    if (intelligenceBookNum >= currCharacterCard4.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM))
+                    stCharacterCard currCharacterCard = AvatarDataManager.GetInst().CurrCharacterCard;
+                    if (intelligenceBookNum >= currCharacterCard.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM))
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000020)), Color.red);
                         return false;
                     }
-                    int num22 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num23 = num22 * num;
-                    AvatarDataManager.GetInst().AddIntelligence(num23, num);
+                    int intelligencePerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addIntelligence = intelligencePerItem * num;
+                    AvatarDataManager.GetInst().AddIntelligence(addIntelligence, num);
                     PlayerInfoMediator.GetInst().UpdateHpAndMp();
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(2000050) + "+" + num23);
+					}) + Common.GetText(2000050) + "+" + addIntelligence);
                 }
                 break;
             case eItemUseType.ForgetSkill:
@@ -520,8 +520,8 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000003)), Color.red);
                         return false;
                     }
-                    int num24 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int slot = num24 - 1;
+                    int slotNumber = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int slot = slotNumber - 1;
                     if (!SingletonObject<SkillManager>.GetInst().ForgetSkill(slot))
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(1400015)), Color.red);
@@ -538,25 +538,25 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000003)), Color.red);
                         return false;
                     }
-                    int num25 = AvatarDataManager.GetInst().MyAvatarData.ExtraLevel;
-                    if (num25 >= 100)
+                    int extraLevel = AvatarDataManager.GetInst().MyAvatarData.ExtraLevel;
+                    if (extraLevel >= 100)
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000018)), Color.red);
                         return false;
                     }
-                    int num26 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num27 = num26 * num;
-                    num25 += num27;
-                    if (num25 > 100)
+                    int levelsPerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addLevel = levelsPerItem * num;
+                    extraLevel += addLevel;
+                    if (extraLevel > 100)
                     {
-                        num25 = 100;
+                        extraLevel = 100;
                     }
-                    AvatarDataManager.GetInst().MyAvatarData.ExtraLevel = num25;
+                    AvatarDataManager.GetInst().MyAvatarData.ExtraLevel = extraLevel;
                     AvatarDataManager.GetInst().UpdateAvatarCard();
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(1500027) + "+" + num27);
+					}) + Common.GetText(1500027) + "+" + addLevel);
                 }
                 break;
             case eItemUseType.MaxSkillLevel:
@@ -566,25 +566,25 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000003)), Color.red);
                         return false;
                     }
-                    int num28 = AvatarDataManager.GetInst().MyAvatarData.ExtraSkillLevel;
-                    if (num28 >= 50)
+                    int extraSkillLevel = AvatarDataManager.GetInst().MyAvatarData.ExtraSkillLevel;
+                    if (extraSkillLevel >= 50)
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000019)), Color.red);
                         return false;
                     }
-                    int num29 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    int num30 = num29 * num;
-                    num28 += num30;
-                    if (num28 >= 50)
+                    int skillLevelsPerItem = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    int addSkillLevel = skillLevelsPerItem * num;
+                    extraSkillLevel += addSkillLevel;
+                    if (extraSkillLevel >= 50)
                     {
-                        num28 = 50;
+                        extraSkillLevel = 50;
                     }
-                    AvatarDataManager.GetInst().MyAvatarData.ExtraSkillLevel = num28;
+                    AvatarDataManager.GetInst().MyAvatarData.ExtraSkillLevel = extraSkillLevel;
                     AvatarDataManager.GetInst().UpdateAvatarCard();
                     HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(2000073u, new object[]
 					{
 						Common.GetText(staticInfo.Name)
-					}) + Common.GetText(1500028) + "+" + num30);
+					}) + Common.GetText(1500028) + "+" + addSkillLevel);
                 }
                 break;
             case eItemUseType.SliverChest:
@@ -601,10 +601,10 @@ public class ItemManager : SingletonObject<ItemManager>
                     }
                     int quality = UnityEngine.Random.Range(2, 6);
                     eItemQuality byQuality = eItemQuality.Gold;
-                    ItemData itemData4 = ItemManager.GetInst().CreateEquip(quality, byQuality, level, eDropBattleType.Shop);
-                    HUDAwardMediator.GetInst().ShowAward(itemData4.ItemID, itemData4.Quality, 1L);
-                    AddEquip(itemData4);
-                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData4);
+                    ItemData chestEquip = ItemManager.GetInst().CreateEquip(quality, byQuality, level, eDropBattleType.Shop);
+                    HUDAwardMediator.GetInst().ShowAward(chestEquip.ItemID, chestEquip.Quality, 1L);
+                    AddEquip(chestEquip);
+                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(chestEquip);
                 }
                 break;
             case eItemUseType.GoldChest:
@@ -619,12 +619,12 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(2920004)), Color.red);
                         return false;
                     }
-                    int quality2 = UnityEngine.Random.Range(2, 6);
-                    eItemQuality byQuality2 = eItemQuality.DarkGold;
-                    ItemData itemData5 = ItemManager.GetInst().CreateEquip(quality2, byQuality2, level, eDropBattleType.Shop);
-                    HUDAwardMediator.GetInst().ShowAward(itemData5.ItemID, itemData5.Quality, 1L);
-                    AddEquip(itemData5);
-                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData5);
+                    int equipType = UnityEngine.Random.Range(2, 6);
+                    eItemQuality byQuality = eItemQuality.DarkGold;
+                    ItemData chestEquip = ItemManager.GetInst().CreateEquip(equipType, byQuality, level, eDropBattleType.Shop);
+                    HUDAwardMediator.GetInst().ShowAward(chestEquip.ItemID, chestEquip.Quality, 1L);
+                    AddEquip(chestEquip);
+                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(chestEquip);
                 }
                 break;
             case eItemUseType.MysteryChest:
@@ -639,16 +639,16 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(2920004)), Color.red);
                         return false;
                     }
-                    eItemQuality byQuality3 = eItemQuality.Gold;
-                    int num31 = UnityEngine.Random.Range(0, 100);
-                    if (num31 <= 5)
+                    eItemQuality byQuality = eItemQuality.Gold;
+                    int roll = UnityEngine.Random.Range(0, 100);
+                    if (roll <= 5)
                     {
-                        byQuality3 = eItemQuality.DarkGold;
+                        byQuality = eItemQuality.DarkGold;
                     }
-                    ItemData itemData6 = ItemManager.GetInst().CreateEquip(6, byQuality3, level, eDropBattleType.Shop);
-                    HUDAwardMediator.GetInst().ShowAward(itemData6.ItemID, itemData6.Quality, 1L);
-                    AddEquip(itemData6);
-                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData6);
+                    ItemData chestEquip = ItemManager.GetInst().CreateEquip(6, byQuality, level, eDropBattleType.Shop);
+                    HUDAwardMediator.GetInst().ShowAward(chestEquip.ItemID, chestEquip.Quality, 1L);
+                    AddEquip(chestEquip);
+                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(chestEquip);
                 }
                 break;
             case eItemUseType.FateBook:
@@ -665,16 +665,16 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
                     int randomNum = UnityEngine.Random.Range(0, 10000);
-                    int num32 = 0;
+                    int oddsSum = 0;
                     Dictionary<int, RandomEventContent> dict = HolderManager.m_RandomEventHolder.GetDict();
-                    foreach (KeyValuePair<int, RandomEventContent> current2 in dict)
+                    foreach (KeyValuePair<int, RandomEventContent> current in dict)
                     {
-                        if (randomNum >= num32 && randomNum < num32 + current2.Value.odds)
+                        if (randomNum >= oddsSum && randomNum < oddsSum + current.Value.odds)
                         {
-                            this.RandomEvent(current2.Value);
+                            this.RandomEvent(current.Value);
                             break;
                         }
-                        num32 += current2.Value.odds;
+                        oddsSum += current.Value.odds;
                     }
                 }
                 break;
@@ -693,9 +693,9 @@ public class ItemManager : SingletonObject<ItemManager>
 					{
 						'$'
 					});
-                    int num33 = UnityEngine.Random.Range(0, array.Length);
-                    int num34 = MyConvert_Convert.ToInt32(array[num33]);
-                    ScriptManager.RequestScript((uint)num34, Avatar.GetInst(), null, 0, 0u, 0f, Avatar.GetInst(), new object[0]);
+                    int scriptIndex = UnityEngine.Random.Range(0, array.Length);
+                    int scriptID = MyConvert_Convert.ToInt32(array[scriptIndex]);
+                    ScriptManager.RequestScript((uint)scriptID, Avatar.GetInst(), null, 0, 0u, 0f, Avatar.GetInst(), new object[0]);
                     Color qualityColor = Common.GetQualityColor(staticInfo.Quality);
                     string text = string.Concat(new string[]
 					{
@@ -727,14 +727,14 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
 
-                    string[] array2 = staticInfo.ScriptArg.Split(new char[]
+                    string[] scriptIDs = staticInfo.ScriptArg.Split(new char[]
 					{
 						'$'
 					});
-                    for (int i = 0; i < array2.Length; i++)
+                    for (int i = 0; i < scriptIDs.Length; i++)
                     {
-                        int num35 = MyConvert_Convert.ToInt32(array2[i]);
-                        ScriptManager.RequestScript((uint)num35, Avatar.GetInst(), null, 0, 0u, 0f, Avatar.GetInst(), new object[0]);
+                        int scriptID = MyConvert_Convert.ToInt32(scriptIDs[i]);
+                        ScriptManager.RequestScript((uint)scriptID, Avatar.GetInst(), null, 0, 0u, 0f, Avatar.GetInst(), new object[0]);
                     }
                 }
                 break;
@@ -745,8 +745,8 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000002)), Color.red);
                         return false;
                     }
-                    int num36 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    if (!SkillManager.GetInst().LearnSkill(num36))
+                    int skillID = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    if (!SkillManager.GetInst().LearnSkill(skillID))
                     {
                         return false;
                     }
@@ -777,12 +777,12 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000002)), Color.red);
                         return false;
                     }
-                    int num37 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    ChallengeContent staticInfo3 = HolderManager.m_ChallengeHolder.GetStaticInfo(num37);
-                    if (staticInfo3 != null)
+                    int challengeID = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    ChallengeContent challengeInfo = HolderManager.m_ChallengeHolder.GetStaticInfo(challengeID);
+                    if (challengeInfo != null)
                     {
-                        Color qualityColor2 = Common.GetQualityColor(staticInfo.Quality);
-                        string name = "[" + Common.GetColorString(qualityColor2) + "]" + Common.GetText(staticInfo3.Name) + "[-]";
+                        Color qualityColor = Common.GetQualityColor(staticInfo.Quality);
+                        string name = "[" + Common.GetColorString(qualityColor) + "]" + Common.GetText(challengeInfo.Name) + "[-]";
                         PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(9000022, new object[]
 						{
 							(name)
@@ -793,9 +793,9 @@ public class ItemManager : SingletonObject<ItemManager>
 								HomeScene.GetInst().RecordPlayerPosition();
 								CLoadingManager.GetInst().JumpTo(eGameState.Home, eGameState.Battle, delegate
 								{
-									CBattleSceneLoading.GetInst().EnterScene((uint)staticInfo3.MapID, true);
+									CBattleSceneLoading.GetInst().EnterScene((uint)challengeInfo.MapID, true);
 								}, true, "0");
-								AvatarDataManager.GetInst().CurrChallengeID = staticInfo3.Key;
+								AvatarDataManager.GetInst().CurrChallengeID = challengeInfo.Key;
 								AvatarDataManager.GetInst().SetCurrMapAttr(itemData);
 								CostItem(itemData, num);
 							}
@@ -810,11 +810,11 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000003)), Color.red);
                         return false;
                     }
-                    string[] array3 = staticInfo.ScriptArg.Split(new char[]
+                    string[] awardArgs = staticInfo.ScriptArg.Split(new char[]
 					{
 						'$'
 					});
-                    if (ItemManager.GetInst().GetShowItemList(eBagSort.All).Count + array3.Length > ItemManager.GetInst().GetMaxBagNum())
+                    if (ItemManager.GetInst().GetShowItemList(eBagSort.All).Count + awardArgs.Length > ItemManager.GetInst().GetMaxBagNum())
                     {
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(2920004)), Color.red);
                         return false;
@@ -822,38 +822,38 @@ public class ItemManager : SingletonObject<ItemManager>
                     for (int j = 0; j < num; j++)
                     {
                         int i = 0;
-                        int num38 = array3.Length;
-                        while (i < num38)
+                        int awardCount = awardArgs.Length;
+                        while (i < awardCount)
                         {
-                            string[] array4 = array3[i].Split(new char[]
+                            string[] awardArg = awardArgs[i].Split(new char[]
 							{
 								'~'
 							});
-                            int num39 = MyConvert_Convert.ToInt32(array4[0]);
-                            byte quality2 = MyConvert_Convert.ToByte(array4[1]);
-                            int num40 = MyConvert_Convert.ToInt32(array4[2]);
-                            if (num39 / 10000000L == 3L)
+                            int awardID = MyConvert_Convert.ToInt32(awardArg[0]);
+                            byte awardQuality = MyConvert_Convert.ToByte(awardArg[1]);
+                            int awardNum = MyConvert_Convert.ToInt32(awardArg[2]);
+                            if (awardID / 10000000L == 3L)
                             {
-                                for (int num41 = 0; num41 < num40; num41++)
+                                for (int k = 0; k < awardNum; k++)
                                 {
-                                    EquipContent staticInfo4 = HolderManager.m_EquipHolder.GetStaticInfo(num39);
-                                    if (staticInfo4 != null)
+                                    EquipContent equipInfo = HolderManager.m_EquipHolder.GetStaticInfo(awardID);
+                                    if (equipInfo != null)
                                     {
-                                        ItemData itemData7 = ItemManager.GetInst().CreateEquip(quality2, num39, staticInfo4.EquipLevel);
-                                        HUDAwardMediator.GetInst().ShowAward(num39, quality2, 1L);
-                                        AddEquip(itemData7);
-                                        PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData7);
+                                        ItemData newEquip = ItemManager.GetInst().CreateEquip(awardQuality, awardID, equipInfo.EquipLevel);
+                                        HUDAwardMediator.GetInst().ShowAward(awardID, awardQuality, 1L);
+                                        AddEquip(newEquip);
+                                        PlayerInfoMediator.GetInst().MyBagPanel.SetItem(newEquip);
                                     }
                                 }
                             }
-                            else if (num39 / 10000000L == 4L)
+                            else if (awardID / 10000000L == 4L)
                             {
-                                ItemContent staticInfo5 = HolderManager.m_ItemHolder.GetStaticInfo(num39);
-                                if (staticInfo5 != null)
+                                ItemContent itemInfo = HolderManager.m_ItemHolder.GetStaticInfo(awardID);
+                                if (itemInfo != null)
                                 {
-                                    ItemData itemData9 = AddItem(num39, num40);
-                                    HUDAwardMediator.GetInst().ShowAward(num39, staticInfo5.Quality, (long)num40);
-                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData9);
+                                    ItemData newItem = AddItem(awardID, awardNum);
+                                    HUDAwardMediator.GetInst().ShowAward(awardID, itemInfo.Quality, (long)awardNum);
+                                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(newItem);
                                 }
                             }
                             i++;
@@ -868,18 +868,18 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000003)), Color.red);
                         return false;
                     }
-                    string[] array5 = staticInfo.ScriptArg.Split(new char[]
+                    string[] attrArgs = staticInfo.ScriptArg.Split(new char[]
 					{
 						'$'
 					});
-                    int num42 = UnityEngine.Random.Range(0, array5.Length);
-                    array5 = array5[num42].Split(new char[]
+                    int attrIndex = UnityEngine.Random.Range(0, attrArgs.Length);
+                    attrArgs = attrArgs[attrIndex].Split(new char[]
 					{
 						'~'
 					});
-                    if (array5.Length >= 2)
+                    if (attrArgs.Length >= 2)
                     {
-                        eTechAttr eTechAttr = (eTechAttr)MyConvert_Convert.ToByte(array5[0]);
+                        eTechAttr eTechAttr = (eTechAttr)MyConvert_Convert.ToByte(attrArgs[0]);
                         switch (eTechAttr)
                         {
                             case eTechAttr.TECH_ATTR_STRENGTH_VALUE:
@@ -943,41 +943,41 @@ public class ItemManager : SingletonObject<ItemManager>
                                     break;
                                 }
                         }
-                        int num43 = MyConvert_Convert.ToInt32(array5[1]);
-                        AvatarDataManager.GetInst().MyAvatarData.AddExtraAttr(eTechAttr, num43);
+                        int attrValue = MyConvert_Convert.ToInt32(attrArgs[1]);
+                        AvatarDataManager.GetInst().MyAvatarData.AddExtraAttr(eTechAttr, attrValue);
                         AvatarDataManager.GetInst().UpdateAvatarCard();
                         string empty = string.Empty;
                         switch (eTechAttr)
                         {
                             case eTechAttr.TECH_ATTR_STRENGTH_VALUE:
-                                empty = Common.GetText(2000048) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000048) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_AGILITY_VALUE:
-                                empty = Common.GetText(2000049) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000049) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_INTELLIGENCE_VALUE:
-                                empty = Common.GetText(2000050) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000050) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_MAXHP_VALUE:
-                                empty = Common.GetText(2000051) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000051) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_MAX_BOOK_NUM:
-                                empty = Common.GetText(9000025) + "," + Common.GetText(9000024) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(9000025) + "," + Common.GetText(9000024) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_LUCK_VALUE:
-                                empty = Common.GetText(9000037) + "," + Common.GetText(2000067) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(9000037) + "," + Common.GetText(2000067) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_ATTACK_VALUE:
-                                empty = Common.GetText(2000053) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000053) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_DEFENCE_VALUE:
-                                empty = Common.GetText(2000054) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000054) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_HPSECONDRATE_VALUE:
-                                empty = Common.GetText(2000060) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000060) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                             case eTechAttr.TECH_ATTR_MPSECONDRATE_VALUE:
-                                empty = Common.GetText(2000061) + Common.GetText(2500007) + num43.ToString();
+                                empty = Common.GetText(2000061) + Common.GetText(2500007) + attrValue.ToString();
                                 break;
                         }
                         HUDTextMediator.GetInst().ShowTextTip(empty, Color.green);
@@ -995,22 +995,22 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(2920004)), Color.red);
                         return false;
                     }
-                    string[] array6 = staticInfo.ScriptArg.Split(new char[]
+                    string[] itemIDs = staticInfo.ScriptArg.Split(new char[]
 					{
 						'$'
 					});
-                    int num44 = UnityEngine.Random.Range(0, array6.Length);
-                    int num45 = MyConvert_Convert.ToInt32(array6[num44]);
-                    ItemData itemData8 = new ItemData(AvatarDataManager.GetGameDataString(AvatarDataManager.GetInst().ForverData.gameDataStr, eGameDataType.Item))
+                    int itemIndex = UnityEngine.Random.Range(0, itemIDs.Length);
+                    int itemID = MyConvert_Convert.ToInt32(itemIDs[itemIndex]);
+                    ItemData newItem = new ItemData(AvatarDataManager.GetGameDataString(AvatarDataManager.GetInst().ForverData.gameDataStr, eGameDataType.Item))
                     {
-                        ItemID = num45,
+                        ItemID = itemID,
                         Num = 1,
                         IsNew = true
                     };
-                    RandomMap(itemData8);
-                    HUDAwardMediator.GetInst().ShowAward(itemData8.ItemID, itemData8.Quality, 1L);
-                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData8);
-                    AddItem(itemData8);
+                    RandomMap(newItem);
+                    HUDAwardMediator.GetInst().ShowAward(newItem.ItemID, newItem.Quality, 1L);
+                    PlayerInfoMediator.GetInst().MyBagPanel.SetItem(newItem);
+                    AddItem(newItem);
                 }
                 break;
             case eItemUseType.RandomMercenary:
@@ -1026,35 +1026,35 @@ public class ItemManager : SingletonObject<ItemManager>
                         HUDTextMediator.GetInst().ShowTextTip((Common.GetText(9000031)), Color.red);
                         return false;
                     }
-                    string[] array7 = staticInfo.ScriptArg.Split(new char[]
+                    string[] mercenaryArgs = staticInfo.ScriptArg.Split(new char[]
 					{
 						'$'
 					});
-                    int num46 = UnityEngine.Random.Range(0, 10000);
-                    int num47 = 0;
-                    for (int i = 0; i < array7.Length; i++)
+                    int roll = UnityEngine.Random.Range(0, 10000);
+                    int oddsSum = 0;
+                    for (int i = 0; i < mercenaryArgs.Length; i++)
                     {
-                        string[] array8 = array7[i].Split(new char[]
+                        string[] mercenaryArg = mercenaryArgs[i].Split(new char[]
 						{
 							'~'
 						});
-                        if (array8.Length >= 2)
+                        if (mercenaryArg.Length >= 2)
                         {
-                            int num48 = MyConvert_Convert.ToInt32(array8[0]);
-                            int num49 = MyConvert_Convert.ToInt32(array8[1]);
-                            num47 += num49;
-                            if (num47 >= num46)
+                            int mercenaryID = MyConvert_Convert.ToInt32(mercenaryArg[0]);
+                            int odds = MyConvert_Convert.ToInt32(mercenaryArg[1]);
+                            oddsSum += odds;
+                            if (oddsSum >= roll)
                             {
-                                MercenaryData mercenaryData = SingletonObject<MercenaryManager>.GetInst().CreateMercenary(num48, 0, false);
+                                MercenaryData mercenaryData = SingletonObject<MercenaryManager>.GetInst().CreateMercenary(mercenaryID, 0, false);
                                 SingletonObject<MercenaryManager>.GetInst().EmployMercenary(mercenaryData, false);
-                                MercenaryContent staticInfo6 = HolderManager.m_MercenaryHolder.GetStaticInfo(num48);
-                                if (staticInfo6 != null)
+                                MercenaryContent mercenaryInfo = HolderManager.m_MercenaryHolder.GetStaticInfo(mercenaryID);
+                                if (mercenaryInfo != null)
                                 {
-                                    Color qualityColor3 = Common.GetQualityColor(staticInfo6.Quality);
-                                    string text2 = "[" + Common.GetColorString(qualityColor3) + "]" + Common.GetText(staticInfo6.Name) + "[-]";
+                                    Color qualityColor = Common.GetQualityColor(mercenaryInfo.Quality);
+                                    string name = "[" + Common.GetColorString(qualityColor) + "]" + Common.GetText(mercenaryInfo.Name) + "[-]";
                                     string strContent = Common.GetTextS(9000023, new object[]
 									{
-										(text2)
+										(name)
 									});
                                     PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.singleOkButton, strContent, null, true);
                                 }
@@ -1077,14 +1077,14 @@ public class ItemManager : SingletonObject<ItemManager>
                         return false;
                     }
 
-                    string[] array9 = staticInfo.ScriptArg.Split(new char[]
+                    string[] scriptIDs = staticInfo.ScriptArg.Split(new char[]
 					{
 						'$'
 					});
-                    for (int i = 0; i < array9.Length; i++)
+                    for (int i = 0; i < scriptIDs.Length; i++)
                     {
-                        int num50 = MyConvert_Convert.ToInt32(array9[i]);
-                        ScriptManager.RequestScript((uint)num50, Avatar.GetInst(), null, 0, 0u, 0f, Avatar.GetInst(), new object[0]);
+                        int scriptID = MyConvert_Convert.ToInt32(scriptIDs[i]);
+                        ScriptManager.RequestScript((uint)scriptID, Avatar.GetInst(), null, 0, 0u, 0f, Avatar.GetInst(), new object[0]);
                     }
                 }
                 break;
@@ -1109,8 +1109,8 @@ public class ItemManager : SingletonObject<ItemManager>
                 break;
             case eItemUseType.ExtraDrop:
                 {
-                    int num51 = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
-                    AvatarDataManager.GetInst().ForverData.ExtraDropRate += num51;
+                    int extraDropRate = MyConvert_Convert.ToInt32(staticInfo.ScriptArg);
+                    AvatarDataManager.GetInst().ForverData.ExtraDropRate += extraDropRate;
                 }
                 break;
             case eItemUseType.UnlockHero:
@@ -1121,12 +1121,12 @@ public class ItemManager : SingletonObject<ItemManager>
                     unLockheroData.PlayerID = playerID;
                     unLockheroData.IsNewPlayer = 1;
                     AvatarDataManager.GetInst().ForverData.AddUnlockHero(unLockheroData);
-                    PlayerContent staticInfo7 = HolderManager.m_PlayerHolder.GetStaticInfo(playerID);
-                    if (staticInfo7 != null)
+                    PlayerContent playerInfo = HolderManager.m_PlayerHolder.GetStaticInfo(playerID);
+                    if (playerInfo != null)
                     {
                         HUDTextMediator.GetInst().ShowTextTip(Common.GetTextS(9000060, new object[]
 						{
-							Common.GetText(staticInfo7.NpcName)
+							Common.GetText(playerInfo.NpcName)
 						}), Color.green);
                     }
                 }
@@ -1186,20 +1186,20 @@ public class ItemManager : SingletonObject<ItemManager>
                 break;
             case eRandomEventType.RandomItem:
                 {
-                    int num2 = content.EventArgs[1].list[0];
-                    int num3 = content.EventArgs[2].list[0];
-                    int num4 = UnityEngine.Random.Range(num2, num3 + 1);
+                    int minNum = content.EventArgs[1].list[0];
+                    int maxNum = content.EventArgs[2].list[0];
+                    int itemNum = UnityEngine.Random.Range(minNum, maxNum + 1);
                     int index = UnityEngine.Random.Range(0, content.EventArgs[0].list.Count);
-                    int num5 = content.EventArgs[0].list[index];
-                    ItemData itemData = AddItem(num5, num4, string.Empty);
-                    HUDAwardMediator.GetInst().ShowAward(num5, itemData.Quality, (long)num4);
+                    int itemID = content.EventArgs[0].list[index];
+                    ItemData itemData = AddItem(itemID, itemNum, string.Empty);
+                    HUDAwardMediator.GetInst().ShowAward(itemID, itemData.Quality, (long)itemNum);
                     PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData);
-                    ItemContent staticInfo = HolderManager.m_ItemHolder.GetStaticInfo(num5);
+                    ItemContent staticInfo = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
                     if (staticInfo != null)
                     {
                         Common.ShowTip(Common.GetTextS(1400099u, new object[]
 						{
-							num4,
+							itemNum,
 							Common.GetText(staticInfo.Name)
 						}), Color.white);
                     }
@@ -1226,23 +1226,23 @@ public class ItemManager : SingletonObject<ItemManager>
                 break;
             case eRandomEventType.GetEquip:
                 {
-                    int quality3 = UnityEngine.Random.Range(2, 7);
-                    ItemData itemData2 = this.CreateEquip(quality3, (eItemQuality)content.EventArgs[0].list[0], AvatarDataManager.GetInst().MyAvatarData.Level, eDropBattleType.Shop);
-                    AddEquip(itemData2);
-                    EquipContent staticInfo2 = HolderManager.m_EquipHolder.GetStaticInfo(itemData2.ItemID);
-                    if (staticInfo2 != null)
+                    int equipType = UnityEngine.Random.Range(2, 7);
+                    ItemData newEquip = this.CreateEquip(equipType, (eItemQuality)content.EventArgs[0].list[0], AvatarDataManager.GetInst().MyAvatarData.Level, eDropBattleType.Shop);
+                    AddEquip(newEquip);
+                    EquipContent equipInfo = HolderManager.m_EquipHolder.GetStaticInfo(newEquip.ItemID);
+                    if (equipInfo != null)
                     {
-                        Color qualityColor = Common.GetQualityColor(itemData2.Quality);
-                        string name = "[" + Common.GetColorString(qualityColor) + "]" + Common.GetText(staticInfo2.Name) + "[-]";
+                        Color qualityColor = Common.GetQualityColor(newEquip.Quality);
+                        string name = "[" + Common.GetColorString(qualityColor) + "]" + Common.GetText(equipInfo.Name) + "[-]";
                         Common.ShowTip(Common.GetTextS(1400100u, new object[]
 						{
 							name
 						}), Color.white);
                     }
-                    if (!this.AutoDealEquip(itemData2, true))
+                    if (!this.AutoDealEquip(newEquip, true))
                     {
-                        PlayerInfoMediator.GetInst().MyBagPanel.SetItem(itemData2);
-                        HUDAwardMediator.GetInst().ShowAward(itemData2.ItemID, itemData2.Quality, 1L);
+                        PlayerInfoMediator.GetInst().MyBagPanel.SetItem(newEquip);
+                        HUDAwardMediator.GetInst().ShowAward(newEquip.ItemID, newEquip.Quality, 1L);
                     }
                 }
                 break;
@@ -1254,11 +1254,11 @@ public class ItemManager : SingletonObject<ItemManager>
                 break;
             case eRandomEventType.GetDiamond:
                 {
-                    int num6 = UnityEngine.Random.Range(content.EventArgs[0].list[0], content.EventArgs[0].list[1] + 1);
-                    AvatarDataManager.GetInst().AddDiamond(num6, true);
+                    int diamond = UnityEngine.Random.Range(content.EventArgs[0].list[0], content.EventArgs[0].list[1] + 1);
+                    AvatarDataManager.GetInst().AddDiamond(diamond, true);
                     Common.ShowTip(Common.GetTextS(1400104u, new object[]
 					{
-						num6
+						diamond
 					}), Color.white);
                 }
                 break;

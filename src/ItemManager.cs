@@ -1401,9 +1401,9 @@ public class ItemManager : SingletonObject<ItemManager>
         var dictionary = new Dictionary<int, double>();
         var equipData = AvatarDataManager.GetInst().MyAvatarData.EquipData;
         int num;
-        double num2;
-        int equipSuitAttrIncrease1 = EquipSuitAttrIncrease(true);
-        int equipSuitAttrIncrease2 = EquipSuitAttrIncrease(false);
+        double attrValue;
+        int suitIncrease = EquipSuitAttrIncrease(true);
+        int nonSuitIncrease = EquipSuitAttrIncrease(false);
 
         List<int> equipIDList = new List<int>();
         var suitDict = HolderManager.m_SuitHolder.GetDict();
@@ -1435,19 +1435,19 @@ public class ItemManager : SingletonObject<ItemManager>
                 num = itemAttr.Key;
                 if (bIncrease)
                 {
-                    num2 = itemAttr.Value * (1f + equipSuitAttrIncrease1 / 10000f);
+                    attrValue = itemAttr.Value * (1f + suitIncrease / 10000f);
                 }
                 else
                 {
-                    num2 = itemAttr.Value * (1f + equipSuitAttrIncrease2 / 10000f);
+                    attrValue = itemAttr.Value * (1f + nonSuitIncrease / 10000f);
                 }
                 if (dictionary.ContainsKey(num))
                 {
-                    dictionary[num] += num2;
+                    dictionary[num] += attrValue;
                 }
                 else
                 {
-                    dictionary.Add(num, num2);
+                    dictionary.Add(num, attrValue);
                 }
             }
         }
@@ -1714,55 +1714,55 @@ public class ItemManager : SingletonObject<ItemManager>
                 }
                 break;
         }
-        int num2 = 0;
+        int attrCount = 0;
         int timeGiftArg = SingletonObject<TimeGiftManager>.GetInst().GetTimeGiftArg(eTimeGiftType.Quality);
         int extraPerfectArg = TitleManager.GetInst().GetExtraPerfectArg();
 
         if (staticInfo.EquipType == 8)
         {
             itemData.Quality = 8;
-            num2 = 0;
+            attrCount = 0;
         }
         else if (staticInfo.EquipType != 7)
         {
             itemData.Quality = quality;
-            int num4 = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipAttrNum);
+            int fuwenAttrNum = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipAttrNum);
             switch ((eItemQuality)quality)
             {
                 case eItemQuality.Cyan:
                     {
                         if (forceMax)
                         {
-                            num2 = 8 + num4;
+                            attrCount = 8 + fuwenAttrNum;
                         }
                         else if(UnityEngine.Random.Range(0f, 10f) < 1 * (1f + timeGiftArg / 10000f) * (1f + extraPerfectArg / 10000f))
                         {
-                            num2 = 7 + num4;
+                            attrCount = 7 + fuwenAttrNum;
                         }
                         else
                         {
-                            num2 = UnityEngine.Random.Range(3, 7) + num4;
+                            attrCount = UnityEngine.Random.Range(3, 7) + fuwenAttrNum;
                         }
                     }
                     break;
                 case eItemQuality.Red:
                     {
-                        num2 = 6 + num4;
+                        attrCount = 6 + fuwenAttrNum;
                     }
                     break;
                 case eItemQuality.DarkGold:
                     {
                         if (forceMax)
                         {
-                            num2 = 6 + num4;
+                            attrCount = 6 + fuwenAttrNum;
                         }
-                        else if(UnityEngine.Random.Range(0f, 2f) < 1 * (1f + num4 / 10000f))
+                        else if(UnityEngine.Random.Range(0f, 2f) < 1 * (1f + fuwenAttrNum / 10000f))
                         {
-                            num2 = 5 + num4;
+                            attrCount = 5 + fuwenAttrNum;
                         }
                         else
                         {
-                            num2 = 4 + num4;
+                            attrCount = 4 + fuwenAttrNum;
                         }
                     }
                     break;
@@ -1770,36 +1770,36 @@ public class ItemManager : SingletonObject<ItemManager>
                     {
                         if (forceMax)
                         {
-                            num2 = 5 + num4;
+                            attrCount = 5 + fuwenAttrNum;
                         }
-                        else if (UnityEngine.Random.Range(0f, 2f) < 1 * (1f + num4 / 10000f))
+                        else if (UnityEngine.Random.Range(0f, 2f) < 1 * (1f + fuwenAttrNum / 10000f))
                         {
-                            num2 = 4 + num4;
+                            attrCount = 4 + fuwenAttrNum;
                         }
                         else
                         {
-                            num2 = 3 + num4;
+                            attrCount = 3 + fuwenAttrNum;
                         }
                     }
                     break;
                 case eItemQuality.Purple:
                     {
-                        num2 = 3 + num4;
+                        attrCount = 3 + fuwenAttrNum;
                     }
                     break;
                 case eItemQuality.Blue:
                     {
-                        num2 = 2 + num4;
+                        attrCount = 2 + fuwenAttrNum;
                     }
                     break;
                 case eItemQuality.Green:
                     {
-                        num2 = 2 + num4;
+                        attrCount = 2 + fuwenAttrNum;
                     }
                     break;
                 case eItemQuality.Normal:
                     {
-                        num2 = 1 + num4;
+                        attrCount = 1 + fuwenAttrNum;
                     }
                     break;
             }
@@ -1814,8 +1814,8 @@ public class ItemManager : SingletonObject<ItemManager>
         float min = 0f;
         float max = 0f;
 
-        int num5 = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipMaxAttr);
-        bool flag = (UnityEngine.Random.Range(0, 10000) < num5 * (1f + timeGiftArg / 10000f));
+        int fuwenMaxAttrOdds = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipMaxAttr);
+        bool flag = (UnityEngine.Random.Range(0, 10000) < fuwenMaxAttrOdds * (1f + timeGiftArg / 10000f));
         if (forceMax)
         {
             flag = true;
@@ -1825,7 +1825,7 @@ public class ItemManager : SingletonObject<ItemManager>
             itemData.IsSpecial = 2;
         }
 
-        int num6 = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipAttrAdd);
+        int fuwenAttrAdd = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipAttrAdd);
         ItemAttr itemAttr = null;
         if (staticInfo.AttrType == 1)
         {
@@ -1840,7 +1840,7 @@ public class ItemManager : SingletonObject<ItemManager>
             }
 
             itemAttr.Key = 3;
-            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_DEFENSE, num, flag, num6);
+            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_DEFENSE, num, flag, fuwenAttrAdd);
             itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
             itemData.AddItemAttr(itemAttr, false);
         }
@@ -1856,8 +1856,8 @@ public class ItemManager : SingletonObject<ItemManager>
             }
 
             itemAttr.Key = 24;
-            double attrRange2 = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_ATTACK, num, flag, num6);
-            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange2), (float)((double)max * attrRange2));
+            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_ATTACK, num, flag, fuwenAttrAdd);
+            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
             itemData.AddItemAttr(itemAttr, false);
         }
         else if (staticInfo.AttrType == 3)
@@ -1871,8 +1871,8 @@ public class ItemManager : SingletonObject<ItemManager>
                 itemAttr = new ItemAttr(string.Empty);
             }
             itemAttr.Key = 13;
-            double attrRange3 = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_SPEED, num, flag, num6);
-            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange3), (float)((double)max * attrRange3));
+            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_SPEED, num, flag, fuwenAttrAdd);
+            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
             itemData.AddItemAttr(itemAttr, false);
         }
         else if (staticInfo.AttrType == 4 && itemData.Quality >= 6)
@@ -1900,8 +1900,8 @@ public class ItemManager : SingletonObject<ItemManager>
             }
 
             itemAttr.Key = 54;
-            double attrRange4 = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_BASE_STRENGTH_GROW, num, flag, num6);
-            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange4), (float)((double)max * attrRange4));
+            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_BASE_STRENGTH_GROW, num, flag, fuwenAttrAdd);
+            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
             itemData.AddItemAttr(itemAttr, false);
         }
         else if (staticInfo.AttrType == 7)
@@ -1915,8 +1915,8 @@ public class ItemManager : SingletonObject<ItemManager>
                 itemAttr = new ItemAttr(string.Empty);
             }
             itemAttr.Key = 55;
-            double attrRange5 = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_BASE_AGILITY_GROW, num, flag, num6);
-            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange5), (float)((double)max * attrRange5));
+            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_BASE_AGILITY_GROW, num, flag, fuwenAttrAdd);
+            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
             itemData.AddItemAttr(itemAttr, false);
         }
         else if (staticInfo.AttrType == 8)
@@ -1930,8 +1930,8 @@ public class ItemManager : SingletonObject<ItemManager>
                 itemAttr = new ItemAttr(string.Empty);
             }
             itemAttr.Key = 56;
-            double attrRange6 = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_BASE_INTELLIGENCE_GROW, num, flag, num6);
-            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange6), (float)((double)max * attrRange6));
+            double attrRange = this.GetAttrRange(ref min, ref max, itemData.Quality, eEquipAttr.ATTR_BASE_INTELLIGENCE_GROW, num, flag, fuwenAttrAdd);
+            itemAttr.Value = UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
             itemData.AddItemAttr(itemAttr, false);
         }
 
@@ -1965,8 +1965,8 @@ public class ItemManager : SingletonObject<ItemManager>
                 itemAttr.Key = staticInfo.GrowAttrs[i];
                 min = 0f;
                 max = 0f;
-                double attrRange7 = this.GetAttrRange(ref min, ref max, staticInfo.GrowQuality, (eEquipAttr)itemAttr.Key, num, staticInfo.IsForverMaxAttr, num6);
-                itemAttr.Value = (double)UnityEngine.Random.Range((float)((double)min * attrRange7), (float)((double)max * attrRange7));
+                double attrRange = this.GetAttrRange(ref min, ref max, staticInfo.GrowQuality, (eEquipAttr)itemAttr.Key, num, staticInfo.IsForverMaxAttr, fuwenAttrAdd);
+                itemAttr.Value = (double)UnityEngine.Random.Range((float)((double)min * attrRange), (float)((double)max * attrRange));
                 itemData.AddItemAttr(itemAttr, false);
             }
             itemData.SaveItemAttr();
@@ -1976,7 +1976,7 @@ public class ItemManager : SingletonObject<ItemManager>
         else
         {
             bool allowPhyle = true;
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < attrCount; i++)
             {
                 float qualityPercent = 0f;
                 if (!string.IsNullOrEmpty(itemData.gameDataStr))
@@ -1991,12 +1991,12 @@ public class ItemManager : SingletonObject<ItemManager>
                 {
                     if (i < attrTypes.Length)
                     {
-                        GetSpecifiedAttr(ref itemAttr, num, itemData.Quality, (eEquipAttr)attrTypes[i],  ref qualityPercent, allowPhyle, flag, num6);
+                        GetSpecifiedAttr(ref itemAttr, num, itemData.Quality, (eEquipAttr)attrTypes[i],  ref qualityPercent, allowPhyle, flag, fuwenAttrAdd);
                     }
                 }
                 else
                 {
-                    GetRandomAttr(ref itemAttr, num, itemData.Quality, staticInfo.EquipType,  ref qualityPercent, allowPhyle, flag, num6);
+                    GetRandomAttr(ref itemAttr, num, itemData.Quality, staticInfo.EquipType,  ref qualityPercent, allowPhyle, flag, fuwenAttrAdd);
                 }
                 if (allowPhyle)
                 {
@@ -2040,12 +2040,12 @@ public class ItemManager : SingletonObject<ItemManager>
     public int EquipSuitAttrIncrease(bool bSuit)
     {
         List<ItemData> list = AvatarDataManager.GetInst().MyAvatarData.EquipData;
-        List<int> list2 = new List<int>();
+        List<int> equipIDs = new List<int>();
         int result = 0;
         foreach (ItemData data in list)
         {
             int itemID = data.ItemID;
-            list2.Add(itemID);
+            equipIDs.Add(itemID);
             EquipContent content = HolderManager.m_EquipHolder.GetStaticInfo(itemID);
             if (content == null)
             {
@@ -2053,28 +2053,28 @@ public class ItemManager : SingletonObject<ItemManager>
             }
             if (content.EquipType == 7)
             {
-                int num2 = data.ExtraSkill2;
-                if (num2 == 0)
+                int extraSkill2 = data.ExtraSkill2;
+                if (extraSkill2 == 0)
                 {
                     continue;
                 }
-                EquipSpecialContent content2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num2);
-                if (content2 == null)
+                EquipSpecialContent extraSpecial2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill2);
+                if (extraSpecial2 == null)
                 {
                     continue;
                 }
-                for (int i = 0; i < content2.SpecialType.Count; i++)
+                for (int i = 0; i < extraSpecial2.SpecialType.Count; i++)
                 {
                     if (bSuit)
                     {
-                        if (content2.SpecialType[i] == 13)
+                        if (extraSpecial2.SpecialType[i] == 13)
                         {
-                            result = content2.SpecialArgs[i].list[0];
+                            result = extraSpecial2.SpecialArgs[i].list[0];
                         }
                     }
-                    else if (content2.SpecialType[i] == 16)
+                    else if (extraSpecial2.SpecialType[i] == 16)
                     {
-                        result = content2.SpecialArgs[i].list[0];
+                        result = extraSpecial2.SpecialArgs[i].list[0];
                     }
                 }
             }
@@ -2086,11 +2086,11 @@ public class ItemManager : SingletonObject<ItemManager>
     public int EquipSuitReduce()
     {
         List<ItemData> list = AvatarDataManager.GetInst().MyAvatarData.EquipData;
-        List<int> list2 = new List<int>();
+        List<int> equipIDs = new List<int>();
         foreach (ItemData data in list)
         {
             int itemID = data.ItemID;
-            list2.Add(itemID);
+            equipIDs.Add(itemID);
             EquipContent content = HolderManager.m_EquipHolder.GetStaticInfo(itemID);
             if (content == null)
             {
@@ -2098,19 +2098,19 @@ public class ItemManager : SingletonObject<ItemManager>
             }
             if (content.EquipType == 7)
             {
-                int num2 = data.ExtraSkill2;
-                if (num2 == 0)
+                int extraSkill2 = data.ExtraSkill2;
+                if (extraSkill2 == 0)
                 {
                     continue;
                 }
-                EquipSpecialContent content2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num2);
-                if (content2 == null)
+                EquipSpecialContent extraSpecial2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill2);
+                if (extraSpecial2 == null)
                 {
                     continue;
                 }
-                for (int i = 0; i < content2.SpecialType.Count; i++)
+                for (int i = 0; i < extraSpecial2.SpecialType.Count; i++)
                 {
-                    if (content2.SpecialType[i] == 12)
+                    if (extraSpecial2.SpecialType[i] == 12)
                     {
                         return 1;
                     }
@@ -2125,11 +2125,11 @@ public class ItemManager : SingletonObject<ItemManager>
     {
         int result = 0;
         List<ItemData> list = AvatarDataManager.GetInst().MyAvatarData.EquipData;
-        List<int> list2 = new List<int>();
+        List<int> equipIDs = new List<int>();
         foreach (ItemData data in list)
         {
             int itemID = data.ItemID;
-            list2.Add(itemID);
+            equipIDs.Add(itemID);
             EquipContent content = HolderManager.m_EquipHolder.GetStaticInfo(itemID);
             if (content == null)
             {
@@ -2139,101 +2139,101 @@ public class ItemManager : SingletonObject<ItemManager>
             {
                 continue;
             }
-            int num2 = data.ExtraSkill;
-            EquipSpecialContent content2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num2);
-            if (content2 != null)
+            int extraSkill = data.ExtraSkill;
+            EquipSpecialContent extraSpecial = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill);
+            if (extraSpecial != null)
             {
-                for (int i = 0; i < content2.SpecialType.Count; i++)
+                for (int i = 0; i < extraSpecial.SpecialType.Count; i++)
                 {
                     if (percent)
                     {
-                        if (content2.SpecialType[i] == 14)
+                        if (extraSpecial.SpecialType[i] == 14)
                         {
-                            result += content2.SpecialArgs[i].list[0];
+                            result += extraSpecial.SpecialArgs[i].list[0];
                         }
                     }
-                    else if (content2.SpecialType[i] == 1)
+                    else if (extraSpecial.SpecialType[i] == 1)
                     {
-                        result += content2.SpecialArgs[i].list[0];
+                        result += extraSpecial.SpecialArgs[i].list[0];
                     }
                 }
             }
-            int num3 = data.ExtraSkill2;
-            EquipSpecialContent content3 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num3);
-            if (content3 != null)
+            int extraSkill2 = data.ExtraSkill2;
+            EquipSpecialContent extraSpecial2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill2);
+            if (extraSpecial2 != null)
             {
-                for (int j = 0; j < content3.SpecialType.Count; j++)
+                for (int j = 0; j < extraSpecial2.SpecialType.Count; j++)
                 {
                     if (percent)
                     {
-                        if (content3.SpecialType[j] == 14)
+                        if (extraSpecial2.SpecialType[j] == 14)
                         {
-                            result += content3.SpecialArgs[j].list[0];
+                            result += extraSpecial2.SpecialArgs[j].list[0];
                         }
                     }
-                    else if (content3.SpecialType[j] == 1)
+                    else if (extraSpecial2.SpecialType[j] == 1)
                     {
-                        result += content3.SpecialArgs[j].list[0];
+                        result += extraSpecial2.SpecialArgs[j].list[0];
                     }
                 }
             }
-            int num4 = data.ExtraSkill3;
-            EquipSpecialContent content4 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num4);
-            if (content4 != null)
+            int extraSkill3 = data.ExtraSkill3;
+            EquipSpecialContent extraSpecial3 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill3);
+            if (extraSpecial3 != null)
             {
-                for (int k = 0; k < content4.SpecialType.Count; k++)
+                for (int k = 0; k < extraSpecial3.SpecialType.Count; k++)
                 {
                     if (percent)
                     {
-                        if (content4.SpecialType[k] == 14)
+                        if (extraSpecial3.SpecialType[k] == 14)
                         {
-                            result += content4.SpecialArgs[k].list[0];
+                            result += extraSpecial3.SpecialArgs[k].list[0];
                         }
                     }
-                    else if (content4.SpecialType[k] == 1)
+                    else if (extraSpecial3.SpecialType[k] == 1)
                     {
-                        result += content4.SpecialArgs[k].list[0];
+                        result += extraSpecial3.SpecialArgs[k].list[0];
                     }
                 }
             }
         }
-        int num5 = this.EquipSuitReduce();
+        int suitReduce = this.EquipSuitReduce();
         var suitDict = HolderManager.m_SuitHolder.GetDict();
         foreach (var current in suitDict)
         {
-            int num6 = 0;
+            int wornCount = 0;
             for (int i = 0; i < current.Value.EquipList.Count; i++)
             {
-                if (list2.Contains(current.Value.EquipList[i]))
+                if (equipIDs.Contains(current.Value.EquipList[i]))
                 {
-                    num6++;
+                    wornCount++;
                 }
             }
-            int num7 = current.Value.NeedNum;
-            num7 -= num5;
-            if (num7 < 2)
+            int needNum = current.Value.NeedNum;
+            needNum -= suitReduce;
+            if (needNum < 2)
             {
-                num7 = 2;
+                needNum = 2;
             }
-            if (num6 >= num7)
+            if (wornCount >= needNum)
             {
                 for (int k = 0; k < current.Value.SuitSpecialList.Count; k++)
                 {
-                    EquipSpecialContent content5 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(current.Value.SuitSpecialList[k]);
-                    if (content5 != null)
+                    EquipSpecialContent suitSpecial = HolderManager.m_EquipSpecialHolder.GetStaticInfo(current.Value.SuitSpecialList[k]);
+                    if (suitSpecial != null)
                     {
-                        for (int i = 0; i < content5.SpecialType.Count; i++)
+                        for (int i = 0; i < suitSpecial.SpecialType.Count; i++)
                         {
                             if (percent)
                             {
-                                if (content5.SpecialType[i] == 14)
+                                if (suitSpecial.SpecialType[i] == 14)
                                 {
-                                    result += content5.SpecialArgs[i].list[0];
+                                    result += suitSpecial.SpecialArgs[i].list[0];
                                 }
                             }
-                            else if (content5.SpecialType[i] == 1)
+                            else if (suitSpecial.SpecialType[i] == 1)
                             {
-                                result += content5.SpecialArgs[i].list[0];
+                                result += suitSpecial.SpecialArgs[i].list[0];
                             }
                         }
                     }
@@ -2269,16 +2269,16 @@ public class ItemManager : SingletonObject<ItemManager>
             {
                 continue;
             }
-            EquipSpecialContent staticInfo2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill);
-            if (staticInfo2 == null)
+            EquipSpecialContent extraSpecial = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill);
+            if (extraSpecial == null)
             {
                 continue;
             }
-            for (int i = 0; i < staticInfo2.SpecialType.Count; i++)
+            for (int i = 0; i < extraSpecial.SpecialType.Count; i++)
             {
-                if (staticInfo2.SpecialType[i] == 3 && staticInfo2.SpecialArgs[i].list[0] > result)
+                if (extraSpecial.SpecialType[i] == 3 && extraSpecial.SpecialArgs[i].list[0] > result)
                 {
-                    result = staticInfo2.SpecialArgs[i].list[0];
+                    result = extraSpecial.SpecialArgs[i].list[0];
                 }
             }
         }
@@ -2290,11 +2290,11 @@ public class ItemManager : SingletonObject<ItemManager>
     {
         int result = 0;
         List<ItemData> list = AvatarDataManager.GetInst().MyAvatarData.EquipData;
-        List<int> list2 = new List<int>();
+        List<int> equipIDs = new List<int>();
         foreach (ItemData data in list)
         {
             int itemID = data.ItemID;
-            list2.Add(itemID);
+            equipIDs.Add(itemID);
             EquipContent content = HolderManager.m_EquipHolder.GetStaticInfo(itemID);
             if (content == null)
             {
@@ -2304,39 +2304,39 @@ public class ItemManager : SingletonObject<ItemManager>
             {
                 continue;
             }
-            int num2 = data.ExtraSkill;
-            EquipSpecialContent content2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num2);
-            if (content2 != null)
+            int extraSkill = data.ExtraSkill;
+            EquipSpecialContent extraSpecial = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill);
+            if (extraSpecial != null)
             {
-                for (int i = 0; i < content2.SpecialType.Count; i++)
+                for (int i = 0; i < extraSpecial.SpecialType.Count; i++)
                 {
-                    if (content2.SpecialType[i] == 17)
+                    if (extraSpecial.SpecialType[i] == 17)
                     {
-                        result += content2.SpecialArgs[i].list[0];
+                        result += extraSpecial.SpecialArgs[i].list[0];
                     }
                 }
             }
-            int num3 = data.ExtraSkill2;
-            EquipSpecialContent content3 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num3);
-            if (content3 != null)
+            int extraSkill2 = data.ExtraSkill2;
+            EquipSpecialContent extraSpecial2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill2);
+            if (extraSpecial2 != null)
             {
-                for (int j = 0; j < content3.SpecialType.Count; j++)
+                for (int j = 0; j < extraSpecial2.SpecialType.Count; j++)
                 {
-                    if (content3.SpecialType[j] == 17)
+                    if (extraSpecial2.SpecialType[j] == 17)
                     {
-                        result += content3.SpecialArgs[j].list[0];
+                        result += extraSpecial2.SpecialArgs[j].list[0];
                     }
                 }
             }
-            int num4 = data.ExtraSkill3;
-            EquipSpecialContent content4 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num4);
-            if (content4 != null)
+            int extraSkill3 = data.ExtraSkill3;
+            EquipSpecialContent extraSpecial3 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(extraSkill3);
+            if (extraSpecial3 != null)
             {
-                for (int k = 0; k < content4.SpecialType.Count; k++)
+                for (int k = 0; k < extraSpecial3.SpecialType.Count; k++)
                 {
-                    if (content4.SpecialType[k] == 17)
+                    if (extraSpecial3.SpecialType[k] == 17)
                     {
-                        result += content4.SpecialArgs[k].list[0];
+                        result += extraSpecial3.SpecialArgs[k].list[0];
                     }
                 }
             }
@@ -2384,7 +2384,7 @@ public class ItemManager : SingletonObject<ItemManager>
     public List<int> EquipSpecialSkillList()
     {
         List<ItemData> list = AvatarDataManager.GetInst().MyAvatarData.EquipData;
-        List<int> list2 = new List<int>();
+        List<int> skillIDs = new List<int>();
         foreach (ItemData data in list)
         {
             EquipContent content = HolderManager.m_EquipHolder.GetStaticInfo(data.ItemID);
@@ -2395,20 +2395,20 @@ public class ItemManager : SingletonObject<ItemManager>
             List<int> specialList = content.EquipSpecialID2;
             for (int i = 0, iMax = specialList.Count; i < iMax; i++)
             {
-                EquipSpecialContent content2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(specialList[i]);
-                if (content2 != null)
+                EquipSpecialContent specialInfo = HolderManager.m_EquipSpecialHolder.GetStaticInfo(specialList[i]);
+                if (specialInfo != null)
                 {
-                    for (int j = 0; j < content2.SpecialType.Count; j++)
+                    for (int j = 0; j < specialInfo.SpecialType.Count; j++)
                     {
-                        if (content2.SpecialType[j] == 9)
+                        if (specialInfo.SpecialType[j] == 9)
                         {
-                            list2.Add(content2.SpecialArgs[j].list[0]);
+                            skillIDs.Add(specialInfo.SpecialArgs[j].list[0]);
                         }
                     }
                 }
             }
         }
-        return list2;
+        return skillIDs;
     }
 
     public ItemData CreateEquip(int equipType, eItemQuality quality, int nLevel, eDropBattleType battleType, bool save = true)

@@ -2414,7 +2414,7 @@ public class ItemManager : SingletonObject<ItemManager>
     public ItemData CreateEquip(int equipType, eItemQuality quality, int nLevel, eDropBattleType battleType, bool save = true)
     {
         int num = 0;
-        int num2 = 0;
+        int bestLevel = 0;
         var equipDict = HolderManager.m_EquipHolder.GetDict();
         List<int> list = new List<int>();
         foreach (var current in equipDict)
@@ -2425,8 +2425,8 @@ public class ItemManager : SingletonObject<ItemManager>
             }
             if (current.Value.EquipType == equipType)
             {
-                int equipType2 = current.Value.EquipType;
-                switch (equipType2)
+                int currentType = current.Value.EquipType;
+                switch (currentType)
                 {
                     case 0:
                     case 1:
@@ -2434,15 +2434,15 @@ public class ItemManager : SingletonObject<ItemManager>
                     case 3:
                     case 7:
                     case 9:
-                        if (current.Value.EquipLevel >= num2 && current.Value.EquipLevel <= nLevel)
+                        if (current.Value.EquipLevel >= bestLevel && current.Value.EquipLevel <= nLevel)
                         {
-                            num2 = current.Value.EquipLevel;
+                            bestLevel = current.Value.EquipLevel;
                             num = current.Key;
                         }
                         break;
                     case 5:
                         list.Add(current.Key);
-                        num2 = nLevel;
+                        bestLevel = nLevel;
                         break;
                 }
             }
@@ -2461,25 +2461,25 @@ public class ItemManager : SingletonObject<ItemManager>
         int equipType = UnityEngine.Random.Range( 2, 7);
         int num = (int)AvatarDataManager.GetInst().CurrCharacterCard.GetAttr(EnumAttr.ATTR_LUCK);
         num += extraLuck;
-        int num2 = UnityEngine.Random.Range(0, (int)(10000f / ((float)num / 500f + 1f)));
+        int roll = UnityEngine.Random.Range(0, (int)(10000f / ((float)num / 500f + 1f)));
         eItemQuality eItemQuality = eItemQuality.Normal;
-        if (num2 <= 5)
+        if (roll <= 5)
         {
             eItemQuality = eItemQuality.DarkGold;
         }
-        else if (num2 <= 100)
+        else if (roll <= 100)
         {
             eItemQuality = eItemQuality.Gold;
         }
-        else if (num2 <= 500)
+        else if (roll <= 500)
         {
             eItemQuality = eItemQuality.Purple;
         }
-        else if (num2 <= 1500)
+        else if (roll <= 1500)
         {
             eItemQuality = eItemQuality.Blue;
         }
-        else if (num2 <= 2000)
+        else if (roll <= 2000)
         {
             eItemQuality = eItemQuality.Green;
         }
@@ -2487,14 +2487,14 @@ public class ItemManager : SingletonObject<ItemManager>
         {
             eItemQuality = eItemQuality.Normal;
         }
-        int num3 = (int)eItemQuality + extraQuality;
-        if (num3 > 8)
+        int raisedQuality = (int)eItemQuality + extraQuality;
+        if (raisedQuality > 8)
         {
             eItemQuality = eItemQuality.Cyan;
         }
         else
         {
-            eItemQuality = (eItemQuality)num3;
+            eItemQuality = (eItemQuality)raisedQuality;
         }
         return this.CreateEquip(equipType, eItemQuality, nLevel, dropType, save);
     }
@@ -3002,8 +3002,8 @@ public class ItemManager : SingletonObject<ItemManager>
         }
 
         //附魂石
-        int num2 = maxfuwenPercent;
-        num *= 1f + num2 / 10000f;
+        int fuwenPercent = maxfuwenPercent;
+        num *= 1f + fuwenPercent / 10000f;
 
         return num;
     }
@@ -3175,24 +3175,24 @@ public class ItemManager : SingletonObject<ItemManager>
                     {
                         continue;
                     }
-                    EquipContent staticInfo2 = HolderManager.m_EquipHolder.GetStaticInfo(equipData[i].ItemID);
-                    if (staticInfo2 == null)
+                    EquipContent otherInfo = HolderManager.m_EquipHolder.GetStaticInfo(equipData[i].ItemID);
+                    if (otherInfo == null)
                     {
                         continue;
                     }
-                    if (staticInfo2.EquipType != 6 && equipData[i].ExtraSkill == num)
+                    if (otherInfo.EquipType != 6 && equipData[i].ExtraSkill == num)
                     {
                         return;
                     }
                 }
-                EquipSpecialContent staticInfo3 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num);
-                if (staticInfo3 != null)
+                EquipSpecialContent specialInfo = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num);
+                if (specialInfo != null)
                 {
-                    for (int j = 0; j < staticInfo3.SpecialType.Count; j++)
+                    for (int j = 0; j < specialInfo.SpecialType.Count; j++)
                     {
-                        if (staticInfo3.SpecialType[j] == 2)
+                        if (specialInfo.SpecialType[j] == 2)
                         {
-                            SingletonObject<SkillManager>.GetInst().ReplaceSkill(staticInfo3.SpecialArgs[j].list[1], staticInfo3.SpecialArgs[j].list[0]);
+                            SingletonObject<SkillManager>.GetInst().ReplaceSkill(specialInfo.SpecialArgs[j].list[1], specialInfo.SpecialArgs[j].list[0]);
                         }
                     }
                 }
@@ -3213,14 +3213,14 @@ public class ItemManager : SingletonObject<ItemManager>
             int num = data.ExtraSkill;
             if (num != 0)
             {
-                EquipSpecialContent staticInfo2 = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num);
-                if (staticInfo2 != null)
+                EquipSpecialContent specialInfo = HolderManager.m_EquipSpecialHolder.GetStaticInfo(num);
+                if (specialInfo != null)
                 {
-                    for (int i = 0; i < staticInfo2.SpecialType.Count; i++)
+                    for (int i = 0; i < specialInfo.SpecialType.Count; i++)
                     {
-                        if (staticInfo2.SpecialType[i] == 2)
+                        if (specialInfo.SpecialType[i] == 2)
                         {
-                            SingletonObject<SkillManager>.GetInst().ReplaceSkill(staticInfo2.SpecialArgs[i].list[0], staticInfo2.SpecialArgs[i].list[1]);
+                            SingletonObject<SkillManager>.GetInst().ReplaceSkill(specialInfo.SpecialArgs[i].list[0], specialInfo.SpecialArgs[i].list[1]);
                         }
                     }
                 }
@@ -3235,8 +3235,8 @@ public class ItemManager : SingletonObject<ItemManager>
             return 0;
         }
         int price = GetBaseBuyPrice(itemData);
-        double num3 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(price, eTarotEffectType.ShopItemPrice, true);
-        price += (int)num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(price, eTarotEffectType.ShopItemPrice, true);
+        price += (int)tarotAdd;
         int nAddNum = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(price, eTarotEffectType.ShopItemPrice, false);
         price += nAddNum;
         if (price < 0)
@@ -3270,10 +3270,10 @@ public class ItemManager : SingletonObject<ItemManager>
         }
         else if (itemID / 10000000 == 4)
         {
-            ItemContent staticInfo2 = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
-            if (staticInfo2 != null)
+            ItemContent itemInfo = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
+            if (itemInfo != null)
             {
-                result = staticInfo2.SellPrice;
+                result = itemInfo.SellPrice;
             }
         }
         return result;
@@ -3293,10 +3293,10 @@ public class ItemManager : SingletonObject<ItemManager>
         }
         else if (itemID / 10000000 == 4)
         {
-            ItemContent staticInfo2 = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
-            if (staticInfo2 != null)
+            ItemContent itemInfo = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
+            if (itemInfo != null)
             {
-                result = staticInfo2.BuyPrice;
+                result = itemInfo.BuyPrice;
             }
         }
         return result;
@@ -3321,8 +3321,8 @@ public class ItemManager : SingletonObject<ItemManager>
         {
             return 0L;
         }
-        long num2 = (long)SellPrice(itemData) * (long)num;
-        if (num2 == 0L)
+        long totalPrice = (long)SellPrice(itemData) * (long)num;
+        if (totalPrice == 0L)
         {
             return 0L;
         }
@@ -3334,7 +3334,7 @@ public class ItemManager : SingletonObject<ItemManager>
         {
             itemData.Num -= num;
         }
-        return num2;
+        return totalPrice;
     }
 
     public void RefreshShop(bool auto = false)
@@ -3364,11 +3364,11 @@ public class ItemManager : SingletonObject<ItemManager>
             }
             else
             {
-                ItemData itemData2 = RandomCreateItem(level);
-                if (itemData2 != null)
+                ItemData shopItem = RandomCreateItem(level);
+                if (shopItem != null)
                 {
-                    itemData2.Pos = i;
-                    myAvatarData.AddShopItem(itemData2);
+                    shopItem.Pos = i;
+                    myAvatarData.AddShopItem(shopItem);
                 }
             }
         }
@@ -3421,9 +3421,9 @@ public class ItemManager : SingletonObject<ItemManager>
                     }
                     else if (current.Value.ItemType == 2)
                     {
-                        ItemData itemData2 = this.CreateEquip(current.Value.ItemList[0], (eItemQuality)current.Value.ItemList[1], level, eDropBattleType.Shop);
-                        itemData2.Pos = k;
-                        secretShopData.ShopItemData = itemData2;
+                        ItemData shopEquip = this.CreateEquip(current.Value.ItemList[0], (eItemQuality)current.Value.ItemList[1], level, eDropBattleType.Shop);
+                        shopEquip.Pos = k;
+                        secretShopData.ShopItemData = shopEquip;
                     }
                     myAvatarData.AddSecretShopItem(secretShopData, true);
                 }
@@ -3806,25 +3806,25 @@ public class ItemManager : SingletonObject<ItemManager>
     public int GetRefreshGold()
     {
         int num = AvatarDataManager.GetInst().MyAvatarData.Level * 50;
-        double num2 = 0.0;
-        num2 = (double)num + SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.RefreshPrice, true);
-        double tarotAttr = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num2, eTarotEffectType.RefreshPrice, false);
-        num2 += tarotAttr;
-        if (num2 < 0.0)
+        double price = 0.0;
+        price = (double)num + SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.RefreshPrice, true);
+        double tarotAttr = SingletonObject<TarotManager>.GetInst().GetTarotAttr(price, eTarotEffectType.RefreshPrice, false);
+        price += tarotAttr;
+        if (price < 0.0)
         {
-            num2 = 0.0;
+            price = 0.0;
         }
-        return (int)num2;
+        return (int)price;
     }
 
     public int GetChongzhuPrice(ItemData data)
     {
         int basePrice = GetBaseBuyPrice(data);
         int num = basePrice * (data.ChongzhuNum + 1)*2;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
-        num += (int)num2;
-        int num3 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
-        num += num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
+        num += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
+        num += tarotRateAdd;
         int fuwenReduce = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipRemakeCost);
         num = (int)(num * (1f + fuwenReduce / 10000f));
         if (num < 0)
@@ -3841,10 +3841,10 @@ public class ItemManager : SingletonObject<ItemManager>
     public int GetTilianPrice()
     {
         int num = 1000000000;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
-        num += (int)num2;
-        int num3 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
-        num += num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
+        num += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
+        num += tarotRateAdd;
         int fuwenReduce = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.EquipRemakeCost);
         num = (int)(num * (1f + fuwenReduce / 10000f));
         return num;
@@ -3873,10 +3873,10 @@ public class ItemManager : SingletonObject<ItemManager>
     public int GetFumoPrice()
     {
         int num = 1000000;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
-        num += (int)num2;
-        int num3 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
-        num += num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
+        num += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
+        num += tarotRateAdd;
         if (num < 0)
         {
             num = 0;
@@ -3938,8 +3938,8 @@ public class ItemManager : SingletonObject<ItemManager>
         {
             num += 30;
         }
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.TilianOdds, true);
-        num += (int)((double)(num2));
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.TilianOdds, true);
+        num += (int)((double)(tarotAdd));
         return num;
     }
 
@@ -3977,10 +3977,10 @@ public class ItemManager : SingletonObject<ItemManager>
     public int GetHolePrice(ItemData data)
     {
         int num = data.EquipLevel * 2000;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
-        num += (int)num2;
-        int num3 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
-        num += num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
+        num += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
+        num += tarotRateAdd;
         if (num < 0)
         {
             num = 0;
@@ -3991,10 +3991,10 @@ public class ItemManager : SingletonObject<ItemManager>
     public int GetInlayPrice(ItemData data)
     {
         int num = data.EquipLevel * 1000;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
-        num += (int)num2;
-        int num3 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
-        num += num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
+        num += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
+        num += tarotRateAdd;
         if (num < 0)
         {
             num = 0;
@@ -4005,37 +4005,37 @@ public class ItemManager : SingletonObject<ItemManager>
     public int GetRemovePrice(ItemData data)
     {
         int num = data.EquipLevel * 1000;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
-        num += (int)num2;
-        int num3 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
-        return num + num3;
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, true);
+        num += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.EquipStrengthPrice, false);
+        return num + tarotRateAdd;
     }
 
     public int GetHechengPrice(ItemData data)
     {
         int num = data.ItemID;
-        int num2 = 0;
+        int price = 0;
         ItemContent content = HolderManager.m_ItemHolder.GetStaticInfo(num);
         if (content != null)
         {
             if (content.Quality == 4)
             {
-                num2 = 50000;
+                price = 50000;
             }
             else if (content.Quality == 5)
             {
-                num2 = 200000;
+                price = 200000;
             }
         }
-        double num3 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num2, eTarotEffectType.EquipStrengthPrice, true);
-        num2 += (int)num3;
-        int num4 = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(num2, eTarotEffectType.EquipStrengthPrice, false);
-        num2 += num4;
-        if (num2 < 0)
+        double tarotAdd = SingletonObject<TarotManager>.GetInst().GetTarotAttr(price, eTarotEffectType.EquipStrengthPrice, true);
+        price += (int)tarotAdd;
+        int tarotRateAdd = (int)SingletonObject<TarotManager>.GetInst().GetTarotAttr(price, eTarotEffectType.EquipStrengthPrice, false);
+        price += tarotRateAdd;
+        if (price < 0)
         {
-            num2 = 0;
+            price = 0;
         }
-        return num2;
+        return price;
     }
 
     public int GetHechengOdds(int sum)
@@ -4061,9 +4061,9 @@ public class ItemManager : SingletonObject<ItemManager>
         {
             num = 35;
         }
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.JewelOdds, true);
-        double num3 = SingletonObject<FuwenManager>.GetInst().CheckFuwenEffect(eFuwenType.JewelOddsAdd) / 100f;
-        num = (int)((double)num + num2 + num3);
+        double tarotOdds = SingletonObject<TarotManager>.GetInst().GetTarotAttr(num, eTarotEffectType.JewelOdds, true);
+        double fuwenOdds = SingletonObject<FuwenManager>.GetInst().CheckFuwenEffect(eFuwenType.JewelOddsAdd) / 100f;
+        num = (int)((double)num + tarotOdds + fuwenOdds);
         if (num > 100)
         {
             num = 100;
@@ -4292,8 +4292,8 @@ public class ItemManager : SingletonObject<ItemManager>
         }
         eWenshenAttrType eWenshenAttrType = (eWenshenAttrType)MyConvert_Convert.ToInt32(array[0]);
         float num = MyConvert_Convert.ToSingle(array[1]);
-        float num2 = MyConvert_Convert.ToSingle(array[2]);
-        float attrValue = num + (num2 - num) * qualityPercent;
+        float maxValue = MyConvert_Convert.ToSingle(array[2]);
+        float attrValue = num + (maxValue - num) * qualityPercent;
         ItemAttr itemAttr = new ItemAttr(AvatarDataManager.GetGameDataString(data.gameDataStr, eGameDataType.ItemAttr));
         itemAttr.Key = (int)eWenshenAttrType;
         itemAttr.Value = (double)attrValue;
@@ -4347,7 +4347,7 @@ public class ItemManager : SingletonObject<ItemManager>
 
         Dictionary<int, MapBuffContent> dict = HolderManager.m_MapBuffHolder.GetDict();
         List<MapBuffContent> list = new List<MapBuffContent>();
-        List<byte> list2 = new List<byte>();
+        List<byte> groups = new List<byte>();
         foreach (KeyValuePair<int, MapBuffContent> current in dict)
         {
             if (current.Value.BuffOrDebuff == 1)
@@ -4358,57 +4358,57 @@ public class ItemManager : SingletonObject<ItemManager>
             {
                 list.Add(current.Value);
             }
-            if (!list2.Contains(current.Value.Group))
+            if (!groups.Contains(current.Value.Group))
             {
-                list2.Add(current.Value.Group);
+                groups.Add(current.Value.Group);
             }
         }
-        int num2 = SingletonObject<TimeGiftManager>.GetInst().GetTimeGiftArg(eTimeGiftType.Quality);
+        int timeGiftArg = SingletonObject<TimeGiftManager>.GetInst().GetTimeGiftArg(eTimeGiftType.Quality);
         int extraPerfectArg = TitleManager.GetInst().GetExtraPerfectArg();
 
 
-        bool isMaxPMaperfic = UnityEngine.Random.Range(0f, 100f) < 1f * (1f + num2 / 10000f) * (1f + extraPerfectArg / 10000f);
+        bool isMaxPMaperfic = UnityEngine.Random.Range(0f, 100f) < 1f * (1f + timeGiftArg / 10000f) * (1f + extraPerfectArg / 10000f);
         if (isMaxPMaperfic)
         {
             data.IsSpecial = 3;
         }
 
         float allWeights = 0f;
-        List<MapBuffContent> list3 = new List<MapBuffContent>();
+        List<MapBuffContent> groupBuffs = new List<MapBuffContent>();
         for (int i = 0; i < num; i++)
         {
-            list3.Clear();
-            int index = UnityEngine.Random.Range(0, list2.Count);
+            groupBuffs.Clear();
+            int index = UnityEngine.Random.Range(0, groups.Count);
             for (int j = 0, jMax = list.Count; j < jMax; j++)
             {
-                if ((int)list[j].Group == (int)list2[index])
+                if ((int)list[j].Group == (int)groups[index])
                 {
-                    list3.Add(list[j]);
+                    groupBuffs.Add(list[j]);
                 }
             }
-            if (list3.Count <= 0)
+            if (groupBuffs.Count <= 0)
             {
                 continue;
             }
-            list3.Sort((MapBuffContent A, MapBuffContent B) =>
+            groupBuffs.Sort((MapBuffContent A, MapBuffContent B) =>
             {
                 return -A.Key.CompareTo(B.Key);
             });
-            int num8 = UnityEngine.Random.Range(0, 10000);
-            int num9 = 0;
+            int roll = UnityEngine.Random.Range(0, 10000);
+            int oddsSum = 0;
             MapBuffContent mapBuffContent = null;
-            for (int k = 0, iMax = list3.Count; k < iMax; k++)
+            for (int k = 0, iMax = groupBuffs.Count; k < iMax; k++)
             {
-                if (num8 >= num9 && (int)list3[k].Odds + num9 >= num8)
+                if (roll >= oddsSum && (int)groupBuffs[k].Odds + oddsSum >= roll)
                 {
-                    mapBuffContent = list3[k];
+                    mapBuffContent = groupBuffs[k];
                     break;
                 }
-                num9 += (int)list3[k].Odds;
+                oddsSum += (int)groupBuffs[k].Odds;
             }
             if (mapBuffContent == null)
             {
-                mapBuffContent = list3[0];
+                mapBuffContent = groupBuffs[0];
             }
             ItemAttr oneAttr = (save) ? new ItemAttr(AvatarDataManager.GetGameDataString(data.gameDataStr, eGameDataType.ItemAttr)) : new ItemAttr(string.Empty);
             oneAttr.Key = mapBuffContent.Key;
@@ -4434,7 +4434,7 @@ public class ItemManager : SingletonObject<ItemManager>
                 allWeights += mapBuffContent.AddWeights;
             }
             data.AddItemAttr(oneAttr, false);
-            list2.RemoveAt(index);
+            groups.RemoveAt(index);
         }
 
 
@@ -4455,10 +4455,10 @@ public class ItemManager : SingletonObject<ItemManager>
             {
                 if (allWeights >= current.Value.NeedWeights)
                 {
-                    ItemAttr itemAttr2 = (save) ? new ItemAttr(AvatarDataManager.GetGameDataString(data.gameDataStr, eGameDataType.ItemAttr)) : new ItemAttr(string.Empty);
-                    itemAttr2.Key = (int)current.Key;
-                    itemAttr2.Value = (int)(allWeights / current.Value.NeedWeights);
-                    data.AddItemAttr(itemAttr2, false);
+                    ItemAttr itemAttr = (save) ? new ItemAttr(AvatarDataManager.GetGameDataString(data.gameDataStr, eGameDataType.ItemAttr)) : new ItemAttr(string.Empty);
+                    itemAttr.Key = (int)current.Key;
+                    itemAttr.Value = (int)(allWeights / current.Value.NeedWeights);
+                    data.AddItemAttr(itemAttr, false);
                 }
             }
         }

@@ -98,10 +98,10 @@ public class ItemManager : SingletonObject<ItemManager>
         bool flag = false;
         foreach (ItemData current in itemData)
         {
-            int itemID2 = current.ItemID;
-            if (itemID2 / 10000000 == 4)
+            int currentID = current.ItemID;
+            if (currentID / 10000000 == 4)
             {
-                if (itemID2 == itemID)
+                if (currentID == itemID)
                 {
                     if (!string.IsNullOrEmpty(gameDataStr) && current.gameDataStr == gameDataStr)
                     {

@@ -111,59 +111,59 @@ public class WeaponPanel
 		{
 			return;
 		}
-		SpecialWeaponContent staticInfo2 = HolderManager.m_SpecialWeaponHolder.GetStaticInfo(staticInfo.SpecialWeaponID);
-		if (staticInfo2 == null)
+		SpecialWeaponContent weaponInfo = HolderManager.m_SpecialWeaponHolder.GetStaticInfo(staticInfo.SpecialWeaponID);
+		if (weaponInfo == null)
 		{
 			return;
 		}
 		byte weaponQuality = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.WeaponQuality;
 		Color qualityColor = Common.GetQualityColor((byte)weaponQuality);
-		string text = "[" + Common.GetColorString(qualityColor) + "]" + Common.GetText(staticInfo2.NameID) + "[-]";
+		string text = "[" + Common.GetColorString(qualityColor) + "]" + Common.GetText(weaponInfo.NameID) + "[-]";
 		this.lab_name.Text = text;
 		int num = 0;
-		int num2 = 0;
+		int nextAttrID = 0;
 		switch ((eItemQuality)weaponQuality)
 		{
 		case eItemQuality.Normal:
-			num = staticInfo2.WhiteID;
-			num2 = staticInfo2.GreenID;
+			num = weaponInfo.WhiteID;
+			nextAttrID = weaponInfo.GreenID;
 			break;
 		case eItemQuality.Green:
-			num = staticInfo2.GreenID;
-			num2 = staticInfo2.BlueID;
+			num = weaponInfo.GreenID;
+			nextAttrID = weaponInfo.BlueID;
 			break;
 		case eItemQuality.Blue:
-			num = staticInfo2.BlueID;
-			num2 = staticInfo2.PurpleID;
+			num = weaponInfo.BlueID;
+			nextAttrID = weaponInfo.PurpleID;
 			break;
 		case eItemQuality.Purple:
-			num = staticInfo2.PurpleID;
-			num2 = staticInfo2.GoldID;
+			num = weaponInfo.PurpleID;
+			nextAttrID = weaponInfo.GoldID;
 			break;
 		case eItemQuality.Gold:
-			num = staticInfo2.GoldID;
-			num2 = staticInfo2.OrangeID;
+			num = weaponInfo.GoldID;
+			nextAttrID = weaponInfo.OrangeID;
 			break;
 		case eItemQuality.DarkGold:
-			num = staticInfo2.OrangeID;
-			num2 = staticInfo2.RedID;
+			num = weaponInfo.OrangeID;
+			nextAttrID = weaponInfo.RedID;
 			break;
 		case eItemQuality.Red:
-			num = staticInfo2.RedID;
+			num = weaponInfo.RedID;
 			break;
 		}
-		WeaponAttrContent staticInfo3 = HolderManager.m_WeaponAttrHolder.GetStaticInfo(num);
-		if (staticInfo3 == null)
+		WeaponAttrContent currAttr = HolderManager.m_WeaponAttrHolder.GetStaticInfo(num);
+		if (currAttr == null)
 		{
 			return;
 		}
 		int weaponExp = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.WeaponExp;
-		WeaponAttrContent staticInfo4 = HolderManager.m_WeaponAttrHolder.GetStaticInfo(num2);
-		if (staticInfo4 != null)
+		WeaponAttrContent nextAttr = HolderManager.m_WeaponAttrHolder.GetStaticInfo(nextAttrID);
+		if (nextAttr != null)
 		{
-			this.bar_exp.SetValue((float)weaponExp / (float)staticInfo4.NeedExp);
-			this.lab_exp.Text = weaponExp.ToString() + " / " + staticInfo4.NeedExp.ToString();
-			if (weaponExp >= staticInfo4.NeedExp)
+			this.bar_exp.SetValue((float)weaponExp / (float)nextAttr.NeedExp);
+			this.lab_exp.Text = weaponExp.ToString() + " / " + nextAttr.NeedExp.ToString();
+			if (weaponExp >= nextAttr.NeedExp)
 			{
 				this.btn_evolve.SetActive(true);
 				this.noEvolveObj.SetActive(false);
@@ -171,27 +171,27 @@ public class WeaponPanel
 				byte weaponChallengeSuccess = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.WeaponChallengeSuccess;
 				if (weaponChallengeSuccess != 0)
 				{
-					this.lab_weaponCondition.Text = Common.GetTextS((uint)staticInfo4.ChallengeDescribeID, new object[]
+					this.lab_weaponCondition.Text = Common.GetTextS((uint)nextAttr.ChallengeDescribeID, new object[]
 					{
-						staticInfo4.ChallengeDescribeArg
+						nextAttr.ChallengeDescribeArg
 					}) + "[22ff22](" + Common.GetText(5700015) + ")[-]";
 				}
 				else
 				{
-					this.lab_weaponCondition.Text = Common.GetTextS((uint)staticInfo4.ChallengeDescribeID, new object[]
+					this.lab_weaponCondition.Text = Common.GetTextS((uint)nextAttr.ChallengeDescribeID, new object[]
 					{
-						staticInfo4.ChallengeDescribeArg
+						nextAttr.ChallengeDescribeArg
 					}) + "[ff2222](" + Common.GetText(5700016) + ")[-]";
 				}
 				this.m_materialComponent.ClearItem();
-				int count = staticInfo4.MaterialList.Count;
+				int count = nextAttr.MaterialList.Count;
 				for (int i = 0; i < count; i++)
 				{
-					RemakeMaterial remakeMaterial = new RemakeMaterial(this.m_materialComponent, staticInfo4.MaterialList[i].list[0], staticInfo4.MaterialList[i].list[1]);
+					RemakeMaterial remakeMaterial = new RemakeMaterial(this.m_materialComponent, nextAttr.MaterialList[i].list[0], nextAttr.MaterialList[i].list[1]);
 				}
 				this.m_materialComponent.RepositionNow(true);
-				int num3 = SingletonObject<WeaponManager>.GetInst().IsCanEvolve();
-				if (num3 != 0)
+				int evolveError = SingletonObject<WeaponManager>.GetInst().IsCanEvolve();
+				if (evolveError != 0)
 				{
 					this.btn_evolve.SetGrayscale(true);
 					this.btn_evolve.EnabledEvent(false);
@@ -209,7 +209,7 @@ public class WeaponPanel
 				this.EvolveObj.SetActive(false);
 				this.lab_weaponSoulCollect.Text = Common.GetText(5700002);
 			}
-			this.SetWeaponAtttr(staticInfo3, staticInfo4);
+			this.SetWeaponAtttr(currAttr, nextAttr);
 			this.m_baseObj.SetActive(true);
 			this.m_attrObj.SetActive(false);
 			this.btn_switch.SetActive(true);
@@ -217,15 +217,15 @@ public class WeaponPanel
 		else
 		{
 			this.btn_evolve.SetActive(false);
-			this.bar_exp.SetValue((float)weaponExp / (float)staticInfo3.NeedExp);
-			this.lab_exp.Text = weaponExp.ToString() + " / " + staticInfo3.NeedExp.ToString();
+			this.bar_exp.SetValue((float)weaponExp / (float)currAttr.NeedExp);
+			this.lab_exp.Text = weaponExp.ToString() + " / " + currAttr.NeedExp.ToString();
 			this.noEvolveObj.SetActive(true);
 			this.EvolveObj.SetActive(false);
 			this.lab_weaponSoulCollect.Text = Common.GetText(5700014);
 			this.m_baseObj.SetActive(false);
 			this.m_attrObj.SetActive(true);
 			this.btn_switch.SetActive(false);
-			this.SetWeaponAtttr(staticInfo3, null);
+			this.SetWeaponAtttr(currAttr, null);
 		}
 	}
 
@@ -237,8 +237,8 @@ public class WeaponPanel
 		{
 			return;
 		}
-		SpecialWeaponContent staticInfo2 = HolderManager.m_SpecialWeaponHolder.GetStaticInfo(staticInfo.SpecialWeaponID);
-		if (staticInfo2 == null)
+		SpecialWeaponContent weaponInfo = HolderManager.m_SpecialWeaponHolder.GetStaticInfo(staticInfo.SpecialWeaponID);
+		if (weaponInfo == null)
 		{
 			return;
 		}
@@ -251,18 +251,18 @@ public class WeaponPanel
 			this.m_equipLoading = new EquipLoading(true);
 		}
 		this.m_equipLoading.Init();
-		this.m_equipLoading.m_bindPosOffset = staticInfo2.bindOffset;
-		this.m_equipLoading.m_leftPosOffset = new Vector3(staticInfo2.weaponPosOffset[0].list[0], staticInfo2.weaponPosOffset[0].list[1], staticInfo2.weaponPosOffset[0].list[2]);
-		if (staticInfo2.weaponPosOffset.Count > 1)
+		this.m_equipLoading.m_bindPosOffset = weaponInfo.bindOffset;
+		this.m_equipLoading.m_leftPosOffset = new Vector3(weaponInfo.weaponPosOffset[0].list[0], weaponInfo.weaponPosOffset[0].list[1], weaponInfo.weaponPosOffset[0].list[2]);
+		if (weaponInfo.weaponPosOffset.Count > 1)
 		{
-			this.m_equipLoading.m_rightPosOffset = new Vector3(staticInfo2.weaponPosOffset[1].list[0], staticInfo2.weaponPosOffset[1].list[1], staticInfo2.weaponPosOffset[1].list[2]);
+			this.m_equipLoading.m_rightPosOffset = new Vector3(weaponInfo.weaponPosOffset[1].list[0], weaponInfo.weaponPosOffset[1].list[1], weaponInfo.weaponPosOffset[1].list[2]);
 		}
-		this.m_equipLoading.m_leftRotationOffset = new Vector3(staticInfo2.weaponRotateOffset[0].list[0], staticInfo2.weaponRotateOffset[0].list[1], staticInfo2.weaponRotateOffset[0].list[2]);
-		if (staticInfo2.weaponRotateOffset.Count > 1)
+		this.m_equipLoading.m_leftRotationOffset = new Vector3(weaponInfo.weaponRotateOffset[0].list[0], weaponInfo.weaponRotateOffset[0].list[1], weaponInfo.weaponRotateOffset[0].list[2]);
+		if (weaponInfo.weaponRotateOffset.Count > 1)
 		{
-			this.m_equipLoading.m_rightRotationOffset = new Vector3(staticInfo2.weaponRotateOffset[1].list[0], staticInfo2.weaponRotateOffset[1].list[1], staticInfo2.weaponRotateOffset[1].list[2]);
+			this.m_equipLoading.m_rightRotationOffset = new Vector3(weaponInfo.weaponRotateOffset[1].list[0], weaponInfo.weaponRotateOffset[1].list[1], weaponInfo.weaponRotateOffset[1].list[2]);
 		}
-		this.m_equipLoading.InitEquip(staticInfo2.ModelID);
+		this.m_equipLoading.InitEquip(weaponInfo.ModelID);
 		this.m_equipLoading.bSpinMouse = true;
 		this.m_equipLoading.SetUITexture = this.tex_weapon;
 		this.m_equipLoading.loadComplete = new BaseRenderAvatar.AllLoadCompleteDelegate(this.OnLoadFinish);
@@ -306,12 +306,12 @@ public class WeaponPanel
 				SkillUpContent staticInfo = HolderManager.m_SkillUpHolder.GetStaticInfo(attr.EffectList[i].list[1]);
 				if (staticInfo != null)
 				{
-					int count2 = staticInfo.SkillId.Count;
-					for (int j = 0; j < count2; j++)
+					int skillCount = staticInfo.SkillId.Count;
+					for (int j = 0; j < skillCount; j++)
 					{
 						List<string> list = Common.GetTechStr(staticInfo.SkillId[j]);
-						int count3 = list.Count;
-						for (int k = 0; k < count3; k++)
+						int techCount = list.Count;
+						for (int k = 0; k < techCount; k++)
 						{
 							BaseAttrComponent attrComponent = new BaseAttrComponent(parent, bNext ? ("[22ff22]" + list[k] + "[-]") : list[k]);
 						}
@@ -319,8 +319,8 @@ public class WeaponPanel
 				}
 			}
 		}
-		int count4 = attr.ExtraDescribeList.Count;
-		for (int l = 0; l < count4; l++)
+		int describeCount = attr.ExtraDescribeList.Count;
+		for (int l = 0; l < describeCount; l++)
 		{
 			BaseAttrComponent describeComponent = new BaseAttrComponent(parent, Common.GetText(attr.ExtraDescribeList[l]));
 		}

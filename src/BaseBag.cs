@@ -134,36 +134,36 @@ public abstract class BaseBag
 	protected int CompareItem(ItemData a, ItemData b)
 	{
 		int itemID = a.ItemID;
-		int itemID2 = b.ItemID;
+		int otherItemID = b.ItemID;
 		int num = itemID / 10000000;
-		int num2 = itemID2 / 10000000;
-		if (num == 3 && num2 == 4)
+		int otherSort = otherItemID / 10000000;
+		if (num == 3 && otherSort == 4)
 		{
 			return -1;
 		}
-		if (num2 == 3 && num == 4)
+		if (otherSort == 3 && num == 4)
 		{
 			return 1;
 		}
-		if (num == 4 && num2 == 4)
+		if (num == 4 && otherSort == 4)
 		{
-			return itemID.CompareTo(itemID2);
+			return itemID.CompareTo(otherItemID);
 		}
 		byte quality = a.Quality;
-		byte quality2 = b.Quality;
-		if (quality > quality2)
+		byte otherQuality = b.Quality;
+		if (quality > otherQuality)
 		{
 			return -1;
 		}
-		if (quality < quality2)
+		if (quality < otherQuality)
 		{
 			return 1;
 		}
-		if (itemID % 10000 > itemID2 % 10000)
+		if (itemID % 10000 > otherItemID % 10000)
 		{
 			return -1;
 		}
-		if (itemID % 10000 < itemID2 % 10000)
+		if (itemID % 10000 < otherItemID % 10000)
 		{
 			return 1;
 		}
@@ -175,45 +175,45 @@ public abstract class BaseBag
 		List<List<ItemData>> list = new List<List<ItemData>>();
 		int count = compileList.Count;
 		int num = 0;
-		int num2 = (int)(count / 4);
+		int rowCount = (int)(count / 4);
 		if (count % 4 > 0)
 		{
-			num2++;
+			rowCount++;
 		}
-		int num3 = 0;
-		int num4 = 0;
-		while (num < num2)
+		int startIndex = 0;
+		int takeCount = 0;
+		while (num < rowCount)
 		{
-			num3 = num * 4;
-			num4 = 4;
-			if (num3 >= count)
+			startIndex = num * 4;
+			takeCount = 4;
+			if (startIndex >= count)
 			{
-				num3 = count - 1;
+				startIndex = count - 1;
 			}
-			if (count - num3 < num4)
+			if (count - startIndex < takeCount)
 			{
-				num4 = count - num3;
-				if (num4 <= 0)
+				takeCount = count - startIndex;
+				if (takeCount <= 0)
 				{
-					num4 = 0;
+					takeCount = 0;
 				}
 			}
-			List<ItemData> list2 = compileList.GetRange(num3, num4);
-			if (list2.Count < 4)
+			List<ItemData> rowItems = compileList.GetRange(startIndex, takeCount);
+			if (rowItems.Count < 4)
 			{
-				int num5 = list2.Count;
-				if (num5 <= 0)
+				int slotCount = rowItems.Count;
+				if (slotCount <= 0)
 				{
-					num5 = 0;
+					slotCount = 0;
 				}
-				while (num5 < 4)
+				while (slotCount < 4)
 				{
 					ItemData item = null;
-					list2.Add(item);
-					num5++;
+					rowItems.Add(item);
+					slotCount++;
 				}
 			}
-			list.Add(list2);
+			list.Add(rowItems);
 			num++;
 		}
 		return list;
@@ -223,7 +223,7 @@ public abstract class BaseBag
 	{
 		ItemComponent itemComponent = null;
 		int num = ((itemGroup.Count < 7) ? itemGroup.Count : 7);
-		int num2 = ((num >= 5) ? num : 5);
+		int rowsToShow = ((num >= 5) ? num : 5);
 		GameObject parentObj = null;
 		for (int i = 0; i < itemComponentList.Count; i++)
 		{
@@ -234,7 +234,7 @@ public abstract class BaseBag
 		{
 			itemComponentList[j].dyPanel.ElementObj.transform.parent = parentObj.transform;
 		}
-		for (int k = 0; k < num2; k++)
+		for (int k = 0; k < rowsToShow; k++)
 		{
 			List<ItemData> list = null;
 			if (k >= num)
@@ -255,7 +255,7 @@ public abstract class BaseBag
 			itemComponent = new ItemComponent(m_parentMediator, packScrollView, this, this.itemComponent, list, k, isRecuit: true, m_bAllowDrag);
 			itemComponentList.Add(itemComponent);
 		}
-		for (int l = num2; l < itemComponentList.Count; l++)
+		for (int l = rowsToShow; l < itemComponentList.Count; l++)
 		{
 			itemComponentList[l].SetActive(bSetActive: false);
 		}
@@ -380,8 +380,8 @@ public abstract class BaseBag
 						for (int i = 0; i < array.Length; i++)
 						{
 							int key = MyConvert_Convert.ToInt32(array[i]);
-							ItemContent staticInfo2 = HolderManager.m_ItemHolder.GetStaticInfo(key);
-							if (staticInfo2 != null && staticInfo2.Sort != 10)
+							ItemContent innerItem = HolderManager.m_ItemHolder.GetStaticInfo(key);
+							if (innerItem != null && innerItem.Sort != 10)
 							{
 								return false;
 							}

@@ -80,22 +80,22 @@ public class Mercenary : CBaseNpc
                 SkillUpContent staticInfo = HolderManager.m_SkillUpHolder.GetStaticInfo((uint) current);
                 base.AddUnActiveSkill(staticInfo, 1);
             }
-            SkillUpContent staticInfo2 = HolderManager.m_SkillUpHolder.GetStaticInfo(this.m_mercenaryContent.PhyleSkill);
-            base.AddUnActiveSkill(staticInfo2, 1);
+            SkillUpContent phyleSkill = HolderManager.m_SkillUpHolder.GetStaticInfo(this.m_mercenaryContent.PhyleSkill);
+            base.AddUnActiveSkill(phyleSkill, 1);
         }
         if (this.m_pSummoner != null)
         {
             List<CUnActiveSkill> unActiveSkillList = this.m_pSummoner.UnActiveSkillList;
-            foreach (CUnActiveSkill current2 in unActiveSkillList)
+            foreach (CUnActiveSkill summonerSkill in unActiveSkillList)
             {
-                uint skillUpID = current2.GetSkillUpID();
-                SkillUpContent staticInfo3 = HolderManager.m_SkillUpHolder.GetStaticInfo(skillUpID);
-                if (staticInfo3 != null && staticInfo3.SummonSkillID != 0u)
+                uint skillUpID = summonerSkill.GetSkillUpID();
+                SkillUpContent skillUp = HolderManager.m_SkillUpHolder.GetStaticInfo(skillUpID);
+                if (skillUp != null && skillUp.SummonSkillID != 0u)
                 {
-                    SkillUpContent staticInfo4 = HolderManager.m_SkillUpHolder.GetStaticInfo(staticInfo3.SummonSkillID);
-                    if (staticInfo4 != null)
+                    SkillUpContent summonSkill = HolderManager.m_SkillUpHolder.GetStaticInfo(skillUp.SummonSkillID);
+                    if (summonSkill != null)
                     {
-                        base.AddUnActiveSkill(staticInfo4, 1);
+                        base.AddUnActiveSkill(summonSkill, 1);
                     }
                 }
             }
@@ -262,20 +262,20 @@ public class Mercenary : CBaseNpc
             MeshRenderer[] componentsInChildren = this.m_leftWeapon.GetComponentsInChildren<MeshRenderer>();
             if (componentsInChildren.Length > 0)
             {
-                foreach (Material current2 in componentsInChildren[0].materials)
+                foreach (Material leftMaterial in componentsInChildren[0].materials)
                 {
-                    current2.shader = DynamicShader.GetShader("BF/Spec/Illum_Light/Bump");
+                    leftMaterial.shader = DynamicShader.GetShader("BF/Spec/Illum_Light/Bump");
                 }
             }
         }
         if (this.m_rightWeapon != null)
         {
-            MeshRenderer[] componentsInChildren2 = this.m_rightWeapon.GetComponentsInChildren<MeshRenderer>();
-            if (componentsInChildren2.Length > 0)
+            MeshRenderer[] rightRenderers = this.m_rightWeapon.GetComponentsInChildren<MeshRenderer>();
+            if (rightRenderers.Length > 0)
             {
-                foreach (Material current3 in componentsInChildren2[0].materials)
+                foreach (Material rightMaterial in rightRenderers[0].materials)
                 {
-                    current3.shader = DynamicShader.GetShader("BF/Spec/Illum_Light/Bump");
+                    rightMaterial.shader = DynamicShader.GetShader("BF/Spec/Illum_Light/Bump");
                 }
             }
         }
@@ -305,29 +305,29 @@ public class Mercenary : CBaseNpc
         }
         if (this.m_leftWeapon != null)
         {
-            MeshRenderer[] componentsInChildren2 = this.m_leftWeapon.GetComponentsInChildren<MeshRenderer>();
-            if (componentsInChildren2.Length > 0)
+            MeshRenderer[] leftRenderers = this.m_leftWeapon.GetComponentsInChildren<MeshRenderer>();
+            if (leftRenderers.Length > 0)
             {
-                Material[] materials2 = componentsInChildren2[0].materials;
-                for (int k = 0; k < materials2.Length; k++)
+                Material[] leftMaterials = leftRenderers[0].materials;
+                for (int k = 0; k < leftMaterials.Length; k++)
                 {
-                    Material material2 = materials2[k];
-                    this.m_mercenaryMaterials.Add(material2);
-                    material2.shader = DynamicShader.GetShader("MyMobile/Monster/Transparent_VertLit");
+                    Material leftMaterial = leftMaterials[k];
+                    this.m_mercenaryMaterials.Add(leftMaterial);
+                    leftMaterial.shader = DynamicShader.GetShader("MyMobile/Monster/Transparent_VertLit");
                 }
             }
         }
         if (this.m_rightWeapon != null)
         {
-            MeshRenderer[] componentsInChildren3 = this.m_rightWeapon.GetComponentsInChildren<MeshRenderer>();
-            if (componentsInChildren3.Length > 0)
+            MeshRenderer[] rightRenderers = this.m_rightWeapon.GetComponentsInChildren<MeshRenderer>();
+            if (rightRenderers.Length > 0)
             {
-                Material[] materials3 = componentsInChildren3[0].materials;
-                for (int l = 0; l < materials3.Length; l++)
+                Material[] rightMaterials = rightRenderers[0].materials;
+                for (int l = 0; l < rightMaterials.Length; l++)
                 {
-                    Material material3 = materials3[l];
-                    this.m_mercenaryMaterials.Add(material3);
-                    material3.shader = DynamicShader.GetShader("MyMobile/Monster/Transparent_VertLit");
+                    Material rightMaterial = rightMaterials[l];
+                    this.m_mercenaryMaterials.Add(rightMaterial);
+                    rightMaterial.shader = DynamicShader.GetShader("MyMobile/Monster/Transparent_VertLit");
                 }
             }
         }

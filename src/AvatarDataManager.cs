@@ -1467,31 +1467,31 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
 
         double critRef = 0.05;
         double critPer = 0.5f;
-        double dodgeRef2 = 0.0f;
+        double dodgeRef = 0.0f;
         double hitrateRef = 0.0f;
 
         critRef += aItemM.AddEquipAttr(critRef, equipAttrDict, eEquipAttr.ATTR_CRITRATE);
         critPer += aItemM.AddEquipAttr(critPer, equipAttrDict, eEquipAttr.ATTR_CRITHURT);
-        dodgeRef2 += aItemM.AddEquipAttr(dodgeRef2, equipAttrDict, eEquipAttr.ATTR_DODGERATE);
+        dodgeRef += aItemM.AddEquipAttr(dodgeRef, equipAttrDict, eEquipAttr.ATTR_DODGERATE);
 
         critRef += aSkillM.AddtechAttr(critRef, techAttrDict, eTechAttr.TECH_ATTR_BINGO_PERCENT, true, true);
         critPer += aSkillM.AddtechAttr(critPer, techAttrDict, eTechAttr.TECH_ATTR_BINGO_DAMAGE_PERCENT, true, true);
-        dodgeRef2 += aSkillM.AddtechAttr(dodgeRef2, techAttrDict, eTechAttr.TECH_ATTR_DODGE_PERCENT, true, true);
+        dodgeRef += aSkillM.AddtechAttr(dodgeRef, techAttrDict, eTechAttr.TECH_ATTR_DODGE_PERCENT, true, true);
         hitrateRef += aSkillM.AddtechAttr(hitrateRef, techAttrDict, eTechAttr.TECH_ATTR_HITRATE_PERCENT, true, true);
 
         critRef += tarotM.GetTarotAttr(critRef, eTarotEffectType.Binggo);
         critPer += tarotM.GetTarotAttr(critPer, eTarotEffectType.BinggoDamage);
-        dodgeRef2 += tarotM.GetTarotAttr(dodgeRef2, eTarotEffectType.Dodge);
+        dodgeRef += tarotM.GetTarotAttr(dodgeRef, eTarotEffectType.Dodge);
 
         double _critRef = tarotM.GetTarotAttr(critRef, eTarotEffectType.Binggo, false);
         double _critPer = tarotM.GetTarotAttr(critPer, eTarotEffectType.BinggoDamage, false);
-        double _dodgeRef2 = tarotM.GetTarotAttr(dodgeRef2, eTarotEffectType.Dodge, false);
+        double _dodgeRef = tarotM.GetTarotAttr(dodgeRef, eTarotEffectType.Dodge, false);
 
         double crithurt = (critPer + _critPer) * (1 + aSkillM.AddtechAttr(critPer + _critPer, techAttrDict, eTechAttr.TECH_ATTR_FINALE_BINGO_DAMAGE_PERCENT, true, true));
         m_currCharacterCard.SetAttr(EnumAttr.ATTR_HITRATE, hitrateRef);
         m_currCharacterCard.SetAttr(EnumAttr.ATTR_CRITRATE, critRef + _critRef);
         m_currCharacterCard.SetAttr(EnumAttr.ATTR_CRITHURT, crithurt);
-        m_currCharacterCard.SetAttr(EnumAttr.ATTR_DODGERATE, dodgeRef2 + _dodgeRef2);
+        m_currCharacterCard.SetAttr(EnumAttr.ATTR_DODGERATE, dodgeRef + _dodgeRef);
 
         double speedRef = 1f; //移动速度
         double attackspeedRef = 1f + sumagility * 0.00001f; //攻击速度
@@ -1732,24 +1732,24 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
         CurrPhypleDoubleBoss = false;
         for (int i = 0, icount = data.ItemAttrCount; i < icount; i++)
         {
-            ItemAttr obj2 = data.GetItemAttr(i);
-            if (CurrPhypleMapData.ContainsKey(obj2.Key))
+            ItemAttr itemAttr = data.GetItemAttr(i);
+            if (CurrPhypleMapData.ContainsKey(itemAttr.Key))
             {
                 continue;
             }
-            CurrPhypleMapData.Add(obj2.Key, obj2.Value);
+            CurrPhypleMapData.Add(itemAttr.Key, itemAttr.Value);
             if (!CurrPhypleDoubleBoss)
             {
-                MapBuffContent item2 = HolderManager.m_MapBuffHolder.GetStaticInfo(obj2.Key);
-                if (item2 != null && item2.AttrType == 101)
+                MapBuffContent mapBuff = HolderManager.m_MapBuffHolder.GetStaticInfo(itemAttr.Key);
+                if (mapBuff != null && mapBuff.AttrType == 101)
                 {
                     CurrPhypleDoubleBoss = true;
                 }
             }
         }
         CurrPhypleMapItemID = id;
-        double num2 = SingletonObject<TarotManager>.GetInst().GetTarotAttr(0, eTarotEffectType.SpaceEvent) * 10000;
-        if (UnityEngine.Random.Range(0, 10000) < CDNData.SpaceEventOdds + num2)
+        double spaceEventBonus = SingletonObject<TarotManager>.GetInst().GetTarotAttr(0, eTarotEffectType.SpaceEvent) * 10000;
+        if (UnityEngine.Random.Range(0, 10000) < CDNData.SpaceEventOdds + spaceEventBonus)
         {
             ExistSpaceCrack = true;
             SingletonObject<MapTrusteeshipManager>.GetInst().SpaceEventNum++;
@@ -1772,7 +1772,7 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
     public int GetTowerBuyPrice()
     {
         int num = SingletonObject<AvatarDataManager>.GetInst().ForverData.TowerBuyNum;
-        int num2 = (int)(100f * Mathf.Pow(2f, num));
-        return num2;
+        int price = (int)(100f * Mathf.Pow(2f, num));
+        return price;
     }
 }

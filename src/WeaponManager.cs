@@ -156,15 +156,15 @@ public class WeaponManager : SingletonObject<WeaponManager>
 				return -2;
 			}
 			int num = 0;
-			int num2 = 0;
+			int needCount = 0;
 			// Each material entry is read as item ID at list[0] and required count at list[1].
 			ItemManager inst = SingletonObject<ItemManager>.GetInst();
 			int i = 0;
 			for (int count = staticInfo.MaterialList.Count; i < count; i++)
 			{
 				num = staticInfo.MaterialList[i].list[0];
-				num2 = staticInfo.MaterialList[i].list[1];
-				if (inst.GetItemNum(num) < num2)
+				needCount = staticInfo.MaterialList[i].list[1];
+				if (inst.GetItemNum(num) < needCount)
 				{
 					return -2;
 				}
@@ -172,11 +172,11 @@ public class WeaponManager : SingletonObject<WeaponManager>
 			// Costs are taken only after the first loop has confirmed every material, so a
 			// shortage never leaves items half spent.
 			int j = 0;
-			for (int count2 = staticInfo.MaterialList.Count; j < count2; j++)
+			for (int materialCount = staticInfo.MaterialList.Count; j < materialCount; j++)
 			{
 				num = staticInfo.MaterialList[j].list[0];
-				num2 = staticInfo.MaterialList[j].list[1];
-				inst.CostItem(num, num2, true);
+				needCount = staticInfo.MaterialList[j].list[1];
+				inst.CostItem(num, needCount, true);
 			}
 			SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.WeaponChallengeSuccess = 0;
 			SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.WeaponExp = 0;
@@ -215,14 +215,14 @@ public class WeaponManager : SingletonObject<WeaponManager>
 				return -2;
 			}
 			int num = 0;
-			int num2 = 0;
+			int needCount = 0;
 			ItemManager inst = SingletonObject<ItemManager>.GetInst();
 			int i = 0;
 			for (int count = staticInfo.MaterialList.Count; i < count; i++)
 			{
 				num = staticInfo.MaterialList[i].list[0];
-				num2 = staticInfo.MaterialList[i].list[1];
-				if (inst.GetItemNum(num) < num2)
+				needCount = staticInfo.MaterialList[i].list[1];
+				if (inst.GetItemNum(num) < needCount)
 				{
 					return -3;
 				}
@@ -301,7 +301,7 @@ public class WeaponManager : SingletonObject<WeaponManager>
 				continue;
 			}
 			int j = 0;
-			for (int count2 = skillData.Count; j < count2; j++)
+			for (int skillCount = skillData.Count; j < skillCount; j++)
 			{
 				if (staticInfo.EffectList[i].list[1] == skillData[j].SkillUpID)
 				{

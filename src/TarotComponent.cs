@@ -516,47 +516,47 @@ public class TarotAttrComponent
         int nValue = (int)(data.TarotValue * data.Multiple * (1.0f + fMultiValue));
         string str = string.Empty;
 
-        string str2 = string.Empty;
+        string colorTag = string.Empty;
 
         if (tarotcontent.Isinvert == true)
         {
-            str2 = " [ff2222] ";
+            colorTag = " [ff2222] ";
         }
         else
         {
-            str2 = " [22ff22] ";
+            colorTag = " [22ff22] ";
         }
         if (nKey == 1)
         {
             if (nValue > 0)
             {
-                str = str2 + Common.GetText(2500018) + " [-] " + Mathf.Abs(nValue).ToString() + "%";    //2500018 增加
+                str = colorTag + Common.GetText(2500018) + " [-] " + Mathf.Abs(nValue).ToString() + "%";    //2500018 增加
             }
             else
             {
-                str = str2 + Common.GetText(2500019) + " [-] " + Mathf.Abs(nValue).ToString() + "%";    //2500019 减少
+                str = colorTag + Common.GetText(2500019) + " [-] " + Mathf.Abs(nValue).ToString() + "%";    //2500019 减少
             }
         }
         else if (nKey == 2)
         {
             if (nValue > 0)
             {
-                str = str2 + Common.GetText(2500007) + " [-] " + Mathf.Abs(nValue).ToString() + "%";   // 2500007 +
+                str = colorTag + Common.GetText(2500007) + " [-] " + Mathf.Abs(nValue).ToString() + "%";   // 2500007 +
             }
             else
             {
-                str = str2 + Common.GetText(2500010) + " [-] " + Mathf.Abs(nValue).ToString() + "%";	    //2500010 -
+                str = colorTag + Common.GetText(2500010) + " [-] " + Mathf.Abs(nValue).ToString() + "%";	    //2500010 -
             }
         }
         else if (nKey == 3)
         {
             if (nValue > 0)
             {
-                str = str2 + Common.GetText(2500018) + " [-] " + Mathf.Abs(nValue).ToString();  //2500018 增加
+                str = colorTag + Common.GetText(2500018) + " [-] " + Mathf.Abs(nValue).ToString();  //2500018 增加
             }
             else
             {
-                str = str2 + Common.GetText(2500019) + " [-] " + Mathf.Abs(nValue).ToString();  //2500019减少
+                str = colorTag + Common.GetText(2500019) + " [-] " + Mathf.Abs(nValue).ToString();  //2500019减少
             }
         }
 

@@ -612,11 +612,11 @@ public class SelectRoleMediator : ResourceMediator
 				if(playerBornEquipContent != null)
 				{
 					SelectRoleEquip selectRoleEquipComponent = new SelectRoleEquip(m_bornEquipComponent);
-					ItemData itemData1 = new ItemData(string.Empty);
-					itemData1.ItemID = playerContent.BornEquip;
-					itemData1.Num = 1;
-					itemData1.ExtraSkill2 = SingletonObject<ItemManager>.GetInst().RandomEquipSpecial(playerBornEquipContent.EquipSpecialID2);
-					selectRoleEquipComponent.SetEquipInfo(itemData1);
+					ItemData bornEquipData = new ItemData(string.Empty);
+					bornEquipData.ItemID = playerContent.BornEquip;
+					bornEquipData.Num = 1;
+					bornEquipData.ExtraSkill2 = SingletonObject<ItemManager>.GetInst().RandomEquipSpecial(playerBornEquipContent.EquipSpecialID2);
+					selectRoleEquipComponent.SetEquipInfo(bornEquipData);
 				}
 				m_bornEquipComponent.RepositionNow(true);
 			}

@@ -188,7 +188,8 @@ public class CCloundManager
                             string[] values = m_downloadDatas[m_downLoadIndex].Split(new char[]
                             {
                                 '*'
-                            });
+                            }, 3);
+                            // Only the first two '*' split, so a text value keeps its own '*'.
                             // Segments with fewer than three parts are skipped but still advance
                             // the index and progress; the text after the final '#' is empty, so
                             // this usually happens once per save.

@@ -24,8 +24,8 @@ public class CloudTests
             TestHarness.Click("(Button)clound");
             TestHarness.Click("(Button)registclound");
             TestHarness.Type("(Input)username", "tester01");
-            TestHarness.Type("(Input)password", "secret1");
-            TestHarness.Type("(Input)repeatpassword", "secret1");
+            TestHarness.Type("(Input)password", "secret*1");
+            TestHarness.Type("(Input)repeatpassword", "secret*1");
             TestHarness.Click("(Button)regist");
             AnswerMessage(6600026);
 
@@ -34,7 +34,7 @@ public class CloudTests
             TestHarness.Type("(Input)login_password", "wrongpw");
             TestHarness.Click("(Button)login");
             AnswerMessage(6600038);
-            TestHarness.Type("(Input)login_password", "secret1");
+            TestHarness.Type("(Input)login_password", "secret*1");
             TestHarness.Click("(Button)login");
             TestHarness.WaitFor(() => TestHarness.FindActive("(Button)upload") != null);
 
@@ -53,6 +53,8 @@ public class CloudTests
             AnswerMessage(6600021);
             AnswerMessage(6600023);
             Assert.Equal(diamonds, TestHarness.Forver.Diamond);
+            // A '*' in a saved text comes back whole.
+            Assert.Equal("secret*1", TestHarness.Forver.CloundPassword);
         }
     }
 

@@ -73,8 +73,8 @@ public class GameDataManager
                 }
             }
 
-            // Deletes run after saves in the same call, so a key saved again after DeleteKey can
-            // be written and then deleted within one call.
+            // Deletes run after saves in the same call; a key saved again after DeleteKey is no
+            // longer queued here, since AddSaveList drops its pending delete.
             for (int i = 0; i < 2; i++)
             {
                 if (m_deleteList.Count > 0)
@@ -97,6 +97,9 @@ public class GameDataManager
     {
         if (save == null)
             return;
+
+        //新的存储取消该键排队中的删除
+        m_deleteList.RemoveAll(key => key.Equals(save.dataType));
 
         //替换队列中即将存储的数据
         for (int i = 0, imax = m_saveList.Count; i < imax; i++)

@@ -64,7 +64,7 @@ public class HttpMgr
                 return 0;
             }
             var http = new Http();
-            http.Request(url, data, isJson, call, eHttpType.Post, C_RE_CONNECT_TIME);
+            http.Request(url, data, isJson, call, type, C_RE_CONNECT_TIME);
             _waits.Add(http.uid, http);
             return http.uid;
         }

@@ -64,6 +64,8 @@ public class CBaseAudio
             return;
 
         m_AudioSource.clip = clip;          //表示从该音频剪辑中进行播放
+        if (m_state == eAudioState.FadeOut) //加载中已被新音乐替换，继续渐出
+            return;
         m_state = eAudioState.Wait;
         m_pTimer.SetTimer(m_pAudioInfo.DelayTime);//定时   音频 延迟播放
     }
@@ -285,7 +287,7 @@ public class CMusic : CBaseAudio
         }
         else
         {
-            m_state = IsLoop ? eAudioState.Loop : eAudioState.Stop;
+            m_state = IsLoop && !force ? eAudioState.Loop : eAudioState.Stop;
         }
     }
  
@@ -467,7 +469,7 @@ public class CMusicManager : SingletonObject<CMusicManager>
         {
             if (pair.Value.AudioType == eAudioType.Music)
             {
-                pair.Value.Stop();
+                pair.Value.Stop(true);
             }
         }
     }

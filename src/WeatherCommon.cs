@@ -94,10 +94,10 @@ public class WeatherCommon :
         }
 
         obj.SetActive(true);
-        // A zero time skips iTween and sets opaque black at once, whatever fadeTo is.
+        // A zero time skips iTween and sets black at fadeTo's alpha at once.
         if (time == 0)
         {
-            obj.GetComponent<Renderer>().material.color = new Color(0, 0, 0, 1);
+            obj.GetComponent<Renderer>().material.color = new Color(0, 0, 0, fadeTo);
             if (callback != null)
             {
                 callback(args);
